@@ -1,0 +1,30 @@
+namespace Peltatro.Badger.ErrorHandling
+{
+    /// <summary>
+    /// Base for errors reported during conversion; it carries no data of its own.
+    /// </summary>
+    public class ConversionError
+    {
+        public ConversionError() { }
+    }
+
+
+    
+    public class TypeResolveError : ConversionError
+    {
+        private Vhdl.ITypedComponent component;
+
+        public Vhdl.ITypedComponent Component
+        {
+            get { return component; }
+        }
+
+        /// <summary>
+        /// The constructor is private, so no instance can be created from outside this class.
+        /// </summary>
+        private TypeResolveError(Vhdl.ITypedComponent component) : base()
+        {
+            this.component = component;                                         
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using Peltatro.Badger.Vhdl;
+
+namespace Peltatro.Badger
+{
+	/// <summary>
+	/// Represents an entity that consists of registers. Essentially abstracts all 'clock' nonsense
+	/// </summary>
+	public class RegisterEntity : Entity
+	{
+		private Port clockPort;
+		public Port ClockPort
+		{
+			get
+			{
+				return this.clockPort;
+			}
+			protected set
+			{
+				this.clockPort = value;
+			}
+		}
+
+		private Port resetPort;
+		public Port ResetPort
+		{
+			get
+			{
+				return this.resetPort;
+			}
+			protected set
+			{
+				this.resetPort = value;
+			}
+		}
+
+		private Dictionary<string, VhdlRegister> registers = new Dictionary<string, VhdlRegister>();
+		public Dictionary<string, VhdlRegister> Registers
+		{
+			get
+			{
+				return registers;
+			}
+			set
+			{
+				registers = value;
+			}
+		}
+
+		/// <summary>
+		/// Compares by reference, so only the exact write signal object counts; a read signal or an
+		/// equal-named copy returns false.
+		/// </summary>
+		public bool IsRegister(Vhdl.Signal signal)
+		{
+			foreach (VhdlRegister reg in registers.Values)
+				if ((object)reg.WriteSignal == (object)signal)
+					return true;
+			return false;
+		}
+
+		/// <summary>
+		/// Register names are dictionary keys, so creating a second register with the same name
+		/// throws.
+		/// </summary>
+		public VhdlRegister CreateRegister(string name, Vhdl.Types.Type type)
+		{
+			VhdlRegister reg = new VhdlRegister(this, type, null, name);
+			registers.Add(name, reg);
+			return reg;
+		}
+
+		#region Constructors
+		public RegisterEntity(string name)
+			: base(name)
+		{
+		}
+		#endregion
+	}
+}

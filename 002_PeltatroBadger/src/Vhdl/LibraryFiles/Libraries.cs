@@ -1,0 +1,11 @@
+namespace Peltatro.Badger.Vhdl.LibraryFiles
+{
+    /// <summary>
+    /// Support libraries the generated VHDL may need.
+    /// </summary>
+    public enum Libraries
+    {
+        PeltatroTextIo,
+        StdLogicArithExt,
+    }
+}

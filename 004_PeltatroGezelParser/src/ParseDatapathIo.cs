@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using Peltatro.Gezel.Model;
+using Peltatro.Gezel.Model.Errors;
+using Peltatro.Gezel.Parser;
+using Peltatro.Math;
+
+namespace Peltatro.Gezel.Parser
+{
+    /// <summary>
+    /// Parses an optional parenthesised port list and adds each port to the datapath as an input or
+    /// output.
+    /// </summary>
+    public static class ParseDatapathIo
+    {
+        public static readonly Set<Token> First = new Set<Token>(Token.LeftParenthesis);
+
+        public static void Parse(Set<Token> follow, Tokenizer t, Datapath dp)
+        {
+            ParserDebug.WriteLine("Entering 'ParseDatapathIo'", ConsoleColor.Red);
+
+            // LeftParenthesis RightParenthesis
+            Set<Token> SetFL = new Set<Token>(Token.LeftParenthesis, Token.RightParenthesis);
+            SetFL = SetFL.Union(ParsePortIoList.First);
+
+            t.Check(follow.Union(SetFL));
+            // No left parenthesis means the datapath has no ports, which is not an error.
+            if (t.CurrentToken == Token.LeftParenthesis)
+            {
+                SetFL.Remove(Token.LeftParenthesis);
+                t.Accept(Token.LeftParenthesis, follow.Union(SetFL));
+
+                SetFL.Remove(ParsePortIoList.First);
+                List<PortInfo> portList = ParsePortIoList.Parse(
+                    follow.Union(SetFL),
+                    t);
+
+                int i = 0;
+                foreach (PortInfo inf_ in portList)
+                {
+                    Port p;
+                    if (!inf_.InPort)
+                        p = new OutPort(dp, inf_.Name, inf_.Type.Width, inf_.Type.Signed, inf_.PortPosition, inf_.StartPosition, inf_.EndPosition);
+                    else
+                        p = new InPort(dp, inf_.Name, inf_.Type.Width, inf_.Type.Signed, inf_.PortPosition, inf_.StartPosition, inf_.EndPosition);
+
+                    // A port name clashing with any existing port, signal or register is reported
+                    // and the new port is dropped; the first definition wins.
+                    if (dp.OutPorts.ContainsKey(inf_.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.OutPorts[inf_.Name], dp));
+                    else if (dp.InPorts.ContainsKey(inf_.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.InPorts[inf_.Name], dp));
+                    else if (dp.Signals.ContainsKey(inf_.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Signals[inf_.Name], dp));
+                    else if (dp.Registers.ContainsKey(inf_.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Registers[inf_.Name], dp));
+                    else
+                    {
+                        if (inf_.InPort)
+                            dp.InPorts.Add(inf_.Name, (InPort)p);
+                        else
+                            dp.OutPorts.Add(inf_.Name, (OutPort)p);
+
+                        // The counter only counts ports that were added and is not read
+                        // afterwards.
+                        i++;
+                    }
+                }
+                
+                t.Accept(Token.RightParenthesis, follow);
+            }
+            else
+            {
+                // Nothing Is Good
+            }
+            
+            ParserDebug.WriteLine("Leaving 'ParseDatapathIo'", ConsoleColor.Yellow);
+        }
+    }
+}

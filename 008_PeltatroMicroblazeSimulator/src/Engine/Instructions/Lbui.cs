@@ -1,0 +1,37 @@
+namespace Peltatro.Microblaze.Simulator.Engine.Instructions
+{
+    /// <summary>
+    /// Load byte unsigned from rA plus the immediate, with imm prefix support.
+    /// </summary>
+    public class Lbui : Instruction
+    {
+        public override int CycleCount
+        {
+            get
+            {
+                return 1;
+            }
+        }
+
+        public Lbui(uint address, uint value)
+            : base(address, value)
+        {
+        }
+
+        public override void Execute(Core core)
+        {
+            uint address = core.ReadRegister(SourceRegisterA) + GetImmediateValue(core);
+            uint value = core.MemorySpace.ReadWord(address);
+
+            // Only the top byte of the word read at that address is kept, zero-extended into rD.
+            value >>= 24;
+
+            core.WriteRegister(DestinationRegister, value, Address);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("lbui r{0}, r{1}, {2}", DestinationRegister, SourceRegisterA, ImmediateValue);
+        }
+    }
+}

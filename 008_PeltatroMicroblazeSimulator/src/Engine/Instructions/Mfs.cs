@@ -1,0 +1,37 @@
+namespace Peltatro.Microblaze.Simulator.Engine.Instructions
+{
+    /// <summary>
+    /// Move from special-purpose register into rD; the register number is the low two bits of the
+    /// word.
+    /// </summary>
+    public class Mfs : Instruction
+    {
+        private uint specialPurposeRegister;
+
+        public override int CycleCount
+        {
+            get
+            {
+                return 1;
+            }
+        }
+
+        public Mfs(uint address, uint value)
+            : base(address, value)
+        {
+            // Only two bits are kept, so the number is always in 0..3.
+            specialPurposeRegister = (value & 0x3);
+        }
+
+        public override void Execute(Core core)
+        {
+            uint value = core.ReadSpecialPurposeRegister(specialPurposeRegister);
+            core.WriteRegister(DestinationRegister, value, Address);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("mfs r{0}, r{1}", DestinationRegister, specialPurposeRegister);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+
+
+namespace Peltatro.Microblaze.Simulator.Engine.Instructions
+{
+  public class Pcmpne: Instruction
+  {
+    /// <summary>
+    /// Create a new instance of Pcmpne instruction.
+    /// </summary>
+    /// <param name="address">address of the instruction</param>
+    /// <param name="value">value of the instruction</param>
+    public Pcmpne(uint address, uint value)
+      : base(address, value)
+    {      
+    }
+
+    /// <summary>
+    /// Every pcmpne reports one cycle regardless of operands.
+    /// </summary>
+    public override int CycleCount
+    {
+      get
+			{
+				//pattern compare is one cycle instruction
+        return 1;
+      }
+    }
+
+    /// <summary>
+    /// Executing this instruction is not supported; this method always throws.
+    /// </summary>
+    /// <param name="core">microblaze core</param>
+    public override void Execute(Core core)
+    {
+      // Decoding succeeds but running the instruction always throws.
+      throw new Exception("The method or operation is not implemented.");
+    }
+
+    /// <summary>
+    /// return the string format mnemonic for this instruction.
+    /// </summary>
+    /// <returns>instruction mnemonic(ano operand) as string</returns>
+    public override string ToString()
+    {
+      // Prints the destination and both source register numbers in that order.
+      return string.Format("pcmpne r{0}, r{1}, r{2}",
+          DestinationRegister,
+          SourceRegisterA,
+          SourceRegisterB);
+    }
+  }
+}

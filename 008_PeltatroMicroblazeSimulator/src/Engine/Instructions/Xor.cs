@@ -1,0 +1,34 @@
+namespace Peltatro.Microblaze.Simulator.Engine.Instructions
+{
+    /// <summary>
+    /// Register-register exclusive or, rD = rA ^ rB, one cycle.
+    /// </summary>
+    public class Xor : Instruction
+    {
+        public Xor(uint address, uint value)
+            : base(address, value)
+        {
+        }
+
+        public override int CycleCount
+        {
+            get
+            {
+                return 1;
+            }
+        }
+        public override void Execute(Core core)
+        {
+            uint a = core.ReadRegister(SourceRegisterA);
+            uint b = core.ReadRegister(SourceRegisterB);
+
+            // The instruction address is passed along with the register write.
+            core.WriteRegister(DestinationRegister, a ^ b, Address);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("xor r{0}, r{1}, r{2}", DestinationRegister, SourceRegisterA, SourceRegisterB);
+        }
+    }
+}
