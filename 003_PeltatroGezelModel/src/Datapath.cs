@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Peltatro.Gezel.Model.Errors;
-using Peltatro.Gezel.Model.Errors.Datapath;
 
 namespace Peltatro.Gezel.Model
 {

@@ -3,8 +3,6 @@ using Peltatro.Gezel.Model.Errors;
 
 namespace Peltatro.Gezel.Model
 {
-    public delegate void ExpressionDelegate(Expression thisExpression, Expression parentExpression, object parameter);
-
     /// <summary>
     /// Expressions have no parent entity. Width and signedness are computed by each subclass rather
     /// than declared.

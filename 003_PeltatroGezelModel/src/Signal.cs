@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Peltatro.Gezel.Model.Errors;
-using Peltatro.Gezel.Model.Errors.Datapath;
 
 namespace Peltatro.Gezel.Model
 {
