@@ -110,9 +110,7 @@ namespace Peltatro.Microblaze.Simulator.Engine
 		}
 
 		/// <summary>
-		/// R0 always reads as zero and ignores writes. ReadRegister reads the array directly, so it
-		/// returns zero for index 0 only while nothing has written registers[0] through
-		/// WriteRegister.
+		/// R0 always reads as zero and ignores writes; WriteRegister never writes registers[0].
 		/// </summary>
 		public uint R0
 		{
@@ -753,12 +751,12 @@ namespace Peltatro.Microblaze.Simulator.Engine
 		}
 
 		/// <summary>
-		/// Records the value and also the address of the instruction that produced it. Index 0 is
-		/// not filtered here.
+		/// Records the value and also the address of the instruction that produced it. A write to
+		/// register 0 is dropped, so it keeps reading zero.
 		/// </summary>
 		public void WriteRegister(uint register, uint value, uint address)
 		{			
-			registers[register] = value;
+			if (register != 0) registers[register] = value;
 			registerDefinedAddress[register] = address;
 		}
 
@@ -780,15 +778,19 @@ namespace Peltatro.Microblaze.Simulator.Engine
 					throw new NotSupportedException("Cannot write program counter register");
 
 				case 0x0001: // msr
+					msr = value;
 					break;
 
 				case 0x0003: // ear
+					ear = value;
 					break;
 
 				case 0x0005: // esr
+					esr = value;
 					break;
 
 				case 0x0007: // fsr
+					fsr = value;
 					break;
 				default:
 					throw new NotSupportedException("unknown special purpose register");

@@ -37,12 +37,12 @@ namespace Peltatro.Microblaze.Simulator.Engine
             
             if (opCode == 0x21) return new And(address, value);                         //100001
             if (opCode == 0x29) return new Andi(address, value);                        //101001
-            if (opCode == 0x23) return new Andn(address, value);                        //100011
+            if (opCode == 0x23 && ((value >> 10) & 0x01) == 0) return new Andn(address, value); //100011
             if (opCode == 0x2B) return new Andni(address, value);                       //101011
 
             // The branch condition is in the low four bits of the rD field; bit 4 selects the
             // delayed form, which each class decodes for itself.
-            if (opCode == 0x1B)                                                         //011011
+            if (opCode == 0x27)                                                         //100111
             {
                 uint subOpCode = (destinationRegister & 0x0F);
                 if (subOpCode == 0x00) return new Beq(address, value);
@@ -66,11 +66,10 @@ namespace Peltatro.Microblaze.Simulator.Engine
                 return new ErrorInstruction(address, value);
             }
 
-            // For register branches the rB field holds the brk code; for immediate branches the rA
-            // field does.
+            // For register and immediate branches alike the rA field holds the brk code.
             if (opCode == 0x26)                                                         //100110
             {
-                if (sourceRegisterB == 0x0C) return new Brk(address, value);
+                if (sourceRegisterA == 0x0C) return new Brk(address, value);
                 return new Br(address, value);
             }
 
@@ -89,9 +88,8 @@ namespace Peltatro.Microblaze.Simulator.Engine
                 return new ErrorInstruction(address, value);
             }
 
-            // Opcode 0x1B is already taken by the register branches above, so this line and the
-            // Put line below are never reached.
-            if (opCode == 0x1B) return new Get(address, value);                         //011011
+            // Get and put share opcode 0x1B; bit 15 is set for put, which the Put line below returns.
+            if (opCode == 0x1B && (value & 0x8000) == 0) return new Get(address, value); //011011
             if (opCode == 0x12) return new Idiv(address, value);                        //010010
             if (opCode == 0x2C) return new Imm(address, value);                         //101100
 
@@ -135,7 +133,7 @@ namespace Peltatro.Microblaze.Simulator.Engine
                 if (((value >> 10) & 0x01) == 0) return new Xor(address, value);
                 return new Pcmpeq(address, value);
             }
-            // Opcode 0x23 already returned Andn above, so Pcmpne is never produced.
+            // Bit 10 separates andn, returned above, from pcmpne.
             if (opCode == 0x23) return new Pcmpne(address, value);                      //100011
 
             if (opCode == 0x1B) return new Put(address, value);                         //011011
@@ -149,13 +147,12 @@ namespace Peltatro.Microblaze.Simulator.Engine
             }
             if ((opCode & 0x39) == 0x09) return new Rsubi(address, value);              //111001
 
-            // The return kind lives in the rD field. 0x12 is tested twice, so Rted is never
-            // returned.
+            // The return kind lives in the rD field.
             if (opCode == 0x2D)                                                         //101101
             {
                 if (destinationRegister == 0x12) return new Rtbd(address, value);
                 if (destinationRegister == 0x11) return new Rtid(address, value);
-                if (destinationRegister == 0x12) return new Rted(address, value);
+                if (destinationRegister == 0x14) return new Rted(address, value);
                 if (destinationRegister == 0x10) return new Rtsd(address, value);
                 return new ErrorInstruction(address, value);
             }

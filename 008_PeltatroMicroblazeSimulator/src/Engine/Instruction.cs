@@ -171,7 +171,7 @@ namespace Peltatro.Microblaze.Simulator.Engine
             stringBuilder.Append(" ");
 
             // append bits for source register B
-            for (; i >= 10; i--)
+            for (; i > 10; i--)
             {
                 stringBuilder.Append((value >> i) & 0x1);
             }
@@ -208,8 +208,10 @@ namespace Peltatro.Microblaze.Simulator.Engine
         };
         /// <summary>
         /// Cycle cost of the last execution; branch subclasses may return a different value
-        /// depending on whether the branch was taken.
+        /// depending on whether the branch was taken. Not shown in the disassembly grid, where
+        /// it means nothing before execution and ErrorInstruction throws for it.
         /// </summary>
+        [Browsable(false)]
         public abstract int CycleCount
         {
             get;

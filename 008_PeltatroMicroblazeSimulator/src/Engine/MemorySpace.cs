@@ -36,22 +36,21 @@ namespace Peltatro.Microblaze.Simulator.Engine {
         public void Load(byte[] bytes, uint address) {
             var segment = getSegment(address);
             if (segment == null) throw new MemoryException(MemoryException.ErrorType.LoadError);
-            // Because the comparison is >=, a block ending exactly at HighAddress is still
-            // rejected. For a segment 0..0x100, loading 0x10 bytes at 0xF0 fails.
-            if (address + bytes.Length >= segment.HighAddress) throw new MemoryException(MemoryException.ErrorType.LoadError);
+            // HighAddress is exclusive, so a block may end exactly there: for a segment 0..0x100,
+            // 0x10 bytes load at 0xF0.
+            if (address + bytes.Length > segment.HighAddress) throw new MemoryException(MemoryException.ErrorType.LoadError);
 
             for (int i = 0; i < bytes.Length; i++)
                 segment.WriteByte((uint) (address + i), bytes[i]);
         }
 
         /// <summary>
-        /// Throws if either end of the new segment falls inside an existing one.
+        /// Throws if the new segment shares any address with an existing one. Both ranges exclude
+        /// their HighAddress, so adjacent segments do not overlap.
         /// </summary>
         public void RegisterMemorySegment(IMemorySegment segment) {
             foreach (IMemorySegment existingSegment in segments) {
-                // Only the endpoints of the new segment are tested. A new segment that fully
-                // encloses an existing one is therefore not detected.
-                bool overlap = addressInSegment(segment.LowAddress, existingSegment) || addressInSegment(segment.HighAddress, existingSegment);
+                bool overlap = segment.LowAddress < existingSegment.HighAddress && existingSegment.LowAddress < segment.HighAddress;
                 if(overlap) throw new MemoryException(MemoryException.ErrorType.AddressOverlap);
             }
             segments.Add(segment);

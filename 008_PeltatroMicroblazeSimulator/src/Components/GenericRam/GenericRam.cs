@@ -73,9 +73,8 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
       //get the relative address with lower 16 bits.
       uint intAddress = (address - LowAddress);
 			
-			// Reads offsets +2 and +3, while WriteHalfWord writes +0 and +1, so a half-word
-			// written and then read at the same address are different bytes.
-			ushort result = (ushort) (content[intAddress+2] <<8 | content[intAddress+3]);
+			// Big-endian, like WriteHalfWord: the high byte is at the lower address.
+			ushort result = (ushort) (content[intAddress] <<8 | content[intAddress+1]);
 
 			//downsize by 0xffff			
 			return result;

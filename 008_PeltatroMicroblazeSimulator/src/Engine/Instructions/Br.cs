@@ -64,15 +64,15 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
                 || kind == BrInstructionKind.brld;
 
             if (linkInstruction) {
-                // The value saved here depends on the core having already advanced Pc past this
-                // instruction.
-                core.WriteRegister(DestinationRegister, core.Pc, Address); // the PC register already holds the Pc + 4
+                // The Simulator leaves Pc at this instruction while it executes, so the link is
+                // the branch's own address.
+                core.WriteRegister(DestinationRegister, core.Pc, Address);
             }
 
             if (absoluteAddressing) {
                 core.Pc = core.ReadRegister(SourceRegisterB);
             } else {
-                // The relative target is computed from the already-advanced Pc and wraps modulo
+                // The relative target is computed from the branch's own address and wraps modulo
                 // 2^32.
                 core.Pc = core.Pc + core.ReadRegister(SourceRegisterB);
             }

@@ -22,7 +22,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
         public override void Execute(Core core)
         {
-            throw new Exception("The method or operation is not implemented.");
+            // The link holds the address of the brki itself; the target is absolute.
+            core.WriteRegister(DestinationRegister, core.Pc, Address);
+            core.Pc = GetImmediateValue(core);
+            core.BreakInProgress = true;
         }
 
         public override string ToString()

@@ -21,15 +21,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
 
 			#region PublicConstructors
         /// <summary>
-        /// Bits 11 to 18 select the shift kind. Any other value makes the constructor throw, so an
-        /// unrecognised word never becomes a Bs instance.
+        /// Bits 9 and 10 select the shift kind (bit 10 left, bit 9 arithmetic). Value 3 makes the
+        /// constructor throw, so an unrecognised word never becomes a Bs instance.
         /// </summary>
         public Bs(uint address, uint value)
             : base(address, value) {
-                uint prefix = (value >> 11) & 0xFF;
-                WriteToConsoleAsBinary();
+                uint prefix = (value >> 9) & 0x3;
                 kind =
-                    prefix == 0 ? BsInstructionKind.bsll :
+                    prefix == 0 ? BsInstructionKind.bsrl :
                     prefix == 1 ? BsInstructionKind.bsra :
                     prefix == 2 ? BsInstructionKind.bsll :
                     BsInstructionKind.None;
@@ -39,11 +38,16 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
 			#endregion
 			#region PublicMethods
         /// <summary>
-        /// Executing throws an exception, so a program that reaches this instruction stops the
-        /// simulation.
+        /// Shifts rA by the low 5 bits of rB.
         /// </summary>
         public override void Execute(Core core) {
-            throw new Exception("The method or operation is not implemented.");
+            uint valueA = core.ReadRegister(SourceRegisterA);
+            int sa = (int)(core.ReadRegister(SourceRegisterB) & 0x1F);
+            uint result =
+                kind == BsInstructionKind.bsll ? valueA << sa :
+                kind == BsInstructionKind.bsra ? (uint)((int)valueA >> sa) :
+                valueA >> sa;
+            core.WriteRegister(DestinationRegister, result, Address);
         }
 
         public override string ToString() {

@@ -1,7 +1,7 @@
 namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 {
     /// <summary>
-    /// Barrel shift by immediate; bits 10-11 select the kind at decode time.
+    /// Barrel shift by immediate; bits 9-10 select the kind at decode time.
     /// </summary>
     public class Bsi : Instruction
     {
@@ -27,11 +27,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
             : base(address, value)
         {
             // Value 3 in this field is rejected as an unknown instruction.
-            uint s = (value >> 10) & 0x3;
+            uint s = (value >> 9) & 0x3;
 
             switch (s)
             {
-                case 0: kind = BsiInstructionKind.bsill; break;
+                case 0: kind = BsiInstructionKind.bsirl; break;
                 case 1: kind = BsiInstructionKind.bsira; break;
                 case 2: kind = BsiInstructionKind.bsill; break;
                 default: kind = BsiInstructionKind.None; break;
@@ -42,37 +42,33 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
         public override void Execute(Core core)
         {
-            bool logical = kind == BsiInstructionKind.bsill;
+            bool left = kind == BsiInstructionKind.bsill;
             bool arithmetic = kind == BsiInstructionKind.bsira;
 
-            // The shift amount is taken from the core's imm prefix value.
-            int sa = core.ImmediateValue;
+            // The shift amount is the low 5 bits of the word.
+            int sa = (int)(Value & 0x1F);
 
             uint valueA = core.ReadRegister(SourceRegisterA);
             uint result = 0;
 
-            if (logical)
+            if (left)
             {
+                result = (valueA << sa);
             }
             else if (arithmetic)
             {
-                if (sa != 0)
-                {
-                }
-                else
-                {
-                    result = valueA;
-                }
+                result = (uint)((int)valueA >> sa);
             }
             else
             {
                 result = (valueA >> sa);
             }
+            core.WriteRegister(DestinationRegister, result, Address);
         }
 
         public override string ToString()
         {
-            return string.Format("{0} r{1}, r{2}, r{3}", kind, DestinationRegister, SourceRegisterA, SourceRegisterB);
+            return string.Format("{0} r{1}, r{2}, {3}", kind, DestinationRegister, SourceRegisterA, Value & 0x1F);
         }
     }
 }

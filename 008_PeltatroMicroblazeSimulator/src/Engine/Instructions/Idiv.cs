@@ -27,10 +27,19 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
 			#endregion
 			#region PublicMethods
         /// <summary>
-        /// Executing throws an exception, so division stops the simulation.
+        /// rD = rB / rA. Division by zero gives 0 and sets the division-by-zero flag.
         /// </summary>
         public override void Execute(Core core) {
-            throw new Exception("The method or operation is not implemented.");
+            uint srcA = core.ReadRegister(SourceRegisterA);
+            uint srcB = core.ReadRegister(SourceRegisterB);
+            uint result = 0;
+
+            if (srcA == 0) core.DivisionByZero = true;
+            else if (kind == IdivInstructionKind.idivu) result = srcB / srcA;
+            // Divided as long, so -2^31 / -1 wraps to -2^31 instead of throwing.
+            else result = (uint)((long)(int)srcB / (int)srcA);
+
+            core.WriteRegister(DestinationRegister, result, Address);
         }
 
         public override string ToString() {

@@ -21,10 +21,8 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
         public override void Execute(Core core)
         {
             uint address = core.ReadRegister(SourceRegisterA) + GetImmediateValue(core);
-            uint value = core.MemorySpace.ReadWord(address);
-
-            // Only the top byte of the word read at that address is kept, zero-extended into rD.
-            value >>= 24;
+            // The byte is zero-extended into rD.
+            uint value = core.MemorySpace.ReadByte(address);
 
             core.WriteRegister(DestinationRegister, value, Address);
         }

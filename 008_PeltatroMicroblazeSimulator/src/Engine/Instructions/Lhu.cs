@@ -25,10 +25,8 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
             // Clearing bit 0 aligns the address to a halfword.
             address = address & 0xFFFFFFFE;
 
-            uint value = core.MemorySpace.ReadWord(address);
-
-            // Only the upper 16 bits of the word read at that address are kept, zero-extended.
-            value >>= 16;
+            // The halfword is zero-extended into rD.
+            uint value = core.MemorySpace.ReadHalfword(address);
 
             core.WriteRegister(DestinationRegister, value, Address);
         }

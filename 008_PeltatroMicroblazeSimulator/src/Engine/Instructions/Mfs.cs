@@ -1,7 +1,7 @@
 namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 {
     /// <summary>
-    /// Move from special-purpose register into rD; the register number is the low two bits of the
+    /// Move from special-purpose register into rD; the register number is the low 14 bits of the
     /// word.
     /// </summary>
     public class Mfs : Instruction
@@ -19,8 +19,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
         public Mfs(uint address, uint value)
             : base(address, value)
         {
-            // Only two bits are kept, so the number is always in 0..3.
-            specialPurposeRegister = (value & 0x3);
+            specialPurposeRegister = (value & 0x3FFF);
         }
 
         public override void Execute(Core core)

@@ -17,9 +17,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
 		}
 
+		/// <summary>
+		/// rD receives the old msr, then the bits of the 15-bit immediate are cleared in msr.
+		/// </summary>
 		public override void Execute(Core core)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			uint msr = core.Msr;
+			core.WriteRegister(DestinationRegister, msr, Address);
+			core.Msr = msr & ~(Value & 0x7FFF);
 		}
 
 		public override string ToString()

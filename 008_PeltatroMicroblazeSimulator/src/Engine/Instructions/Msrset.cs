@@ -31,14 +31,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     }
 
     /// <summary>
-    /// Executing msrset is not supported; this method always throws.
+    /// rD receives the old msr, then the bits of the 15-bit immediate are set in msr.
     /// </summary>
     /// <param name="core">microblaze core object</param>
     public override void Execute(Core core)
     {
-      // Decoding succeeds but running the instruction always throws, so a program that reaches
-      // msrset stops the simulation here.
-      throw new Exception("The method or operation is not implemented.");
+      uint msr = core.Msr;
+      core.WriteRegister(DestinationRegister, msr, Address);
+      core.Msr = msr | (Value & 0x7FFF);
     }
 
     /// <summary>

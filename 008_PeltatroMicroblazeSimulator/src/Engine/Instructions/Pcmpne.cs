@@ -28,13 +28,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     }
 
     /// <summary>
-    /// Executing this instruction is not supported; this method always throws.
+    /// rD is 1 when rA and rB differ and 0 when they are equal.
     /// </summary>
     /// <param name="core">microblaze core</param>
     public override void Execute(Core core)
     {
-      // Decoding succeeds but running the instruction always throws.
-      throw new Exception("The method or operation is not implemented.");
+      uint srcA = core.ReadRegister(SourceRegisterA);
+      uint srcB = core.ReadRegister(SourceRegisterB);
+      core.WriteRegister(DestinationRegister, (uint)(srcA != srcB ? 1 : 0), Address);
     }
 
     /// <summary>

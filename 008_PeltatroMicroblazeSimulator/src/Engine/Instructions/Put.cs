@@ -80,10 +80,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//17:16:15:14:
 			uint type = value & (uint)0xF000;
 			
-			kind = type == 0x0?					PutInstructionKind.put:
-						 type == 0x4000 ?		PutInstructionKind.nput:
-						 type == 0x2000 ?		PutInstructionKind.cput:
-						 type == 0x6000 ?		PutInstructionKind.ncput:
+			// Bit 15 (0x8000) is set in every put; it is what tells put from get.
+			kind = type == 0x8000 ?		PutInstructionKind.put:
+						 type == 0xC000 ?		PutInstructionKind.nput:
+						 type == 0xA000 ?		PutInstructionKind.cput:
+						 type == 0xE000 ?		PutInstructionKind.ncput:
 						 PutInstructionKind.None;
     
 			// A rejected type throws during decode, before Execute can run.

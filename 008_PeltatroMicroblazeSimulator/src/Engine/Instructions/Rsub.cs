@@ -72,20 +72,20 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 										 kind == RsubInstructionKind.rsubkc;
 
 			//read Ra
-			int  ra = (int)core.ReadRegister(SourceRegisterA);
+			uint ra = core.ReadRegister(SourceRegisterA);
 			//read Rb
-			int  rb = (int)core.ReadRegister(SourceRegisterB);
+			uint rb = core.ReadRegister(SourceRegisterB);
 
 			//get the carry if we are intereted in it.
 			uint carry = (uint)(core.ArithmeticCarry ? 1: 0);
 
 			//get bit complement of RA
-			long Na    = (long)~ra;
+			ulong Na    = (ulong)~ra;
 
-			//get the result into long so that overflow can be detected.
+			//get the result into ulong so that the carry out can be detected.
 
 			//Add without carry in case
-			long result = (!isRdSet) ? (rb + (Na + 1)) : 
+			ulong result = (!isRdSet) ? (rb + (Na + 1)) : 
 														 (rb + (Na + carry));
 
 			//calculate the carry out   (overflow occured)
@@ -94,8 +94,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//set the carry flag
 			if (!noRdSet)
 			{		
-				// With these signed operands the long sum stays near the int range, so the
-				// comparison with uint.MaxValue decides the carry here.
+				// The unsigned sum passes uint.MaxValue exactly when there is a carry out.
 				core.ArithmeticCarry = (result > uint.MaxValue);
 			}
 		}

@@ -15,8 +15,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
         public override void Execute(Core core)
         {
-            // Calling Execute always throws, so a program that reaches rtbd stops here.
-            throw new Exception("The method or operation is not implemented.");
+            // The return from break goes to rA plus the immediate and ends the break; the
+            // instruction after rtbd still runs before control reaches the target.
+            core.Pc = core.ReadRegister(SourceRegisterA) + GetImmediateValue(core);
+            core.BreakInProgress = false;
+            core.DelayedBranchActive = true;
         }
 
         public override string ToString()

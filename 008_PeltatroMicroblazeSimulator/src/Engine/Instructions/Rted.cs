@@ -18,13 +18,17 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     }
 
     /// <summary>
-    /// Executing this instruction is not supported; this method always throws.
+    /// Return from exception to rA plus the immediate, delayed: exceptions are enabled again,
+    /// the exception in progress ends and esr is cleared.
     /// </summary>
     /// <param name="core"></param>
     public override void Execute(Core core)
     {
-      // Decoding succeeds but running the instruction always throws.
-      throw new Exception("The method or operation is not implemented.");
+      core.Pc = core.ReadRegister(SourceRegisterA) + GetImmediateValue(core);
+      core.ExceptionEnable = true;
+      core.ExceptionInProgress = false;
+      core.Esr = 0;
+      core.DelayedBranchActive = true;
     }
 
     /// <summary>

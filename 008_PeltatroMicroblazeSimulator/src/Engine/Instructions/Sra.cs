@@ -17,14 +17,13 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
         public override void Execute(Core core)
         {
-            // value is unsigned, so the shift brings in a zero at the top rather than copying the
-            // sign bit.
+            // The shift is done on the signed value, so the sign bit is copied in at the top.
             uint value = core.ReadRegister(SourceRegisterA);
-            uint result = value >> 0x01;
+            uint result = (uint)((int)value >> 0x01);
             core.WriteRegister(DestinationRegister, result, Address);
 
-            // The carry comes from testing bits 28 to 30 of the source against mask 0x70000000.
-            if ((value & 0x70000000) != 0)          //01110000000000000000000000000000
+            // The bit shifted out becomes the carry.
+            if ((value & 0x01) != 0)
                 core.ArithmeticCarry = true;
             else
                 core.ArithmeticCarry = false;

@@ -18,10 +18,9 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
 
 			#region PublicMethods
         /// <summary>
-        /// Executing throws an exception, so the simulation stops at wdc.
+        /// No data cache is modelled, so invalidating a cache line does nothing.
         /// </summary>
         public override void Execute(Core core) {
-            throw new Exception("The method or operation is not implemented.");
         }
 
         public override string ToString() {

@@ -21,13 +21,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     }
 
     /// <summary>
-    /// Executing this instruction is not supported; this method always throws.
+    /// No instruction cache is modelled, so invalidating a cache line does nothing.
     /// </summary>
     /// <param name="core"></param>
     public override void Execute(Core core)
     {
-      // Decoding succeeds but running the instruction always throws.
-      throw new Exception("The method or operation is not implemented.");
     }
 
     /// <summary>

@@ -136,8 +136,9 @@ namespace Peltatro.Microblaze.Elf {
             // pay attention not to disrupt other file pointer positions
             long pointerBefore = ElfFile.Reader.BaseStream.Position;
             ElfFile.Reader.BaseStream.Seek(this.sh_offset, System.IO.SeekOrigin.Begin);
-            // The size is cast to int, so sizes above int.MaxValue become negative.
-            content = ElfFile.Reader.ReadBytes((int) sh_size);
+            // The size is cast to int, so sizes above int.MaxValue become negative. A NOBITS
+            // section (.bss) has no bytes in the file.
+            content = (sh_type == Sh_Type.SHT_NOBITS) ? new byte[0] : ElfFile.Reader.ReadBytes((int) sh_size);
             ElfFile.Reader.BaseStream.Seek(pointerBefore, System.IO.SeekOrigin.Begin);
 
         }
