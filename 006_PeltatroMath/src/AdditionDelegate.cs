@@ -81,7 +81,8 @@ namespace Peltatro.Math
         }
 
         /// <summary>
-        /// Widens the word to 64 bits so that adding two words and a carry cannot lose the top bit.
+        /// Widens the word to 64 bits without sign extension so that adding two words and a carry
+        /// cannot lose the top bit.
         /// For example, 0xFFFFFFFF + 0xFFFFFFFF + 1 = 0x1FFFFFFFF.
         /// </summary>
         private void EmitLoadParameter1EntryOnStack(ILGenerator il, int position)
@@ -89,11 +90,16 @@ namespace Peltatro.Math
             il.Emit(OpCodes.Ldarg_1);
             EmitIndexPosition(il, position);
             il.Emit(OpCodes.Ldelem_U4);
-            il.Emit(OpCodes.Conv_I8);
+            il.Emit(OpCodes.Conv_U8);
         }
 
+        /// <summary>
+        /// Parks the 32-bit value on top of the stack in local 2, because stelem needs the array
+        /// and index below the value.
+        /// </summary>
         private void EmitStoreTopOfStackToResultEntry(ILGenerator il, int position)
         {
+            il.Emit(OpCodes.Stloc_2);
             il.Emit(OpCodes.Ldarg_0);
             EmitIndexPosition(il, position);
             il.Emit(OpCodes.Ldloc_2);
@@ -106,7 +112,7 @@ namespace Peltatro.Math
             il.Emit(OpCodes.Ldarg_2);
             EmitIndexPosition(il, position);
             il.Emit(OpCodes.Ldelem_U4);
-            il.Emit(OpCodes.Conv_I8);
+            il.Emit(OpCodes.Conv_U8);
         }
 
         /// <summary>
@@ -124,12 +130,11 @@ namespace Peltatro.Math
             // The 64-bit sum is kept on the stack because it is needed twice: once truncated for
             // the result word and once shifted for the carry.
             il.Emit(OpCodes.Dup);                                      //Stack = [p1[Position]+p2[POsition]+CarryBit] = | T | T
-            il.Emit(OpCodes.Stloc_2);                                  //Stack = [p1[Position]+p2[POsition]+CarryBit] = | T
-            il.Emit(OpCodes.Conv_U4);                                  //Stack = [p1[Position]+p2[POsition]+CarryBit] = | T_L
+            il.Emit(OpCodes.Conv_U4);                                  //Stack = [p1[Position]+p2[POsition]+CarryBit] = | T | T_L
             EmitStoreTopOfStackToResultEntry(il, position);            //result[Position] = [p1[Position]+p2[POsition]+CarryBit];
             // Shifting the 64-bit sum right by 32 leaves only the bit that overflowed this word.
             // For 0x1FFFFFFFF that gives a carry of 1.
-            il.Emit(OpCodes.Ldc_I4_S, 32);                             //Stack = [32] =                        | T | 32
+            il.Emit(OpCodes.Ldc_I4_S, (sbyte)32);                      //Stack = [32] =                        | T | 32
             il.Emit(OpCodes.Shr);                                      //Stack = [p1[Position]+p2[POsition]+CarryBit] >> 32 = | T_H
             il.Emit(OpCodes.Conv_U4);                                  //Stack = [p1[Position]+p2[POsition]+CarryBit] >> 32 = | T_H_Trunc
             il.Emit(OpCodes.Stloc_1);                                  //CarryBit = [p1[Position]+p2[POsition]+CarryBit] >> 32
@@ -149,7 +154,7 @@ namespace Peltatro.Math
             il.Emit(OpCodes.Dup);                                                   //Stack = [p1[Position]+CarryBit] =     | T | T
             il.Emit(OpCodes.Conv_U4);                                               //Stack = [p1[Position]+CarryBit] =     | T | T_L
             EmitStoreTopOfStackToResultEntry(il, position);                         //result[Position] = [p1[Position]+CarryBit];
-            il.Emit(OpCodes.Ldc_I4_S, 32);                                          //Stack = [32] =                        | T | 32
+            il.Emit(OpCodes.Ldc_I4_S, (sbyte)32);                                   //Stack = [32] =                        | T | 32
             il.Emit(OpCodes.Shr);                                                   //Stack = [p1[Position]+CarryBit] >> 32 = | T_H
             il.Emit(OpCodes.Conv_U4);                                               //Stack = [p1[Position]+CarryBit] >> 32 = | T_H_Trunt
             il.Emit(OpCodes.Stloc_1);                                               //Carry = [p1[Position]+CarryBit] >> 32
@@ -169,7 +174,7 @@ namespace Peltatro.Math
             il.Emit(OpCodes.Dup);                                                   //Stack = [p2[Position]+CarryBit] =     | T | T
             il.Emit(OpCodes.Conv_U4);                                               //Stack = [p2[Position]+CarryBit] =     | T | T_L
             EmitStoreTopOfStackToResultEntry(il, position);                         //result[Position] = [p2[Position]+CarryBit];
-            il.Emit(OpCodes.Ldc_I4_S, 32);                                          //Stack = [32] =                        | T | 32
+            il.Emit(OpCodes.Ldc_I4_S, (sbyte)32);                                   //Stack = [32] =                        | T | 32
             il.Emit(OpCodes.Shr);                                                   //Stack = [p2[Position]+CarryBit] >> 32 = | T_H
             il.Emit(OpCodes.Conv_U4);                                               //Stack = [p2[Position]+CarryBit] >> 32 = | T_H_Trunt
             il.Emit(OpCodes.Stloc_1);                                               //Carry = [p2[Position]+CarryBit] >> 32

@@ -293,8 +293,8 @@ namespace Peltatro.Math
 		/// <param name="value"></param>
 		public void Assign(int value)
 		{
-			// Only the lowest word is written. In the constructors the higher words start out
-			// zero.
+			// The higher words are cleared first, so no old value is left in them.
+			Array.Clear(content, 0, content.Length);
 			content[0] = (uint)value;
 
 			if (signed)
@@ -330,6 +330,7 @@ namespace Peltatro.Math
 		/// <param name="value"></param>
 		public void Assign(long value)
 		{
+			Array.Clear(content, 0, content.Length);
 			content[0] = (uint)value;
 
 			// Copy bits beyond 32 if they exist and the width is large enough
@@ -413,6 +414,12 @@ namespace Peltatro.Math
 			// Do the negation
 			if (negative)
 				Negate(ref content, content);
+
+			// Bits above the width are copies of the sign bit, or zero if this number is unsigned
+			if (signed)
+				SignExtend(width - 1);
+			else if (width % BASE_TYPE_BITS != 0)
+				content[content.Length - 1] &= bitMasks[width % BASE_TYPE_BITS];
 		}
 
 		/// <summary>
@@ -529,6 +536,12 @@ namespace Peltatro.Math
 			if(aNegative ^ bNegative)
 				Negate(ref result.content, result.content);
 
+			// Bits above the result's width are copies of its sign bit, or zero if it is unsigned
+			if (result.signed)
+				result.SignExtend(result.width - 1);
+			else if (result.width % BASE_TYPE_BITS != 0)
+				result.content[result.content.Length - 1] &= bitMasks[result.width % BASE_TYPE_BITS];
+
 			return result;
 		}
 
@@ -583,6 +596,10 @@ namespace Peltatro.Math
 			else
 				bTemp = b.content;
 
+			// The algorithm follows the divisor's significant words, not its array length
+			while (bTemp[bTemp.Length - 1] == 0)
+				Array.Resize(ref bTemp, bTemp.Length - 1);
+
 			// Ignore the remainder for '/' operator
 			if (bTemp.Length == 1)
 			{
@@ -592,14 +609,23 @@ namespace Peltatro.Math
 			}
 			else
 			{
-				uint[] remainder = null;
+				uint[] remainder = null, quotient = null;
 
-				Divide(ref result.content, ref remainder, aTemp, bTemp);
+				// The quotient's array follows a's length, so it is copied into the result's own words
+				Divide(ref quotient, ref remainder, aTemp, bTemp);
+				Array.Clear(result.content, 0, result.content.Length);
+				Array.Copy(quotient, result.content, System.Math.Min(quotient.Length, result.content.Length));
 			}
 
 			// If one, but not both of the numbers were negative, the product will be negative
 			if (aNegative ^ bNegative)
 				Negate(ref result.content, result.content);
+
+			// Bits above the result's width are copies of its sign bit, or zero if it is unsigned
+			if (result.signed)
+				result.SignExtend(result.width - 1);
+			else if (result.width % BASE_TYPE_BITS != 0)
+				result.content[result.content.Length - 1] &= bitMasks[result.width % BASE_TYPE_BITS];
 
 			return result;
 		}
@@ -655,14 +681,19 @@ namespace Peltatro.Math
 			else
 				bTemp = b.content;
 
+			// The algorithm follows the divisor's significant words, not its array length
+			while (bTemp[bTemp.Length - 1] == 0)
+				Array.Resize(ref bTemp, bTemp.Length - 1);
+
 			#endregion
 
 			// Only returns the remainder
+			uint[] remainder = new uint[1];
+
 			if (bTemp.Length == 1)
 			{
-				// A one-word divisor only needs the running remainder, which is written to the
-				// lowest result word.
-				Mod(ref result.content[0], aTemp, bTemp[0]);
+				// A one-word divisor only needs the running remainder.
+				Mod(ref remainder[0], aTemp, bTemp[0]);
 			}
 			else
 			{
@@ -670,20 +701,29 @@ namespace Peltatro.Math
 				x.signed = negative;
 				x.width = resultWidth;
 
-				// The multi-word division writes the remainder straight into result.content. The
-				// quotient goes into a throwaway value.
-				Divide(ref x.content, ref result.content, aTemp, bTemp);
+				// The quotient goes into a throwaway value.
+				Divide(ref x.content, ref remainder, aTemp, bTemp);
 			}
 
-			// The remainder is computed on magnitudes. It is negated when either operand was
-			// negative, and a negative outcome is then moved by adding the divisor.
-			if (aNegative || b.IsNegative)
+			// The remainder is copied into the result's own words only once a has been read
+			Array.Clear(result.content, 0, result.content.Length);
+			Array.Copy(remainder, result.content, System.Math.Min(remainder.Length, result.content.Length));
+
+			// The remainder is computed on magnitudes. It takes a's sign, and a non-zero remainder
+			// of operands with different signs is then moved by adding the divisor.
+			if (aNegative)
 				Negate(ref result.content, result.content);
 
-			if(result.IsNegative)
+			if(aNegative != bNegative && !IsZero(remainder))
 			{
 				Add(ref result, result, b);
 			}
+
+			// Bits above the result's width are copies of its sign bit, or zero if it is unsigned
+			if (result.signed)
+				result.SignExtend(result.width - 1);
+			else if (result.width % BASE_TYPE_BITS != 0)
+				result.content[result.content.Length - 1] &= bitMasks[result.width % BASE_TYPE_BITS];
 
 			return result;
 		}
@@ -845,8 +885,8 @@ namespace Peltatro.Math
 		/// <returns></returns>
 		public static Integer operator |(Integer a, Integer b)
 		{
-			// Unlike &, the results of | and ^ are signed only when both operands are signed.
-			Integer result = new Integer(System.Math.Max(a.Width, b.Width), a.signed && b.signed);
+			// Like &, the results of | and ^ are signed when either operand is signed.
+			Integer result = new Integer(System.Math.Max(a.Width, b.Width), a.signed || b.signed);
 
 			BitwiseOr(ref result, a, b);
 
@@ -861,7 +901,7 @@ namespace Peltatro.Math
 		/// <returns></returns>
 		public static Integer operator ^(Integer a, Integer b)
 		{
-			Integer result = new Integer(System.Math.Max(a.Width, b.Width), a.signed && b.signed);
+			Integer result = new Integer(System.Math.Max(a.Width, b.Width), a.signed || b.signed);
 
 			BitwiseXor(ref result, a, b);
 
@@ -994,8 +1034,10 @@ namespace Peltatro.Math
 
 			Negate(ref result.content, a.content);
 
-			// Only the bits above the width are masked here, even for signed results.
-			if (result.width % BASE_TYPE_BITS != 0)
+			// Bits above the width are copies of the sign bit for a signed result, else zero.
+			if (result.signed)
+				result.SignExtend(result.width - 1);
+			else if (result.width % BASE_TYPE_BITS != 0)
 				result.content[result.content.Length - 1] &= bitMasks[result.width % BASE_TYPE_BITS];
 		}
 
@@ -1060,10 +1102,10 @@ namespace Peltatro.Math
 
 			int j;
 
-			// Go down to the length of the longer and check if the values are valid
+			// A non-zero word above the shorter value's length makes the longer value the greater one
 			for (j = greater.Length - 1; j >= smaller.Length; j--)
 				if (greater[j] != 0)
-					return false;
+					return (greater == a);
 
 			// Compare digit by digit starting from the most significant
 			for (; j >= 0; j--)
@@ -1306,6 +1348,10 @@ namespace Peltatro.Math
 			uint carry = 0;
 			long lb;
 
+			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
+			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
+			long bFill = bIsSigned && (b[b.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
+
 			// Pad the smaller number with upper 0 bits or 1 bits if the number is negative
 			if (a.Length <= b.Length)
 			{
@@ -1357,9 +1403,13 @@ namespace Peltatro.Math
 					}
 
 					// If we still have space in the resulting number, place our carry in it
-					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte
-					if (i < result.Length)
-						result[i] = carry;
+					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
+					for (; i < result.Length; i++)
+					{
+						lb = aFill + bFill + carry;
+						carry = (uint)(lb >> 32);
+						result[i] = (uint)lb;
+					}
 				}
 				// [########][########][########]
 				// [########################][########]
@@ -1376,7 +1426,7 @@ namespace Peltatro.Math
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)carry + (long)b[i];
+						lb = (long)carry + (long)b[i] + aFill;
 						carry = (uint)(lb >> 32);
 						result[i] = (uint)lb;
 					}
@@ -1430,9 +1480,13 @@ namespace Peltatro.Math
 					}
 
 					// If we still have space in the resulting number, place our carry in it
-					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte
-					if (i < result.Length)
-						result[i] = carry;
+					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
+					for (; i < result.Length; i++)
+					{
+						lb = aFill + bFill + carry;
+						carry = (uint)(lb >> 32);
+						result[i] = (uint)lb;
+					}
 				}
 				// [########][########][########]
 				// [########################][########]
@@ -1449,7 +1503,7 @@ namespace Peltatro.Math
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + (long)carry;
+						lb = (long)a[i] + (long)carry + bFill;
 						carry = (uint)(lb >> 32);
 						result[i] = (uint)lb;
 					}
@@ -1545,6 +1599,10 @@ namespace Peltatro.Math
 			int carry = 0;
 			long lb;
 
+			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
+			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
+			long bFill = bIsSigned && (b[b.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
+
 			// Pad the smaller number with upper 0 bits or 1 bits if the number is negative
 			if (a.Length <= b.Length)
 			{
@@ -1578,15 +1636,18 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						// Past the end of 'a', its missing words count as zero here, even for a
-						// signed 'a'.
-						lb = (long)carry - (long)b[i];
+						// Past the end of 'a', its missing words are its sign fill.
+						lb = aFill - (long)b[i] + carry;
 						carry = (int)(lb >> 32);
 						result[i] = (uint)lb;
 					}
 
 					for (; i < result.Length; i++)
-						result[i] = (uint)carry;
+					{
+						lb = aFill - bFill + carry;
+						carry = (int)(lb >> 32);
+						result[i] = (uint)lb;
+					}
 				}
 				// [########][########][########]
 				// [########################][########]
@@ -1603,7 +1664,7 @@ namespace Peltatro.Math
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)carry - (long)b[i];
+						lb = aFill - (long)b[i] + carry;
 						carry = (int)(lb >> 32);
 						result[i] = (uint)lb;
 					}
@@ -1659,7 +1720,11 @@ namespace Peltatro.Math
 					}
 
 					for (; i < result.Length; i++)
-						result[i] = (uint)carry;
+					{
+						lb = aFill - bFill + carry;
+						carry = (int)(lb >> 32);
+						result[i] = (uint)lb;
+					}
 				}
 				// [########][########][########]
 				// [########################][########]
@@ -1676,7 +1741,7 @@ namespace Peltatro.Math
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + carry;
+						lb = (long)a[i] - bFill + carry;
 						carry = (int)(lb >> 32);
 						result[i] = (uint)lb;
 					}
@@ -1718,8 +1783,11 @@ namespace Peltatro.Math
 					result[i] = (uint)temp;
 			}
 
-			// The carry out of the top word is dropped. For example, 0x80000000 * 10 in one word
-			// leaves 0 and loses the carry of 5.
+			// The carry out of the top word goes to the next word if there is one. Otherwise it is
+			// dropped: 0x80000000 * 10 in one word leaves 0 and loses the carry of 5.
+			if (a.Length < result.Length)
+				result[a.Length] = carry;
+
 			r = result;
 		}
 
@@ -1737,10 +1805,14 @@ namespace Peltatro.Math
 				result = new uint[System.Math.Max(a.Length, b.Length)];
 			else if (result == a || result == b)
 				result = new uint[result.Length];
-
-			uint lower = 0;
+			else
+				Array.Clear(result, 0, result.Length);
 
 			for (int i = 0; i < a.Length; i++)
+			{
+				// Each row's carry starts at 0 and ends in the word above the row
+				uint lower = 0;
+
 				for (int j = 0; j < b.Length; j++)
 					if(j + i < result.Length)
 					{
@@ -1748,6 +1820,10 @@ namespace Peltatro.Math
 						lower = (uint)(temp >> 32);
 						result[i + j] = (uint)temp;
 					}
+
+				if (i + b.Length < result.Length)
+					result[i + b.Length] = lower;
+			}
 		}
 
 		// Note:	I found it a tad difficult and confusing to debug my implementation of the algorithm for arbitrary
@@ -1777,10 +1853,10 @@ namespace Peltatro.Math
 			ulong temp = 0;
 			remainder = 0;
 
-			// Iterate through the array
-			for (int i = System.Math.Min(a.Length, r.Length) - 1; i >= 0;i--)
+			// Iterate through the array; words of r above a's length get a quotient of 0
+			for (int i = System.Math.Max(a.Length, r.Length) - 1; i >= 0;i--)
 			{
-				temp = ((ulong)remainder << 32) + a[i];
+				temp = ((ulong)remainder << 32) + (i < a.Length ? a[i] : 0);
 
 				/**
 				 * NOTE:	A relevant PDF on Google describes a "word-by-word"
@@ -1790,7 +1866,8 @@ namespace Peltatro.Math
 				 */
 
 				remainder = (uint)(temp % b);
-				r[i] = (uint)(temp / b);
+				if (i < r.Length)
+					r[i] = (uint)(temp / b);
 			}
 		}
 
@@ -1805,6 +1882,7 @@ namespace Peltatro.Math
 		public static void Mod(ref uint remainder, uint[] a, uint b)
 		{
 			ulong temp = 0;
+			remainder = 0;
 
 			// Iterate through the array
 			for (int i = a.Length - 1; i >= 0; i--)
@@ -1820,11 +1898,15 @@ namespace Peltatro.Math
 		// http://sacado.sandia.gov/SIEPDocs/SIEP_Multi-Precision_Arithmetic.pdf
 		public static void Divide(ref uint[] result, ref uint[] remainder, uint[] a, uint[] b)
 		{
+			// A dividend shorter than the divisor is padded with zero words (quotient 0, remainder a)
+			if (a.Length < b.Length)
+				Array.Resize(ref a, b.Length);
+
 			// Quotient
 			uint[] quotient = new uint[a.Length];
 
 			// Each digit in the solution operates on 2 maximum sized words of memory
-			uint d = (uint)(0x100000000 / (b[b.Length - 1] + 1));
+			uint d = (uint)(0x100000000 / ((ulong)b[b.Length - 1] + 1));
 			
 			/*
 			 * STEP D1: Normalize
@@ -1899,9 +1981,9 @@ namespace Peltatro.Math
 					// giving us room to check for more significant bit overlaps without using any branching instructions
 					Multiply(ref r2_times_b2, qv, B[n-2]);
 					
-					// An estimate of 2^32 does not fit in one word, so it is always lowered by
+					// An estimate of 2^32 or more does not fit in one word, so it is always lowered by
 					// one.
-					if (qhat == 0x0100000000 || IsGreater(r2_times_b2, qv_plus_dq))
+					if (qhat >= 0x0100000000 || IsGreater(r2_times_b2, qv_plus_dq))
 					{
 						qhat -= 0x01;
 
@@ -1932,10 +2014,10 @@ namespace Peltatro.Math
 				{
 					Subtract(ref dividend, dividend, qhat_times_B);
 
-					quotient[j] = A[0];
-					quotient[j]--;
+					// qhat was one too many: the divisor is added back to this part of the dividend
+					quotient[j] = (uint)qhat - 1;
 
-					Add(ref A, A, false, B, false);
+					Add(ref dividend, dividend, false, B, false);
 				}
 				else
 				{
@@ -1943,7 +2025,7 @@ namespace Peltatro.Math
 
 					Subtract(ref dividend, dividend, qhat_times_B);
 
-					quotient[j] = qv[0];
+					quotient[j] = (uint)qhat;
 				}
 
 				for (int i = 0; i < n + 1; i++)
@@ -1979,8 +2061,8 @@ namespace Peltatro.Math
 
 			Array.Copy(a.content, 0, result.content, 0, a.content.Length - 1);
 
-			// Overlap bits that didn't fit.
-			result.content[a.content.Length - 1] |= a.content[a.content.Length - 1];
+			// Overlap bits that didn't fit, without a's sign fill above its width.
+			result.content[a.content.Length - 1] |= a.content[a.content.Length - 1] & bitMasks[(a.width - 1) % BASE_TYPE_BITS + 1];
 			int remainder = result.width % BASE_TYPE_BITS;
 
 			if (!result.signed)
@@ -2067,37 +2149,30 @@ namespace Peltatro.Math
 		}
 
 		/// <summary>
+		/// Returns word 'index' of x with the bits above x's width filled with its sign bit (with
+		/// zeros if x is unsigned), whatever x holds there and however long its array is.
+		/// </summary>
+		private static uint ExtendedWord(Integer x, int index)
+		{
+			int top = (x.width - 1) / BASE_TYPE_BITS;
+			uint fill = x.IsNegative ? BASE_MAX_VALUE : 0;
+			uint mask = bitMasks[(x.width - 1) % BASE_TYPE_BITS + 1];
+
+			if (index < top)
+				return x.content[index];
+
+			return index > top ? fill : (x.content[top] & mask) | (fill & ~mask);
+		}
+
+		/// <summary>
 		/// Place a bitwise or of a and b in r.
 		/// </summary>
 		private static void BitwiseOr(ref Integer result, Integer a, Integer b)
 		{
-			uint[] smaller = a.content.Length < b.content.Length ? a.content : b.content;
-			uint[] larger = a.content.Length < b.content.Length ? b.content : a.content;
-
-			// Temporarily backup the MSB of the content arrays
-			uint msbA = a.content[a.content.Length - 1];
-			uint msbB = b.content[b.content.Length - 1];
-
-			//City block masking (clear all bits beyond the width of the integer)
-			if(a.width % BASE_TYPE_BITS != 0)
-				a.content[a.content.Length - 1] &= bitMasks[a.width % BASE_TYPE_BITS];
-
-			if (b.width % BASE_TYPE_BITS != 0)
-				b.content[b.content.Length - 1] &= bitMasks[b.width % BASE_TYPE_BITS];
-
-			int i = 0;
-
-			// Do bitwise or on smaller of the two arrays
-			for (; i < System.Math.Min(smaller.Length, result.content.Length); i++)
-				result.content[i] = smaller[i] | larger[i];
-
-			// Copy rest of the larger array
-			for (; i < System.Math.Min(larger.Length, result.content.Length); i++)
-				result.content[i] = larger[i];
-
-			// Set the sign-bit back to its original position.
-			a.content[a.content.Length - 1] = msbA;
-			b.content[b.content.Length - 1] = msbB;
+			// Do bitwise or word by word over the whole result, each operand sign extended (or
+			// zero extended) from its width
+			for (int i = 0; i < result.content.Length; i++)
+				result.content[i] = ExtendedWord(a, i) | ExtendedWord(b, i);
 
 			// Sign extend or fill the remainder of r's bits
 			int rem = result.width % BASE_TYPE_BITS;
@@ -2113,33 +2188,10 @@ namespace Peltatro.Math
 		/// </summary>
 		private static void BitwiseAnd(ref Integer result, Integer a, Integer b)
 		{
-			uint[] smaller = a.content.Length < b.content.Length ? a.content : b.content;
-			uint[] larger = a.content.Length < b.content.Length ? b.content : a.content;
-
-			// Temporarily backup the MSB of the content arrays
-			uint msbA = a.content[a.content.Length - 1];
-			uint msbB = b.content[b.content.Length - 1];
-
-			//City block masking (clear all bits beyond the width of the integer)
-			if (a.width % BASE_TYPE_BITS != 0)
-				a.content[a.content.Length - 1] &= bitMasks[a.width % BASE_TYPE_BITS];
-
-			if (b.width % BASE_TYPE_BITS != 0)
-				b.content[b.content.Length - 1] &= bitMasks[b.width % BASE_TYPE_BITS];
-
-			int i = 0;
-
-			// Do bitwise and on smaller of the two arrays
-			for (; i < System.Math.Min(smaller.Length, result.content.Length); i++)
-				result.content[i] = smaller[i] & larger[i];
-
-			// Fill the rest of result with leading 0 bits
-			for (; i < System.Math.Min(larger.Length, result.content.Length); i++)
-				result.content[i] = 0;
-
-			// Set the sign-bit back to its original position.
-			a.content[a.content.Length - 1] = msbA;
-			b.content[b.content.Length - 1] = msbB;
+			// Do bitwise and word by word over the whole result, each operand sign extended (or
+			// zero extended) from its width
+			for (int i = 0; i < result.content.Length; i++)
+				result.content[i] = ExtendedWord(a, i) & ExtendedWord(b, i);
 
 			// Sign extend or fill the remainder of r's bits
 			int rem = result.width % BASE_TYPE_BITS;
@@ -2155,33 +2207,10 @@ namespace Peltatro.Math
 		/// </summary>
 		private static void BitwiseXor(ref Integer result, Integer a, Integer b)
 		{
-			uint[] smaller = a.content.Length < b.content.Length ? a.content : b.content;
-			uint[] larger = a.content.Length < b.content.Length ? b.content : a.content;
-
-			// Temporarily backup the MSB of the content arrays
-			uint msbA = a.content[a.content.Length - 1];
-			uint msbB = b.content[b.content.Length - 1];
-
-			//City block masking (clear all bits beyond the width of the integer)
-			if (a.width % BASE_TYPE_BITS != 0)
-				a.content[a.content.Length - 1] &= bitMasks[a.width % BASE_TYPE_BITS];
-
-			if (b.width % BASE_TYPE_BITS != 0)
-				b.content[b.content.Length - 1] &= bitMasks[b.width % BASE_TYPE_BITS];
-
-			int i = 0;
-
-			// Do bitwise xor on smaller of the two arrays
-			for (; i < System.Math.Min(smaller.Length, result.content.Length); i++)
-				result.content[i] = smaller[i] ^ larger[i];
-
-			// Copy rest of the larger array
-			for (; i < System.Math.Min(larger.Length, result.content.Length); i++)
-				result.content[i] = larger[i];
-
-			// Set the sign-bit back to its original position.
-			a.content[a.content.Length - 1] = msbA;
-			b.content[b.content.Length - 1] = msbB;
+			// Do bitwise xor word by word over the whole result, each operand sign extended (or
+			// zero extended) from its width
+			for (int i = 0; i < result.content.Length; i++)
+				result.content[i] = ExtendedWord(a, i) ^ ExtendedWord(b, i);
 
 			// Sign extend or fill the remainder of r's bits
 			int rem = result.width % BASE_TYPE_BITS;
@@ -2199,10 +2228,8 @@ namespace Peltatro.Math
 		/// <param name="a"></param>
 		private static void BitwiseNegate(ref Integer result, Integer a)
 		{
-			int i = 0;
-
-			for (; i < System.Math.Min(result.content.Length, a.content.Length); i++)
-				result.content[i] = ~a.content[i];
+			for (int i = 0; i < result.content.Length; i++)
+				result.content[i] = ~ExtendedWord(a, i);
 
 			// Sign extend or fill the remainder of result's bits
 			int rem = result.width % BASE_TYPE_BITS;
@@ -2267,18 +2294,11 @@ namespace Peltatro.Math
 
 			a.signed = aSigned;
 
-			int i = 0;
-			// The range is masked to rangeWidth bits. For example, bits 4..11 give rangeWidth 8,
-			// which is masked with 0xFF.
-			int upperElementPosition = System.Math.DivRem(rangeWidth, BASE_TYPE_BITS, out i);
-
-			// Mask out the remaining bits
-			if (rangeWidth % BASE_TYPE_BITS != 0)
-				b.content[upperElementPosition] &= bitMasks[i];
-            
-			// The result takes the shifted array itself, so its length follows a's width rather
-			// than result's width.
-			result.content = b.content;
+			// The range is cut to rangeWidth bits. For example, bits 4..11 give rangeWidth 8,
+			// which is masked with 0xFF. The result's own words then take it.
+			Integer range = new Integer(rangeWidth, false);
+			range.ValueCopy(b);
+			result.ValueCopy(range);
 		}
 
 		/// <summary>
@@ -2362,6 +2382,14 @@ namespace Peltatro.Math
 		/// <returns></returns>
 		public static void ShiftLeft(ref Integer result, Integer a, uint value)
 		{
+			// A result wider than a shifts a's value extended to the result's width
+			if (result.width > a.width)
+			{
+				Integer wide = new Integer(result.width, a.signed);
+				wide.ValueCopy(a);
+				a = wide;
+			}
+
 			LeftShift(ref result.content, a, value);
 
 			if (result.signed)
@@ -2384,16 +2412,20 @@ namespace Peltatro.Math
 		/// <param name="array"></param>
 		private static void LeftShift(ref uint[] result, Integer a, uint value)
 		{
+			// Reads come from a copy when result shares a's words; words that no bit of a reaches are zero
+			if (result == a.content)
+				a.content = (uint[])a.content.Clone();
+
+			Array.Clear(result, 0, result.Length);
+
 			if (value == 0)
 			{
-				// A zero shift copies all of a's words, so the result needs at least as many words
-				// as 'a'.
-				a.content.CopyTo(result, 0);
+				// A zero shift copies as many of a's words as the result holds.
+				Array.Copy(a.content, result, System.Math.Min(a.content.Length, result.Length));
 			}
 			else
 			{
-				// A shift of more than the result's total bits returns early and leaves the result
-				// as it was.
+				// A shift of more than the result's total bits leaves the cleared result.
 				if (value > result.Length * 32)
 				{
 					// Shifting beyond the destination discards the content
@@ -2445,7 +2477,18 @@ namespace Peltatro.Math
 		/// <returns></returns>
 		private static void RightShift(ref Integer result, Integer a, int value)
 		{
-			// NOTE: Does not sign extend by value
+			// A result of another width or sign takes the shift done at a's own width and sign
+			if (result.width != a.width || result.signed != a.signed)
+			{
+				Integer shifted = new Integer(a.width, a.signed);
+				RightShift(ref shifted, a, value);
+				result.ValueCopy(shifted);
+				return;
+			}
+
+			// A result that shares a's words reads from a copy, so no word is overwritten before it is moved
+			if (result.content == a.content)
+				a.content = (uint[])a.content.Clone();
 
 			if (value < 0)
 			{
@@ -2459,11 +2502,11 @@ namespace Peltatro.Math
 			{
 				int i;
 
-				// If there is no relevant data, set to 0
+				// If there is no relevant data, only the sign is left: -1 if a is negative, else 0
 				if (value > a.width)
 				{
 					for (i = 0; i < result.content.Length; i++)
-						result.content[i] = 0;
+						result.content[i] = (a.signed && a.IsNegative) ? BASE_MAX_VALUE : 0;
 				}
 				else
 				{
@@ -2497,8 +2540,8 @@ namespace Peltatro.Math
 
 					// Use how many spaces have left over to shift bits between 32-bit values
 					ulong temp = 0;
-					// Maintain 32-bit sign from previous value (don't really care about MSBits)
-					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0);
+					// The top word takes c copies of the sign bit from above (the top words were filled already if c is 0)
+					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0) << (BASE_TYPE_BITS - c);
 
 					for (i = result.content.Length - 1; i >= 0; i--)
 					{
@@ -2591,7 +2634,7 @@ namespace Peltatro.Math
 					}
 					else
 					{
-						for (i = 2; i < s.Length; i++)
+						for (i = 1; i < s.Length; i++)
 							if (!IsOctalCharacter(s[i]))
 								return StringType.Invalid;
 
