@@ -5,7 +5,6 @@ using Peltatro.Badger.Vhdl;
 using Peltatro.Badger.Vhdl.Types;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Math;
-using Peltatro.Badger.Vhdl.Signals;
 using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Badger.Vhdl.Operators;
 

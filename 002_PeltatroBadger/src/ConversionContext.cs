@@ -2,19 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Peltatro.Gezel.Model;
-using Peltatro.Gezel.Analyzers;
 using Peltatro.Badger.Vhdl;
 using System.Diagnostics;
 using Peltatro.Badger.ErrorHandling;
 using Peltatro.Badger.Vhdl.Types;
 using Peltatro.Gezel.Model.Errors;
 using Peltatro.Badger.Vhdl.LibraryFiles;
-using Peltatro.Gezel.Model.Instructions;
-using Peltatro.Gezel.Model.Instructions.DataOperations;
-using Peltatro.Badger.Vhdl.Statements.Loops;
-using Peltatro.Gezel.Model.ControlFlows;
 using Peltatro.Badger.Vhdl.Operators.Binary;
-using Peltatro.Badger.Vhdl.Statements.Conditions;
 using Peltatro.Badger.Xilinx;
 
 

@@ -10,7 +10,6 @@ using Peltatro.Badger.Vhdl.Operators.Binary;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators.Unary;
 using Peltatro.Badger.Vhdl.Operators;
-using Conversions = Peltatro.Badger.Vhdl.Types.Conversions;
 
 
 namespace Peltatro.Badger
@@ -244,9 +243,9 @@ namespace Peltatro.Badger
                     {
                         // Assignments are converted before display expressions, so display output
                         // sees the values assigned in the same graph.
-                        converter.ConvertAssignmentExpression((BinaryExpression)expression, true);
+                        converter.ConvertAssignmentExpression((Peltatro.Gezel.Model.BinaryExpression)expression, true);
                     }
-                    else if (expression.ExpressionType == ExpressionType.Display)
+                    else if (expression.ExpressionType == ExpressionType.DisplayDirective)
                     {
                         displayExprs.Add(expression);
                     }

@@ -1,4 +1,3 @@
-using Peltatro.Badger.Vhdl.Signals;
 
 namespace Peltatro.Badger
 {

@@ -16,6 +16,7 @@ namespace Peltatro.Badger
     using Expression = Peltatro.Badger.Vhdl.Expressions.Expression;
     using BinaryExpression = Peltatro.Badger.Vhdl.Expressions.BinaryExpression;
     using UnaryExpression = Peltatro.Badger.Vhdl.Expressions.UnaryExpression;
+    using Signal = Peltatro.Badger.Vhdl.Signal;
 
     public class ExpressionConverter
     {
@@ -280,14 +281,14 @@ namespace Peltatro.Badger
 
             switch (expr.ExpressionType)
             {
-                case ExpressionType.Negation:
+                case ExpressionType.UnarySub:
                     return new UnaryExpression(statements,
                                                 UnaryOperators.Sub,
                                                 child,
                                                 expr.Signed ? (Type)new Signed(expr.Width) : (Type)new Unsigned(expr.Width),
                                                 new GezelType(expr.Signed, expr.Width), expr);
 
-                case ExpressionType.BitwiseNot:
+                case ExpressionType.Not:
 
                     return new UnaryExpression(statements,
                                                 UnaryOperators.Not,
@@ -307,7 +308,7 @@ namespace Peltatro.Badger
 
             switch (expr.ExpressionType)
             {
-                case ExpressionType.Concatenation:
+                case ExpressionType.Mul:
                     {
                         // The width is the sum of both operand widths. For example, 4 bits and 12
                         // bits give 16, and both operands are requested at that full width.
@@ -324,10 +325,10 @@ namespace Peltatro.Badger
                     }
                     break;
 
-                case ExpressionType.Addition:
-                case ExpressionType.Subtraction:
-                case ExpressionType.Division:
-                case ExpressionType.Modulus:
+                case ExpressionType.Add:
+                case ExpressionType.Sub:
+                case ExpressionType.Div:
+                case ExpressionType.Mod:
                     {
                         lhs = ConvertExpression(statements, expr.LeftChild, expandExpression);
                         rhs = ConvertExpression(statements, expr.RightChild, expandExpression);
@@ -337,9 +338,9 @@ namespace Peltatro.Badger
                         width = Math.Max(lhs.Type.Width, rhs.Type.Width);
                         
                         BinaryFunction binaryOperator = 
-                            (expr.ExpressionType == ExpressionType.Addition ? BinaryOperators.Add :
-                            expr.ExpressionType == ExpressionType.Subtraction ? BinaryOperators.Sub :
-                            expr.ExpressionType == ExpressionType.Division ? BinaryOperators.Div : 
+                            (expr.ExpressionType == ExpressionType.Add ? BinaryOperators.Add :
+                            expr.ExpressionType == ExpressionType.Sub ? BinaryOperators.Sub :
+                            expr.ExpressionType == ExpressionType.Div ? BinaryOperators.Div : 
                                                             BinaryOperators.Mod);
 
                         bin = new BinaryExpression(statements,
@@ -352,9 +353,9 @@ namespace Peltatro.Badger
                     }
                     break;
 
-                case ExpressionType.BitwiseAnd:
-                case ExpressionType.BitwiseOr:
-                case ExpressionType.BitwiseXor:
+                case ExpressionType.And:
+                case ExpressionType.Ior:
+                case ExpressionType.Xor:
                     {
                         // Both operands are widened to the wider side. For example, 5 and 9 bits
                         // are both requested as 9.
@@ -363,8 +364,8 @@ namespace Peltatro.Badger
                         rhs = ConvertExpression(statements, expr.RightChild, expandExpression, width, expr.Signed);
 
                         BinaryFunction binaryOperator =
-                            (expr.ExpressionType == ExpressionType.BitwiseAnd ? BinaryOperators.And :
-                            expr.ExpressionType == ExpressionType.BitwiseOr ? BinaryOperators.Or : BinaryOperators.Xor);
+                            (expr.ExpressionType == ExpressionType.And ? BinaryOperators.And :
+                            expr.ExpressionType == ExpressionType.Ior ? BinaryOperators.Or : BinaryOperators.Xor);
                         bin = new BinaryExpression(statements,
                                                     binaryOperator,
                                                     lhs,
@@ -416,7 +417,7 @@ namespace Peltatro.Badger
                     }
                     break;
 
-                case ExpressionType.ElementIndex:
+                case ExpressionType.Concatenation:
                     {
                         // The operands are deliberately swapped, so the right child becomes the
                         // left side of the generated expression.
@@ -432,12 +433,12 @@ namespace Peltatro.Badger
                     }
                     break;
 
-                case ExpressionType.CmpNotEqual:
-                case ExpressionType.CmpEqual:
-                case ExpressionType.CmpLessThan:
-                case ExpressionType.CmpGreaterThan:
-                case ExpressionType.CmpLessThanEqual:
-                case ExpressionType.CmpGreaterThanEqual:
+                case ExpressionType.Neq:
+                case ExpressionType.Eq:
+                case ExpressionType.Lt:
+                case ExpressionType.Gt:
+                case ExpressionType.Lte:
+                case ExpressionType.Gte:
                     {
                         // Comparison operands are always requested unsigned at the wider of the
                         // two widths, whatever the sign of the expression.
@@ -448,11 +449,11 @@ namespace Peltatro.Badger
                         IfStatement ifStat = new IfStatement();
 
                         BinaryFunction binaryOperator =
-                            (expr.ExpressionType == ExpressionType.CmpEqual ? BinaryOperators.Equals :
-                            expr.ExpressionType == ExpressionType.CmpNotEqual ? BinaryOperators.NotEquals :
-                            expr.ExpressionType == ExpressionType.CmpLessThan ? BinaryOperators.LessThan :
-                            expr.ExpressionType == ExpressionType.CmpGreaterThan ? BinaryOperators.GreaterThan :
-                            expr.ExpressionType == ExpressionType.CmpLessThanEqual ? BinaryOperators.LessThanOrEqual : BinaryOperators.GreaterThanOrEqual);
+                            (expr.ExpressionType == ExpressionType.Eq ? BinaryOperators.Equals :
+                            expr.ExpressionType == ExpressionType.Neq ? BinaryOperators.NotEquals :
+                            expr.ExpressionType == ExpressionType.Lt ? BinaryOperators.LessThan :
+                            expr.ExpressionType == ExpressionType.Gt ? BinaryOperators.GreaterThan :
+                            expr.ExpressionType == ExpressionType.Lte ? BinaryOperators.LessThanOrEqual : BinaryOperators.GreaterThanOrEqual);
 
                         bin = new BinaryExpression(statements,
                                                     binaryOperator,
@@ -496,7 +497,7 @@ namespace Peltatro.Badger
                     // b"101".
                     return "b\"" + value.Substring(2, value.Length - 2) + "\"";
 
-                case Peltatro.Math.Integer.StringType.Integer:
+                case Peltatro.Math.Integer.StringType.Decimal:
                     return value;
 
                 case Peltatro.Math.Integer.StringType.Hexadecimal:
@@ -539,7 +540,7 @@ namespace Peltatro.Badger
                 {
                     typeSet = new TypeSet(new StdLogicVector(width));
                 }
-                else if (stringType == Peltatro.Math.Integer.StringType.Integer)
+                else if (stringType == Peltatro.Math.Integer.StringType.Decimal)
                 {
                     // Decimal literals are declared as integers. Hexadecimal and binary literals
                     // are declared as vectors of the chosen width.
@@ -574,7 +575,7 @@ namespace Peltatro.Badger
             if (expr is Peltatro.Gezel.Model.BinaryExpression)
             {
                 Peltatro.Gezel.Model.BinaryExpression binExpr = (Peltatro.Gezel.Model.BinaryExpression)expr;
-                if (binExpr.ExpressionType == ExpressionType.Set)
+                if (binExpr.ExpressionType == ExpressionType.Assignment)
                 {
                     // A nested assignment is appended to the converter's own statement list rather
                     // than to the collection passed in, and it produces no value.
@@ -630,7 +631,7 @@ namespace Peltatro.Badger
 
                         if (context.LookUpTables.ContainsKey(leaf.Value)) 
                         {
-                            ArrayVariable arrVar = context.LookUpTables[leaf.Value];
+                            ArrayTypeValue arrVar = context.LookUpTables[leaf.Value];
                             return new ArrayVariableReferenceExpression(statements, arrVar);
                         }
 
@@ -756,7 +757,7 @@ namespace Peltatro.Badger
 
                 switch (expr.ExpressionType)
                 {
-                    case ExpressionType.Display:
+                    case ExpressionType.DisplayDirective:
                         // The display is emitted to the display statements, and the expression
                         // result stays null.
                         insertDisplayStatement(statements, dirExpr);
@@ -792,24 +793,24 @@ namespace Peltatro.Badger
             {
                 switch (displayExpr.ExpressionType)
                 {
-                    case ExpressionType.String:
+                    case ExpressionType.Str:
                         LeafExpression leaf = (LeafExpression)displayExpr;
                         displayStatements.Add(new WriteProcedure("cur_line", WriteProcedure.InputFormat.String, leaf.Value));
                         break;
 
-                    case ExpressionType.DirectiveHex:
+                    case ExpressionType.HexDirective:
                         currentFormat = WriteProcedure.NumberFormat.Hexadecimal;
                         break;
 
-                    case ExpressionType.DirectiveDec:
+                    case ExpressionType.DecDirective:
                         currentFormat = WriteProcedure.NumberFormat.Decimal;
                         break;
 
-                    case ExpressionType.DirectiveBin:
+                    case ExpressionType.BinDirective:
                         currentFormat = WriteProcedure.NumberFormat.Binary;
                         break;
 
-                    case ExpressionType.Cycle:
+                    case ExpressionType.CycleDirective:
                         displayStatements.Add(new WriteProcedure("cur_line", WriteProcedure.InputFormat.Identifier, "cycles"));
                         break;
 

@@ -7,7 +7,6 @@ using Peltatro.Badger.ErrorHandling;
 using Peltatro.Badger.Vhdl;
 using Peltatro.Badger.Vhdl.Types;
 using Peltatro.Badger.Vhdl.Expressions;
-using Peltatro.Badger.Vhdl.Expressions.Operators;
 using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Gezel.Model;
 using Signal = Peltatro.Badger.Vhdl.Signal;
@@ -440,12 +439,12 @@ namespace Peltatro.Badger
         /// </summary>
         private void createStateMachine(Peltatro.Gezel.Model.Transition t, StatementCollection regStatements, StatementCollection cmbStatements)
         {
-            if(t.TransitionType == TransitionType.AlwaysTaken)
+            if(t.TransitionType == TransitionType.SimpleUnconditional)
             {
                 createAndAddStateAssignment(regStatements, t.FirstTargetState);
                 createAndAddCommandAssignment(cmbStatements, t.FirstTargetSfgs);
             }
-            else if(t.TransitionType == TransitionType.Branch)
+            else if(t.TransitionType == TransitionType.SimpleConditional)
             {
                 
                 IfStatement regCondStatement = new IfStatement();
@@ -470,7 +469,7 @@ namespace Peltatro.Badger
                 regStatements.Add(regCondStatement);
                 cmbStatements.Add(cmbCondStatement);
             }
-            else if(t.TransitionType == TransitionType.Equal)
+            else if(t.TransitionType == TransitionType.Nested)
             {
                 IfStatement regCondStatement = new IfStatement();
                 IfStatement cmbCondStatement = new IfStatement();

@@ -11,7 +11,6 @@ using BinaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Binary;
 using UnaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Unary;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
-using Conversions = Peltatro.Badger.Vhdl.Types.Conversions;
 
 namespace Peltatro.Badger
 {

@@ -4,8 +4,7 @@ using Peltatro.Badger.Vhdl;
 using Peltatro.Badger.Vhdl.Statements;
 using System.Diagnostics;
 using Peltatro.Badger.Vhdl.Types;
-using Peltatro.Gezel.Model.Instructions;
-using Peltatro.Badger.Vhdl.Statements.Loops;
+using Signal = Peltatro.Badger.Vhdl.Signal;
 
 namespace Peltatro.Badger
 {

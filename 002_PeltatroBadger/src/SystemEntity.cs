@@ -13,6 +13,8 @@ using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Badger.Vhdl.Operators;
 
 using Peltatro.Badger.Predefined;
+using Signal = Peltatro.Badger.Vhdl.Signal;
+using BinaryExpression = Peltatro.Badger.Vhdl.Expressions.BinaryExpression;
 
 namespace Peltatro.Badger
 {

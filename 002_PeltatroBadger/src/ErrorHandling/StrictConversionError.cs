@@ -1,15 +1,5 @@
 namespace Peltatro.Badger.ErrorHandling
 {
-    /// <summary>
-    /// Base for errors reported during conversion; it carries no data of its own.
-    /// </summary>
-    public class ConversionError
-    {
-        public ConversionError() { }
-    }
-
-
-    
     public class TypeResolveError : ConversionError
     {
         private Vhdl.ITypedComponent component;

@@ -1,5 +1,4 @@
 using Peltatro.Badger.Vhdl;
-using Peltatro.Badger.Vhdl.Signals;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
 using Peltatro.Badger.Vhdl.Statements;

@@ -6,7 +6,7 @@ using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
 using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Badger.Vhdl.Types;
-using Peltatro.Badger.Vhdl.Types.Array;
+using Boolean = Peltatro.Badger.Vhdl.Types.Boolean;
 
 namespace Peltatro.Badger.Predefined
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.CodeDom.Compiler;
 
-using Peltatro.Badger.IO.Vhdl;
 using Peltatro.Badger.Vhdl.Statements;
 
 namespace Peltatro.Badger.Vhdl

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Badger.Vhdl.Types;
+using Type = Peltatro.Badger.Vhdl.Types.Type;
 
 namespace Peltatro.Badger.Vhdl.Expressions
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Peltatro.Badger.Vhdl.Types;
 
 namespace Peltatro.Badger.Vhdl.Expressions
 {

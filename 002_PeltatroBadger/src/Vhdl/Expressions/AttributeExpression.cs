@@ -20,7 +20,7 @@ namespace Peltatro.Badger.Vhdl.Expressions
         }
 
         public AttributeExpression(IComponent parentContainer, IAttribute attribute,
-            Gezel.Expression expression)
+            Gezel.Model.Expression expression)
             : base(parentContainer, attribute.Type, null, expression)
 		{
             this.attribute = attribute;

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using Peltatro.Badger.Vhdl.Statements;
 using Peltatro.Math;
+using Peltatro.Badger.Vhdl.Types;
+using Type = Peltatro.Badger.Vhdl.Types.Type;
 
 namespace Peltatro.Badger.Vhdl.Expressions
 {
@@ -27,7 +29,7 @@ namespace Peltatro.Badger.Vhdl.Expressions
         /// </summary>
         public int GetValue()
         {
-            return new Integer(value).ToInt();            
+            return new Peltatro.Math.Integer(value).ToInt();            
         }
 
         /// <summary>
@@ -97,7 +99,7 @@ namespace Peltatro.Badger.Vhdl.Expressions
                 else return;
             }
             // A null type is rejected before it can be stored.
-            if (type == null) throw new NullReferenceException();
+            if ((object)type == null) throw new NullReferenceException();
             Type = type;
             resolved = true;
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Peltatro.Badger.Vhdl.Operators;
 using Peltatro.Badger.Vhdl.Types;
 using Peltatro.Badger.Vhdl.Statements;
+using Type = Peltatro.Badger.Vhdl.Types.Type;
 
 namespace Peltatro.Badger.Vhdl.Expressions
 {

@@ -413,6 +413,12 @@ namespace Peltatro.Badger.Vhdl.Types
             return shortest;
         }
 
-
+        /// <summary>
+        /// Conversion without GezelTypes and with widths taken into account.
+        /// </summary>
+        public static TypeConversionResult GetConversion(TypeSet from, Type to)
+        {
+            return GetConversion(from, to, null, null, false);
+        }
     }
 }

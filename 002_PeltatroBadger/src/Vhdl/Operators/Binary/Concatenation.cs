@@ -17,29 +17,34 @@ namespace Peltatro.Badger.Vhdl.Operators.Binary
 
         /// <summary>
         /// Any mix of std_logic and std_logic_vector operands concatenates into a std_logic_vector,
-        /// whatever the signedness.
+        /// whatever the signedness. The operands keep their own widths; the result is as wide as
+        /// both together.
         /// </summary>
         private static BinaryTypeMap[] typeMaps = new BinaryTypeMap[]
         { 
             new BinaryTypeMap(
                 Types.Types.StdLogicVector,
                 Types.Types.StdLogicVector,
-                Types.Types.StdLogicVector
+                Types.Types.StdLogicVector,
+                true
                 ),
             new BinaryTypeMap(
                 Types.Types.StdLogic,
                 Types.Types.StdLogicVector,
-                Types.Types.StdLogicVector
+                Types.Types.StdLogicVector,
+                true
                 ),
             new BinaryTypeMap(
                 Types.Types.StdLogicVector,
                 Types.Types.StdLogic,
-                Types.Types.StdLogicVector
+                Types.Types.StdLogicVector,
+                true
                 ),
             new BinaryTypeMap(
                 Types.Types.StdLogic,
                 Types.Types.StdLogic,
-                Types.Types.StdLogicVector
+                Types.Types.StdLogicVector,
+                true
                 )            
         };
 

@@ -1,5 +1,6 @@
 using System;
 using Peltatro.Badger.Vhdl.Types;
+using Type = Peltatro.Badger.Vhdl.Types.Type;
 
 namespace Peltatro.Badger.Vhdl.Operators.Unary
 {
