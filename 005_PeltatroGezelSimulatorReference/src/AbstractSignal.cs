@@ -29,7 +29,7 @@ namespace Peltatro.Gezel.Simulator.Reference
         protected readonly string name;
         protected long generation;
         public EvaluationState currentstate;
-        protected int @base;
+        protected int @base = 16;
 
         // --- functions ---
 
@@ -86,13 +86,11 @@ namespace Peltatro.Gezel.Simulator.Reference
         internal virtual Integer PeekValue()
         {
             throw new NotImplementedException();
-            return new Integer(0);
         }
 
         internal virtual Integer Evaluate(AbstractIpBlock ip, Int64 target_generation)
         {
             throw new NotImplementedException();
-            return new Integer(0);
         }
 
         internal virtual void Assign(Integer v)

@@ -15,7 +15,6 @@ namespace Peltatro.Gezel.Simulator.Reference
         internal Simulation Simulation;
         internal Symid Sfg;
         internal Datapath Datapath;
-        internal Sfg Sf;
         internal long currentGeneration = 0;
 
         public int CurrentControlStep

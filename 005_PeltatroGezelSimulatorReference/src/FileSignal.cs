@@ -12,11 +12,13 @@ namespace Peltatro.Gezel.Simulator.Reference
     {
         private StreamReader reader;
         private Integer value;
+        private readonly string filename;
 
         public FileSignal(Symid id, string filename, string name)
             : base(id, name)
         {
             reader = new StreamReader(filename);
+            this.filename = filename;
             // A 128-bit signed value holds any int parsed from the file.
             value = new Integer(128, true);
         }
@@ -25,12 +27,19 @@ namespace Peltatro.Gezel.Simulator.Reference
         {
             if (this.generation != g)
             {
-                // At end of file ReadLine returns null and the Trim call throws.
                 var line = reader.ReadLine();
+                if (line == null)
+                    throw new ExpressionEvaluationException(
+                        string.Format("Stimulus file '{0}' has no value left for this cycle", filename));
                 value.Assign(int.Parse(line.Trim()));
                 this.generation = g;
             }
             return value;
+        }
+
+        internal void Close()
+        {
+            reader.Close();
         }
 
         public override bool TraceToSignal(Symid toSignalId, List<AbstractSignal> signals)

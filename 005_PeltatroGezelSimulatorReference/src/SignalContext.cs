@@ -100,10 +100,10 @@ namespace Peltatro.Gezel.Simulator.Reference
                 }
                 else 
                 {
-                    // Here Multiple raises a plain ApplicationException, not a
-                    // SignalDefinerException, so SimulationResult reports it as unexpected.
                     if (lookupResult == DatapathContext.LookupResult.Multiple)
-                        throw new ApplicationException("Multiple definitions of signal");
+                        throw new SignalDefinerException(
+                            String.Format("Multiple definitions of signal '{0}' in current simulation cycle",
+                                simulation.signals[leftSignalId].Name));
                     else if (lookupResult == DatapathContext.LookupResult.None)
                         return false;
                     else

@@ -76,13 +76,8 @@ namespace Peltatro.Gezel.Simulator.Reference
                 {
                     foreach(var signal in cle.Signals)
                     {
-                        // User-defined signals are left out of the loop trace; only generated or
-                        // internal signals are listed with their type.
+                        // Only the user's signals are listed; expression nodes have no name.
                         if (signal is Signal && (signal as Signal).IsUserDefined)
-                        {
-                            // do nothing
-                        }
-                        else
                             message.AppendFormat("  through '{0}' ({1})\n", signal.Name, signal.GetType().Name);
                     }
                 }

@@ -46,6 +46,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             Symid_t dp_id = datapath.Id;
             Peltatro.Gezel.Simulator.Reference.Datapath datapath_ref = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
+            datapath_ref.datapathContext.Simulation = sim;
             // Registered before ports and expressions so later steps can find the datapath by id.
             sim.datapaths.Add(dp_id, datapath_ref);
 
@@ -119,7 +120,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
                 // A plain signal reference traces the signal it names; any other expression traces
                 // the node built for the expression itself.
-                Symid_t refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.ExprSignal ?
+                Symid_t refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.Identifier ?
                     t_exp.Id : SimulationSetup.getRefId(datapath, t_exp as Peltatro.Gezel.Model.LeafExpression);
 
                 sim.tracers[tracer.Id] = new TracerBlock(tracer.Filename, sim.signals[refId]);

@@ -27,21 +27,21 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 				setupBinaryExpression(simulation, (expression as BinaryExpression), sfgid, rtdp, datapath);
 			}
 			else
-				if(expression.ExpressionType == ExpressionType.ExpressionConst)
+				if(expression.ExpressionType == ExpressionType.Constant)
 				{
 					simulation.signals[(Symid) expression.Id] = new ConstantSignal(
 						(Symid) expression.Id, (expression as LeafExpression).Value
 						);
 				}
 				else
-					if(expression.ExpressionType == ExpressionType.ExpressionId)
+					if(expression.ExpressionType == ExpressionType.Identifier)
 					{
 						// A plain identifier gets no signal of its own; parents resolve it through
 						// getRefId to the signal of the named entity.
 						return;
 					}
 					else
-						if(expression.ExpressionType == ExpressionType.ExpressionTypeDirective)
+						if(expression.ExpressionType == ExpressionType.FinishDirective)
 						{
 							// directive
 							DirectiveExpression dirExpr = expression as DirectiveExpression;
@@ -50,12 +50,12 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 							simulation.directives[(Symid) dirExpr.Id] = dir;
 						}
 						else
-							if(expression.ExpressionType == ExpressionType.ExpressionTypeDisplayDirective)
+							if(expression.ExpressionType == ExpressionType.DisplayDirective)
 							{
 								setupDisplayDirective(simulation, expression, ref sfgid, rtdp, datapath);
 							}
 							else
-							if(expression.ExpressionType == ExpressionType.ExpressionTypeIndex)
+							if(expression.ExpressionType == ExpressionType.Index)
 							{
 
 								IndexExpression lookupExpr = expression as IndexExpression;
@@ -66,7 +66,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 								// other index refers to the signal just built for that
 								// subexpression.
 								int indexRefId = 
-									(lookupExpr.IndexExpr.ExpressionType == ExpressionType.ExpressionId) ?
+									(lookupExpr.IndexExpr.ExpressionType == ExpressionType.Identifier) ?
 										SimulationSetup.getRefId(datapath, lookupExpr.IndexExpr as LeafExpression) : 
 										((Expression) lookupExpr.IndexExpr).Id;
 
@@ -76,27 +76,27 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 									simulation.signals[(Symid) indexRefId], simulation.lookupTables[(Symid) lookupTableId]);
 							}
 							else
-								if(expression.ExpressionType == ExpressionType.ExpressionTypeTernary)
+								if(expression.ExpressionType == ExpressionType.Ternary)
 								{
 									setupTernaryExpression(simulation, expression, ref sfgid, rtdp, datapath);
 								}
 								else
-									if(expression.ExpressionType == ExpressionType.NegateExpression)
+									if(expression.ExpressionType == ExpressionType.UnarySub)
 									{
 										UnaryExpression uExpr = expression as UnaryExpression;
 										setupExpression(simulation, uExpr.Child, sfgid, rtdp, datapath);
-										int cId = (uExpr.Child.ExpressionType == ExpressionType.ExpressionId) ?
+										int cId = (uExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 											SimulationSetup.getRefId(datapath, uExpr.Child as LeafExpression) : 
 											((Expression) uExpr.Child).Id;
 										simulation.signals[(Symid) expression.Id] = new NegSignal((Symid) expression.Id,
 											simulation.signals[(Symid) cId]);
 									}
 									else
-										if(expression.ExpressionType == ExpressionType.LognotExpression)
+										if(expression.ExpressionType == ExpressionType.Not)
 										{
 											UnaryExpression uExpr = expression as UnaryExpression;
 											setupExpression(simulation, uExpr.Child, sfgid, rtdp, datapath);
-											int cId = (uExpr.Child.ExpressionType == ExpressionType.ExpressionId) ?
+											int cId = (uExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, uExpr.Child as LeafExpression) : 
 												((Expression) uExpr.Child).Id;
 											simulation.signals[(Symid) expression.Id] = new NotSignal((Symid) expression.Id,
@@ -104,22 +104,22 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 										}
 											
 											
-										else if(expression.ExpressionType == ExpressionType.ExpressionTypeCast)
+										else if(expression.ExpressionType == ExpressionType.Cast)
 										{
 											CastExpression cExpr = expression as CastExpression;
 											setupExpression(simulation, cExpr.Child, sfgid, rtdp, datapath);
-											int cId = (cExpr.Child.ExpressionType == ExpressionType.ExpressionId) ?
+											int cId = (cExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, cExpr.Child as LeafExpression) : 
 												((Expression) cExpr.Child).Id;
 											simulation.signals[(Symid) expression.Id] = new CastSignal((Symid) expression.Id,
 												cExpr.Width, (cExpr.Signed) ? 1 : 0, simulation.signals[(Symid) cId]);
 										}
 
-										else if(expression.ExpressionType == ExpressionType.ExpressionTypeRange)
+										else if(expression.ExpressionType == ExpressionType.Range)
 										{
 											RangeExpression rExpr = expression as RangeExpression;
 											setupExpression(simulation, rExpr.Child, sfgid, rtdp, datapath);
-											int cId = (rExpr.Child.ExpressionType == ExpressionType.ExpressionId) ?
+											int cId = (rExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, rExpr.Child as LeafExpression) : 
 												((Expression) rExpr.Child).Id;
 											simulation.signals[(Symid) expression.Id] = new ProxySignal((Symid) expression.Id,
@@ -140,15 +140,15 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 			setupExpression(sim, tExpr.LeftChild, sfgid, rtdp, datapath);
 			setupExpression(sim, tExpr.RightChild, sfgid, rtdp, datapath);
 
-			int conditionId = (tExpr.Condition.ExpressionType == ExpressionType.ExpressionId) ?
+			int conditionId = (tExpr.Condition.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.Condition as LeafExpression) : 
 				((Expression) tExpr.Condition).Id;
 
-			int leftChildId = (tExpr.LeftChild.ExpressionType == ExpressionType.ExpressionId) ?
+			int leftChildId = (tExpr.LeftChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.LeftChild as LeafExpression) : 
 				((Expression) tExpr.LeftChild).Id;
 
-			int rightChildId = (tExpr.RightChild.ExpressionType == ExpressionType.ExpressionId) ?
+			int rightChildId = (tExpr.RightChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.RightChild as LeafExpression) : 
 				((Expression) tExpr.RightChild).Id;
 
@@ -172,10 +172,10 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 			sim.directives[(Symid) dirExpr.Id] = dir;
 			foreach(Expression argExpr in dirExpr.Arguments)
 			{
-				if(argExpr.ExpressionType == ExpressionType.ExpressionString)
+				if(argExpr.ExpressionType == ExpressionType.Str)
 					dir.AddString((argExpr as LeafExpression).Value);
 				else
-					if(argExpr.ExpressionType == ExpressionType.ExpressionId)
+					if(argExpr.ExpressionType == ExpressionType.Identifier)
 					{
 						// Identifier arguments must already have signals in the table; only
 						// entities deriving from CommonEntity are accepted.
@@ -192,12 +192,12 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 						dir.AddVariable(sim.signals[(Symid) refid]);
 					}
 					else
-						if(argExpr.ExpressionType == ExpressionType.ExpressionTypeCycle)
+						if(argExpr.ExpressionType == ExpressionType.CycleDirective)
 						{
 							dir.AddCycle();
 						}
 						else
-							if(argExpr.ExpressionType == ExpressionType.ExpressionTypeSelf)
+							if(argExpr.ExpressionType == ExpressionType.SfgDirective)
 							{
 								// The "self" argument prints the symbol name of the owning signal
 								// flow graph, so sfgid must be a known symbol here.
@@ -205,22 +205,22 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 								dir.AddString(name);
 							}
 							else
-								if(argExpr.ExpressionType == ExpressionType.ExpressionTypeName)
+								if(argExpr.ExpressionType == ExpressionType.DatapathDirective)
 								{
 									dir.AddString(datapath.Name);
 								}
 								else
-									if(argExpr.ExpressionType == ExpressionType.ExpressionTypeHex)
+									if(argExpr.ExpressionType == ExpressionType.HexDirective)
 									{
 										dir.Base = 16;
 									}
 									else
-										if(argExpr.ExpressionType == ExpressionType.ExpressionTypeBin)
+										if(argExpr.ExpressionType == ExpressionType.BinDirective)
 										{
 											dir.Base = 2;
 										}
 									else
-										if(argExpr.ExpressionType == ExpressionType.ExpressionTypeDec)
+										if(argExpr.ExpressionType == ExpressionType.DecDirective)
 										{
 											dir.Base = 10;
 										}
@@ -243,15 +243,15 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 			setupExpression(sim, bExpr.LeftChild, sfgid, rtdp, datapath);
 			setupExpression(sim, bExpr.RightChild, sfgid, rtdp, datapath);
 
-			int lId = (bExpr.LeftChild.ExpressionType == ExpressionType.ExpressionId) ?
+			int lId = (bExpr.LeftChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, bExpr.LeftChild as LeafExpression) : 
 				((Expression) bExpr.LeftChild).Id;
 
-			int rId = (bExpr.RightChild.ExpressionType == ExpressionType.ExpressionId) ?
+			int rId = (bExpr.RightChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, bExpr.RightChild as LeafExpression) : 
 				((Expression) bExpr.RightChild).Id;
 
-			if(bExpr.ExpressionType == ExpressionType.ExpressionTypeAdd)
+			if(bExpr.ExpressionType == ExpressionType.Add)
 			{
 				sim.signals[(Symid) bExpr.Id] = new AddSignal(
 					(Symid) bExpr.Id,
@@ -259,7 +259,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 					sim.signals[(Symid) rId]);
 			}
 			else
-				if(bExpr.ExpressionType == ExpressionType.ExpressionTypeSub)
+				if(bExpr.ExpressionType == ExpressionType.Sub)
 				{
 					sim.signals[(Symid) bExpr.Id] = new SubSignal(
 						(Symid) bExpr.Id,
@@ -267,7 +267,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 						sim.signals[(Symid) rId]);
 				}
 				else
-					if(bExpr.ExpressionType == ExpressionType.ExpressionTypeMul)
+					if(bExpr.ExpressionType == ExpressionType.Mul)
 					{
 						sim.signals[(Symid) bExpr.Id] = new MulSignal(
 							(Symid) bExpr.Id,
@@ -275,7 +275,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 							sim.signals[(Symid) rId]);
 					}
 					else
-						if(bExpr.ExpressionType == ExpressionType.ExpressionTypeMod)
+						if(bExpr.ExpressionType == ExpressionType.Mod)
 						{
 							sim.signals[(Symid) bExpr.Id] = new ModSignal(
 								(Symid) bExpr.Id,
@@ -283,7 +283,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 								sim.signals[(Symid) rId]);
 						}
 						else
-							if(bExpr.ExpressionType == ExpressionType.ExpressionTypeDiv)
+							if(bExpr.ExpressionType == ExpressionType.Div)
 							{
 								sim.signals[(Symid) bExpr.Id] = new DivSignal(
 									(Symid) bExpr.Id,
@@ -291,7 +291,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 									sim.signals[(Symid) rId]);
 							}
 							else
-								if(bExpr.ExpressionType == ExpressionType.LogicalAndOperator)
+								if(bExpr.ExpressionType == ExpressionType.And)
 								{
 									sim.signals[(Symid) bExpr.Id] = new AndSignal(
 										(Symid) bExpr.Id,
@@ -299,7 +299,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 										sim.signals[(Symid) rId]);
 								}
 								else
-									if(bExpr.ExpressionType == ExpressionType.LogicalOrOperator)
+									if(bExpr.ExpressionType == ExpressionType.Ior)
 									{
 										sim.signals[(Symid) bExpr.Id] = new IorSignal(
 											(Symid) bExpr.Id,
@@ -307,7 +307,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 											sim.signals[(Symid) rId]);
 									}
 									else
-										if(bExpr.ExpressionType == ExpressionType.LogicalXorOperator)
+										if(bExpr.ExpressionType == ExpressionType.Xor)
 										{
 											sim.signals[(Symid) bExpr.Id] = new XorSignal(
 												(Symid) bExpr.Id,
@@ -315,7 +315,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 												sim.signals[(Symid) rId]);
 										}
 										else
-											if(bExpr.ExpressionType == ExpressionType.LeftShiftOperator)
+											if(bExpr.ExpressionType == ExpressionType.ShiftLeft)
 											{
 												sim.signals[(Symid) bExpr.Id] = new ShlSignal(
 													(Symid) bExpr.Id,
@@ -323,7 +323,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 													sim.signals[(Symid) rId]);
 											}
 											else
-												if(bExpr.ExpressionType == ExpressionType.RightShiftOperator)
+												if(bExpr.ExpressionType == ExpressionType.ShiftRight)
 												{
 													sim.signals[(Symid) bExpr.Id] = new ShrSignal(
 														(Symid) bExpr.Id,
@@ -331,7 +331,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 														sim.signals[(Symid) rId]);
 												}
 												else
-													if(bExpr.ExpressionType == ExpressionType.EqualityOperator)
+													if(bExpr.ExpressionType == ExpressionType.Eq)
 													{
 														sim.signals[(Symid) bExpr.Id] = new EqSignal(
 															(Symid) bExpr.Id,
@@ -340,7 +340,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 													}
 													else
-														if(bExpr.ExpressionType == ExpressionType.InequalityOperator)
+														if(bExpr.ExpressionType == ExpressionType.Neq)
 														{
 															sim.signals[(Symid) bExpr.Id] = new NeqSignal(
 																(Symid) bExpr.Id,
@@ -348,7 +348,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																sim.signals[(Symid) rId]);
 														}
 														else
-															if(bExpr.ExpressionType == ExpressionType.ExpressionTypeLt)
+															if(bExpr.ExpressionType == ExpressionType.Lt)
 															{
 																sim.signals[(Symid) bExpr.Id] = new LtSignal(
 																	(Symid) bExpr.Id,
@@ -356,7 +356,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																	sim.signals[(Symid) rId]);
 															}
 															else
-																if(bExpr.ExpressionType == ExpressionType.ExpressionTypeGt)
+																if(bExpr.ExpressionType == ExpressionType.Gt)
 																{
 																	sim.signals[(Symid) bExpr.Id] = new GtSignal(
 																		(Symid) bExpr.Id,
@@ -364,7 +364,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																		sim.signals[(Symid) rId]);
 																}
 																else
-																	if(bExpr.ExpressionType == ExpressionType.ExpressionTypeLte)
+																	if(bExpr.ExpressionType == ExpressionType.Lte)
 																	{
 																		sim.signals[(Symid) bExpr.Id] = new LteSignal(
 																			(Symid) bExpr.Id,
@@ -372,7 +372,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																			sim.signals[(Symid) rId]);
 																	}
 																	else
-																		if(bExpr.ExpressionType == ExpressionType.ExpressionTypeGte)
+																		if(bExpr.ExpressionType == ExpressionType.Gte)
 																		{
 																			sim.signals[(Symid) bExpr.Id] = new GteSignal(
 																				(Symid) bExpr.Id,
@@ -380,7 +380,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																				sim.signals[(Symid) rId]);
 																		}
 																														else
-																															if(bExpr.ExpressionType == ExpressionType.ExpressionTypeConcat)
+																															if(bExpr.ExpressionType == ExpressionType.Concatenation)
 																															{
 																																sim.signals[(Symid) bExpr.Id] = new ConcatenationSignal(
 																																	(Symid) bExpr.Id,
@@ -390,7 +390,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																				
 																				
 																															else
-																																if(bExpr.ExpressionType == ExpressionType.ExpressionTypeBranch)
+																																if(bExpr.ExpressionType == ExpressionType.Assignment)
 																																{
 																																	// A branch builds an assignment tied to sfgid and is
 																																	// not stored in the signal table here.

@@ -29,6 +29,10 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 		/// </summary>
 		internal static void setupIpBlock(Simulation sim, IPBlock ipBlock, Model model)
 		{
+			// A block that is both in the system and a datapath's child is set up once.
+			if(sim.IpBlocks.ContainsKey((Symid) ipBlock.Id))
+				return;
+
 			// create ip block
 			AbstractIpBlock ipBlockSim = sim.IpBlocks[(Symid) ipBlock.Id] = IpBlockFactory.Create(ipBlock, sim); 
 	

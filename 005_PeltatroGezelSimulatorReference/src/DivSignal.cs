@@ -1,0 +1,25 @@
+using System;
+using Peltatro.Math;
+
+namespace Peltatro.Gezel.Simulator.Reference
+{
+    class DivSignal : BinaryOperationSignal
+    {
+        public DivSignal(Symid id, AbstractSignal left, AbstractSignal right)
+            : base(id, left, right)
+        {
+        }
+
+        protected override void Compute(Integer a, Integer b)
+        {
+            try
+            {
+                value.ValueCopy(a / b);
+            }
+            catch (DivideByZeroException)
+            {
+                throw new ExpressionEvaluationException("Division by zero");
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Peltatro.Gezel.Simulator.Reference
+{
+    public enum SimulationResultType
+    {
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,17 @@
+using Peltatro.Math;
+
+namespace Peltatro.Gezel.Simulator.Reference
+{
+    class SubSignal : BinaryOperationSignal
+    {
+        public SubSignal(Symid id, AbstractSignal left, AbstractSignal right)
+            : base(id, left, right)
+        {
+        }
+
+        protected override void Compute(Integer a, Integer b)
+        {
+            value.ValueCopy(a - b);
+        }
+    }
+}
