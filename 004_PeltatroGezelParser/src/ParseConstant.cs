@@ -53,7 +53,7 @@ namespace Peltatro.Gezel.Parser
 
             if (constantName != null && constantRa != null)
             {
-                LeafExpression le = new LeafExpression(ExpressionType.Number, constantRa, start, end);
+                LeafExpression le = new LeafExpression(ExpressionType.Constant, constantRa, start, end);
                 
                 // When a name repeats, the first definition is kept and only an error is reported.
                 // The message gives the positions of both definitions.

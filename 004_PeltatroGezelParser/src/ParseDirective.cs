@@ -65,7 +65,7 @@ namespace Peltatro.Gezel.Parser
             // parenthesis.
             Position p1 = t.CurrentEndPosition;
             t.Accept(Token.RightParenthesis, follow);
-            return new DirectiveExpression(ExpressionType.Display,
+            return new DirectiveExpression(ExpressionType.DisplayDirective,
                                             expressions,
                                             p0,
                                             p1);
@@ -125,14 +125,14 @@ namespace Peltatro.Gezel.Parser
 			t.Check (follow.Union (First));
 			if (t.CurrentToken == Token.Str) {
 				// The value and positions are captured before Accept advances past the token.
-				Expression result = new LeafExpression (ExpressionType.String,
+				Expression result = new LeafExpression (ExpressionType.Str,
 				                                        t.CurrentString, 
 				                                        t.CurrentStartPosition,
 				                                        t.CurrentEndPosition);
 				t.Accept (Token.Str, follow);
 				return result;
 			} else if (t.CurrentToken == Token.DpDirective) {
-				Expression result = new DirectiveExpression (ExpressionType.DpDirective,
+				Expression result = new DirectiveExpression (ExpressionType.DatapathDirective,
 				                                             t.CurrentStartPosition,
 				                                             t.CurrentEndPosition);
 				t.Accept (Token.DpDirective, follow);

@@ -159,7 +159,7 @@ namespace Peltatro.Gezel.Parser
 				ParserDebug.WriteLine("Leaving 'ParseAssignmentExpression'", ConsoleColor.Yellow);
 				// The right side recurses into this same method, so assignment is
 				// right-associative: "a = b = c" parses as a = (b = c).
-				return new BinaryExpression(ExpressionType.Assign, left, Parse(follow, t), startPosition, t.CurrentEndPosition);
+				return new BinaryExpression(ExpressionType.Assignment, left, Parse(follow, t), startPosition, t.CurrentEndPosition);
 			}
 			else
 			{

@@ -197,7 +197,7 @@ namespace Peltatro.Gezel.Parser
                             errorMessage.AddEntity(controller);
                             errorMessage.AddString("' at ");
                             errorMessage.AddPosition(controller.StartPosition);
-                            t.Errors.Add(new ParseError(ParseErrorType.NotApproved, errorMessage));
+                            t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
                         }
                         else if (controller.InitialState != null && controller.InitialState.LocalName == id)
                         {
@@ -207,7 +207,7 @@ namespace Peltatro.Gezel.Parser
                             errorMessage.AddString("' also declared in state list at ");
                             errorMessage.AddPosition(startPosition);
                             errorMessage.AddString(".");
-                            t.Errors.Add(new ParseError(ParseErrorType.NotApproved, errorMessage));
+                            t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
                         }
                         else
                         {
@@ -247,7 +247,7 @@ namespace Peltatro.Gezel.Parser
                             errorMessage.AddString("' also declared in state list at ");
                             errorMessage.AddPosition(controller.States[initialState.LocalName].StartPosition);
                             errorMessage.AddString(".");
-                            t.Errors.Add(new ParseError(ParseErrorType.NotApproved, errorMessage));
+                            t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
                         }
                         else
                         {
@@ -456,7 +456,7 @@ namespace Peltatro.Gezel.Parser
                         errorMessage.AddPosition(t.CurrentPosition);
                         errorMessage.AddString(" in finite statemachine controller. ");
                         errorMessage.AddString("Empty signal flow graph lists not allowed.");
-                        t.Errors.Add(new ParseError(ParseErrorType.EmptySfgIdList, errorMessage));
+                        t.Errors.Add(new ParseError(ParseErrorType.EmptySfgList, errorMessage));
                         break;
                     }
                     // A trace directive returns null and sets trace, so it adds no list entry. If

@@ -95,8 +95,8 @@ namespace Peltatro.Gezel.Parser
                         msg.AddPosition(dp.GetIdentifier(idList[0]).StartPosition);
                         msg.AddString(".");
                         // All three declaration kinds report duplicates with the
-                        // DuplicateRegisterSymbol error type, whatever the entity is.
-                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateRegisterSymbol, msg));
+                        // DuplicateSymbolDefintion error type, whatever the entity is.
+                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateSymbolDefintion, msg));
                     }
                     else if (!dp.LookupTables.ContainsKey(idList[0]))
                     {
@@ -151,7 +151,7 @@ namespace Peltatro.Gezel.Parser
                         msg.AddString(". Previously defined at ");
                         msg.AddPosition(dp.GetIdentifier(idList[i]).StartPosition);
                         msg.AddString(".");
-                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateRegisterSymbol, msg));
+                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateSymbolDefintion, msg));
                     }
                     else
                     {
@@ -204,7 +204,7 @@ namespace Peltatro.Gezel.Parser
                         msg.AddString(". Previously defined at ");
                         msg.AddPosition(dp.GetIdentifier(idList[i]).StartPosition);
                         msg.AddString(".");
-                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateRegisterSymbol, msg));
+                        t.Errors.Add(new ParseError(ParseErrorType.DuplicateSymbolDefintion, msg));
                     }
                     else
                     {

@@ -1,565 +1,259 @@
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Model.Errors;
 
-namespace Peltatro.Gezel.Parser {
-   /// <summary>
-   /// Recursive-descent level for the relational operators ==, !=, &lt;, &gt;, &lt;= and &gt;=,
-   /// which bind more loosely than shifts.
-   /// </summary>
-   public class ParseEqualsExpression {
+namespace Peltatro.Gezel.Parser
+{
+    /// <summary>
+    /// Scans GEZEL text one token ahead of the parse rules. The current token is the look-ahead:
+    /// its text and positions are read before Accept moves past it. Whitespace, // and /* */
+    /// comments are skipped. Lines and columns count from 1; CurrentEndPosition is the last
+    /// character of the current token.
+    /// </summary>
+    public class Tokenizer
+    {
+        /// <summary>
+        /// The text of every token in messages; from Dp on, also the source spelling that the
+        /// scanner matches.
+        /// </summary>
+        private static readonly Dictionary<Token, string> spellings = new Dictionary<Token, string> {
+            { Token.Nil, "unknown symbol" }, { Token.Eof, "end of file" }, { Token.Identifier, "identifier" },
+            { Token.Number, "number" }, { Token.Str, "string" },
+            { Token.Dp, "dp" }, { Token.Sfg, "sfg" }, { Token.Fsm, "fsm" }, { Token.Hardwired, "hardwired" },
+            { Token.Sequencer, "sequencer" }, { Token.System, "system" }, { Token.Ipblock, "ipblock" },
+            { Token.Ipparm, "ipparm" }, { Token.Iptype, "iptype" }, { Token.Stimulus, "stimulus" },
+            { Token.Constant, "constant" }, { Token.Lookup, "lookup" }, { Token.Reg, "reg" }, { Token.Sig, "sig" },
+            { Token.Ns, "ns" }, { Token.Tc, "tc" }, { Token.In, "in" }, { Token.Out, "out" }, { Token.Use, "use" },
+            { Token.State, "state" }, { Token.Initial, "initial" }, { Token.If, "if" }, { Token.Then, "then" },
+            { Token.Else, "else" },
+            { Token.Display, "$display" }, { Token.FinishDirective, "$finish" }, { Token.Cycle, "$cycle" },
+            { Token.Dec, "$dec" }, { Token.Hex, "$hex" }, { Token.Bin, "$bin" }, { Token.DpDirective, "$dp" },
+            { Token.SfgDirective, "$sfg" }, { Token.TraceDirective, "$trace" },
+            { Token.LeftParenthesis, "(" }, { Token.RightParenthesis, ")" }, { Token.LeftBrace, "{" },
+            { Token.RightBrace, "}" }, { Token.LeftBracket, "[" }, { Token.RightBracket, "]" },
+            { Token.Semicolon, ";" }, { Token.Comma, "," }, { Token.Colon, ":" }, { Token.Dot, "." },
+            { Token.Quest, "?" }, { Token.Assign, "=" }, { Token.At, "@" }, { Token.Transition, "->" },
+            { Token.Add, "+" }, { Token.Sub, "-" }, { Token.Mul, "*" }, { Token.Div, "/" }, { Token.Mod, "%" },
+            { Token.Concat, "#" }, { Token.Sla, "<<" }, { Token.Sra, ">>" }, { Token.And, "&" }, { Token.Ior, "|" },
+            { Token.Xor, "^" }, { Token.Not, "~" }, { Token.Eq, "==" }, { Token.Neq, "!=" }, { Token.Lt, "<" },
+            { Token.Gt, ">" }, { Token.Lte, "<=" }, { Token.Gte, ">=" } };
 
-      public static readonly Set<Token> First =
-         new Set<Token>().
-            Union(ParseShiftExpression.First);
+        private static readonly Dictionary<string, Token> tokensBySpelling = new Dictionary<string, Token>();
 
+        static Tokenizer()
+        {
+            foreach (KeyValuePair<Token, string> spelling in spellings)
+                if (spelling.Key >= Token.Dp)
+                    tokensBySpelling.Add(spelling.Value, spelling.Key);
+        }
 
-      /// <summary>
-      /// Right-recursive, so a &lt; b == c parses as a &lt; (b == c); each operator's right operand
-      /// is a whole equals expression.
-      /// </summary>
-      public static Expression Parse(Set<Token>follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParseEqualsExpression'", ConsoleColor.Red);
+        private readonly string text;
+        private readonly string fileName;
+        private readonly List<ParseError> errors = new List<ParseError>();
 
-         Set<Token>relationals = new Set<Token> (new Token[]{
-                                                              Token.Eq,
-                                                              Token.Neq,
-                                                              Token.Lt,
-                                                              Token.Gt,
-                                                              Token.Lte,
-                                                              Token.Gte});
+        // The next character to scan, with its line and column.
+        private int index;
+        private uint line = 1;
+        private uint column = 1;
 
-         // Adding the shift operand's start tokens lets error recovery in the left operand
-         // resynchronise on the start of a following operand, not only on an operator.
-         relationals = relationals.Union(ParseShiftExpression.First);
+        private Token currentToken;
+        private string currentString;
+        private Position currentPosition;
+        private Position currentEndPosition;
 
-         Expression s1 = ParseShiftExpression.Parse(follow.Union(relationals), t);
+        public Tokenizer(string text, string fileName)
+        {
+            this.text = text ?? "";
+            this.fileName = fileName;
+            next();
+        }
 
-         Position pos =t.CurrentPosition;
+        public Token CurrentToken { get { return currentToken; } }
 
-         // Once s1 is parsed, skips tokens until one in follow or the relational set appears, so
-         // the operator tests below see a recoverable token.
-         t.Check(follow.Union(relationals));
-         // The operators are removed after the check, which leaves only operand start tokens in
-         // the set; the branches below do not read it again.
-         relationals.Remove(new Token[]{
-                                         Token.Eq,
-                                         Token.Neq,
-                                         Token.Lt,
-                                         Token.Gt,
-                                         Token.Lte,
-                                         Token.Gte});
+        /// <summary>
+        /// The name of an identifier, the literal of a number (decimal leading zeros dropped,
+        /// "0x"/"0b" kept) or the content of a string without its quotes.
+        /// </summary>
+        public string CurrentString { get { return currentString; } }
 
-         if (t.CurrentToken == Token.Eq)
-         {
-            // After the operator, recovery stops at the start of another operand or at a follow
-            // token.
-            t.Accept(Token.Eq,follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            // Source span runs from the token after s1, not from the start of s1, to the end of
-            // the right operand.
-            return new BinaryExpression(ExpressionType.Equal, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Neq)
-         {
-            t.Accept(Token.Neq, follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.NotEqual, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Lt)
-         {
-            t.Accept(Token.Lt, follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Lt, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Gt)
-         {
-            t.Accept(Token.Gt, follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Gt, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Lte)
-         {
-            t.Accept(Token.Lte, follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Lte, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Gte)
-         {
-            t.Accept(Token.Gte, follow.Union(First));
-            ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Gte, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-
-         ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
-
-         return s1;
-      }
-   }
-   /// <summary>
-   /// Level for the shift operators Sla and Sra, between relational and additive operators;
-   /// right-recursive like the other levels.
-   /// </summary>
-   public class ParseShiftExpression {
-
-      public static readonly Set<Token> First =
-         new Set<Token>().
-            Union(ParseAddExpression.First);
-
-
-      public static Expression Parse(Set<Token>follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParseShiftExpression'", ConsoleColor.Red);
-
-         Set<Token>shifts = new Set<Token> (new Token[]{
-                                                         Token.Sla,
-                                                         Token.Sra});
-
-         Expression s1 = ParseAddExpression.Parse(follow.Union(shifts), t);
-
-         Position pos = t.CurrentPosition;
-         t.Check(follow.Union (shifts));
-
-         if (t.CurrentToken == Token.Sla)
-         {
-            t.Accept(Token.Sla,follow.Union(First));
-            ParserDebug.WriteLine("Leaving 'ParseShiftExpression'",ConsoleColor.Yellow);
-            // The end position is read after the recursive Parse returns, so it covers the whole
-            // right operand.
-            return new BinaryExpression(ExpressionType.ShiftLeft, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Sra)
-         {
-            t.Accept(Token.Sra, follow.Union(First));
-            ParserDebug.WriteLine("Leaving 'ParseShiftExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.ArithmeticShiftRight, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-
-         ParserDebug.WriteLine("Leaving 'ParseShiftExpression'", ConsoleColor.Yellow);
-         return s1;
-      }
-   }
-
-   /// <summary>
-   /// Level for +, - and concatenation; right-recursive, so a - b - c becomes a - (b - c).
-   /// </summary>
-   public class ParseAddExpression {
-
-      public static readonly Set<Token> First =
-         new Set<Token>().
-            Union(ParseMulExpression.First);
-
-
-      public static Expression Parse(Set<Token>follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParseAddExpression'", ConsoleColor.Red);
-
-         Set<Token>adds = new Set<Token>(new Token[]{
-                                                      Token.Add,
-                                                      Token.Sub,
-                                                      Token.Concat});
-
-         Expression s1 = ParseMulExpression.Parse(follow.Union(adds),t);
-
-         Position pos = t.CurrentPosition;
-         t.Check(follow.Union(adds));
-
-         if (t.CurrentToken == Token.Add)
-         {
-            t.Accept(Token.Add, follow.Union(First));
-            ParserDebug.WriteLine("Leaving 'ParseAddExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Add, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Sub)
-         {
-            t.Accept(Token.Sub, follow.Union(First));
-            ParserDebug.WriteLine("Leaving 'ParseAddExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Subtract, s1, Parse(follow,t),
-                              pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Concat)
-         {
-            t.Accept(Token.Concat, follow.Union(First));
-            ParserDebug.WriteLine("Leaving 'ParseAddExpression'", ConsoleColor.Yellow);
-            // Concatenation is the one operator here whose operands go into the node in reverse
-            // order: the right operand is first and s1 is second.
-            return new BinaryExpression(ExpressionType.Concat,
-                  Parse(follow,t), s1,
-                  pos,t.CurrentEndPosition);
-         }
-
-         ParserDebug.WriteLine("Leaving 'ParseAddExpression'", ConsoleColor.Yellow);
-         return s1;
-      }
-   }
-
-   /// <summary>
-   /// Level for *, / and %; right-recursive like the additive level.
-   /// </summary>
-   public class ParseMulExpression {
-
-      public static readonly Set<Token> First =
-         new Set<Token>().
-            Union(ParseCastExpression.First);
-
-      public static Expression Parse(Set<Token>follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParseMulExpression'", ConsoleColor.Red);
-
-         Set<Token>muls = new Set<Token> (new Token[]{
-                                                       Token.Mul,
-                                                       Token.Mod,
-                                                       Token.Div});
-
-         // Operand start tokens are added so recovery inside the left operand can stop at the next
-         // operand.
-         muls = muls.Union(First);
-
-         Expression s1 = ParseCastExpression.Parse(follow.Union(muls),t);
-
-         // Unlike the other levels, the span starts at CurrentStartPosition rather than
-         // CurrentPosition.
-         Position pos = t.CurrentStartPosition;
-
-         t.Check(follow.Union(muls));
-
-         // Div stays in the set, so recovery after an operator here also stops at a '/' token.
-         muls.Remove(new Token[]{
-                                 Token.Mul,
-                                 Token.Mod});
-
-         if (t.CurrentToken == Token.Mul)
-         {
-            t.Accept(Token.Mul, follow.Union(muls));
-            ParserDebug.WriteLine("Leaving 'ParseMulExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Multiply, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Div)
-         {
-            t.Accept(Token.Div, follow.Union(muls));
-            ParserDebug.WriteLine("Leaving 'ParseMulExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Divide, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Mod)
-         {
-            t.Accept(Token.Mod, follow.Union(muls));
-            ParserDebug.WriteLine("Leaving 'ParseMulExpression'", ConsoleColor.Yellow);
-            return new BinaryExpression(ExpressionType.Modulus, s1, Parse(follow,t),
-               pos,t.CurrentEndPosition);
-         }
-
-         ParserDebug.WriteLine("Leaving 'ParseMulExpression'", ConsoleColor.Yellow);
-         return s1;
-      }
-   }
-
-
-   /// <summary>
-   /// Handles "(type) operand" casts and parenthesised subexpressions; any other token is passed on
-   /// to the unary level.
-   /// </summary>
-   public class ParseCastExpression {
-
-      public static readonly Set<Token> First =
-         new Set<Token>(Token.LeftParenthesis).
-            Union(ParseUnaryExpression.First);
-
-      public static Expression Parse( Set<Token> follow, Tokenizer t )
-      {
-         ParserDebug.WriteLine("Entering 'ParseCastExpression'", ConsoleColor.Red);
-         Set<Token>casts = new Set<Token>(new Token[]{
-                                                       Token.LeftParenthesis,
-                                                       Token.RightParenthesis});
-         casts = casts.Union(ParseSignalType.First);
-         casts = casts.Union(ParseUnaryExpression.First);
-
-         // casts gathers every token that may start or close a cast, so the Check below can
-         // resynchronise on any of them.
-         casts = casts.Union(First);
-         Position pos = t.CurrentPosition;
-         t.Check(follow.Union(casts));
-
-         casts.Remove( Token.LeftParenthesis );
-         if ( t.CurrentToken == Token.LeftParenthesis )
-         {
-            casts.Remove( Token.LeftParenthesis );
-            t.Accept(Token.LeftParenthesis, follow.Union(casts));
-            t.Check(follow.Union(casts));
-            // One token of lookahead after '(' decides: a signal-type start means a cast, anything
-            // else a parenthesised expression.
-            if ( ParseSignalType.First.Contains( t.CurrentToken ) )
+        /// <summary>
+        /// The value of the current number, held at int.MaxValue if it does not fit.
+        /// </summary>
+        public int CurrentInt
+        {
+            get
             {
-               casts.Remove ( ParseSignalType.First );
-               SignalTypeInfo sti = ParseSignalType.Parse(follow.Union(casts),t);
-               casts.Remove ( Token.RightParenthesis );
-               t.Accept(Token.RightParenthesis, follow.Union(casts));
-               casts.Remove ( First );
-               // The cast operand is parsed at this level again, so chained casts such as
-               // (t1)(t2)x nest.
-               Expression e = Parse( follow, t );
-               ParserDebug.WriteLine("Leaving 'ParseCastExpression'", ConsoleColor.Yellow);
-               return new CastExpression(sti.Width,sti.Signed, e, pos,t.CurrentEndPosition);
+                bool prefixed = currentString.Length > 1 && Char.IsLetter(currentString[1]);
+                int radix = !prefixed ? 10 : Char.ToLower(currentString[1]) == 'x' ? 16 : 2;
+                long value = 0;
+                foreach (char digit in prefixed ? currentString.Substring(2) : currentString)
+                    value = System.Math.Min(int.MaxValue, value * radix + Convert.ToInt32(digit.ToString(), 16));
+                return (int)value;
+            }
+        }
+
+        public Position CurrentPosition { get { return currentPosition; } }
+
+        public Position CurrentStartPosition { get { return currentPosition; } }
+
+        public Position CurrentEndPosition { get { return currentEndPosition; } }
+
+        public List<ParseError> Errors { get { return errors; } }
+
+        /// <summary>
+        /// Moves past the expected token. Any other token is reported, and then tokens are skipped
+        /// until one in follow (or the end of the text); that token is not consumed.
+        /// </summary>
+        public void Accept(Token expected, Set<Token> follow)
+        {
+            if (currentToken == expected)
+            {
+                next();
+                return;
+            }
+            errors.Add(new UnexpectedTokenParseError(currentPosition, currentToken, expected));
+            skipTo(follow);
+        }
+
+        /// <summary>
+        /// Reports a token outside expected and skips to the next one inside it (or the end of the
+        /// text). Consumes nothing when the current token is expected.
+        /// </summary>
+        public void Check(Set<Token> expected)
+        {
+            if (expected.Contains(currentToken))
+                return;
+            errors.Add(new UnexpectedTokenParseError(currentPosition, currentToken, expected.Clone()));
+            skipTo(expected);
+        }
+
+        public static string TokenToString(Token token)
+        {
+            return spellings[token];
+        }
+
+        private void skipTo(Set<Token> tokens)
+        {
+            while (currentToken != Token.Eof && !tokens.Contains(currentToken))
+                next();
+        }
+
+        private char peek(int offset)
+        {
+            return index + offset < text.Length ? text[index + offset] : '\0';
+        }
+
+        private void advance()
+        {
+            if (text[index++] == '\n')
+            {
+                line++;
+                column = 1;
+            }
+            else
+                column++;
+        }
+
+        private void skipWhitespaceAndComments()
+        {
+            while (index < text.Length)
+            {
+                if (Char.IsWhiteSpace(peek(0)))
+                    advance();
+                else if (peek(0) == '/' && peek(1) == '/')
+                    while (index < text.Length && peek(0) != '\n')
+                        advance();
+                else if (peek(0) == '/' && peek(1) == '*')
+                {
+                    advance();
+                    advance();
+                    while (index < text.Length && !(peek(0) == '*' && peek(1) == '/'))
+                        advance();
+                    if (index < text.Length)
+                    {
+                        advance();
+                        advance();
+                    }
+                }
+                else
+                    return;
+            }
+        }
+
+        private static bool isWordCharacter(char c)
+        {
+            return Char.IsLetterOrDigit(c) || c == '_';
+        }
+
+        private static bool isDigit(char c, int radix)
+        {
+            return radix == 16 ? Uri.IsHexDigit(c) : c >= '0' && c < '0' + radix;
+        }
+
+        private void next()
+        {
+            skipWhitespaceAndComments();
+            currentPosition = new Position(fileName, line, column);
+            int start = index;
+            char c = peek(0);
+
+            if (index >= text.Length)
+                currentToken = Token.Eof;
+            else if (Char.IsLetter(c) || c == '_' || (c == '$' && Char.IsLetter(peek(1))))
+            {
+                do advance(); while (isWordCharacter(peek(0)));
+                string word = text.Substring(start, index - start);
+                if (!tokensBySpelling.TryGetValue(word, out currentToken))
+                    currentToken = c == '$' ? Token.Nil : Token.Identifier;
+            }
+            else if (Char.IsDigit(c))
+            {
+                // "0x" and "0b" start a hex or binary literal only when a digit of that radix follows.
+                int radix = c != '0' ? 10 : Char.ToLower(peek(1)) == 'x' && isDigit(peek(2), 16) ? 16
+                    : Char.ToLower(peek(1)) == 'b' && isDigit(peek(2), 2) ? 2 : 10;
+                if (radix != 10)
+                {
+                    advance();
+                    advance();
+                }
+                while (isDigit(peek(0), radix))
+                    advance();
+                currentToken = Token.Number;
+            }
+            else if (c == '"')
+            {
+                do advance(); while (index < text.Length && peek(0) != '"' && peek(0) != '\n');
+                if (peek(0) == '"')
+                    advance();
+                else
+                {
+                    ErrorMessage message = new ErrorMessage("Newline in string starting at ");
+                    message.AddPosition(currentPosition);
+                    errors.Add(new ParseError(ParseErrorType.NewlineInString, message));
+                }
+                currentToken = Token.Str;
+            }
+            else if (index + 1 < text.Length && tokensBySpelling.ContainsKey(text.Substring(index, 2)))
+            {
+                currentToken = tokensBySpelling[text.Substring(index, 2)];
+                advance();
+                advance();
             }
             else
             {
-               // A parenthesised expression returns its inner tree directly; no node is made for
-               // the parentheses.
-               Expression e = ParseExpression.Parse(follow.Union(Token.RightParenthesis),t);
-               t.Accept(Token.RightParenthesis, follow);
-               ParserDebug.WriteLine("Leaving 'ParseCastExpression'", ConsoleColor.Yellow);
-               return e;
+                if (!tokensBySpelling.TryGetValue(c.ToString(), out currentToken))
+                    currentToken = Token.Nil;
+                advance();
             }
-         }
-         
-         ParserDebug.WriteLine("Leaving 'ParseCastExpression'", ConsoleColor.Yellow);
-         return ParseUnaryExpression.Parse( follow, t );
-      }
-   }
 
-
-   /// <summary>
-   /// Unary minus and logical not; an operand starts at the cast level so -(t)x is accepted.
-   /// </summary>
-   public class ParseUnaryExpression {
-
-      public static readonly Set<Token> First =
-         new Set<Token>(new Token[]{
-                                     Token.Sub,
-                                     Token.Not}).
-            Union(ParsePostFixExpression.First);
-
-      public static Expression Parse(Set<Token> follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParseUnaryExpression'", ConsoleColor.Red);
-         // Add is in the recovery set, but no branch below consumes a leading '+', so it reaches
-         // the postfix level.
-         Set<Token> unary = new Set<Token>(new Token[]{
-                                                        Token.Sub,
-                                                        Token.Add});
-         unary = unary.Union(ParsePostFixExpression.First);
-         Position pos = t.CurrentPosition;
-         t.Check(follow.Union(unary));
-
-         if (t.CurrentToken == Token.Sub)
-         {
-            t.Accept(Token.Sub, follow.Union(ParseCastExpression.First));
-            ParserDebug.WriteLine("Leaving 'ParseUnaryExpression'", ConsoleColor.Yellow);
-            Expression e = ParseCastExpression.Parse(follow, t);
-            // A minus before an integer literal is folded into the literal, so "-5" gives one
-            // leaf, not a UnarySub node.
-            if ( e.ExpressionType == ExpressionType.PrimaryExpressionInt )
-            {
-               string val = ((LeafExpression)e).Value;
-               // The folded literal must be non-empty and end in a digit; the "0" placeholder from
-               // a failed primary parse meets this.
-               Debug.Assert( val.Length > 0 && Char.IsDigit( val[ val.Length-1 ] )); 
-               return new LeafExpression(ExpressionType.PrimaryExpressionInt,"-"+val, pos, t.CurrentEndPosition );
-            }  
-            else
-            {
-               return new UnaryExpression(ExpressionType.UnarySub, e , pos, t.CurrentEndPosition );
-            }
-         }
-         else if (t.CurrentToken == Token.Not)
-         {
-            t.Accept(Token.Not, follow.Union(ParseCastExpression.First));
-            ParserDebug.WriteLine("Leaving 'ParseUnaryExpression'", ConsoleColor.Yellow);
-            return new UnaryExpression(ExpressionType.Not, ParseCastExpression.Parse(follow, t), 
-               pos,t.CurrentEndPosition );
-         }
-
-         ParserDebug.WriteLine("Leaving 'ParseUnaryExpression'", ConsoleColor.Yellow);
-         return ParsePostFixExpression.Parse(follow,t);
-      }
-   }
-
-   /// <summary>
-   /// A primary expression followed by at most one postfix: [upper:lower] bit range or (index).
-   /// </summary>
-   public class ParsePostFixExpression {
-      
-      public static readonly Set<Token> First =
-         new Set<Token>().
-            Union(ParsePrimaryExpression.First);
-
-      public static Expression Parse(Set<Token> follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParsePostFixExpression'", ConsoleColor.Red);
-         Set<Token> postfix = new Set<Token>(new Token[]{
-                                                          Token.LeftBracket,
-                                                          Token.LeftParenthesis,
-                                                          Token.RightBracket,
-                                                          Token.RightParenthesis});
-         postfix = postfix.Union(ParseConditionalExpression.First);
-         postfix = postfix.Union(ParseRangeExpression.First);
-         Expression e =ParsePrimaryExpression.Parse(follow.Union(postfix), t);
-         // The span starts after the primary expression, at the postfix token.
-         Position pos = t.CurrentPosition;
-         t.Check(follow.Union (postfix));
-         postfix.Remove(new Token[]{
-                                    Token.LeftBracket,
-                                    Token.LeftParenthesis
-                                   });
-
-         if (t.CurrentToken == Token.LeftBracket)
-         {
-            t.Accept(Token.LeftBracket, follow.Union(postfix));
-            int upper;
-            int lower;
-            upper=lower=0;
-            // Both bounds start at 0, so if a number is missing after an error the range still has
-            // defined values.
-            ParseRangeExpression.Parse(follow.Union(Token.RightBracket), t, ref lower, ref upper);
-            t.Accept(Token.RightBracket, follow);
-            ParserDebug.WriteLine("Leaving 'ParsePostFixExpression'", ConsoleColor.Yellow);
-            // Casting to uint turns a negative bound into a large unsigned value.
-            return new RangeExpression((uint)lower, (uint)upper, e,pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.LeftParenthesis)
-         {
-            postfix.Remove(ParseRangeExpression.First);
-            postfix.Remove(new Token[]{
-                                        Token.LeftBracket,
-                                        Token.RightBracket
-                                       });
-            t.Accept(Token.LeftParenthesis, follow.Union(postfix));
-            postfix.Remove(ParseConditionalExpression.First);
-            // The index is parsed as a conditional expression, not a range, so it may be any
-            // expression.
-            Expression expression =ParseConditionalExpression.Parse(follow.Union(postfix), t);
-            t.Accept(Token.RightParenthesis, follow);
-            // Unlike the other return paths, this one writes no 'Leaving' trace line.
-            return new IndexExpression(e, expression, pos,t.CurrentEndPosition);
-         }
-         
-         ParserDebug.WriteLine("Leaving 'ParsePostFixExpression'", ConsoleColor.Yellow);
-         return e;
-      }
-   }
-
-
-   /// <summary>
-   /// Parses "n" or "n:m" inside brackets. With a single number both bounds equal it; with two, the
-   /// first becomes 'to' and the second 'from'. Example: [7:0] gives to=7, from=0.
-   /// </summary>
-   public class ParseRangeExpression {
-
-      public static readonly Set<Token> First = new Set<Token>(Token.Number);
-
-      public static void Parse(Set<Token>follow, Tokenizer t, ref int from, ref int to)
-      {
-         ParserDebug.WriteLine("Entering 'ParseRangeExpression'", ConsoleColor.Red);
-         Set<Token> range = new Set<Token>(new Token[]{
-                                                        Token.Number,
-                                                        Token.Colon});
-         // Values are read only when a number is present, so on a syntax error the caller's
-         // defaults remain.
-         if ( t.CurrentToken == Token.Number )
-         {
-            to = t.CurrentInt;
-            from  = t.CurrentInt;
-         }
-         t.Accept(Token.Number, follow.Union(range));
-         t.Check(follow.Union(range));
-         if (t.CurrentToken == Token.Colon)
-         {
-            range.Remove(Token.Colon);
-            t.Accept(Token.Colon, follow.Union(range));
-            if ( t.CurrentToken == Token.Number )
-               from = t.CurrentInt;
-            t.Accept(Token.Number, follow);
-         }
-         ParserDebug.WriteLine("Leaving 'ParseRangeExpression'", ConsoleColor.Yellow);
-      }
-   }
-
-   /// <summary>
-   /// Identifiers, integer literals and parenthesised expressions; the leaves of the expression
-   /// tree.
-   /// </summary>
-   public class ParsePrimaryExpression {
-      public static readonly Set<Token> First = new Set<Token>(new Token[]{
-                                                                           Token.Identifier,
-                                                                           Token.Number,
-                                                                           Token.LeftParenthesis});
-      public static Expression Parse(Set<Token>follow, Tokenizer t)
-      {
-         ParserDebug.WriteLine("Entering 'ParsePrimaryExpression'", ConsoleColor.Red);
-         Set<Token> primary = new Set<Token>(new Token[]{
-                                                          Token.Identifier,
-                                                          Token.Number,
-                                                          Token.LeftParenthesis,
-                                                          Token.RightParenthesis});
-         t.Check(follow.Union(primary));
-         Position pos = t.CurrentPosition;
-         Debug.Assert( ! (pos == null));
-         if (t.CurrentToken == Token.Identifier)
-         {
-            string val= t.CurrentString;
-            t.Accept(Token.Identifier, follow);
-            ParserDebug.WriteLine("Leaving 'ParsePrimaryExpression'", ConsoleColor.Yellow);
-            return new LeafExpression(ExpressionType.PrimaryExpressionIdentifier, val, pos, t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.Number)
-         {
-            string val =t.CurrentString;
-            t.Accept(Token.Number, follow);
-            ParserDebug.WriteLine("Leaving 'ParsePrimaryExpression'", ConsoleColor.Yellow);
-            return new LeafExpression(ExpressionType.PrimaryExpressionInt,val, pos,t.CurrentEndPosition);
-         }
-         else if (t.CurrentToken == Token.LeftParenthesis)
-         {
-            primary.Remove(new Token[]{
-                                       Token.Identifier,
-                                       Token.Number,
-                                       Token.LeftParenthesis});
-            t.Accept(Token.LeftParenthesis, follow.Union(primary));
-            Expression e = ParseExpression.Parse(follow.Union(primary),t);
-            t.Accept(Token.RightParenthesis, follow);
-            ParserDebug.WriteLine("Leaving 'ParsePrimaryExpression'", ConsoleColor.Yellow);
-            return e;
-         }
-         else
-         {
-            // On an unexpected token an error is recorded and no token is consumed; the caller
-            // keeps its own recovery.
-            t.Errors.Add(new UnexpectedTokenParseError(t.CurrentPosition, t.CurrentToken, follow.Union(primary)));
-         }
-         ParserDebug.WriteLine("Leaving 'ParsePrimaryExpression'", ConsoleColor.Yellow);
-         // Parsing continues with a literal "0" placeholder, which has no source positions.
-         return new LeafExpression(ExpressionType.PrimaryExpressionInt,"0");
-      }
-   }
-
-   public class ParseException : System.ApplicationException
-   {
-      public readonly Position Position;
-
-      public ParseException (String message) : base (message)
-      {
-      }
-
-      /// <summary>
-      /// No separator is put before "at line", so the message should end with a space.
-      /// </summary>
-      public ParseException(String message, Position pos) : base(message + "at line " + pos.LineNumber)
-      {
-         Position = pos;
-      }
-   }
-
+            currentString = text.Substring(start, index - start);
+            if (currentToken == Token.Str)
+                currentString = currentString.Substring(1).TrimEnd('"');
+            else if (currentToken == Token.Number && !Char.IsLetter(currentString[currentString.Length > 1 ? 1 : 0]))
+                currentString = currentString.TrimStart('0').PadLeft(1, '0');
+            currentEndPosition = index > start ? new Position(fileName, line, column - 1) : currentPosition;
+        }
+    }
 }

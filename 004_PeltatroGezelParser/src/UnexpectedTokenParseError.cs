@@ -40,7 +40,7 @@ namespace Peltatro.Gezel.Parser
       /// </summary>
       private Set<Token> tokens = new Set<Token>();
       
-      public UnexpectedTokenParseError(Position position, Token tokenFound, Token token ) : base(ParseErrorType.UnexpectedTokenError)
+      public UnexpectedTokenParseError(Position position, Token tokenFound, Token token ) : base(ParseErrorType.UnexpectedTokenExpectedSingle)
       {
          this.position = position;
          this.tokenFound = tokenFound;
@@ -49,9 +49,9 @@ namespace Peltatro.Gezel.Parser
       }
       /// <summary>
       /// The error type depends on how many tokens are expected: more than one gives
-      /// UnexpectedTokensError.
+      /// UnexpectedTokenExpectedMultiple.
       /// </summary>
-      public UnexpectedTokenParseError(Position position, Token tokenFound, params Token[]tokens) : base(tokens.Length > 1 ? ParseErrorType.UnexpectedTokensError : ParseErrorType.UnexpectedTokenError )
+      public UnexpectedTokenParseError(Position position, Token tokenFound, params Token[]tokens) : base(tokens.Length > 1 ? ParseErrorType.UnexpectedTokenExpectedMultiple : ParseErrorType.UnexpectedTokenExpectedSingle )
       {
          this.position = position;
          this.tokenFound = tokenFound;
@@ -59,7 +59,7 @@ namespace Peltatro.Gezel.Parser
          formatError();
       }
 
-      public UnexpectedTokenParseError(Position position, Token tokenFound, Set<Token>tokens) : base(tokens.Count > 1 ? ParseErrorType.UnexpectedTokensError : ParseErrorType.UnexpectedTokenError )
+      public UnexpectedTokenParseError(Position position, Token tokenFound, Set<Token>tokens) : base(tokens.Count > 1 ? ParseErrorType.UnexpectedTokenExpectedMultiple : ParseErrorType.UnexpectedTokenExpectedSingle )
       {
          this.position = position;
          this.tokenFound = tokenFound;
@@ -72,7 +72,7 @@ namespace Peltatro.Gezel.Parser
    public class DuplicateIpTypeParseError : ParseError {
 
       private IPBlock ipBlock;
-      public DuplicateIpTypeParseError(IPBlock ipblock) : base ( ParseErrorType.DuplicateIptypeError ) 
+      public DuplicateIpTypeParseError(IPBlock ipblock) : base ( ParseErrorType.DuplicateIpType ) 
       {
          ipBlock  = ipblock;
          errorMessage = new ErrorMessage("Two or more 'iptype' elements found in ip block '" );
@@ -92,7 +92,7 @@ namespace Peltatro.Gezel.Parser
       /// transition1 is the duplicate being reported and transition2 the earlier use of the same
       /// source state.
       /// </summary>
-      public DuplicateTransitionParseError(Transition transition1, Transition transition2, String sourceState, Controller controller) : base (ParseErrorType.DuplicateTransitionError ) 
+      public DuplicateTransitionParseError(Transition transition1, Transition transition2, String sourceState, Controller controller) : base (ParseErrorType.DuplicateTranstion ) 
       {
          this.transition1 = transition1;
          this.transition2 = transition2;
@@ -114,7 +114,7 @@ namespace Peltatro.Gezel.Parser
       /// controller1 is the new definition and controller2 the earlier one, matching the message
       /// order.
       /// </summary>
-      public DuplicateControllerNameParseError(Controller controller1, Controller controller2) : base(ParseErrorType.DuplicateControllerNameError)
+      public DuplicateControllerNameParseError(Controller controller1, Controller controller2) : base(ParseErrorType.DuplicateControllerDefinition)
       {
          this.controller1 = controller1;
          this.controller2 = controller2;
@@ -134,7 +134,7 @@ namespace Peltatro.Gezel.Parser
    {
       private Datapath datapath1;
       private Datapath datapath2;
-      public DuplicateDatapathNameParseError(Datapath dp1,Datapath dp2) : base(ParseErrorType.DuplicateDatapathNameError)
+      public DuplicateDatapathNameParseError(Datapath dp1,Datapath dp2) : base(ParseErrorType.DuplicateDatapathDefintion)
       {
          datapath1 = dp1;
          datapath2 = dp2;
@@ -182,7 +182,7 @@ namespace Peltatro.Gezel.Parser
       /// sfg1 is the duplicate and sfg2 the earlier definition; both are exposed through First and
       /// Second.
       /// </summary>
-      public DuplicateSignalFlowGraphNameParseError(SignalFlowGraph sfg1, SignalFlowGraph sfg2, Datapath datapath) : base(ParseErrorType.DuplicateSFGNameError)
+      public DuplicateSignalFlowGraphNameParseError(SignalFlowGraph sfg1, SignalFlowGraph sfg2, Datapath datapath) : base(ParseErrorType.DuplicateSfgDefinition)
       {
          this.sfg1 = sfg1;
          this.sfg2 = sfg2;
