@@ -37,7 +37,7 @@ namespace Peltatro.Gezel.Parser
             t.Accept(Token.Colon, follow.Union(follow2));
 
             follow2.Remove(ParseSignalType.First);
-            ParseSignalType.Parse(follow.Union(follow2), t);
+            SignalTypeInfo type = ParseSignalType.Parse(follow.Union(follow2), t);
 
             follow2.Remove(Token.Assign);
             t.Accept(Token.Assign, follow.Union(follow2));
@@ -53,15 +53,16 @@ namespace Peltatro.Gezel.Parser
 
             if (constantName != null && constantRa != null)
             {
-                LeafExpression le = new LeafExpression(ExpressionType.Constant, constantRa, start, end);
+                // The constant takes the declared width and sign, not those of its literal.
+                LeafExpression le = new LeafExpression(ExpressionType.Constant, constantRa, type.Width, type.Signed, start, end);
                 
                 // When a name repeats, the first definition is kept and only an error is reported.
                 // The message gives the positions of both definitions.
                 if (model.Constants.ContainsKey(constantName))
                 {
                     ErrorMessage err = new ErrorMessage();
-                    err.AddString("Duplicate defintion of constant '");
-                    err.AddEntity(le);
+                    err.AddString("Duplicate definition of constant '");
+                    err.AddString(constantName);
                     err.AddString("' at ");
                     err.AddPosition(le.StartPosition);
                     err.AddString(". Previously defined at ");

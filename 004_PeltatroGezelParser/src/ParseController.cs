@@ -88,9 +88,9 @@ namespace Peltatro.Gezel.Parser
                     t.Accept(Token.Identifier, follow.Union(local));
                     t.Accept(Token.Semicolon, follow.Union(local));
                 } else if (t.CurrentToken == Token.TraceDirective) {
-                    // A trace directive here always throws instead of recording a parse error.
-                    throw new System.NotImplementedException
-                        ("Trace in hardwired sfg list not implemented");
+                    // Taken as in an fsm sfg list, where it names no signal flow graph.
+                    t.Accept(Token.TraceDirective, follow.Union(local));
+                    t.Accept(Token.Semicolon, follow.Union(local));
                 } else {
                     exitLoop = true;
                 }

@@ -26,8 +26,8 @@ namespace Peltatro.Gezel.Parser
             SetFL = SetFL.Union(ParseDatapathDefinition.First);
 
             // datapath
-            t.Accept(Token.Dp, follow.Union(SetFL));
             startPosition = t.CurrentStartPosition;
+            t.Accept(Token.Dp, follow.Union(SetFL));
 
             // idendifier
             dpName = null;
@@ -61,6 +61,7 @@ namespace Peltatro.Gezel.Parser
                     t, dp);
 
                 SetFL.Remove(Token.RightBrace);
+                dp.EndPosition = t.CurrentEndPosition;
                 // Only the outer follow set is used here because nothing of this datapath may come
                 // after the closing brace.
                 t.Accept(Token.RightBrace, follow);
@@ -78,6 +79,7 @@ namespace Peltatro.Gezel.Parser
                     {
                         dp.ClonedFromDatapath = t.CurrentString;
                     }
+                    dp.EndPosition = t.CurrentEndPosition;
                     t.Accept(Token.Identifier, follow);
                 }
                 else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Peltatro.Gezel.Model;
+using Peltatro.Gezel.Model.Errors;
 using Peltatro.Gezel.Parser;
 
 namespace Peltatro.Gezel.Parser
@@ -23,6 +24,7 @@ namespace Peltatro.Gezel.Parser
                 Token.RightParenthesis, Token.Semicolon);
             SetFL = SetFL.Union(ParseList.First);
 
+            Position startPosition = t.CurrentPosition;
             t.Accept(Token.Use, follow.Union(SetFL));
 
             String dpName = null;
@@ -42,9 +44,11 @@ namespace Peltatro.Gezel.Parser
 
             t.Accept(Token.Semicolon, follow);
 
-            // Without a readable datapath name the use is dropped after parsing; Add throws if the
-            // same name is used twice in one datapath.
-            if (dpName != null)
+            // Without a readable datapath name the use is dropped after parsing; a second use of
+            // the same name in one datapath is reported and the first kept.
+            if (dpName != null && dp.ChildDatapathRefs.ContainsKey(dpName))
+                t.Errors.Add(new DuplicateDefinitionParseError(ParseErrorType.DuplicateSymbolDefintion, "use of datapath '" + dpName + "' in datapath '" + dp.LocalName + "'", startPosition, null));
+            else if (dpName != null)
                 dp.ChildDatapathRefs.Add(dpName, portList.ToArray());
 
             ParserDebug.WriteLine("Leaving 'ParseDatapathIncludeElement'", ConsoleColor.Yellow);

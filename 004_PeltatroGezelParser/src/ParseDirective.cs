@@ -33,12 +33,12 @@ namespace Peltatro.Gezel.Parser
 	{
 		public static Expression Parse (Set<Token> follow, Tokenizer t)
 		{
-			// Positions are read after Accept, so they belong to the token that follows the finish
-			// directive.
+			// Positions are read before Accept, so they belong to the finish directive.
+			Expression result = new DirectiveExpression (ExpressionType.FinishDirective,
+			                                             t.CurrentStartPosition,
+			                                             t.CurrentEndPosition);
 			t.Accept (Token.FinishDirective, follow);
-			return new DirectiveExpression (ExpressionType.FinishDirective,
-			                                t.CurrentStartPosition,
-			                                t.CurrentEndPosition);
+			return result;
 		}
 		public static readonly  Set<Token> First = new Set<Token> (Token.FinishDirective);
 

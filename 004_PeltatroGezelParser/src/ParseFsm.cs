@@ -33,15 +33,15 @@ namespace Peltatro.Gezel.Parser
 
             Position startPosition = t.CurrentPosition;
             t.Accept(Token.Fsm, follow.Union(localFollow));
-            // The name is captured before Accept consumes it. On a missing identifier it becomes
-            // an empty string, not null.
-            string controllerIdString = (t.CurrentToken == Token.Identifier) ? t.CurrentString : "";
+            // The name is captured before Accept consumes it. On a missing identifier it stays
+            // null, as in the hardwired and sequencer rules.
+            string controllerIdString = (t.CurrentToken == Token.Identifier) ? t.CurrentString : null;
 
             localFollow.Remove(Token.Identifier);
             t.Accept(Token.Identifier, follow.Union(localFollow));
             localFollow.Remove(Token.LeftParenthesis);
             t.Accept(Token.LeftParenthesis, follow.Union(localFollow));
-            string datapathRefString = (t.CurrentToken == Token.Identifier) ? t.CurrentString : "";
+            string datapathRefString = (t.CurrentToken == Token.Identifier) ? t.CurrentString : null;
             t.Accept(Token.Identifier, follow.Union(localFollow));
             localFollow.Remove(Token.RightParenthesis);
             t.Accept(Token.RightParenthesis, follow.Union(localFollow));
@@ -69,8 +69,7 @@ namespace Peltatro.Gezel.Parser
             // this block.
             t.Accept(Token.RightBrace, follow);
 
-            // Both strings are set to empty rather than null when missing, so this test always
-            // passes for fsm blocks. A nameless controller is registered under the empty key.
+            // A controller missing its name or datapath is parsed but never registered.
             if (controllerIdString != null && datapathRefString != null)
             {
                 // The first controller with a given name is kept; a later duplicate is reported
@@ -186,20 +185,10 @@ namespace Peltatro.Gezel.Parser
                     foreach (string id in ids)
                     {
                         State state = new State(controller, id, startPosition, null);
-                        // A name repeated within the list or across earlier lists is reported once
-                        // per extra occurrence, and the first definition stays.
-                        if (controller.States.ContainsKey(id))
-                        {
-                            ErrorMessage errorMessage = new ErrorMessage();
-                            errorMessage.AddString("Duplicate defintion of state '");
-                            errorMessage.AddEntity(state);
-                            errorMessage.AddString("' in controller '");
-                            errorMessage.AddEntity(controller);
-                            errorMessage.AddString("' at ");
-                            errorMessage.AddPosition(controller.StartPosition);
-                            t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
-                        }
-                        else if (controller.InitialState != null && controller.InitialState.LocalName == id)
+                        // The initial state is also in States, so it is tested first. A name
+                        // repeated within the list or across earlier lists is reported once per
+                        // extra occurrence, and the first definition stays.
+                        if (controller.InitialState != null && controller.InitialState.LocalName == id)
                         {
                             ErrorMessage errorMessage = new ErrorMessage();
                             errorMessage.AddString("Initial state '");
@@ -207,6 +196,17 @@ namespace Peltatro.Gezel.Parser
                             errorMessage.AddString("' also declared in state list at ");
                             errorMessage.AddPosition(startPosition);
                             errorMessage.AddString(".");
+                            t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
+                        }
+                        else if (controller.States.ContainsKey(id))
+                        {
+                            ErrorMessage errorMessage = new ErrorMessage();
+                            errorMessage.AddString("Duplicate definition of state '");
+                            errorMessage.AddEntity(state);
+                            errorMessage.AddString("' in controller '");
+                            errorMessage.AddEntity(controller);
+                            errorMessage.AddString("' at ");
+                            errorMessage.AddPosition(startPosition);
                             t.Errors.Add(new ParseError(ParseErrorType.DuplicateStateDefintion, errorMessage));
                         }
                         else
@@ -251,8 +251,8 @@ namespace Peltatro.Gezel.Parser
                         }
                         else
                         {
-                            // The initial state is entered into States as well, so the state-list
-                            // duplicate check above sees it.
+                            // The initial state is entered into States as well, so transitions and
+                            // later state lists see it.
                             controller.States.Add(t.CurrentString, initialState);
                             controller.InitialState = initialState;
                         }

@@ -30,8 +30,7 @@ namespace Peltatro.Gezel.Parser
             bool hasStopped = false;
             do
             {
-                // Negative entries are sized by the table type, while positive ones come from the
-                // string with no width given.
+                // Every entry is sized by the table type.
                 if (t.CurrentToken == Token.Sub)
                 {
                     integers.Add(ParseNegativeNumber.Parse(
@@ -42,7 +41,7 @@ namespace Peltatro.Gezel.Parser
                 else if (t.CurrentToken == Token.Number)
                 {
                     if (t.CurrentToken == Token.Number)
-                        integers.Add(new Integer(t.CurrentString));
+                        integers.Add(new Integer(type.Width, new Integer(t.CurrentString).ToDecimalString(), type.Signed));
 
                     t.Accept(Token.Number, follow.Union(SetFL));
                     t.Check(follow.Union(SetFL));

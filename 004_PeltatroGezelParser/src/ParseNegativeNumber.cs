@@ -20,9 +20,9 @@ namespace Peltatro.Gezel.Parser
             t.Accept(Token.Sub, follow.Union(SetFL));
             if (t.CurrentToken == Token.Number)
             {
-                // The sign is joined to the digits so Assign parses the whole negative value, for
-                // example "-" and "5" give "-5".
-                result.Assign("-" + t.CurrentString);
+                // The sign is joined to the decimal digits so Assign parses the whole negative
+                // value, for example "-" and "5" or "0x5" give "-5".
+                result.Assign("-" + new Integer(t.CurrentString).ToDecimalString());
             }
             t.Accept(Token.Number, follow.Union(SetFL));
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Model.Errors;
+using Peltatro.Math;
 
 namespace Peltatro.Gezel.Parser {
    /// <summary>
@@ -355,14 +356,11 @@ namespace Peltatro.Gezel.Parser {
             t.Accept(Token.Sub, follow.Union(ParseCastExpression.First));
             ParserDebug.WriteLine("Leaving 'ParseUnaryExpression'", ConsoleColor.Yellow);
             Expression e = ParseCastExpression.Parse(follow, t);
-            // A minus before an integer literal is folded into the literal, so "-5" gives one
-            // leaf, not a UnarySub node.
-            if ( e.ExpressionType == ExpressionType.Constant )
+            // A minus before an unsigned integer literal is folded into the literal, so "-5" and
+            // "-0x5" give one leaf "-5", not a UnarySub node.
+            if ( e.ExpressionType == ExpressionType.Constant && ((LeafExpression)e).Value[0] != '-' )
             {
-               string val = ((LeafExpression)e).Value;
-               // The folded literal must be non-empty and end in a digit; the "0" placeholder from
-               // a failed primary parse meets this.
-               Debug.Assert( val.Length > 0 && Char.IsDigit( val[ val.Length-1 ] )); 
+               string val = new Integer(((LeafExpression)e).Value).ToDecimalString();
                return new LeafExpression(ExpressionType.Constant,"-"+val, pos, t.CurrentEndPosition );
             }  
             else
@@ -538,23 +536,6 @@ namespace Peltatro.Gezel.Parser {
          ParserDebug.WriteLine("Leaving 'ParsePrimaryExpression'", ConsoleColor.Yellow);
          // Parsing continues with a literal "0" placeholder, which has no source positions.
          return new LeafExpression(ExpressionType.Constant,"0");
-      }
-   }
-
-   public class ParseException : System.ApplicationException
-   {
-      public readonly Position Position;
-
-      public ParseException (String message) : base (message)
-      {
-      }
-
-      /// <summary>
-      /// No separator is put before "at line", so the message should end with a space.
-      /// </summary>
-      public ParseException(String message, Position pos) : base(message + "at line " + pos.LineNumber)
-      {
-         Position = pos;
       }
    }
 

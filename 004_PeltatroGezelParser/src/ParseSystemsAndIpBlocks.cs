@@ -41,14 +41,16 @@ namespace Peltatro.Gezel.Parser
 
 			// The end position is taken before the closing brace is accepted, so the recorded span
 			// ends at the brace itself.
-			sys.EndPosition = t.CurrentPosition;
+			sys.EndPosition = t.CurrentEndPosition;
 
 			recovery.Remove(Token.RightBrace);
 			t.Accept(Token.RightBrace, follow.Union(recovery));
 
 			// A system without a name is dropped so that the dictionary is never given a null key;
-			// a duplicate name would make Add throw.
-			if (systemName != null)
+			// a duplicate name is reported and the first system kept.
+			if (systemName != null && parent.Systems.ContainsKey(systemName))
+				t.Errors.Add(new DuplicateDefinitionParseError(ParseErrorType.DuplicateSymbolDefintion, "definition of system '" + systemName + "'", startPos, parent.Systems[systemName].StartPosition));
+			else if (systemName != null)
 				parent.Systems.Add(systemName, sys);
 		}
 	}
@@ -364,10 +366,15 @@ namespace Peltatro.Gezel.Parser
 
 				List<PortInfo> ports = ParsePortIoList.Parse(follow.Union(recovery), t);
 				// Each parsed port becomes an InPort or an OutPort keyed by its name, and keeps
-				// its width, signedness and position. Duplicate port names make Add throw.
+				// its width, signedness and position. A duplicate port name is reported and the
+				// first port kept.
 				foreach (PortInfo port in ports)
 				{
-					if (port.InPort)
+					Port previous = ipBlock.InPorts.ContainsKey(port.Name) ? (Port)ipBlock.InPorts[port.Name]
+						: ipBlock.OutPorts.ContainsKey(port.Name) ? ipBlock.OutPorts[port.Name] : null;
+					if (previous != null)
+						t.Errors.Add(new DuplicateDefinitionParseError(ParseErrorType.DuplicateSymbolDefintion, "definition of port '" + port.Name + "' in ip block '" + ipBlockName + "'", port.StartPosition, previous.StartPosition));
+					else if (port.InPort)
 					{
 						InPort inPort = new InPort(ipBlock, port.Name, port.Type.Width, port.Type.Signed, port.PortPosition, port.StartPosition, port.EndPosition);
 						ipBlock.InPorts.Add(port.Name, inPort);
@@ -386,7 +393,7 @@ namespace Peltatro.Gezel.Parser
 				t.Accept(Token.LeftBrace, follow.Union(recovery));
 				recovery.Remove(ParseIpBlockDefinition.First);
 				ParseIpBlockDefinition.Parse(follow.Union(recovery), t, ipBlock);
-				ipBlock.EndPosition = t.CurrentPosition;
+				ipBlock.EndPosition = t.CurrentEndPosition;
 
 				recovery.Remove(Token.RightBrace);
 				// Unlike the system parser, the closing brace is accepted with only the follow
@@ -398,16 +405,30 @@ namespace Peltatro.Gezel.Parser
 				recovery.Remove(ParseIpBlockDefinition.First);
 				recovery.Remove(Token.LeftBrace, Token.RightParenthesis, Token.RightBrace, Token.Colon);
 				t.Accept(Token.Colon, follow.Union(recovery));
-				// The referenced block name is consumed but not stored; the IPBlock that is
-				// registered has no ports, type or parameters.
+				// The clone takes the type, parameters and ports of the block it names, once that
+				// block is defined.
+				string sourceName = t.CurrentToken == Token.Identifier ? t.CurrentString : null;
+				ipBlock.EndPosition = t.CurrentEndPosition;
 				t.Accept(Token.Identifier, follow);
+				if (sourceName != null && parent.IPBlocks.ContainsKey(sourceName))
+				{
+					IPBlock source = parent.IPBlocks[sourceName];
+					ipBlock.IpType = source.IpType;
+					ipBlock.IpParameters.AddRange(source.IpParameters);
+					foreach (InPort p in source.InPorts.Values)
+						ipBlock.InPorts.Add(p.LocalName, new InPort(ipBlock, p.LocalName, p.Width, p.Signed, p.DeclarationPosition, p.StartPosition, p.EndPosition));
+					foreach (OutPort p in source.OutPorts.Values)
+						ipBlock.OutPorts.Add(p.LocalName, new OutPort(ipBlock, p.LocalName, p.Width, p.Signed, p.DeclarationPosition, p.StartPosition, p.EndPosition));
+				}
 			}
 			else
 			{
 				t.Errors.Add(new UnexpectedTokenParseError(t.CurrentPosition, t.CurrentToken, follow.Union(recovery)));
 			}
 
-			if (ipBlockName != null)
+			if (ipBlockName != null && parent.IPBlocks.ContainsKey(ipBlockName))
+				t.Errors.Add(new DuplicateDefinitionParseError(ParseErrorType.DuplicateSymbolDefintion, "definition of ip block '" + ipBlockName + "'", startPos, parent.IPBlocks[ipBlockName].StartPosition));
+			else if (ipBlockName != null)
 				parent.IPBlocks.Add(ipBlockName, ipBlock);
 		}
 	}

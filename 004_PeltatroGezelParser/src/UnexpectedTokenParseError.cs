@@ -148,6 +148,23 @@ namespace Peltatro.Gezel.Parser
       }
    }
 
+   /// <summary>
+   /// A second system, ip block, ip-block port or use of one name, as in "definition of system
+   /// 'S'"; the first is kept. Previous is null where the first has no position of its own.
+   /// </summary>
+   public class DuplicateDefinitionParseError : ParseError
+   {
+      public DuplicateDefinitionParseError(ParseErrorType type, string what, Position position, Position previous) : base(type)
+      {
+         errorMessage = new ErrorMessage("Duplicate " + what + " at ");
+         errorMessage.AddPosition(position);
+         if (previous == null)
+            return;
+         errorMessage.AddString(". Previously defined at ");
+         errorMessage.AddPosition(previous);
+      }
+   }
+
    public class DuplicateSignalFlowGraphNameParseError : ParseError
    {
       private SignalFlowGraph sfg1;
