@@ -208,7 +208,7 @@ namespace Peltatro.Gezel.Parser
                 if (!tokensBySpelling.TryGetValue(word, out currentToken))
                     currentToken = c == '$' ? Token.Nil : Token.Identifier;
             }
-            else if (Char.IsDigit(c))
+            else if (isDigit(c, 10))
             {
                 // "0x" and "0b" start a hex or binary literal only when a digit of that radix follows.
                 int radix = c != '0' ? 10 : Char.ToLower(peek(1)) == 'x' && isDigit(peek(2), 16) ? 16
