@@ -33,12 +33,12 @@ namespace Peltatro.Gezel.Parser
 	{
 		public static Expression Parse (Set<Token> follow, Tokenizer t)
 		{
-			// Positions are read after Accept, so they belong to the token that follows the finish
-			// directive.
+			// Positions are read before Accept, so they belong to the finish directive.
+			Expression result = new DirectiveExpression (ExpressionType.FinishDirective,
+			                                             t.CurrentStartPosition,
+			                                             t.CurrentEndPosition);
 			t.Accept (Token.FinishDirective, follow);
-			return new DirectiveExpression (ExpressionType.FinishDirective,
-			                                t.CurrentStartPosition,
-			                                t.CurrentEndPosition);
+			return result;
 		}
 		public static readonly  Set<Token> First = new Set<Token> (Token.FinishDirective);
 
@@ -65,7 +65,7 @@ namespace Peltatro.Gezel.Parser
             // parenthesis.
             Position p1 = t.CurrentEndPosition;
             t.Accept(Token.RightParenthesis, follow);
-            return new DirectiveExpression(ExpressionType.Display,
+            return new DirectiveExpression(ExpressionType.DisplayDirective,
                                             expressions,
                                             p0,
                                             p1);
@@ -125,14 +125,14 @@ namespace Peltatro.Gezel.Parser
 			t.Check (follow.Union (First));
 			if (t.CurrentToken == Token.Str) {
 				// The value and positions are captured before Accept advances past the token.
-				Expression result = new LeafExpression (ExpressionType.String,
+				Expression result = new LeafExpression (ExpressionType.Str,
 				                                        t.CurrentString, 
 				                                        t.CurrentStartPosition,
 				                                        t.CurrentEndPosition);
 				t.Accept (Token.Str, follow);
 				return result;
 			} else if (t.CurrentToken == Token.DpDirective) {
-				Expression result = new DirectiveExpression (ExpressionType.DpDirective,
+				Expression result = new DirectiveExpression (ExpressionType.DatapathDirective,
 				                                             t.CurrentStartPosition,
 				                                             t.CurrentEndPosition);
 				t.Accept (Token.DpDirective, follow);
