@@ -170,21 +170,27 @@ namespace Peltatro.Gezel.Model
                 case ExpressionType.ShiftRight:
                     operation = ">>";
                     break;
+                case ExpressionType.Concatenation:
+                    operation = "#";
+                    break;
                 default:
                     throw new NotImplementedException();
             }
             // Nested binary and ternary operands are wrapped in parentheses so the printed text
             // keeps the tree's grouping; the sides of an assignment never are.
-            bool lc = ExpressionType != ExpressionType.Assignment && (LeftChild is BinaryExpression || LeftChild is TernaryExpression);
-            bool rc = ExpressionType != ExpressionType.Assignment && (RightChild is BinaryExpression || RightChild is TernaryExpression);
+            // The parser stores the operands of a # b swapped, so b is the left child.
+            Expression left = ExpressionType == ExpressionType.Concatenation ? RightChild : LeftChild;
+            Expression right = ExpressionType == ExpressionType.Concatenation ? LeftChild : RightChild;
+            bool lc = ExpressionType != ExpressionType.Assignment && (left is BinaryExpression || left is TernaryExpression);
+            bool rc = ExpressionType != ExpressionType.Assignment && (right is BinaryExpression || right is TernaryExpression);
             if (lc && rc)
-                return String.Format("({0}) {1} ({2})", LeftChild.ToString(), operation, RightChild.ToString());
+                return String.Format("({0}) {1} ({2})", left.ToString(), operation, right.ToString());
             else if (rc)
-                return String.Format("{0} {1} ({2})", LeftChild.ToString(), operation, RightChild.ToString());
+                return String.Format("{0} {1} ({2})", left.ToString(), operation, right.ToString());
             else if (lc)
-                return String.Format("({0}) {1} {2}", LeftChild.ToString(), operation, RightChild.ToString());
+                return String.Format("({0}) {1} {2}", left.ToString(), operation, right.ToString());
             else
-                return String.Format("{0} {1} {2}", LeftChild.ToString(), operation, RightChild.ToString());
+                return String.Format("{0} {1} {2}", left.ToString(), operation, right.ToString());
         }
 
         /// <summary>
@@ -217,7 +223,11 @@ namespace Peltatro.Gezel.Model
 
             // first make sure we are within a sfg...
             if (arguments[1] == null || !(arguments[1] is SignalFlowGraph))
-                errors.Add(new VerificationError(VerificationErrorType.ExpressionAssignmentOutsideSfg));
+            {
+                ErrorMessage message = new ErrorMessage("Assignment to '" + LeftChild + "' outside a signal flow graph at ");
+                message.AddPosition(StartPosition);
+                errors.Add(new VerificationError(VerificationErrorType.ExpressionAssignmentOutsideSfg, message));
+            }
             else {
                 SignalFlowGraph sfg = arguments[1] as SignalFlowGraph;
 
@@ -278,7 +288,12 @@ namespace Peltatro.Gezel.Model
                             errors.Add(new VerificationError(VerificationErrorType.UnknownIdentifier, message));
                         }
                         else
-                            throw new ApplicationException("internal error");
+                        {
+                            // A lookup table or a constant.
+                            ErrorMessage message = new ErrorMessage("Cannot assign '" + leftHandOperand.Value + "' at ");
+                            message.AddPosition(StartPosition);
+                            errors.Add(new VerificationError(VerificationErrorType.ExpressionLeftHandSideNotAssignable, message));
+                        }
                     }
 
                 }// end LHS identifier

@@ -108,6 +108,8 @@ namespace Peltatro.Gezel.Model
                     // Update it to the new value
                     child.InSystem = value;
                 }
+                foreach (IPBlock child in childIpBlocks.Values)
+                    child.InSystem = value;
             }
         }
 
@@ -119,7 +121,7 @@ namespace Peltatro.Gezel.Model
         #endregion
 
         #region Datapath data fields
-        protected Controller controller;
+        protected internal Controller controller;
         private readonly Dictionary<string, Signal> signals;
         private readonly List<SignalTrace> tracers;
         private readonly Dictionary<string, Datapath> children;
@@ -214,6 +216,8 @@ namespace Peltatro.Gezel.Model
             {
                 if (sfg.Signal != null && sfg.Signal.LocalName == identifier)
                     return sfg.Signal;
+                if (sfg.Register != null && sfg.Register.LocalName == identifier)
+                    return sfg.Register;
             }
             return null;
         }
@@ -249,6 +253,7 @@ namespace Peltatro.Gezel.Model
             Identifier.Verify(ref errors, ref warnings, localName, StartPosition);
             Debug.Assert(Model != null);
             verifyTracers(errors, ref warnings);
+            verifyLookUpTables(ref errors, ref warnings);
             verifySignalFlowGraphs(ref errors, ref warnings);
             verifyChildDatapaths(errors, ref warnings);
             verifyOutports(ref errors, ref warnings);
@@ -296,7 +301,7 @@ namespace Peltatro.Gezel.Model
         {
             foreach (SignalTrace tracer in tracers)
             {
-                tracer.Expression.Verify(ref errors, ref warnings, this);
+                tracer.Expression.Verify(ref errors, ref warnings, this, null);
                 // A duplicate is not added to the map, so the message always points back to the
                 // first tracer that used the file.
                 if (Model.FileToTracerMap.ContainsKey(tracer.Filename))
@@ -333,7 +338,6 @@ namespace Peltatro.Gezel.Model
                 var port = childDp.GetPortAtPosition(i);
                 if (port == null)
                 {
-                    System.Console.WriteLine("TESTING");
                     // Port not found
                     var portCount = childDp.InPorts.Count + childDp.OutPorts.Count;
                     // An index past the total port count means the use statement lists more
@@ -351,7 +355,8 @@ namespace Peltatro.Gezel.Model
                         errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
                     } else
                     {
-                        errors.Add(new VerificationError(VerificationErrorType.UnspecifiedError));
+                        errors.Add(new VerificationError(VerificationErrorType.UnspecifiedError,
+                            bindingMessage("No port at declaration position " + i + " for net '" + allBindings[i] + "'", childDp)));
                     }
                     continue;
                 }
@@ -369,10 +374,8 @@ namespace Peltatro.Gezel.Model
                     }
                     else
                     {
-                        ErrorMessage message = new ErrorMessage();
-                        message.AddString("Unacceptable input '" + allBindings[i] + "' for positional binding. ");
-                        message.AddString("Expected register, signal or port.");
-                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
+                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort,
+                            bindingMessage("Unacceptable input '" + allBindings[i] + "' for positional binding (expected register, signal or port)", childDp)));
                     }
                 }
                 else if (port is OutPort)
@@ -385,10 +388,8 @@ namespace Peltatro.Gezel.Model
                     }
                     else
                     {
-                        ErrorMessage message = new ErrorMessage();
-                        message.AddString("Unacceptable input '" + allBindings[i] + "' for positional binding. ");
-                        message.AddString("Expected register, signal or port.");
-                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
+                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort,
+                            bindingMessage("Unacceptable input '" + allBindings[i] + "' for positional binding (expected register, signal or port)", childDp)));
                     }
                 }
             }
@@ -430,7 +431,8 @@ namespace Peltatro.Gezel.Model
                         errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
                     } else
                     {
-                        errors.Add(new VerificationError(VerificationErrorType.UnspecifiedError));
+                        errors.Add(new VerificationError(VerificationErrorType.UnspecifiedError,
+                            bindingMessage("No port at declaration position " + i + " for net '" + allBindings[i] + "'", childIpBlock)));
                     }
                     continue;
                 }
@@ -444,10 +446,8 @@ namespace Peltatro.Gezel.Model
                     }
                     else
                     {
-                        ErrorMessage message = new ErrorMessage();
-                        message.AddString("Unacceptable input '" + allBindings[i] + "' for positional binding. ");
-                        message.AddString("Expected register, signal or port.");
-                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
+                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort,
+                            bindingMessage("Unacceptable input '" + allBindings[i] + "' for positional binding (expected register, signal or port)", childIpBlock)));
                     }
                 }
                 else if (port is OutPort)
@@ -460,10 +460,8 @@ namespace Peltatro.Gezel.Model
                     }
                     else
                     {
-                        ErrorMessage message = new ErrorMessage();
-                        message.AddString("Unacceptable input '" + allBindings[i] + "' for positional binding. ");
-                        message.AddString("Expected register, signal or port.");
-                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, message));
+                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort,
+                            bindingMessage("Unacceptable input '" + allBindings[i] + "' for positional binding (expected register, signal or port)", childIpBlock)));
                     }
                 }
             }
@@ -471,8 +469,17 @@ namespace Peltatro.Gezel.Model
         }
 
         /// <summary>
-        /// A reference that names neither a datapath nor an IP block in the model is skipped here.
-        /// Signal.Verify reports it when a signal is bound to it.
+        /// Names where a use statement of this datapath went wrong, for example "... in use of
+        /// 'alu' by datapath 'top' at t.fdl(2,1)".
+        /// </summary>
+        private ErrorMessage bindingMessage(string text, Block child)
+        {
+            return ErrorMessage.About(text + " in use of '" + child.LocalName + "' by datapath ", this, "");
+        }
+
+        /// <summary>
+        /// A reference that names neither a datapath nor an IP block in the model is reported
+        /// here, and Signal.Verify reports it again for each signal bound to it.
         /// </summary>
         private void verifyChildDatapaths(List<VerificationError> errors, ref List<VerificationWarning> warnings)
         {
@@ -489,7 +496,8 @@ namespace Peltatro.Gezel.Model
                     verifyChildAsIpBlock(ref errors, ref warnings, childDatapathRef);
                 } else
                 {
-                    continue;
+                    errors.Add(new VerificationError(VerificationErrorType.NoSuchDatapathOrIpBlock,
+                        ErrorMessage.About("Datapath ", this, " uses '" + childDatapathRef + "', which is neither a datapath nor an IP block")));
                 }
             }
         }
@@ -501,9 +509,8 @@ namespace Peltatro.Gezel.Model
         public virtual Datapath Clone(string cloneName)
         {
             Datapath cloned = new Datapath((IEntity<CommonEntity>)parent, cloneName, startPosition, endPosition);
-            Console.WriteLine("Creating: " + cloneName);
-            cloned.childDatapathRefs = childDatapathRefs;
-            cloned.childIpBlocks = childIpBlocks;
+            cloned.childDatapathRefs = new Dictionary<string, string[]>(childDatapathRefs);
+            cloned.childIpBlocks = new Dictionary<string, IPBlock>(childIpBlocks);
 
             foreach (var inPort in inPorts.Keys)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Peltatro.Gezel.Model
 {
@@ -94,17 +93,7 @@ namespace Peltatro.Gezel.Model
 			switch (ExpressionType)
 			{
 				case ExpressionType.DisplayDirective:
-					StringBuilder sb = new StringBuilder("$display(");
-					foreach (Expression arg in Arguments)
-					{
-						sb.AppendFormat("{0}, ", arg.ToString());
-					}
-
-					// Drops the trailing ", " left by the loop; for example, arguments a and b
-					// give "$display(a, b)".
-					sb.Remove(sb.Length - 2, 2);
-					sb.Append(")");
-					return sb.ToString();
+					return "$display(" + String.Join(", ", (object[])Arguments ?? new object[0]) + ")";
 				
 				case ExpressionType.FinishDirective:
 					return "$finish";
@@ -124,7 +113,9 @@ namespace Peltatro.Gezel.Model
 				case ExpressionType.SfgDirective:
 					return "$sfg";
 
-				// DatapathDirective has no text form and ends up here along with any other type.
+				case ExpressionType.DatapathDirective:
+					return "$dp";
+
 				default:
 					throw new NotImplementedException();
 			}

@@ -41,6 +41,9 @@ namespace Peltatro.Gezel.Model
 
         public void Verify(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, params object[] arguments)
         {
+            Identifier.Verify(ref errors, ref warnings, localName, startPosition);
+            if (ipType == null)
+                errors.Add(new VerificationError(VerificationErrorType.IpBlockNoType, ErrorMessage.About("IP block ", this, " has no iptype")));
         }
     }
 }

@@ -53,9 +53,7 @@ namespace Peltatro.Gezel.Model
         }
 
         public override Expression Clone() {
-            // Only the index is deep-copied; the clone shares the same Identifier node as the
-            // original.
-            return new IndexExpression(Identifier, IndexExpr.Clone());
+            return new IndexExpression(Identifier.Clone(), IndexExpr.Clone());
         }
 
         public override void GetDependentLeafExpressions(ref List<LeafExpression> leafExpressions) {

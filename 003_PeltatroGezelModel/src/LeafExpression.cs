@@ -117,9 +117,11 @@ namespace Peltatro.Gezel.Model
         }
 
         public override Expression Clone() {
-            // The clone keeps type, text and positions only; an explicit width and sign, the
-            // parsed integer and the resolved entity are not carried over, so the clone needs
-            // Verify again.
+            // The clone keeps type, text, positions and an explicit width and sign; the parsed
+            // integer and the resolved entity are not carried over, so the clone needs Verify
+            // again.
+            if (userSetWidthAndSign)
+                return new LeafExpression(ExpressionType, Value, width, signed, startPosition, endPosition);
             return new LeafExpression(ExpressionType, Value, startPosition, endPosition);
         }
 
@@ -153,25 +155,15 @@ namespace Peltatro.Gezel.Model
                 VerifyIdentifierExpression(errors, ref warnings, arguments);
             }
             else if (ExpressionType == ExpressionType.Constant) {
-                if (userSetWidthAndSign) {
-                    try {
-                        integerValue = new Integer(width, Value, signed);
-                    }
-                    catch (NotSupportedException) {
-                        var msg = new ErrorMessage();
-                        msg.AddString("Cannot convert value '" + Value + "' into an integer value");
-                        errors.Add(new VerificationError(VerificationErrorType.ExpressionInvalidIntegerValue, msg));
-                    }
+                // Integer throws several exception types for text it cannot read or fit.
+                try {
+                    integerValue = userSetWidthAndSign ? new Integer(width, Value, signed) : new Integer(Value);
                 }
-                else {
-                    try {
-                        integerValue = new Integer(Value);
-                    }
-                    catch (NotSupportedException) {
-                        var msg = new ErrorMessage();
-                        msg.AddString("Cannot convert value '" + Value + "' into an integer value.");
-                        errors.Add(new VerificationError(VerificationErrorType.ExpressionInvalidIntegerValue, msg));
-                    }
+                catch (Exception) {
+                    var msg = new ErrorMessage();
+                    msg.AddString("Cannot convert value '" + Value + "' into an integer value at ");
+                    msg.AddPosition(StartPosition);
+                    errors.Add(new VerificationError(VerificationErrorType.ExpressionInvalidIntegerValue, msg));
                 }
             }
         }

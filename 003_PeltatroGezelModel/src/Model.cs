@@ -62,7 +62,10 @@ namespace Peltatro.Gezel.Model
         }
 
         /// <summary>
-        /// Callers pass null lists, so the lists are created here.
+        /// Callers pass null lists, so the lists are created here. Clones are filled in first, so
+        /// they are checked like any other datapath; datapaths come before controllers, which
+        /// name their graphs, and systems come last, because a datapath learns its children only
+        /// when it is verified and a system marks them as in the system.
         /// </summary>
         public void Verify(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, params object[] arguments)
         {
@@ -70,6 +73,43 @@ namespace Peltatro.Gezel.Model
                 errors = new List<VerificationError>();
             if (warnings == null)
                 warnings = new List<VerificationWarning>();
+            if (datapaths.Count == 0)
+                errors.Add(new VerificationError(VerificationErrorType.EmptyDesign, new ErrorMessage("The design has no datapath")));
+            fillClones(errors);
+            foreach (LeafExpression constant in constants.Values)
+                constant.Verify(ref errors, ref warnings);
+            foreach (IPBlock ipBlock in ipBlocks.Values)
+                ipBlock.Verify(ref errors, ref warnings);
+            foreach (Datapath datapath in datapaths.Values)
+                datapath.Verify(ref errors, ref warnings);
+            foreach (Controller controller in controllers.Values)
+                controller.Verify(ref errors, ref warnings);
+            foreach (Datapath datapath in datapaths.Values)
+                if (datapath.controller == null)
+                    errors.Add(new VerificationError(VerificationErrorType.DatapathNoController, ErrorMessage.About("Datapath ", datapath, " has no controller")));
+            foreach (system sys in systems.Values)
+                sys.Verify(ref errors, ref warnings);
+        }
+
+        /// <summary>
+        /// "dp x : y" leaves x empty; it becomes a copy of y that still names y as its source.
+        /// </summary>
+        private void fillClones(List<VerificationError> errors)
+        {
+            foreach (string name in new List<string>(datapaths.Keys))
+            {
+                string source = datapaths[name].ClonedFromDatapath;
+                if (source == null)
+                    continue;
+                if (!datapaths.ContainsKey(source))
+                {
+                    errors.Add(new VerificationError(VerificationErrorType.CloneUnknownDatapath,
+                        ErrorMessage.About("Datapath ", datapaths[name], " is a copy of '" + source + "', which is no datapath")));
+                    continue;
+                }
+                datapaths[name] = datapaths[source].Clone(name);
+                datapaths[name].ClonedFromDatapath = source;
+            }
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Peltatro.Gezel.Model.Errors;
-using System.Diagnostics;
 
 namespace Peltatro.Gezel.Model
 {
@@ -40,17 +39,15 @@ namespace Peltatro.Gezel.Model
 						if (portName == localName)
 						{
 							// connect the OutPort driver based on the identifiers in the dpPortList
-							Block childBlock;
-							// A child ID that is not a datapath is taken to be an IP block.
+							Block childBlock = null;
 							if (this.Model.Datapaths.ContainsKey(childID))
 								childBlock = this.Model.Datapaths[childID];
-							else
-							{
-								Debug.Assert(this.Model.IPBlocks.ContainsKey(childID));
+							else if (this.Model.IPBlocks.ContainsKey(childID))
 								childBlock = this.Model.IPBlocks[childID];
-							}
 
-							Port port = childBlock.GetPortAtPosition(position);
+							// An unknown child, or a binding past its last port, is reported by the
+							// datapath and drives nothing.
+							Port port = childBlock == null ? null : childBlock.GetPortAtPosition(position);
 
 							// A child outport that drives this port while local definers also
 							// exist gives two drivers, so verification stops at the first error.
@@ -59,9 +56,8 @@ namespace Peltatro.Gezel.Model
 								errors.Add(buildMultipleDefinersError());
 								return;
 							}
-							else if (!(port is InPort))
+							else if (port is OutPort)
 							{
-								Debug.Assert(port is OutPort);
 								outportDriver = port as OutPort;
 
 								// Only the first child outport found is used as the driver.

@@ -43,8 +43,22 @@ namespace Peltatro.Gezel.Model
             get { return definingSignalFlowGraphs; }
         }
 
+        /// <summary>
+        /// Runs after the datapath has made its nets, so a child out port bound to this register
+        /// is the driving end of one of them. A register with no driver only keeps its value, which
+        /// gives a warning.
+        /// </summary>
         public void Verify(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, params object[] arguments)
         {
+            Identifier.Verify(ref errors, ref warnings, localName, startPosition);
+            bool drivenByChild = false;
+            foreach (Datapath.Net net in ((Datapath)parent).Nets)
+                if (net.InPort == this)
+                    drivenByChild = true;
+            if (drivenByChild && definers.Count > 0)
+                errors.Add(new VerificationError(VerificationErrorType.UnspecifiedError, ErrorMessage.About("Register ", this, " has multiple definers")));
+            else if (!drivenByChild && definers.Count == 0)
+                warnings.Add(new VerificationWarning(ErrorMessage.About("Register ", this, " is never assigned and keeps its initial value")));
         }
 
         /// <summary>

@@ -53,7 +53,8 @@ namespace Peltatro.Gezel.Model
                             }
                             else
                             {
-                                var message = new ErrorMessage(String.Format("Signal '{0}' bound to non-existing datapath or IP-block '{1}'", Name, childName));
+                                var message = new ErrorMessage(String.Format("Signal '{0}' bound to non-existing datapath or IP-block '{1}' at ", Name, childName));
+                                message.AddPosition(startPosition);
                                 var error = new VerificationError(VerificationErrorType.NoSuchDatapathOrIpBlock, message);
                                 errors.Add(error);
                                 return;

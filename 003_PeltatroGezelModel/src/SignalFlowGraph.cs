@@ -39,8 +39,20 @@ namespace Peltatro.Gezel.Model
             set { register = value; }
         }
 
+        /// <summary>
+        /// The expressions get the datapath and this graph as arguments, which is how an
+        /// assignment knows it is inside a graph. The local signal and register are checked after
+        /// the expressions have recorded their definers.
+        /// </summary>
         public void Verify(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, params object[] arguments)
         {
+            Identifier.Verify(ref errors, ref warnings, localName, startPosition);
+            foreach (Expression expression in expressions)
+                expression.Verify(ref errors, ref warnings, parent, this);
+            if (signal != null)
+                signal.Verify(ref errors, ref warnings);
+            if (register != null)
+                register.Verify(ref errors, ref warnings);
         }
 
         /// <summary>

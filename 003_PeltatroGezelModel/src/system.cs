@@ -219,22 +219,98 @@ namespace Peltatro.Gezel.Model
         /// </summary>
         private int getPortPosition(string blockName, string portName)
         {
-            Block block = null;
-            if (Model.Datapaths.ContainsKey(blockName))
-                block = Model.Datapaths[blockName];
-            else if (Model.IPBlocks.ContainsKey(blockName))
-                block = Model.IPBlocks[blockName];
-            if (block == null)
-                return -1;
-            if (block.InPorts.ContainsKey(portName))
-                return block.InPorts[portName].DeclarationPosition;
-            if (block.OutPorts.ContainsKey(portName))
-                return block.OutPorts[portName].DeclarationPosition;
-            return -1;
+            Port port = getPort(getBlock(blockName), new DatapathConnectorInfo(blockName, portName));
+            return port == null ? -1 : port.DeclarationPosition;
         }
 
+        /// <summary>
+        /// The datapath or IP block of that name, or null.
+        /// </summary>
+        private Block getBlock(string name)
+        {
+            if (Model.Datapaths.ContainsKey(name))
+                return Model.Datapaths[name];
+            if (Model.IPBlocks.ContainsKey(name))
+                return Model.IPBlocks[name];
+            return null;
+        }
+
+        /// <summary>
+        /// The port a connector names, by name or by position, or null.
+        /// </summary>
+        private static Port getPort(Block block, DatapathConnectorInfo connector)
+        {
+            if (block == null)
+                return null;
+            if (connector.PortName == null)
+                return block.GetPortAtPosition(connector.PortPosition);
+            if (block.InPorts.ContainsKey(connector.PortName))
+                return block.InPorts[connector.PortName];
+            if (block.OutPorts.ContainsKey(connector.PortName))
+                return block.OutPorts[connector.PortName];
+            return null;
+        }
+
+        /// <summary>
+        /// Marks every block the system names, with the datapaths and IP blocks they use, as in the
+        /// system, which is what the simulator runs; so it must follow the datapaths' own checks,
+        /// which find their children. Each connection then becomes the net of the same name: its
+        /// out port, or else a stimulus that names it, drives its in ports.
+        /// </summary>
         public void Verify(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, params object[] arguments)
         {
+            Identifier.Verify(ref errors, ref warnings, localName, startPosition);
+            nets.Clear();
+            foreach (string name in GetDatapathReferenceNamed())
+            {
+                Block block = getBlock(name);
+                if (block is Datapath)
+                    ((Datapath)block).InSystem = true;
+                else if (block is IPBlock)
+                    ((IPBlock)block).InSystem = true;
+                else
+                    errors.Add(new VerificationError(VerificationErrorType.SystemUnknownDatapathOrIpBlock,
+                        ErrorMessage.About("System ", this, " uses '" + name + "', which is neither a datapath nor an IP block")));
+            }
+            foreach (DatapathConnectionInfo connection in portConnections.Values)
+            {
+                Net net = new Net(this, connection.LocalName);
+                nets.Add(net.LocalName, net);
+                foreach (DatapathConnectorInfo connector in connection.Connectors)
+                {
+                    // An unknown block has been reported above.
+                    Block block = getBlock(connector.BlockName);
+                    if (block == null)
+                        continue;
+                    Port port = getPort(block, connector);
+                    if (port == null)
+                        errors.Add(new VerificationError(VerificationErrorType.SystemInvalidPort, ErrorMessage.About("System ", this,
+                            ": net '" + net.LocalName + "' joins port " + (connector.PortName ?? "number " + connector.PortPosition) + " of '" + connector.BlockName + "', which has no such port")));
+                    else if (port is InPort)
+                        net.InPorts.Add((InPort)port);
+                    else if (net.OutPort != null)
+                        errors.Add(multipleDrivers(net, port.Name));
+                    else
+                        net.OutPort = (OutPort)port;
+                }
+            }
+            foreach (Stimulus stimulus in stimuli.Values)
+            {
+                if (!nets.ContainsKey(stimulus.Identifier))
+                    continue;
+                Net net = nets[stimulus.Identifier];
+                if (net.OutPort != null || net.Stimulus != null)
+                    errors.Add(multipleDrivers(net, "the stimulus at " + stimulus.StartPosition));
+                else
+                    net.Stimulus = stimulus;
+            }
+        }
+
+        private VerificationError multipleDrivers(Net net, string secondDriver)
+        {
+            string firstDriver = net.OutPort != null ? net.OutPort.Name : "the stimulus at " + net.Stimulus.StartPosition;
+            return new VerificationError(VerificationErrorType.SystemPortHasMultipleDrivers, ErrorMessage.About("System ", this,
+                ": net '" + net.LocalName + "' is driven by both " + firstDriver + " and " + secondDriver));
         }
     }
 }

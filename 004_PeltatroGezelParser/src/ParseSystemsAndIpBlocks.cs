@@ -215,7 +215,7 @@ namespace Peltatro.Gezel.Parser
 					{
 						// "a.b = c" joins port a.b to the named net c, reusing any connection
 						// already created for c by a binding list or an earlier link.
-						system.DatapathConnectionInfo createIpConnection = sys.PortConnections.ContainsKey(thirdPart) ? sys.PortConnections[thirdPart] : new Model.system.DatapathConnectionInfo(sys);
+						system.DatapathConnectionInfo createIpConnection = sys.PortConnections.ContainsKey(thirdPart) ? sys.PortConnections[thirdPart] : new Model.system.DatapathConnectionInfo(sys, thirdPart);
 						system.DatapathConnectorInfo info = new system.DatapathConnectorInfo(firstPart, secondPart);
 						createIpConnection.Connectors.Add(info);
 

@@ -50,6 +50,20 @@ namespace Peltatro.Gezel.Model.Errors
 			components.Add(message);
 		}
 		
+		/// <summary>
+		/// The usual form of a verification message: "Datapath 'alu' at t.fdl(1,1) has no
+		/// controller" is About("Datapath ", alu, " has no controller").
+		/// </summary>
+		internal static ErrorMessage About(string before, CommonEntity entity, string after)
+		{
+			ErrorMessage message = new ErrorMessage(before + "'");
+			message.AddEntity(entity);
+			message.AddString("' at ");
+			message.AddPosition(entity.StartPosition);
+			message.AddString(after);
+			return message;
+		}
+
 		public void AddString(string message)
 		{
 			components.Add(message);
