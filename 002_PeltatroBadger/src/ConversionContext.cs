@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Peltatro.Gezel.Model;
 using Peltatro.Badger.Vhdl;
@@ -160,6 +161,10 @@ namespace Peltatro.Badger
             this.model = model;
             this.configuration = configuration;
 
+            // Converters report their warnings and the files written to the current result.
+            ConversionSetup.Configuration = configuration;
+            ConversionSetup.ConversionResult = new ConversionResult();
+
             // We need to add this library declaration since we use the 
             // conv_unsig_unsig() function to convert our downsized
             // expressions
@@ -241,8 +246,8 @@ namespace Peltatro.Badger
 
 
         /// <summary>
-        /// Converts a controller and its child controllers into VHDL. Handles both
-        /// finite state machine and hardwired controllers. Will not handle microcoded 
+        /// Converts a controller and its child controllers into VHDL. Handles finite state
+        /// machine, sequencer and hardwired controllers. Will not handle microcoded 
         /// controllers.
         /// </summary>
         /// <param name="controller"></param>
@@ -283,6 +288,8 @@ namespace Peltatro.Badger
                         // a recorded error.
                         throw new NotSupportedException();
                     case Controller.ControllerType.FSM:
+                    case Controller.ControllerType.Sequencer:
+                        // A sequencer is an fsm that steps through its sfgs in order.
                         converted = new FiniteStateMachineEntity(this, controller);
                         break;
                     case Controller.ControllerType.Hardwired:
@@ -491,11 +498,10 @@ namespace Peltatro.Badger
 
             // Now that all datapaths are populated we can afford to
             // setup the child datapaths of our converted datapaths.
-            foreach (ConversionEntity entity in datapaths.Values)
+            foreach (ConversionEntity entity in datapaths.Values.Distinct())
             {
                 // This runs only after the clone loop so that child lookups can find clones as
-                // well as original datapaths. An entity shared by a clone is set up once for each
-                // key.
+                // well as original datapaths. An entity shared by a clone is set up once.
                 entity.SetupChildDatapaths();
             }
 
@@ -521,6 +527,11 @@ namespace Peltatro.Badger
             // system file are resolved before writing.
             resolve();
 
+            // Make sure we have the text_io library to link
+            // with files that have added display directives
+            if (configuration.ConvertDisplayDirectives && !libraries.Contains(Peltatro.Badger.Vhdl.LibraryFiles.Libraries.PeltatroTextIo))
+                libraries.Add(Peltatro.Badger.Vhdl.LibraryFiles.Libraries.PeltatroTextIo);
+
             // Convert(false) still resolves everything and returns the datapaths, but writes
             // nothing to disk.
             if (doWrite)
@@ -539,28 +550,39 @@ namespace Peltatro.Badger
          	// Write all converted files to disk
             foreach (DesignFile file in sourceFiles)
             {
-                // Datapath files are written before the libraries, and the library list is only
-                // final after the display check below.
+                // Datapath files are written before the system file and the libraries.
                 file.Write(outputDirectory);
+                fileWritten(outputDirectory, file.FileName);
             }
 
             // Write the system file if it exists
             if (systemFile != null)
+            {
                 systemFile.Write(outputDirectory);
-
-
-            // Make sure we have the text_io library to link
-            // with files that have added display directives
-            if (configuration.ConvertDisplayDirectives)
-                libraries.Add(Peltatro.Badger.Vhdl.LibraryFiles.Libraries.PeltatroTextIo);
+                fileWritten(outputDirectory, systemFile.FileName);
+            }
 
             // Write all library declarations to disk
             foreach (Libraries library in libraries)
+            {
                 LibraryFiles.OuputLibraryFile(library, outputDirectory);
+                fileWritten(outputDirectory, LibraryFiles.GetLibraryFileName(library));
+            }
 
             // Create an ISE project file to the output folder
             if (configuration.CreateXilinxIseProjectFile)
+            {
                 CreateXilinxIseProjectFile(outputDirectory);
+                fileWritten(outputDirectory, "badger_ise.npl");
+            }
+        }
+
+        /// <summary>
+        /// Records a written file in the conversion result, by the path it was written to.
+        /// </summary>
+        private void fileWritten(string outputDirectory, string fileName)
+        {
+            ConversionSetup.ConversionResult.FilesWritten.Add(outputDirectory == null ? fileName : outputDirectory + "//" + fileName);
         }
 
 
@@ -594,20 +616,9 @@ namespace Peltatro.Badger
             project.DeviceSpeed = "-11";
             project.DeviceFamily = "virtex4";
 
-            // Add all VHDL files
+            // Add all VHDL files; the project file lies beside them, so their names are enough.
             foreach (DesignFile file in sourceFiles)
-            {
-                string fileName;
-
-                // When an output directory is given, source file paths include it, but the library
-                // and system file names below are added without it.
-                if (outputDirectory == null)
-                    fileName = file.FileName + ".vhd";
-                else
-                    fileName = outputDirectory + "//" + file.FileName + ".vhd";
-                
-                project.AddSourceFile(fileName);
-            }
+                project.AddSourceFile(file.FileName);
 
             // Add all library files
             foreach (Peltatro.Badger.Vhdl.LibraryFiles.Libraries library in libraries)
@@ -617,7 +628,7 @@ namespace Peltatro.Badger
 
             // Add system file also if we have one
             if (systemFile != null)
-                project.AddSourceFile(systemFile.FileName + ".vhd");
+                project.AddSourceFile(systemFile.FileName);
 
             // The project file name is fixed, so a second conversion into the same folder
             // overwrites it.

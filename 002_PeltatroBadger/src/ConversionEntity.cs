@@ -92,7 +92,9 @@ namespace Peltatro.Badger
                 this.AddProcess(displayProcess);
             }
 
-            AddProcess(outPortUpdateProcess);
+            // Without out ports the process would have nothing to be sensitive to.
+            if (controller.Datapath.OutPorts.Count > 0)
+                AddProcess(outPortUpdateProcess);
 
             // Signals, registers and ports must all exist before convertSignalFlowGraphExpressions
             // runs, because the expression converter resolves names against them.
@@ -187,9 +189,12 @@ namespace Peltatro.Badger
                 {
                     portMap.Add(declaration.PortNameAtPosition(i), portConnections[i]);
                 }
-                // Don't forget about clock and reset
-                portMap.Add(conversionContext.Configuration.ClockName, conversionContext.Configuration.ClockName);
-                portMap.Add(conversionContext.Configuration.ResetName, conversionContext.Configuration.ResetName);
+                // Don't forget about clock and reset, which IP blocks do not have
+                if (!conversionContext.IpBlocks.ContainsKey(refName))
+                {
+                    portMap.Add(conversionContext.Configuration.ClockName, conversionContext.Configuration.ClockName);
+                    portMap.Add(conversionContext.Configuration.ResetName, conversionContext.Configuration.ResetName);
+                }
 
                 this.AddPortMap(portMap);
             }
@@ -275,6 +280,11 @@ namespace Peltatro.Badger
 
         private void addRegister(Register register)
         {
+            // A name stands for one register, as the model resolves it: an sfg's own register
+            // that shares the name of one already added is that register.
+            if (Registers.ContainsKey(register.LocalName))
+                return;
+
             Peltatro.Badger.Vhdl.Types.Type type = GetVhdlType(register);
 
             String vName = register.LocalName;

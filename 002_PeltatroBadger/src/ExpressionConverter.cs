@@ -239,7 +239,7 @@ namespace Peltatro.Badger
             Signal signal = context.FindSignal(lhsIdentifier);
             // A name that is not found as written is retried with the signal flow graph's local
             // name as a prefix. For example, local name "sfg1" and identifier "a" give "sfg1_a".
-            if (signal == null) signal = context.FindSignal(signalFlowGraph.LocalName + "_" + lhsIdentifier);
+            if (signal == null && signalFlowGraph != null) signal = context.FindSignal(signalFlowGraph.LocalName + "_" + lhsIdentifier);
             if (signal == null)
             {
                 string err = string.Format("Failed to locate signal '{0}' during conversion of assignment expression", lhsIdentifier);
@@ -397,12 +397,16 @@ namespace Peltatro.Badger
                     {
                         // The result width grows only when the shift amount is a constant. For
                         // example, an 8 bit value shifted left by 3 gives 11 bits. With a variable
-                        // amount the caller's target width is used, and that is -1 when the caller
-                        // gives none.
+                        // amount the caller's target width is used, or the expression's own width
+                        // when the caller gives none.
                         if (expr.RightChild.ExpressionType == ExpressionType.Constant)
                         {
                             LeafExpression rc = expr.RightChild as LeafExpression;
                             targetWidth = expr.LeftChild.Width + rc.IntegerValue.ToInt();
+                        }
+                        else if (targetWidth == -1)
+                        {
+                            targetWidth = expr.Width;
                         }
                         
                         lhs = ConvertExpression(statements, expr.LeftChild, expandExpression, targetWidth, targetSign);
@@ -613,7 +617,7 @@ namespace Peltatro.Badger
                     // Lookup order matters here. The plain name is tried first, then the
                     // "<local>_<name>" form, and only then constants and lookup tables. A signal
                     // therefore shadows a constant of the same name.
-                    if (signal == null) signal = context.FindSignal(signalFlowGraph.LocalName + "_" + leaf.Value);  
+                    if (signal == null && signalFlowGraph != null) signal = context.FindSignal(signalFlowGraph.LocalName + "_" + leaf.Value);
                     if (signal != null) 
                     {
                         if (!signalsRead.Contains(signal)) 

@@ -73,11 +73,37 @@ namespace Peltatro.Badger
         ExpressionConverter regProcessesExprConverter = null;
         ExpressionConverter cmbProcessesExprConverter = null;
 
+        /// <summary>
+        /// The states and transitions to convert: the fsm's own, or for a sequencer one state per
+        /// step, each running its step's sfg and moving on to the next step, the last to the first.
+        /// </summary>
+        Dictionary<string, State> states;
+        Dictionary<string, Peltatro.Gezel.Model.Transition> transitions;
+        State initialState;
+
         public FiniteStateMachineEntity(ConversionContext conversionContext, Controller controller)
             : base(conversionContext, controller)
         {
             regProcessesExprConverter = new ExpressionConverter(this, null);
             cmbProcessesExprConverter = new ExpressionConverter(this, null);
+
+            states = controller.States;
+            transitions = controller.Transitions;
+            initialState = controller.InitialState;
+            if (controller.Type == Controller.ControllerType.Sequencer)
+            {
+                states = new Dictionary<string, State>();
+                transitions = new Dictionary<string, Peltatro.Gezel.Model.Transition>();
+                List<string> steps = controller.SignalFlowGraphRefs;
+                for (int i = 0; i < steps.Count; i++)
+                {
+                    string step = "step" + i;
+                    states.Add(step, new State(controller, step, null, null));
+                    transitions.Add(step, new Peltatro.Gezel.Model.Transition(controller, "step" + ((i + 1) % steps.Count),
+                        new string[] { steps[i] }, false, step, null, null));
+                }
+                initialState = states["step0"];
+            }
         }
 
         public void ConvertChildDatapaths()
@@ -158,7 +184,7 @@ namespace Peltatro.Badger
 
             // Reset puts the machine into the controller's initial state.
             Vhdl.Statements.SignalAssignmentStatement stateAssignment = new Vhdl.Statements.SignalAssignmentStatement(stateSignal, 
-                new EnumerationMemberReferenceExpression(regProcessResetStatements, stateType, "state_" + controller.InitialState.LocalName));
+                new EnumerationMemberReferenceExpression(regProcessResetStatements, stateType, "state_" + initialState.LocalName));
 
             regProcessResetStatements.Add(stateAssignment);
 
@@ -170,11 +196,11 @@ namespace Peltatro.Badger
             CaseStatement cmbProcessCaseStatement = new CaseStatement();
             cmbProcessCaseStatement.Expression = new SignalReferenceExpression(cmbProcess.Statements, stateSignal);
 
-            foreach (State state in controller.States.Values)
+            foreach (State state in states.Values)
             {
                 // A state with no transition table gets no case choice in either process, only a
                 // warning.
-                if (!controller.Transitions.ContainsKey(state.LocalName))
+                if (!transitions.ContainsKey(state.LocalName))
                 {
                     string warning = string.Format("state '{0}' has no outgoing transitions.", state.LocalName);
                     ConversionSetup.ConversionResult.Warnings.Add(new ConversionWarning(warning));
@@ -187,7 +213,7 @@ namespace Peltatro.Badger
                 CaseStatementChoice cmbProcessCaseStatementChoice = new CaseStatementChoice(
                     new EnumerationMemberReferenceExpression(cmbProcess.Statements, stateType, "state_" + state.LocalName));
 
-                createStateMachine(controller.Transitions[state.LocalName], regProcessCaseStatementChoice.Statements, cmbProcessCaseStatementChoice.Statements);
+                createStateMachine(transitions[state.LocalName], regProcessCaseStatementChoice.Statements, cmbProcessCaseStatementChoice.Statements);
 
                 regProcessCaseStatement.AddChoice(regProcessCaseStatementChoice);
                 cmbProcessCaseStatement.AddChoice(cmbProcessCaseStatementChoice);
@@ -299,8 +325,8 @@ namespace Peltatro.Badger
                 else if (s is RegisterWriteSignal)
                 {
                     RegisterWriteSignal rws = (RegisterWriteSignal)s;
-                    // A register write signal defaults to itself.
-                    Vhdl.Statements.SignalAssignmentStatement r = new Vhdl.Statements.SignalAssignmentStatement(rws, new SignalReferenceExpression(combinatorialProcess.Statements, rws));
+                    // A register write signal defaults to the register's value, which holds it.
+                    Vhdl.Statements.SignalAssignmentStatement r = new Vhdl.Statements.SignalAssignmentStatement(rws, new SignalReferenceExpression(combinatorialProcess.Statements, rws.Register.ReadSignal));
                     combinatorialProcess.Statements.InsertFirst(r);
                 }
                 else
@@ -348,7 +374,7 @@ namespace Peltatro.Badger
 
             // Walks every transition tree so that every sfg combination reachable as a target
             // becomes a command.
-            foreach (var t in controller.Transitions.Values)
+            foreach (var t in transitions.Values)
             {
                 getFiniteStateMachineStates(t);
             }
@@ -370,7 +396,7 @@ namespace Peltatro.Badger
         {
             stateType = new LitteralBasedEnumerationType(2, "state_type");
 
-            foreach (var state in this.Controller.States.Values)
+            foreach (var state in states.Values)
             {
                 // States are prefixed with "state_", and every lookup into stateType must use the
                 // same prefix.

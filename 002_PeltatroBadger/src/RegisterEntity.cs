@@ -49,13 +49,12 @@ namespace Peltatro.Badger
 		}
 
 		/// <summary>
-		/// Compares by reference, so only the exact write signal object counts; a read signal or an
-		/// equal-named copy returns false.
+		/// True for a register's read signal, which is what a lookup of the register's name returns.
 		/// </summary>
 		public bool IsRegister(Vhdl.Signal signal)
 		{
 			foreach (VhdlRegister reg in registers.Values)
-				if ((object)reg.WriteSignal == (object)signal)
+				if ((object)reg.ReadSignal == (object)signal)
 					return true;
 			return false;
 		}

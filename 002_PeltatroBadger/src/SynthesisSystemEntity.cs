@@ -5,7 +5,6 @@ using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
 using Peltatro.Badger.Vhdl.Types;
 using Peltatro.Badger.Vhdl.Statements;
-using System.Windows.Forms;
 
 
 namespace Peltatro.Badger
@@ -44,8 +43,6 @@ namespace Peltatro.Badger
 
                 Vhdl.Process divisionProcess = Peltatro.Badger.Predefined.ClockDivisionProcess.Get(this, clockPort, divideClock);
                 AddProcess(divisionProcess);
-                // Blocks conversion with a dialog until the user dismisses it.
-                MessageBox.Show("process added");
             }
             else
             {

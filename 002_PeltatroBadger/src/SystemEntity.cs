@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 //Gezel Model
 using Peltatro.Gezel.Model;
@@ -121,8 +120,10 @@ namespace Peltatro.Badger
             List<system.Net> noDefiners = new List<system.Net>();
             foreach (system.Net net in system.Nets.Values)
             {
-                definers.Add(net);
-                noDefiners.Add(net);
+                if (net.InPorts.Count == 0)
+                    definers.Add(net);
+                if (net.OutPort == null)
+                    noDefiners.Add(net);
             }
 
 
@@ -139,9 +140,9 @@ namespace Peltatro.Badger
                 PortMap portMap = new PortMap("label_" + name, cdecl.Name);
 
                 string[] portConnectionNames = system.GetPositionalBindingList(name);
-                // The last two declared positions are assumed to be clock and reset, which are
-                // bound by name below rather than positionally.
-                for (int i = 0; i < cdecl.Count - 2; i++)
+                // A datapath's last two ports are clock and reset, which are bound by name below
+                // rather than positionally; an IP block has neither.
+                for (int i = 0; i < cdecl.Count - (isDatapath ? 2 : 0); i++)
                 {
                     system.DatapathConnectionInfo connection = system.PortConnections[portConnectionNames[i]];
                     portMap.Add(cdecl.PortNameAtPosition(i), connection.LocalName);
@@ -149,17 +150,10 @@ namespace Peltatro.Badger
 
                 if (isDatapath)
                 {
-                    // Datapaths use their own clock and reset port names; IP blocks are bound to
-                    // fixed "clock" and "reset" names.
-                    portMap.Add(context.Datapaths[name].ClockPort.Name, context.Configuration.ClockName);
-                    portMap.Add(context.Datapaths[name].ResetPort.Name, reset.Name);
-                }
-                else if (isIpBlock)
-                {
                     // The clock is bound by configured clock name rather than by the clock
                     // parameter, so with clock division it names the divided signal.
-                    portMap.Add("clock", context.Configuration.ClockName);
-                    portMap.Add("reset", reset.Name);
+                    portMap.Add(context.Datapaths[name].ClockPort.Name, context.Configuration.ClockName);
+                    portMap.Add(context.Datapaths[name].ResetPort.Name, reset.Name);
                 }
    
                 AddPortMap(portMap);
@@ -168,8 +162,7 @@ namespace Peltatro.Badger
 
 
 
-            // Both lists hold every net and nothing is removed from them, so whenever the system
-            // has nets every net is printed under both headings.
+            // Nets that drive no in port, with their source, then nets that nothing drives.
             if (definers.Count > 0)
             {
                 Console.WriteLine("No definers found for nets:");
