@@ -105,11 +105,11 @@ namespace Peltatro.Gezel.Model.Tests
             "dp c(out p : ns(1)) { sfg run { p = 1; } }\nhardwired hc(c) { run; }\ndp d { sig s : ns(1); use c(s); sfg run { s = 0; } }")]
         [InlineData(VerificationErrorType.IpBlockNoType, "IP block 'b' at t.fdl(3,1) has no iptype",
             "dp d(out o : ns(1)) { sfg run { o = 1; } }\nipblock b(in a : ns(1)) { ipparm \"x\"; }")]
-        [InlineData(VerificationErrorType.NoSuchDatapathOrIpBlock, "Datapath 'd' at t.fdl(2,4) uses 'nosuch'",
+        [InlineData(VerificationErrorType.NoSuchDatapathOrIpBlock, "Datapath 'd' at t.fdl(2,1) uses 'nosuch'",
             "dp d { sig s : ns(1); use nosuch(s); sfg run { s = 0; } }")]
-        [InlineData(VerificationErrorType.CloneUnknownDatapath, "Datapath 'd' at t.fdl(2,4) is a copy of 'nosuch'",
+        [InlineData(VerificationErrorType.CloneUnknownDatapath, "Datapath 'd' at t.fdl(2,1) is a copy of 'nosuch'",
             "dp d : nosuch")]
-        [InlineData(VerificationErrorType.DatapathNoController, "Datapath 'e' at t.fdl(2,47) has no controller",
+        [InlineData(VerificationErrorType.DatapathNoController, "Datapath 'e' at t.fdl(2,44) has no controller",
             "dp d(out o : ns(1)) { sfg run { o = 1; } } dp e(out o : ns(1)) { sfg run { o = 1; } }")]
         [InlineData(VerificationErrorType.EmptyDesign, "The design has no datapath", "")]
         public void EachFaultGivesItsErrorAtItsPlace(VerificationErrorType type, string message, string text)
@@ -127,6 +127,16 @@ namespace Peltatro.Gezel.Model.Tests
             Verify(text, out errors, out warnings);
 
             Assert.Contains(message, string.Join("\n", errors.Where(e => e.Type == type)));
+        }
+
+        [Fact]
+        public void ConcatenationAndDatapathDirectivePrintAsGezelText()
+        {
+            Model model = VerifyClean("dp d(out o : ns(4)) { reg i : ns(2); sfg run { o = o # i; $display(\"in \", $dp); i = 1; } }\n" +
+                "hardwired h(d) { run; }");
+
+            List<Expression> expressions = model.Datapaths["d"].SignalFlowGraphs["run"].Expressions;
+            Assert.Equal(new[] { "o = o # i", "$display(\"in \", $dp)" }, expressions.Take(2).Select(e => e.ToString()));
         }
 
         [Fact]
