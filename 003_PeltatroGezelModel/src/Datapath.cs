@@ -192,8 +192,8 @@ namespace Peltatro.Gezel.Model
 
         /// <summary>
         /// Lookup order decides which entity wins when names collide: in ports, out ports,
-        /// registers, signals, lookup tables, model constants, then signals owned by signal flow
-        /// graphs. Returns null when nothing matches.
+        /// registers, signals, lookup tables, model constants, then the signals and registers
+        /// owned by signal flow graphs. Returns null when nothing matches.
         /// </summary>
         public CommonEntity GetIdentifier(string identifier)
         {

@@ -68,7 +68,8 @@ namespace Peltatro.Gezel.Model
                                 var message = new ErrorMessage();
                                 message.AddString("Port bound to connection '" + bind + "' in use-statement of datapath '´");
                                 message.AddEntity(chldEntity);
-                                message.AddString("' was not found. ");
+                                message.AddString("' was not found at ");
+                                message.AddPosition(startPosition);
                                 var error = new VerificationError(VerificationErrorType.ChildDatapathPortListError, message);
                                 errors.Add(error);
                                 return;
