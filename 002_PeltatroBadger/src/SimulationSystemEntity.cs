@@ -105,12 +105,18 @@ namespace Peltatro.Badger
 
 
         /// <summary>
-        /// In the simulation system an unconnected output net gets neither a signal nor a top
-        /// entity port.
+        /// Called when a net that nothing drives has been found. It gets an internal signal as
+        /// wide as its widest reader, left undriven for the simulator to bind to the environment.
         /// </summary>
         protected override void OnUnconnectedOutputNetFound(system.Net net)
         {
+            int width = 0;
+            foreach (InPort port in net.InPorts) if (port.Width > width) width = port.Width;
 
+            Vhdl.Types.Type type = width != 1 ? (Vhdl.Types.Type)new StdLogicVector(width) : new StdLogic();
+            Signal signal = new Signal(type, new GezelType(net.InPorts[0].Signed, width), net.LocalName);
+            AddSignal(signal);
+            AddDeclarativeItem(signal);
         }
 
 

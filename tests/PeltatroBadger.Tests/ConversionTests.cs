@@ -129,7 +129,7 @@ namespace Peltatro.Badger.Tests
 
         /// <summary>
         /// Ip block instances map every data port and no clock or reset; a datapath without out
-        /// ports has no out-port process; concatenation keeps its operands in order; a clone and
+        /// ports has no out-port process; undriven system nets are declared; concatenation keeps its operands in order; a clone and
         /// its source share one entity; the ISE project lists the files by name.
         /// </summary>
         [Fact]
@@ -158,6 +158,8 @@ namespace Peltatro.Badger.Tests
             Assert.Contains("label_rom : rom port map (\naddr => n,\ndata => e\n);", top);
             Assert.Contains("label_alu : alu port map (\na => x,\nb => x,\nout_q => z,\nclock => clock,\nreset => reset\n);", top);
             Assert.DoesNotContain("out_port_update", top);
+            // A net that nothing drives still gets a signal in the simulation top.
+            Assert.Contains("signal n1 : std_logic_vector(7 downto 0);\nsignal n2 : std_logic_vector(7 downto 0);", files["S.vhd"]);
             Assert.Contains("label_top2 : top port map (\nd => n2,", files["S.vhd"]);
             Assert.Contains("SOURCE alu.vhd\nSOURCE top.vhd\nSOURCE std_logic_arithext.vhd\nSOURCE S.vhd\n", files["badger_ise.npl"]);
         }
