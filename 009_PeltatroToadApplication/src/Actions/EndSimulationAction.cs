@@ -1,4 +1,5 @@
 using System;
+using Peltatro.Gezel.Simulator.Reference;
 using Peltatro.Toad.Application.Items;
 
 namespace Peltatro.Toad.Application.Actions {

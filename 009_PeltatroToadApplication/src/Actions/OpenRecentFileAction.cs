@@ -114,6 +114,9 @@ namespace Peltatro.Toad.Application.Actions {
         /// maxRecentFiles, e.g. 5 stored plus one closed leaves 5.
         /// </summary>
         void Instance_ItemClosed(object sender, ItemOpenedOrClosedEventArgs e) {
+            // A file never saved has no name to reopen.
+            if (e.Item.Filename == null)
+                return;
             string fileType = e.Item is VhdlTextFile ? "Vhdl" : e.Item is GezelTextFile ? "Gezel" : "text" ;
             // check if there are too many
             while (recentFiles.Count >= maxRecentFiles) {

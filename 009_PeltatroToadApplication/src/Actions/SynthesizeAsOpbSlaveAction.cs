@@ -99,7 +99,7 @@ namespace Peltatro.Toad.Application.Actions
 					OpbIpBlockParameters opbIpBlockParameters = checkAndProcessIpBlockParameters(selectedIpBlock.IpParameters);
 					if (opbIpBlockParameters == null)
 						return;
-					Configuration conf = new Configuration();
+					Peltatro.Badger.Configuration conf = new Peltatro.Badger.Configuration();
 					ConversionContext ctxt = new ConversionContext(model, conf);
 					// Conversion must run before the dependency list and libraries are read,
 					// because SourceFiles and Libraries are filled from this context.

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Peltatro.Gezel.Simulator.Reference;
 using Peltatro.Toad.Application.Items;
 
 namespace Peltatro.Toad.Application.Controls

@@ -91,9 +91,8 @@ namespace Peltatro.Toad.Application.Controls
                     break;
 
                 case Border3DSide.Bottom:
-                    // Drawn with zero height at y equal to Height, so a 40-pixel-high panel draws
-                    // at y = 40.
-                    ControlPaint.DrawBorder3D(pe.Graphics, 0, this.Height, this.Width, 0, borderStyle);
+                    // Drawn with zero height one pixel above the bottom edge, as Top mirrored.
+                    ControlPaint.DrawBorder3D(pe.Graphics, 0, this.Height - 2, this.Width, 0, borderStyle);
                     break;
 
                 default:

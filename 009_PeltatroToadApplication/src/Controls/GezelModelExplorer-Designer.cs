@@ -38,7 +38,6 @@ namespace Peltatro.Toad.Application.Controls
             treeNode3,
             treeNode4,
             treeNode5});
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GezelModelExplorer));
             this.toolStrip = new System.Windows.Forms.ToolStrip();
             this.modelTreeView = new System.Windows.Forms.TreeView();
             this.imageList = new System.Windows.Forms.ImageList(this.components);
@@ -90,7 +89,7 @@ namespace Peltatro.Toad.Application.Controls
             // 
             this.imageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
             this.imageList.ImageSize = new System.Drawing.Size(16, 16);
-            this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+            this.imageList.Images.AddRange(new System.Drawing.Image[] { Configuration.Resources.Classes, Configuration.Resources._struct, Configuration.Resources.Class, Configuration.Resources.publicMethod, Configuration.Resources.privateMethod });
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "Classes.png");
             this.imageList.Images.SetKeyName(1, "struct.png");

@@ -160,14 +160,14 @@ namespace Peltatro.Toad.Application.Controls
         {
             if (this.gezelFileToNavigate != null)
             {
-                // The tab opens before the Tag is checked, so this happens for every
-                // double-clicked node.
-                gezelFileToNavigate.OpenTabPage();
+                // The file opens, or its tab is selected, before the Tag is checked, so this happens
+                // for every double-clicked node.
+                Application.Instance.AddOpenItem(gezelFileToNavigate);
                 CommonEntity entity = e.Node.Tag as CommonEntity;
                 if (entity != null)
                 {
                     Debug.Assert(entity.StartPosition != null, String.Format("Entity '{0}' does not have a start Position", entity.LocalName));
-                    gezelFileToNavigate.GotoPosition(entity.StartPosition.LineNumber - 1, entity.StartPosition.ColumnNumber - 1);
+                    gezelFileToNavigate.GotoPosition((int)entity.StartPosition.LineNumber - 1, (int)entity.StartPosition.ColumnNumber - 1);
                 }
             }
         }

@@ -116,7 +116,6 @@ namespace Peltatro.Toad.Application.Controls
             "Dummy Error",
             "Dummy file",
             "1"}, 1);
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MessageListControl));
             this.listView = new System.Windows.Forms.ListView();
             this.iconColumnHeader = new System.Windows.Forms.ColumnHeader("");
             this.descriptionColumnHeader = new System.Windows.Forms.ColumnHeader("");
@@ -169,7 +168,7 @@ namespace Peltatro.Toad.Application.Controls
             // 
             this.imageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
             this.imageList.ImageSize = new System.Drawing.Size(16, 16);
-            this.imageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList.ImageStream")));
+            this.imageList.Images.AddRange(new System.Drawing.Image[] { Configuration.Resources.Error, Configuration.Resources.warning });
             this.imageList.TransparentColor = System.Drawing.Color.Transparent;
             this.imageList.Images.SetKeyName(0, "Error.png");
             this.imageList.Images.SetKeyName(1, "warning.png");

@@ -186,7 +186,6 @@ namespace Peltatro.Toad.Application.Controls
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProjectExplorer));
             this.treeView = new System.Windows.Forms.TreeView();
             this.nodeImageList = new System.Windows.Forms.ImageList(this.components);
             this.SuspendLayout();
@@ -207,7 +206,7 @@ namespace Peltatro.Toad.Application.Controls
             // 
             this.nodeImageList.ColorDepth = System.Windows.Forms.ColorDepth.Depth32Bit;
             this.nodeImageList.ImageSize = new System.Drawing.Size(16, 16);
-            this.nodeImageList.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("nodeImageList.ImageStream")));
+            this.nodeImageList.Images.AddRange(new System.Drawing.Image[] { Configuration.Resources.Unknown, Configuration.Resources.project, Configuration.Resources.Folder, Configuration.Resources.FolderOpen, Configuration.Resources.Text, Configuration.Resources.ModelFile });
             this.nodeImageList.TransparentColor = System.Drawing.Color.Transparent;
             this.nodeImageList.Images.SetKeyName(0, "Unknown.png");
             this.nodeImageList.Images.SetKeyName(1, "project.png");

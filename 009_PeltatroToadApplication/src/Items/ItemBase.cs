@@ -11,6 +11,9 @@ namespace Peltatro.Toad.Application.Items
     /// to a single file chosen by dialog.
     /// </summary>
     [Serializable]
+    [System.Xml.Serialization.XmlInclude(typeof(TextFile))]
+    [System.Xml.Serialization.XmlInclude(typeof(VhdlTextFile))]
+    [System.Xml.Serialization.XmlInclude(typeof(GezelTextFile))]
     public abstract class ItemBase
     {
         /// <summary>
@@ -88,13 +91,11 @@ namespace Peltatro.Toad.Application.Items
         }
 
         /// <summary>
-        /// Every item created while a project is open joins that project immediately; without a
-        /// project it stays standalone.
+        /// An item joins the open project once it is opened (Application.ItemOpened), so a
+        /// cancelled open leaves nothing in the project.
         /// </summary>
         public ItemBase()
         {
-            if (Application.Instance.Project != null)
-                Application.Instance.Project.AddItem(this);
         }
 
         /// <summary>
@@ -108,9 +109,11 @@ namespace Peltatro.Toad.Application.Items
                 DialogResult r = MessageBox.Show(string.Format("Save changes to {0}?", displayName), "Save changes", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (r == DialogResult.Yes)
                 {
-                    // Save may still end with no file written if the user cancels its dialog, yet
-                    // the close continues.
+                    // When the user cancels Save's dialog nothing is written and the item stays
+                    // open.
                     Save();
+                    if (hasUnsavedChanges)
+                        return false;
 
                     // The order is the same in every branch: leave the open list, let the subclass
                     // release its resources while the tab still exists, then remove the tab.

@@ -41,7 +41,7 @@ namespace Peltatro.Toad.TextEditor
                 end = text.Length;
             else if (end > start && text[end - 1] == '\r')
                 end--;
-            return start + Math.Max(0, Math.Min(column, end - start));
+            return start + System.Math.Max(0, System.Math.Min(column, end - start));
         }
     }
 }

@@ -1,0 +1,124 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Peltatro.Toad.Application.Actions;
+using Peltatro.Toad.Application.Forms;
+using Peltatro.Toad.Application.Items;
+using Xunit;
+
+namespace Peltatro.Toad.Application.Tests
+{
+    /// <summary>
+    /// Toad as Program joins it: the Application, the main form, the actions registered once and
+    /// bound to its menus (run under Xvfb).
+    /// </summary>
+    public class ToadFixture : IDisposable
+    {
+        public readonly MainForm MainForm;
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "toad-tests-" + Guid.NewGuid().ToString("N"));
+
+        public ToadFixture()
+        {
+            Application application = new Application();
+            MainForm = new MainForm();
+            application.MainForm = MainForm;
+            ActionBase.RegisterActions();
+            MainForm.BindActions();
+            MainForm.Show();
+            Directory.CreateDirectory(Folder);
+        }
+
+        public void Dispose()
+        {
+            MainForm.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+
+    public class ApplicationTests : IClassFixture<ToadFixture>
+    {
+        private readonly ToadFixture toad;
+
+        public ApplicationTests(ToadFixture toad)
+        {
+            this.toad = toad;
+        }
+
+        private static void execute<T>() where T : ActionBase
+        {
+            ActionBase.Actions[typeof(T)].Execute(null, EventArgs.Empty);
+        }
+
+        private ToolStripMenuItem[] recentFiles()
+        {
+            ToolStripMenuItem file = (ToolStripMenuItem)toad.MainForm.MainMenuStrip.Items[0];
+            ToolStripMenuItem recent = file.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Recent &Files");
+            return recent.DropDownItems.OfType<ToolStripMenuItem>().ToArray();
+        }
+
+        [Fact]
+        public void NewGezelModelIsSavedClosedAndReopenedFromTheRecentFiles()
+        {
+            string path = Path.Combine(toad.Folder, "model.fdl");
+            execute<NewGezelModelAction>();
+            GezelTextFile model = (GezelTextFile)Application.Instance.SelectedItem;
+            execute<InsertDatapathHardwiredSkeletonAction>();
+            model.Filename = path;
+            execute<SaveSelectedItemAction>();
+            string saved = File.ReadAllText(path);
+            Assert.Contains("hardwired ctrl(mydp)", saved);
+
+            execute<CloseFileAction>();
+            Assert.Null(Application.Instance.SelectedItem);
+            Assert.Empty(Application.Instance.OpenItems);
+            Assert.Equal(path, recentFiles().Last().Text);
+
+            recentFiles().Last().PerformClick();
+            GezelTextFile reopened = (GezelTextFile)Application.Instance.SelectedItem;
+            Assert.Equal(saved, reopened.Contents);
+            Assert.False(reopened.HasUnsavedChanges);
+            Assert.DoesNotContain(recentFiles(), i => i.Text == path);
+            execute<CloseFileAction>();
+        }
+
+        [Fact]
+        public void ClosingAFileNeverSavedAddsNoRecentFile()
+        {
+            int recentCount = recentFiles().Length;
+            execute<NewTextFileAction>();
+            execute<CloseFileAction>();
+
+            Assert.Equal(recentCount, recentFiles().Length);
+        }
+
+        [Fact]
+        public void ProjectWithAFileIsSavedClosedAndReopened()
+        {
+            string projectPath = Path.Combine(toad.Folder, "project.xprj");
+            string textPath = Path.Combine(toad.Folder, "notes.txt");
+            Project.CreateProject(projectPath, "project");
+            Assert.True(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
+            execute<NewTextFileAction>();
+            TextFile notes = (TextFile)Application.Instance.SelectedItem;
+            notes.TextEditor.TextAreaControl.TextArea.InsertString("some notes");
+            notes.Filename = textPath;
+            execute<SaveSelectedItemAction>();
+            execute<CloseFileAction>();
+            execute<SaveProjectAction>();
+            execute<CloseProjectAction>();
+            Assert.Null(Application.Instance.Project);
+            Assert.False(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
+
+            Project.OpenProject(projectPath);
+            ItemBase item = Application.Instance.Project.Items.Single();
+            Assert.IsType<TextFile>(item);
+            Assert.Equal(textPath, item.Filename);
+            Application.Instance.AddOpenItem(item);
+            Assert.Same(item, Application.Instance.SelectedItem);
+            Assert.Equal("some notes", ((TextFile)item).Contents);
+            execute<CloseFileAction>();
+            execute<CloseProjectAction>();
+        }
+    }
+}
