@@ -108,16 +108,17 @@ namespace Peltatro.Gezel.Simulator.Reference.Tests
         }
 
         [Theory]
-        [InlineData("hardwired h(d) { s1; s2; }", "Simulation aborted in cycle 0 with the following signal error:",
+        [InlineData("o = 2; $display(o);", "hardwired h(d) { s1; s2; }",
+            "Simulation aborted in cycle 0 with the following signal error:",
             "Multiple definitions of signal 'd.o' in current simulation cycle")]
-        [InlineData("fsm f(d) { initial a; state b; @a (s1) -> b; @b (s2) -> a; }",
+        [InlineData("$display(o);", "fsm f(d) { initial a; state b; @a (s1) -> b; @b (s2) -> a; }",
             "Simulation aborted in cycle 1 with the following signal error:",
             "No definition of signal 'd.o' in current simulation cycle")]
-        public void DefinerErrorsAbortWithTheSignalName(string controller, string heading, string error)
+        public void DefinerErrorsAbortWithTheSignalName(string s2, string controller, string heading, string error)
         {
             string[] output;
-            var result = Run(@"dp d(out o : ns(4)) { sfg s1 { o = 1; } sfg s2 { $display(o); } }
-                " + controller + " system S { d; }", 3, out output);
+            var result = Run("dp d(out o : ns(4)) { sfg s1 { o = 1; } sfg s2 { " + s2 + " } } "
+                + controller + " system S { d; }", 3, out output);
 
             Assert.Equal(SimulationResultType.Failure, result.ResultType);
             Assert.StartsWith(heading, result.Message);
