@@ -11,10 +11,12 @@ using static Peltatro.Microblaze.Simulator.Tests.ElfBuilder;
 
 namespace Peltatro.Microblaze.Simulator.Tests
 {
+    // One collection with the peripheral tests: Mono's GDI+ fails when two threads create windows at once.
+    [Collection("Windows")]
     public class SimulatorTests
     {
-        const uint NOP = 0x80000000, END = 0;   // or r0,r0,r0; the word 0 ends the program
-        static uint Addik(uint rd, uint ra, int imm) { return B(0x0C, rd, ra, imm); }
+        internal const uint NOP = 0x80000000, END = 0;   // or r0,r0,r0; the word 0 ends the program
+        internal static uint Addik(uint rd, uint ra, int imm) { return B(0x0C, rd, ra, imm); }
 
         // Sum 10..1 into r3, store it at 0x100, call func and return.
         static readonly uint[] SumProgram = {
@@ -25,12 +27,15 @@ namespace Peltatro.Microblaze.Simulator.Tests
             END,                                                    // 20
             Addik(7, 0, 7), B(0x2D, 0x10, 15, 8), NOP };            // 24 28 2C  func: rtsd r15, 8
 
-        static Engine.Simulator Load(uint[] code, List<string> progress = null)
+        internal static Engine.Simulator Load(uint[] code, List<string> progress = null, PlatformDescription platform = null)
         {
-            PlatformDescription platform = new PlatformDescription();
-            platform.Components.Add(new PlatformDescription.ComponentReference {
-                AssemblyName = "Peltatro.Microblaze.Simulator",
-                TypeName = typeof(GenericRam).FullName, LowAddress = 0, HighAddress = 0x2000 });
+            if (platform == null)
+            {
+                platform = new PlatformDescription();
+                platform.Components.Add(new PlatformDescription.ComponentReference {
+                    AssemblyName = "Peltatro.Microblaze.Simulator",
+                    TypeName = typeof(GenericRam).FullName, LowAddress = 0, HighAddress = 0x2000 });
+            }
             Engine.Simulator simulator = new Engine.Simulator(platform);
             if (progress != null) simulator.Progress += (sender, e) => progress.Add(e.Text);
             string file = Write(code, ("_start", 0), ("func", 0x24));

@@ -56,5 +56,27 @@ namespace Peltatro.Microblaze.Simulator.Engine {
         public PlatformDescription() {
         }
         #endregion
+        #region PublicMethods
+        /// <summary>
+        /// The platform a co-simulation runs on unless another is given: 64 KB of RAM from address 0
+        /// and the UART Lite at 0x84000000. The simulator adds the slave of a GEZEL model itself, at
+        /// the addresses of the model's opbipifslave block.
+        /// </summary>
+        public static PlatformDescription CreateDefault() {
+            PlatformDescription platform = new PlatformDescription();
+            platform.Components.Add(createReference(typeof(Components.GenericRam.GenericRam), 0x00000000, 0x00010000));
+            platform.Components.Add(createReference(typeof(Components.OpbUartLite.OpbUartLite), 0x84000000, 0x84000010));
+            return platform;
+        }
+
+        private static ComponentReference createReference(System.Type type, uint lowAddress, uint highAddress) {
+            ComponentReference reference = new ComponentReference();
+            reference.AssemblyName = type.Assembly.GetName().Name;
+            reference.TypeName = type.FullName;
+            reference.LowAddress = lowAddress;
+            reference.HighAddress = highAddress;
+            return reference;
+        }
+        #endregion
     }
 }
