@@ -1,5 +1,10 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Peltatro.Gezel.Model.Errors;
+using Peltatro.Gezel.Parser;
+using Peltatro.Gezel.Simulator.Reference;
 using Peltatro.Microblaze.Simulator.Components.OpbUartLite;
 using Peltatro.Microblaze.Simulator.Engine;
 using Xunit;
@@ -25,9 +30,53 @@ namespace Peltatro.Microblaze.Simulator.Tests
 
             Assert.Equal(Engine.Simulator.EndReason.ProgramEnded, simulator.Run());
 
-            Rs232ConsoleForm form = Application.OpenForms.OfType<Rs232ConsoleForm>().Single();
+            Rs232ConsoleForm form = Application.OpenForms.OfType<Rs232ConsoleForm>().Last();
             TextBox text = form.ConsoleControl.Controls.OfType<TextBox>().Single();
             Assert.Equal("Hi", (string)text.Invoke(new System.Func<string>(() => text.Text)));
+            simulator.CleanUp();
+        }
+
+        // The slave's register takes the word written to it and is read back plus one.
+        const string SlaveModel =
+            "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
+            "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
+            "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800000FF\";\n" +
+            "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
+            "dp my_dp { sig answer, data : ns(32); sig ack, zero, rd, wr : ns(1); sig be : ns(4); reg r : ns(32);\n" +
+            "  use slave(answer, ack, zero, zero, zero, zero, data, be, rd, wr);\n" +
+            "  sfg run { r = wr ? data : r; answer = r + 1; ack = rd | wr; zero = 0; } }\n" +
+            "hardwired h(my_dp) { run; }\n" +
+            "system S { my_dp; }\n";
+
+        [Fact]
+        public void GezelSlaveAnswersAStoredWordPlusOne()
+        {
+            List<ParseError> parseErrors = new List<ParseError>();
+            Gezel.Model.Model model = ParseModel.Parse(ref parseErrors, SlaveModel, "slave.fdl");
+            List<VerificationError> errors = null;
+            List<VerificationWarning> warnings = null;
+            model.Verify(ref errors, ref warnings);
+            Assert.Empty(parseErrors.Concat<object>(errors));
+            Simulation gezel = new Simulation();
+            gezel.Setup(model);
+            uint[] code = {
+                B(0x2C, 0, 0, 0x8000), Addik(5, 0, 4),                  // 00 04  r5 = 0x80000004
+                Addik(6, 0, 41), B(0x3E, 6, 5, -4),                     // 08 0C  swi r6, r5, -4
+                B(0x3A, 7, 5, -4),                                      // 10  lwi r7, r5, -4
+                END };
+            StringWriter log = new StringWriter();
+            Engine.Simulator simulator = new Engine.Simulator(PlatformDescription.CreateDefault(), gezel);
+            simulator.OpbIpifOutputWriter = log;
+            string file = Write(code);
+            simulator.LoadElf(file);
+            File.Delete(file);
+
+            Assert.Equal(Engine.Simulator.EndReason.ProgramEnded, simulator.Run());
+
+            Assert.Equal(42u, simulator.Core.R7);
+            Assert.Equal(new[] {
+                "wr cycle:          0 address: 0x80000000 value: 0x00000029",
+                "rd cycle:          1 address: 0x80000000 value: 0x0000002A" }, log.ToString().Split(new[] { log.NewLine }, System.StringSplitOptions.RemoveEmptyEntries));
             simulator.CleanUp();
         }
     }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Peltatro.Gezel.Simulator.Reference;
+using Peltatro.Gezel.Simulator.Reference.IpBlocks;
 using Peltatro.Microblaze.Elf;
 using Peltatro.Microblaze.Simulator.Engine.Instructions;
 
@@ -30,6 +33,8 @@ namespace Peltatro.Microblaze.Simulator.Engine
         private long cycleCount;
         private long cycleLimit;
         private volatile bool stopRequested;
+        private Simulation gezelSimulation;
+        private TextWriter opbIpifOutputWriter = Console.Out;
 
         /// <summary>
         /// Raised with a line of text when a program is loaded, when a run starts and when it ends.
@@ -67,6 +72,23 @@ namespace Peltatro.Microblaze.Simulator.Engine
         }
 
         /// <summary>
+        /// The GEZEL simulation whose OPB slaves are mapped, or null.
+        /// </summary>
+        public Simulation GezelSimulation
+        {
+            get { return gezelSimulation; }
+        }
+
+        /// <summary>
+        /// Takes a line for each bus access to a GEZEL OPB slave; standard output unless set.
+        /// </summary>
+        public TextWriter OpbIpifOutputWriter
+        {
+            get { return opbIpifOutputWriter; }
+            set { opbIpifOutputWriter = value; }
+        }
+
+        /// <summary>
         /// Creates each component of the platform from its assembly and type name, gives it its
         /// address range, maps it and initializes it.
         /// </summary>
@@ -81,6 +103,31 @@ namespace Peltatro.Microblaze.Simulator.Engine
                 AddMemorySegment(segment);
                 segment.Initialize(this);
             }
+        }
+
+        /// <summary>
+        /// Builds the platform, then maps a GEZEL OPB slave over each opbipifslave block of a GEZEL
+        /// simulation that Setup has prepared, at the addresses of the block.
+        /// </summary>
+        public Simulator(PlatformDescription platform, Simulation gezelSimulation) : this(platform)
+        {
+            this.gezelSimulation = gezelSimulation;
+            foreach (AbstractIpBlock block in gezelSimulation.IpBlocks.Values)
+            {
+                OpbIpifSlave slave = block as OpbIpifSlave;
+                if (slave == null) continue;
+                IMemorySegment segment = new Components.GezelOpbSlave.GezelOpbSlave(this, slave);
+                AddMemorySegment(segment);
+                segment.Initialize(this);
+            }
+        }
+
+        /// <summary>
+        /// Runs one cycle of the GEZEL simulation.
+        /// </summary>
+        public void StepGezelSimulation()
+        {
+            gezelSimulation.Step();
         }
 
         /// <summary>

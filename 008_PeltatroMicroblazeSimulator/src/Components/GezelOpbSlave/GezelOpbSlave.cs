@@ -79,9 +79,11 @@ namespace Peltatro.Microblaze.Simulator.Components.GezelOpbSlave
             simulator.OpbIpifOutputWriter.WriteLine(line);
         }
 
+        /// <summary>
+        /// The constructor has taken the simulator and the block; nothing is left to set up.
+        /// </summary>
         public override void Initialize(Engine.Simulator simulator)
         {
-            throw new Exception("The method or operation is not implemented.");
         }
     }
 }
