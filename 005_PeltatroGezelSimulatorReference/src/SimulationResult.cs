@@ -99,6 +99,10 @@ namespace Peltatro.Gezel.Simulator.Reference
                 var ibe = exception as IpBlockIndexOutOfRangeException;
                 return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, ibe.Message);
             }
+            else if (exception is UnknownIpBlockException)
+            {
+                return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, exception.Message);
+            }
             else if (exception is SignalDefinerException)
             {
                 return String.Format("Simulation aborted in cycle {0} with the following signal error:\n\n{1}\n", cycle, exception.Message);

@@ -79,12 +79,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                         "invalid parameter '" + t_name + "'");
             }
 
-            // Loading needs both the size and the file name. It runs on every parameter set after
-            // both are known, so later parameters call initialize again.
-            if (this.sizeSet && this.fileSet)
-            {
-                this.initialize();
-            }
+            // Loading waits for the first Run, when all parameters (cpp too) are known.
         }
 
         public override bool CheckTerminal(int n, string tname, IoDirection dir)
@@ -105,17 +100,23 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 
         public override void Run()
         {
+            // Memory is loaded once, at the first Run, when the size and the file name are known.
+            if (this.content.Count == 0 && this.sizeSet && this.fileSet)
+            {
+                this.initialize();
+            }
+
             // Order within one run is read, then write, then fetch, so a read sees memory before
             // this cycle's write.
             if (ioValues[PinRd].ToUInt() == 1)
             {
                 // Reading this special address takes one character from the console instead of
-                // from memory. The value goes to the bytes pin, not odata.
+                // from memory. The value goes to odata.
                 if (ioValues[PinAddress].ToUInt() == (uint)0xfffffffd)
                 {
                     OutputBuffer.Append("Asking for input of one character: ");
                     int t_input = System.Console.Read();
-                    ioValues[PinBytes] = new Integer(32, t_input, false);
+                    ioValues[PinOdata].Assign(t_input);
                 }
                 else if ((ulong)ioValues[PinAddress].ToUInt() >= (uint)content.Count)
                 {
@@ -136,7 +137,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 { // redirected output;
                     OutputBuffer.Append((char)(255 & ioValues[PinIData].ToInt()));
                 }
-                else if (ioValues[PinAddress].ToInt() >= content.Count)
+                else if ((ulong)ioValues[PinAddress].ToUInt() >= (uint)content.Count)
                 {
                     string t_exception_text = string.Format("Error: Address value for ram ip block out-of-range 0x{0:X} ({1})", ioValues[PinAddress].ToInt(), ioValues[PinAddress].ToInt());
                     throw new Peltatro.Gezel.Simulator.Reference.IpBlockIndexOutOfRangeException(t_exception_text);
@@ -152,7 +153,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             {
                 // fetch octet
 
-                if (ioValues[PinBytes].ToInt() >= content.Count)
+                if ((ulong)ioValues[PinBytes].ToUInt() >= (uint)content.Count)
                 {
                     string t_exception_text = string.Format("Error: Address value for ram ip block out-of-range 0x{0:X} ({1})", ioValues[PinBytes].ToInt(), ioValues[PinBytes].ToInt());
                     throw new Peltatro.Gezel.Simulator.Reference.IpBlockIndexOutOfRangeException(t_exception_text);
@@ -272,11 +273,11 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             FileStream t_stream = null;
             try
             {
-                t_stream = System.IO.File.Open(filename, FileMode.Open);
+                t_stream = System.IO.File.OpenRead(filename);
             }
             catch (FileNotFoundException fnfe)
             {
-                throw fnfe;
+                throw new IpBlockFileNotFoundException(fnfe, this);
             }
 
             byte[] buffer = new byte[4];
@@ -320,7 +321,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             int i = this.InitializeSection(0, ref t_block_b1);
             i = this.InitializeSection(i, ref t_block_b2);
             // Memory is then filled with filler words up to size.
-            int j = (int)(t_block_b2.Start + t_block_b2.Length) / 4 + 1;
+            int j = (int)(t_block_b2.Start + t_block_b2.Length) / 4;
             for (int k = j; k < size; k++)
             {
                 this.content.Add(new Integer(32, "0xdeadbeef", false));

@@ -70,8 +70,8 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 		/// </summary>
 		public override void SetParameter(string _name)
 		{
-			string attrName = _name.Substring(0, _name.IndexOf('='));
-			string attrValue = _name.Substring(_name.IndexOf('=') + 1);
+			string attrName = _name.Substring(0, _name.IndexOf('=')).Trim();
+			string attrValue = _name.Substring(_name.IndexOf('=') + 1).Trim();
 
 			if(attrName == "width")
 				this.fieldWidth = Int32.Parse(attrValue);
@@ -92,8 +92,6 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 
 		public override bool CheckTerminal(int n, string tname, AbstractIpBlock.IoDirection dir)
 		{
-
-			Console.WriteLine("n: {0} \t dir: {2} \t tname: {1}", n, tname, dir);
 
 			// Each pin accepts only one direction and one exact terminal name; any index outside 0
 			// to 11 throws instead of returning false.
@@ -196,11 +194,12 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 					ioValues[RightPaddleYDoReadPinNumber].Assign(0);
 
 				// The display is redrawn only when ball x and both paddles are readable; ball y's
-				// flag is not part of this check.
+				// flag is not part of this check. The window thread creates the control, so the first
+				// cycles may run before it exists.
 				if(ballx_can_read == 1 && fposition_left_paddle_y_can_read == 1
 					&& fposition_right_paddle_y_can_read == 1)
 				{
-					this.displayControl.Update(ballx, bally, BallXDoReadPinNumber,
+					this.displayControl?.Update(ballx, bally, 10,
 									fposition_left_paddle_y, 70, fposition_right_paddle_y);
 				}
 

@@ -15,7 +15,6 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         private List<Integer> content = new List<Integer>(); // the contents of the rom
 
         private int startbyte = 4;
-        private bool hasStartByte = false;
         
 
         public RomBlock(string name) : base(name)
@@ -41,13 +40,13 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 case "wl": wordLength = int.Parse(paramValue); Console.WriteLine("rom: set wl {0}", paramValue); break;
                 case "size": size = int.Parse(paramValue); Console.WriteLine("rom: set size {0}", paramValue); break;
                 case "file": filename = paramValue.Trim(); Console.WriteLine("rom: set file {0}", filename); break;
-                case "startbyte": startbyte = int.Parse(paramValue); hasStartByte = true; Console.WriteLine("rom: set startbyte {0}", startbyte); break;
+                case "startbyte": startbyte = int.Parse(paramValue); Console.WriteLine("rom: set startbyte {0}", startbyte); break;
                 default: throw new InvalidOperationException("invalid parameter '" + paramName + "'");
             }
 
-            // The ROM loads only once all four parameters are set, so parameter order does not
-            // matter; startbyte must be given explicitly even though it has a default of 4.
-            if (wordLength != 0 && size != 0 && filename != null && hasStartByte == true)
+            // The ROM loads once wl, size and file are set, and loads again if a later startbyte
+            // (default 4) moves the data, so parameter order does not matter.
+            if (wordLength != 0 && size != 0 && filename != null)
             {
                 InitializeRom();
             }
@@ -63,7 +62,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             FileStream fsFileStream = null;
             try
             {
-                fsFileStream = File.Open(filename,FileMode.Open);
+                fsFileStream = File.OpenRead(filename);
             }
             catch (FileNotFoundException ex)
             {
@@ -121,10 +120,10 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             if (read.ToInt() == 1)
             {
                 var address = ioValues[0];
-                // Only the upper bound is checked, so the address is expected to be non-negative.
-                if (address.ToInt() > (content.Count - 1))
+                // The address is read unsigned, so it is never below zero.
+                if ((ulong)address.ToUInt() >= (ulong)content.Count)
                 {
-                    throw new ApplicationException(String.Format("Error: Address value for rom ip block out-of-range - {0} > {1}", ioValues[0], (content.Count - 1)));
+                    throw new IpBlockIndexOutOfRangeException(String.Format("Error: Address value for rom ip block out-of-range - {0} > {1}", ioValues[0], (content.Count - 1)));
                 }
                 var data = ioValues[2];
 
