@@ -8,9 +8,9 @@ namespace Peltatro.Microblaze.OpbIpifCreator
     public class MpdFile
     {
         /// <summary>
-        /// Only data.Name is taken from the settings. Version, widths and the register and
-        /// interrupt counts do not reach this text, so the output is the same for any values of
-        /// those.
+        /// Only data.Name and the addresses are taken from the settings. Version, widths and the
+        /// register and interrupt counts do not reach this text, so the output is the same for any
+        /// values of those.
         /// </summary>
         public static string Format(OpbIpifCreatorData data)
         {
@@ -28,11 +28,9 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             builder.AppendLine("BUS_INTERFACE BUS = SOPB, BUS_TYPE = SLAVE, BUS_STD = OPB");
             builder.AppendLine();
             builder.AppendLine("## Generics for VHDL or Parameters for Verilog");
-            // The base address defaults to all ones and the high address to zero, which leaves the
-            // pair unassigned until the design sets them. MIN_SIZE requires at least 0x400 bytes
-            // of address space.
-            builder.AppendLine("PARAMETER C_BASEADDR = 0xffffffff, DT = std_logic_vector, MIN_SIZE = 0x400, BUS = SOPB, ADDRESS = BASE, PAIR = C_HIGHADDR");
-            builder.AppendLine("PARAMETER C_HIGHADDR = 0x00000000, DT = std_logic_vector, BUS = SOPB, ADDRESS = HIGH, PAIR = C_BASEADDR");
+            // MIN_SIZE requires at least 0x400 bytes of address space.
+            builder.AppendLine(string.Format("PARAMETER C_BASEADDR = 0x{0:x8}, DT = std_logic_vector, MIN_SIZE = 0x400, BUS = SOPB, ADDRESS = BASE, PAIR = C_HIGHADDR", data.BaseAddress));
+            builder.AppendLine(string.Format("PARAMETER C_HIGHADDR = 0x{0:x8}, DT = std_logic_vector, BUS = SOPB, ADDRESS = HIGH, PAIR = C_BASEADDR", data.HighAddress));
             builder.AppendLine("PARAMETER C_OPB_AWIDTH = 32, DT = INTEGER, BUS = SOPB");
             builder.AppendLine("PARAMETER C_OPB_DWIDTH = 32, DT = INTEGER, BUS = SOPB");
             builder.AppendLine("PARAMETER C_USER_ID_CODE = 3, DT = INTEGER");

@@ -91,6 +91,17 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             get { return BaseDirectory + "//" + "hdl" + "//" + "vhdl"; }
         }
 
+        /// <summary>
+        /// The core's address window on the bus, the high address included.
+        /// </summary>
+        public uint BaseAddress { get; set; }
+        public uint HighAddress { get; set; }
+
+        /// <summary>
+        /// The GEZEL datapath that the user logic instantiates.
+        /// </summary>
+        public string DatapathName { get; set; }
+
         public OpbIpifCreatorData(string name, int majorVersion, int minorVersion, string revision, int dataWidth, int registerCount, int interruptCount, List<string> files, List<Library> libraries, string baseDirectory)
         {
             this.name = name;
@@ -123,7 +134,8 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             List<string> files2 = new List<string>();
             foreach (var file in files)
                 files2.Add(file);
-            return new OpbIpifCreatorData(this.name, this.majorVersion, this.minorVersion, this.revision, this.dataWidth, this.registerCount, this.interruptCount, files2, this.libraries, this.baseDirectory);
+            return new OpbIpifCreatorData(this.name, this.majorVersion, this.minorVersion, this.revision, this.dataWidth, this.registerCount, this.interruptCount, files2, this.libraries, this.baseDirectory)
+                { BaseAddress = BaseAddress, HighAddress = HighAddress, DatapathName = DatapathName };
         }
 
         #endregion

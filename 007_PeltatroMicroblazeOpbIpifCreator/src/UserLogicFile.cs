@@ -3,8 +3,8 @@ using System.Text;
 namespace Peltatro.Microblaze.OpbIpifCreator
 {
     /// <summary>
-    /// Builds the VHDL user_logic wrapper that instantiates the my_dp core and connects it to the
-    /// bus-side IPIF ports.
+    /// Builds the VHDL user_logic wrapper that instantiates the datapath named data.DatapathName
+    /// and connects it to the bus-side IPIF ports.
     /// </summary>
     public class UserLogicFile
     {
@@ -54,7 +54,7 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             context.AppendLine();
             context.AppendLine("architecture IMP of user_logic is");
             context.AppendLine();
-            context.AppendLine("  component my_dp");
+            context.AppendLine("  component " + data.DatapathName);
             context.AppendLine("      port (");
             // The core uses descending ranges while the wrapper uses ascending ones; mapping whole
             // vectors pairs them by position, so wrapper bit 0 drives core bit DataWidth-1.
@@ -92,7 +92,7 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             context.AppendLine();
             context.AppendLine("begin");
             context.AppendLine();
-            context.AppendLine("  label_my_dp : my_dp port map (");
+            context.AppendLine("  label_" + data.DatapathName + " : " + data.DatapathName + " port map (");
             context.AppendLine("      Bus2IP_Data => Bus2IP_Data,");
             context.AppendLine("      Bus2IP_BE => Bus2IP_BE,");
             // This repeats the component test so that each port map entry matches the declared

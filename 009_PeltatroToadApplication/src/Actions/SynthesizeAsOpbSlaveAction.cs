@@ -123,7 +123,8 @@ namespace Peltatro.Toad.Application.Actions
 					}
 					// The fixed 32 is passed alongside the register and interrupt counts; the uint
 					// counts are cast to int, so values above int.MaxValue turn negative.
-					OpbIpifCreatorData ipifCreatorData = new OpbIpifCreatorData(wizard.IpifName, wizard.MajorVersion, wizard.MinorVersion, wizard.Revision, 32, (int)opbIpBlockParameters.RegisterCount, (int)opbIpBlockParameters.InterruptCount, hardwareFilenames, libs, wizard.Directory);
+					OpbIpifCreatorData ipifCreatorData = new OpbIpifCreatorData(wizard.IpifName, wizard.MajorVersion, wizard.MinorVersion, wizard.Revision, 32, (int)opbIpBlockParameters.RegisterCount, (int)opbIpBlockParameters.InterruptCount, hardwareFilenames, libs, wizard.Directory)
+						{ BaseAddress = opbIpBlockParameters.BaseAddress, HighAddress = opbIpBlockParameters.HighAddress, DatapathName = wizard.SelectedDatapath };
 					OpbIpifCreator ipifCreator = new OpbIpifCreator();
 					// The core is created before the VHDL is written so that
 					// ipifCreatorData.VhdlDirectory can serve as the output target.
