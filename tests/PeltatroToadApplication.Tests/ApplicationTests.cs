@@ -36,7 +36,7 @@ namespace Peltatro.Toad.Application.Tests
         }
     }
 
-    public class ApplicationTests : IClassFixture<ToadFixture>
+    public partial class ApplicationTests : IClassFixture<ToadFixture>
     {
         private readonly ToadFixture toad;
 

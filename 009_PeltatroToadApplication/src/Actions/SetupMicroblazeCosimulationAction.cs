@@ -1,19 +1,24 @@
 using System;
+using System.Windows.Forms;
+using Peltatro.Toad.Application.Forms;
 
 namespace Peltatro.Toad.Application.Actions
 {
     /// <summary>
-    /// Chooses the program and the model of the MicroBlaze co-simulation. Only registered and bound so far: it does nothing yet and stays disabled.
+    /// Chooses the program of the MicroBlaze co-simulation.
     /// </summary>
     public class SetupMicroblazeCosimulationAction : ActionBase
     {
-        public SetupMicroblazeCosimulationAction()
-        {
-            Enabled = false;
-        }
-
         public override void Execute(object sender, EventArgs e)
         {
+            MicroblazeCosimulation cosimulation = Application.Instance.MicroblazeCosimulation;
+            MicroblazeCosimulationSetupForm form = new MicroblazeCosimulationSetupForm();
+            form.ElfFileName = cosimulation.ElfFileName;
+            if (form.ShowDialog() == DialogResult.OK)
+            {
+                cosimulation.ElfFileName = form.ElfFileName;
+                ((RunMicroblazeCosimulationAction)Actions[typeof(RunMicroblazeCosimulationAction)]).UpdateEnabled();
+            }
         }
     }
 }

@@ -83,8 +83,8 @@ namespace Peltatro.Toad.Application.Controls
         }
 
         /// <summary>
-        /// Detaches the console from the simulation of e.SelectedItem, so its output and start
-        /// events no longer reach the text box.
+        /// Detaches the console from the simulation of e.SelectedItem and from the co-simulation,
+        /// so their output and start events no longer reach the text box.
         /// </summary>
         private void Instance_SelectedItemChanging(object sender, SelectedItemChangedEventArgs e)
         {
@@ -93,6 +93,8 @@ namespace Peltatro.Toad.Application.Controls
                 GezelTextFile gezel = e.SelectedItem as GezelTextFile;
                 gezel.Simulation.SimulationOutputReady -= new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
                 gezel.Simulation.SimulationStarted -= simulationStartedEventHandler;
+                Application.Instance.MicroblazeCosimulation.SimulationOutputReady -= new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
+                Application.Instance.MicroblazeCosimulation.SimulationStarted -= simulationStartedEventHandler;
             }
         }
 
