@@ -120,8 +120,15 @@ namespace Peltatro.Toad.Application
             }
         }
 
+        /// <summary>
+        /// The tab control raises nothing when the selected tab is removed and the next one takes
+        /// its index, so a closing selected item hands the selection to a neighbour first.
+        /// </summary>
         public void RemoveOpenItem(ItemBase item)
         {
+            TabControl tabs = mainForm.MainTabControl;
+            if (item == selectedItem && tabs.TabPages.Count > 1)
+                tabs.SelectedIndex = tabs.SelectedIndex == 0 ? 1 : tabs.SelectedIndex - 1;
             if (openItems.Remove(item) && ItemClosed != null)
                 ItemClosed(this, new ItemOpenedOrClosedEventArgs(item));
         }

@@ -7,6 +7,8 @@ using Peltatro.Toad.Application.Forms;
 using Peltatro.Toad.Application.Items;
 using Xunit;
 
+[assembly: CollectionBehavior(MaxParallelThreads = 1)]
+
 namespace Peltatro.Toad.Application.Tests
 {
     /// <summary>
@@ -36,7 +38,17 @@ namespace Peltatro.Toad.Application.Tests
         }
     }
 
-    public class ApplicationTests : IClassFixture<ToadFixture>
+    /// <summary>
+    /// Every test class that drives Toad shares the one fixture and runs after the others. The
+    /// tests run on one thread, which created the controls, so their Invoke calls run inline.
+    /// </summary>
+    [CollectionDefinition("Toad")]
+    public class ToadCollection : ICollectionFixture<ToadFixture>
+    {
+    }
+
+    [Collection("Toad")]
+    public class ApplicationTests
     {
         private readonly ToadFixture toad;
 

@@ -1,19 +1,16 @@
-using System;
+using Peltatro.Gezel.Simulator.Reference;
 
 namespace Peltatro.Toad.Application.Actions
 {
     /// <summary>
-    /// Runs the selected Gezel file's simulation again from cycle 0. Only registered and bound so far: it does nothing yet and stays disabled.
+    /// Simulates the selected Gezel file again from cycle 0, ending the run that is going; the
+    /// output page is cleared when the new run starts. Enabled while a Gezel file is selected.
     /// </summary>
-    public class RestartSimulationAction : ActionBase
+    public class RestartSimulationAction : SimulateGezelModelAction
     {
-        public RestartSimulationAction()
+        protected override bool IsEnabledFor(Simulation simulation)
         {
-            Enabled = false;
-        }
-
-        public override void Execute(object sender, EventArgs e)
-        {
+            return true;
         }
     }
 }

@@ -35,10 +35,22 @@ namespace Peltatro.Toad.Application.Controls
             consoleOutputTextBox1.Append(c);
         }
 
+        /// <summary>
+        /// A simulation raises its events on its worker thread, which waits while they are handled
+        /// on the UI thread; one that gets there after its file was left is dropped.
+        /// </summary>
+        private static bool isSelected(object simulation)
+        {
+            GezelTextFile gezel = Application.Instance.SelectedItem as GezelTextFile;
+            return gezel != null && gezel.Simulation == simulation;
+        }
+
         private void handleOutputReadyEvent(object sender, SimulationOutputReadyEventArgs e)
         {
+            if (InvokeRequired)
+                Invoke(new MethodInvoker(() => { if (isSelected(sender)) handleOutputReadyEvent(sender, e); }));
             // Empty output chunks are skipped.
-            if (e.Text != "")
+            else if (e.Text != "")
                 consoleOutputTextBox1.AppendText(e.Text);
         }
 
@@ -49,7 +61,10 @@ namespace Peltatro.Toad.Application.Controls
         /// </summary>
         private void HandleSimulationStartedEvent(object sender, SimulationEventArgs args)
         {
-            consoleOutputTextBox1.Clear();
+            if (InvokeRequired)
+                Invoke(new MethodInvoker(() => { if (isSelected(sender)) HandleSimulationStartedEvent(sender, args); }));
+            else
+                consoleOutputTextBox1.Clear();
         }
 
         #endregion
@@ -83,8 +98,8 @@ namespace Peltatro.Toad.Application.Controls
         }
 
         /// <summary>
-        /// Detaches the console from the simulation of e.SelectedItem, so its output and start
-        /// events no longer reach the text box.
+        /// Detaches the console from the simulation of e.SelectedItem and from the co-simulation,
+        /// so their output and start events no longer reach the text box.
         /// </summary>
         private void Instance_SelectedItemChanging(object sender, SelectedItemChangedEventArgs e)
         {
@@ -93,6 +108,8 @@ namespace Peltatro.Toad.Application.Controls
                 GezelTextFile gezel = e.SelectedItem as GezelTextFile;
                 gezel.Simulation.SimulationOutputReady -= new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
                 gezel.Simulation.SimulationStarted -= simulationStartedEventHandler;
+                Application.Instance.MicroblazeCosimulation.SimulationOutputReady -= outputReadyEventHandler;
+                Application.Instance.MicroblazeCosimulation.SimulationStarted -= simulationStartedEventHandler;
             }
         }
 

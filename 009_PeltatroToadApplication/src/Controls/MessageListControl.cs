@@ -78,6 +78,21 @@ namespace Peltatro.Toad.Application.Controls
             }
         }
 
+        /// <summary>
+        /// Activating a message with a line (a double click) moves the caret of the analysed file
+        /// to that line, opening the file first if it was closed.
+        /// </summary>
+        private void listView_ItemActivate(object sender, EventArgs e)
+        {
+            GezelTextFile file = Application.Instance.GezelModelAnalysis.GezelTextFile;
+            uint lineNumber;
+            if (file != null && listView.SelectedItems.Count > 0 && uint.TryParse(listView.SelectedItems[0].SubItems[3].Text, out lineNumber))
+            {
+                Application.Instance.AddOpenItem(file);
+                file.GotoLine((int)lineNumber - 1);
+            }
+        }
+
         private void addMessage(bool isWarning, string description, string file, uint lineNumber)
         {
             // The four texts must follow the column order: icon (text left empty), description,
@@ -144,6 +159,7 @@ namespace Peltatro.Toad.Application.Controls
             this.listView.SmallImageList = this.imageList;
             this.listView.TabIndex = 0;
             this.listView.View = System.Windows.Forms.View.Details;
+            this.listView.ItemActivate += new System.EventHandler(this.listView_ItemActivate);
             // 
             // iconColumnHeader
             // 

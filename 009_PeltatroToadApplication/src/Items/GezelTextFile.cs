@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Model.Errors;
 using Peltatro.Gezel.Parser;
@@ -12,6 +13,7 @@ namespace Peltatro.Toad.Application.Items
     public class GezelTextFile : TextFile
     {
         private readonly Simulation simulation = new Simulation();
+        private Thread simulationThread;
 
         public GezelTextFile()
         {
@@ -43,6 +45,33 @@ namespace Peltatro.Toad.Application.Items
             if (model != null && parseErrors.Count == 0)
                 model.Verify(ref verificationErrors, ref verificationWarnings);
             return model;
+        }
+
+        /// <summary>
+        /// Runs the model on a worker thread, so the simulation raises its events there. A run
+        /// still going is ended first, and this one starts when it is done.
+        /// </summary>
+        public void Simulate(Model model, long cycles)
+        {
+            simulation.End();
+            Thread previous = simulationThread;
+            simulationThread = new Thread(() =>
+            {
+                if (previous != null)
+                    previous.Join();
+                simulation.SetupAndRun(model, cycles);
+            });
+            simulationThread.IsBackground = true;
+            simulationThread.Start();
+        }
+
+        /// <summary>
+        /// A closed file's simulation is ended.
+        /// </summary>
+        protected override void CloseInternal()
+        {
+            simulation.End();
+            base.CloseInternal();
         }
     }
 }
