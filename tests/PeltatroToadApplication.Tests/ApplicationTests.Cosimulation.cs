@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Peltatro.Microblaze.Simulator.Components.OpbUartLite;
 using Peltatro.Toad.Application.Actions;
@@ -23,10 +21,6 @@ namespace Peltatro.Toad.Application.Tests
         [Fact]
         public void CosimulationRunsTheProgramWithTheInsertedOpbSlave()
         {
-            execute<NewGezelModelAction>();
-            GezelTextFile model = (GezelTextFile)Application.Instance.SelectedItem;
-            execute<InsertOpbSlaveIpBlockAction>();
-            model.TextEditor.TextAreaControl.TextArea.InsertString(RegisterDatapath);
             uint[] code = {
                 B(0x2C, 0, 0, 0x8000), B(0x0C, 5, 0, 0),        // 00 04  r5 = 0x80000000, the register
                 B(0x0C, 6, 0, 41), B(0x3E, 6, 5, 0),            // 08 0C  swi r6, r5, 0
@@ -36,24 +30,32 @@ namespace Peltatro.Toad.Application.Tests
                 0 };
             MicroblazeCosimulation cosimulation = Application.Instance.MicroblazeCosimulation;
             cosimulation.ElfFileName = Write(code);
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-            ((RunMicroblazeCosimulationAction)ActionBase.Actions[typeof(RunMicroblazeCosimulationAction)]).UpdateEnabled();
+            GezelTextFile model = null;
+            toad.Run(() =>
+            {
+                execute<NewGezelModelAction>();
+                model = (GezelTextFile)Application.Instance.SelectedItem;
+                execute<InsertOpbSlaveIpBlockAction>();
+                model.TextEditor.TextAreaControl.TextArea.InsertString(RegisterDatapath);
+                ((RunMicroblazeCosimulationAction)ActionBase.Actions[typeof(RunMicroblazeCosimulationAction)]).UpdateEnabled();
+                execute<RunMicroblazeCosimulationAction>();
+            });
+            toad.WaitUntil(() => !cosimulation.IsRunning);
 
-            execute<RunMicroblazeCosimulationAction>();
-            while (cosimulation.IsRunning)
-                System.Windows.Forms.Application.DoEvents();
-
-            string log = toad.MainForm.LayoutControl.ContainerPanel.GetConsoleOutputControl("Gezel Simulation Output").Controls[0].Text;
-            Assert.Contains("wr cycle:          0 address: 0x80000000 value: 0x00000029", log);
-            Assert.Contains("rd cycle:          1 address: 0x80000000 value: 0x0000002A", log);
-            Assert.Contains("ProgramEnded", log);
-            TextBox uart = System.Windows.Forms.Application.OpenForms.OfType<Rs232ConsoleForm>().Last().ConsoleControl.Controls.OfType<TextBox>().Single();
-            Assert.Equal("*", (string)uart.Invoke(new Func<string>(() => uart.Text)));
-            Assert.True(ActionBase.Actions[typeof(RunMicroblazeCosimulationAction)].Enabled);
-            System.IO.File.Delete(cosimulation.ElfFileName);
-            model.Filename = System.IO.Path.Combine(toad.Folder, "slave.fdl");
-            execute<SaveSelectedItemAction>();
-            execute<CloseFileAction>();
+            toad.Run(() =>
+            {
+                string log = toad.MainForm.LayoutControl.ContainerPanel.GetConsoleOutputControl("Gezel Simulation Output").Controls[0].Text;
+                Assert.Contains("wr cycle:          0 address: 0x80000000 value: 0x00000029", log);
+                Assert.Contains("rd cycle:          1 address: 0x80000000 value: 0x0000002A", log);
+                Assert.Contains("ProgramEnded", log);
+                TextBox uart = System.Windows.Forms.Application.OpenForms.OfType<Rs232ConsoleForm>().Last().ConsoleControl.Controls.OfType<TextBox>().Single();
+                Assert.Equal("*", uart.Text);
+                Assert.True(ActionBase.Actions[typeof(RunMicroblazeCosimulationAction)].Enabled);
+                System.IO.File.Delete(cosimulation.ElfFileName);
+                model.Filename = System.IO.Path.Combine(toad.Folder, "slave.fdl");
+                execute<SaveSelectedItemAction>();
+                execute<CloseFileAction>();
+            });
         }
     }
 }

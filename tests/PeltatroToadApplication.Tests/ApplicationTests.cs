@@ -1,46 +1,75 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Peltatro.Toad.Application.Actions;
 using Peltatro.Toad.Application.Forms;
 using Peltatro.Toad.Application.Items;
 using Xunit;
 
-[assembly: CollectionBehavior(MaxParallelThreads = 1)]
-
 namespace Peltatro.Toad.Application.Tests
 {
     /// <summary>
     /// Toad as Program joins it: the Application, the main form, the actions registered once and
-    /// bound to its menus (run under Xvfb).
+    /// bound to its menus, run by a message loop on a user interface thread of its own (under
+    /// Xvfb). Tests hand their steps to that thread, as a user's clicks reach it.
     /// </summary>
     public class ToadFixture : IDisposable
     {
-        public readonly MainForm MainForm;
+        public MainForm MainForm;
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "toad-tests-" + Guid.NewGuid().ToString("N"));
 
         public ToadFixture()
         {
-            Application application = new Application();
-            MainForm = new MainForm();
-            application.MainForm = MainForm;
-            ActionBase.RegisterActions();
-            MainForm.BindActions();
-            MainForm.Show();
             Directory.CreateDirectory(Folder);
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread thread = new Thread(delegate()
+            {
+                Application application = new Application();
+                MainForm = new MainForm();
+                application.MainForm = MainForm;
+                ActionBase.RegisterActions();
+                MainForm.BindActions();
+                MainForm.Shown += delegate { shown.Set(); };
+                System.Windows.Forms.Application.Run(MainForm);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            shown.WaitOne();
+        }
+
+        public void Run(Action step)
+        {
+            MainForm.Invoke(step);
+        }
+
+        public T Run<T>(Func<T> step)
+        {
+            return (T)MainForm.Invoke(step);
+        }
+
+        /// <summary>
+        /// Waits, off the user interface thread, until the condition holds there.
+        /// </summary>
+        public void WaitUntil(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!Run(condition) && watch.ElapsedMilliseconds < 10000)
+                Thread.Sleep(10);
         }
 
         public void Dispose()
         {
-            MainForm.Dispose();
+            MainForm.Invoke(new MethodInvoker(MainForm.Dispose));
             Directory.Delete(Folder, true);
         }
     }
 
     /// <summary>
-    /// Every test class that drives Toad shares the one fixture and runs after the others. The
-    /// tests run on one thread, which created the controls, so their Invoke calls run inline.
+    /// Every test class that drives Toad shares the one fixture and runs after the others.
     /// </summary>
     [CollectionDefinition("Toad")]
     public class ToadCollection : ICollectionFixture<ToadFixture>
@@ -72,65 +101,74 @@ namespace Peltatro.Toad.Application.Tests
         [Fact]
         public void NewGezelModelIsSavedClosedAndReopenedFromTheRecentFiles()
         {
-            string path = Path.Combine(toad.Folder, "model.fdl");
-            execute<NewGezelModelAction>();
-            GezelTextFile model = (GezelTextFile)Application.Instance.SelectedItem;
-            execute<InsertDatapathHardwiredSkeletonAction>();
-            model.Filename = path;
-            execute<SaveSelectedItemAction>();
-            string saved = File.ReadAllText(path);
-            Assert.Contains("hardwired ctrl(mydp)", saved);
+            toad.Run(() =>
+            {
+                string path = Path.Combine(toad.Folder, "model.fdl");
+                execute<NewGezelModelAction>();
+                GezelTextFile model = (GezelTextFile)Application.Instance.SelectedItem;
+                execute<InsertDatapathHardwiredSkeletonAction>();
+                model.Filename = path;
+                execute<SaveSelectedItemAction>();
+                string saved = File.ReadAllText(path);
+                Assert.Contains("hardwired ctrl(mydp)", saved);
 
-            execute<CloseFileAction>();
-            Assert.Null(Application.Instance.SelectedItem);
-            Assert.Empty(Application.Instance.OpenItems);
-            Assert.Equal(path, recentFiles().Last().Text);
+                execute<CloseFileAction>();
+                Assert.Null(Application.Instance.SelectedItem);
+                Assert.Empty(Application.Instance.OpenItems);
+                Assert.Equal(path, recentFiles().Last().Text);
 
-            recentFiles().Last().PerformClick();
-            GezelTextFile reopened = (GezelTextFile)Application.Instance.SelectedItem;
-            Assert.Equal(saved, reopened.Contents);
-            Assert.False(reopened.HasUnsavedChanges);
-            Assert.DoesNotContain(recentFiles(), i => i.Text == path);
-            execute<CloseFileAction>();
+                recentFiles().Last().PerformClick();
+                GezelTextFile reopened = (GezelTextFile)Application.Instance.SelectedItem;
+                Assert.Equal(saved, reopened.Contents);
+                Assert.False(reopened.HasUnsavedChanges);
+                Assert.DoesNotContain(recentFiles(), i => i.Text == path);
+                execute<CloseFileAction>();
+            });
         }
 
         [Fact]
         public void ClosingAFileNeverSavedAddsNoRecentFile()
         {
-            int recentCount = recentFiles().Length;
-            execute<NewTextFileAction>();
-            execute<CloseFileAction>();
+            toad.Run(() =>
+            {
+                int recentCount = recentFiles().Length;
+                execute<NewTextFileAction>();
+                execute<CloseFileAction>();
 
-            Assert.Equal(recentCount, recentFiles().Length);
+                Assert.Equal(recentCount, recentFiles().Length);
+            });
         }
 
         [Fact]
         public void ProjectWithAFileIsSavedClosedAndReopened()
         {
-            string projectPath = Path.Combine(toad.Folder, "project.xprj");
-            string textPath = Path.Combine(toad.Folder, "notes.txt");
-            Project.CreateProject(projectPath, "project");
-            Assert.True(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
-            execute<NewTextFileAction>();
-            TextFile notes = (TextFile)Application.Instance.SelectedItem;
-            notes.TextEditor.TextAreaControl.TextArea.InsertString("some notes");
-            notes.Filename = textPath;
-            execute<SaveSelectedItemAction>();
-            execute<CloseFileAction>();
-            execute<SaveProjectAction>();
-            execute<CloseProjectAction>();
-            Assert.Null(Application.Instance.Project);
-            Assert.False(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
+            toad.Run(() =>
+            {
+                string projectPath = Path.Combine(toad.Folder, "project.xprj");
+                string textPath = Path.Combine(toad.Folder, "notes.txt");
+                Project.CreateProject(projectPath, "project");
+                Assert.True(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
+                execute<NewTextFileAction>();
+                TextFile notes = (TextFile)Application.Instance.SelectedItem;
+                notes.TextEditor.TextAreaControl.TextArea.InsertString("some notes");
+                notes.Filename = textPath;
+                execute<SaveSelectedItemAction>();
+                execute<CloseFileAction>();
+                execute<SaveProjectAction>();
+                execute<CloseProjectAction>();
+                Assert.Null(Application.Instance.Project);
+                Assert.False(ActionBase.Actions[typeof(SaveProjectAction)].Enabled);
 
-            Project.OpenProject(projectPath);
-            ItemBase item = Application.Instance.Project.Items.Single();
-            Assert.IsType<TextFile>(item);
-            Assert.Equal(textPath, item.Filename);
-            Application.Instance.AddOpenItem(item);
-            Assert.Same(item, Application.Instance.SelectedItem);
-            Assert.Equal("some notes", ((TextFile)item).Contents);
-            execute<CloseFileAction>();
-            execute<CloseProjectAction>();
+                Project.OpenProject(projectPath);
+                ItemBase item = Application.Instance.Project.Items.Single();
+                Assert.IsType<TextFile>(item);
+                Assert.Equal(textPath, item.Filename);
+                Application.Instance.AddOpenItem(item);
+                Assert.Same(item, Application.Instance.SelectedItem);
+                Assert.Equal("some notes", ((TextFile)item).Contents);
+                execute<CloseFileAction>();
+                execute<CloseProjectAction>();
+            });
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -60,46 +59,54 @@ namespace Peltatro.Toad.Application.Tests
         [Fact]
         public void ParseAndVerifyListsErrorsAndRaisesCompletedBeforeSucceeded()
         {
-            GezelModelAnalysis analysis = Application.Instance.GezelModelAnalysis;
-            List<string> events = new List<string>();
-            analysis.ParsingCompleted += (sender, e) => events.Add("completed");
-            analysis.ParsingSucceeded += (sender, e) => events.Add("succeeded");
-            ListView errorList = descendants<ListView>(toad.MainForm.LayoutControl.ContainerPanel).Single();
+            toad.Run(() =>
+            {
+                GezelModelAnalysis analysis = Application.Instance.GezelModelAnalysis;
+                List<string> events = new List<string>();
+                analysis.ParsingCompleted += (sender, e) => events.Add("completed");
+                analysis.ParsingSucceeded += (sender, e) => events.Add("succeeded");
+                ListView errorList = descendants<ListView>(toad.MainForm.LayoutControl.ContainerPanel).Single();
 
-            GezelTextFile model = newModel("dp d(out o : ns(4)) {\n  sfg run { o = x; }\n}\nhardwired h(d) { run; }\nsystem S { d; }\n");
-            ActionBase.Actions[typeof(ParseAndVerifyGezelModelAction)].Execute(null, EventArgs.Empty);
-            VerificationError error = analysis.VerificationErrors.Single();
-            Assert.Equal(2u, error.ErrorMessage.Position.LineNumber);
-            Assert.Equal("2", errorList.Items.Cast<ListViewItem>().Single().SubItems[3].Text);
-            Assert.Null(analysis.GezelModel);
-            Assert.Equal(new[] { "completed" }, events);
+                GezelTextFile model = newModel("dp d(out o : ns(4)) {\n  sfg run { o = x; }\n}\nhardwired h(d) { run; }\nsystem S { d; }\n");
+                ActionBase.Actions[typeof(ParseAndVerifyGezelModelAction)].Execute(null, EventArgs.Empty);
+                VerificationError error = analysis.VerificationErrors.Single();
+                Assert.Equal(2u, error.ErrorMessage.Position.LineNumber);
+                Assert.Equal("2", errorList.Items.Cast<ListViewItem>().Single().SubItems[3].Text);
+                Assert.Null(analysis.GezelModel);
+                Assert.Equal(new[] { "completed" }, events);
 
-            close(model);
-            model = newModel(gcd);
-            ActionBase.Actions[typeof(ParseAndVerifyGezelModelAction)].Execute(null, EventArgs.Empty);
-            Assert.Empty(errorList.Items);
-            Assert.Equal(new[] { "completed", "completed", "succeeded" }, events);
-            TreeView explorer = descendants<TreeView>(toad.MainForm.LayoutControl).Single(t => t.Nodes.Count == 1 && t.Nodes[0].Text == "Gezel Model");
-            Assert.Equal(new[] { "euclid", "ctl", "S" }, explorer.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-            close(model);
+                close(model);
+                model = newModel(gcd);
+                ActionBase.Actions[typeof(ParseAndVerifyGezelModelAction)].Execute(null, EventArgs.Empty);
+                Assert.Empty(errorList.Items);
+                Assert.Equal(new[] { "completed", "completed", "succeeded" }, events);
+                TreeView explorer = descendants<TreeView>(toad.MainForm.LayoutControl).Single(t => t.Nodes.Count == 1 && t.Nodes[0].Text == "Gezel Model");
+                Assert.Equal(new[] { "euclid", "ctl", "S" }, explorer.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                close(model);
+            });
         }
     
         [Fact]
         public void SimulateFromTheToolStripPrintsTheOutputAndDisablesEndWhenDone()
         {
-            GezelTextFile model = newModel(gcd);
+            GezelTextFile model = null;
+            ConsoleOutputTextBox output = null;
             ActionBase end = ActionBase.Actions[typeof(EndSimulationAction)];
-            toad.MainForm.SimulationToolStrip.Items.OfType<ToolStripButton>().First().PerformClick();
-
-            ConsoleOutputTextBox output = descendants<ConsoleOutputTextBox>(toad.MainForm.LayoutControl.ContainerPanel).Single(c => c.Parent.Visible);
-            Stopwatch watch = Stopwatch.StartNew();
-            while ((!output.Text.Contains("finish") || end.Enabled) && watch.ElapsedMilliseconds < 10000)
-                System.Windows.Forms.Application.DoEvents();
-            Assert.Equal("gcd = 12" + Environment.NewLine + "finish reached !" + Environment.NewLine, output.Text);
-            Assert.False(end.Enabled);
-            Assert.True(ActionBase.Actions[typeof(SimulateGezelModelAction)].Enabled);
-            Assert.Equal(4, model.Simulation.Cycle);
-            close(model);
+            toad.Run(() =>
+            {
+                model = newModel(gcd);
+                toad.MainForm.SimulationToolStrip.Items.OfType<ToolStripButton>().First().PerformClick();
+                output = descendants<ConsoleOutputTextBox>(toad.MainForm.LayoutControl.ContainerPanel).Single(c => c.Parent.Visible);
+            });
+            toad.WaitUntil(() => output.Text.Contains("finish") && !end.Enabled);
+            toad.Run(() =>
+            {
+                Assert.Equal("gcd = 12" + Environment.NewLine + "finish reached !" + Environment.NewLine, output.Text);
+                Assert.False(end.Enabled);
+                Assert.True(ActionBase.Actions[typeof(SimulateGezelModelAction)].Enabled);
+                Assert.Equal(4, model.Simulation.Cycle);
+                close(model);
+            });
         }
     }
 }

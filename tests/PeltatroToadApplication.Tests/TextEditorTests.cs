@@ -8,60 +8,78 @@ using Xunit;
 namespace Peltatro.Toad.Application.Tests
 {
     /// <summary>
-    /// The editor as TextFile uses it, shown in a form (run under Xvfb).
+    /// The editor as TextFile uses it, shown in a form on Toad's user interface thread (run under
+    /// Xvfb).
     /// </summary>
+    [Collection("Toad")]
     public class TextEditorTests : IDisposable
     {
-        private readonly Form form = new Form();
-        private readonly TextEditorControl editor = new TextEditorControl();
+        private readonly ToadFixture toad;
+        private Form form;
+        private TextEditorControl editor;
 
-        public TextEditorTests()
+        public TextEditorTests(ToadFixture toad)
         {
-            editor.Dock = DockStyle.Fill;
-            form.Controls.Add(editor);
-            form.Show();
+            this.toad = toad;
+            toad.Run(() =>
+            {
+                form = new Form();
+                editor = new TextEditorControl();
+                editor.Dock = DockStyle.Fill;
+                form.Controls.Add(editor);
+                form.Show();
+            });
         }
 
         public void Dispose()
         {
-            form.Dispose();
+            toad.Run(form.Dispose);
         }
 
         [Fact]
         public void InsertStringInsertsAtTheCaretLine()
         {
-            editor.Document.TextContent = "dp a {\n}\n";
-            editor.TextAreaControl.Caret.Line = 1;
-            editor.TextAreaControl.TextArea.InsertString("  sfg run { }\n");
+            toad.Run(() =>
+            {
+                editor.Document.TextContent = "dp a {\n}\n";
+                editor.TextAreaControl.Caret.Line = 1;
+                editor.TextAreaControl.TextArea.InsertString("  sfg run { }\n");
 
-            Assert.Equal("dp a {\n  sfg run { }\n}\n", editor.Document.TextContent);
-            Assert.Equal(2, editor.TextAreaControl.Caret.Line);
+                Assert.Equal("dp a {\n  sfg run { }\n}\n", editor.Document.TextContent);
+                Assert.Equal(2, editor.TextAreaControl.Caret.Line);
+            });
         }
 
         [Fact]
         public void JumpToPutsTheCaretAtLineAndColumnInsideTheText()
         {
-            editor.Document.TextContent = "dp a {\r\n  reg r : ns(8);\r\n}";
-            editor.TextAreaControl.JumpTo(1, 6);
-            editor.TextAreaControl.TextArea.InsertString("q");
-            editor.TextAreaControl.JumpTo(0, 40);
-            editor.TextAreaControl.TextArea.InsertString("#");
-            editor.TextAreaControl.JumpTo(7, 0);
-            editor.TextAreaControl.TextArea.InsertString("!");
+            toad.Run(() =>
+            {
+                editor.Document.TextContent = "dp a {\r\n  reg r : ns(8);\r\n}";
+                editor.TextAreaControl.JumpTo(1, 6);
+                editor.TextAreaControl.TextArea.InsertString("q");
+                editor.TextAreaControl.JumpTo(0, 40);
+                editor.TextAreaControl.TextArea.InsertString("#");
+                editor.TextAreaControl.JumpTo(7, 0);
+                editor.TextAreaControl.TextArea.InsertString("!");
 
-            Assert.Equal("dp a {#\r\n  reg qr : ns(8);\r\n!}", editor.Document.TextContent);
+                Assert.Equal("dp a {#\r\n  reg qr : ns(8);\r\n!}", editor.Document.TextContent);
+            });
         }
 
         [Fact]
         public void DocumentChangedFiresOnSetAndOnInsert()
         {
-            int changes = 0;
-            editor.Document.DocumentChanged += new DocumentEventHandler((sender, e) => changes++);
+            toad.Run(() =>
+            {
+                int changes = 0;
+                editor.Document.DocumentChanged += new DocumentEventHandler((sender, e) => changes++);
 
-            editor.Document.TextContent = "dp a {\n}\n";
-            Assert.Equal(1, changes);
-            editor.TextAreaControl.TextArea.InsertString("x");
-            Assert.Equal(2, changes);
+                editor.Document.TextContent = "dp a {\n}\n";
+                Assert.Equal(1, changes);
+                editor.TextAreaControl.TextArea.InsertString("x");
+                Assert.Equal(2, changes);
+            });
         }
 
         [Theory]
@@ -72,22 +90,28 @@ namespace Peltatro.Toad.Application.Tests
         [InlineData("notes.txt", "dp c", false)]
         public void HighlighterColoursKeywordsPerExtension(string fileName, string text, bool coloured)
         {
-            editor.Document.Highlighter = HighlighterFactory.CreateHighlightingStrategyForFile(fileName);
-            editor.Document.TextContent = text;
+            toad.Run(() =>
+            {
+                editor.Document.Highlighter = HighlighterFactory.CreateHighlightingStrategyForFile(fileName);
+                editor.Document.TextContent = text;
 
-            Assert.Equal(coloured, IsKeywordColour(text.Length - text.TrimStart().Length));
+                Assert.Equal(coloured, IsKeywordColour(text.Length - text.TrimStart().Length));
+            });
         }
 
         [Fact]
         public void EditingRecoloursTheChangedLine()
         {
-            editor.Document.Highlighter = HighlighterFactory.CreateHighlightingStrategyForFile("counter.fdl");
-            editor.Document.TextContent = "dp c\nsig";
-            editor.TextAreaControl.JumpTo(0, 2);
-            editor.TextAreaControl.TextArea.InsertString("x");
+            toad.Run(() =>
+            {
+                editor.Document.Highlighter = HighlighterFactory.CreateHighlightingStrategyForFile("counter.fdl");
+                editor.Document.TextContent = "dp c\nsig";
+                editor.TextAreaControl.JumpTo(0, 2);
+                editor.TextAreaControl.TextArea.InsertString("x");
 
-            Assert.False(IsKeywordColour(0));
-            Assert.True(IsKeywordColour(6));
+                Assert.False(IsKeywordColour(0));
+                Assert.True(IsKeywordColour(6));
+            });
         }
 
         private bool IsKeywordColour(int index)

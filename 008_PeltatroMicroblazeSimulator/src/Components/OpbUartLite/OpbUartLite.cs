@@ -23,12 +23,24 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
 
         /// <summary>
         /// Opens the console window on a thread of its own, which keeps it responsive while the
-        /// simulator runs, and waits until it can take characters.
+        /// simulator runs, and waits until it can take characters. Called on a thread that shows
+        /// windows already, the window opens on that thread instead: under Mono a second window
+        /// thread and the user interface thread can wait on each other's window events for ever.
         /// </summary>
         public override void Initialize(Engine.Simulator simulator)
         {
-            ManualResetEvent shown = new ManualResetEvent(false);
             consoleForm = new Rs232ConsoleForm();
+            bool showsWindows = false;
+            // Mono takes this lock when a thread opens or closes a window.
+            lock (Application.OpenForms)
+                foreach (Form form in Application.OpenForms)
+                    showsWindows |= !form.InvokeRequired;
+            if (showsWindows)
+            {
+                consoleForm.Show();
+                return;
+            }
+            ManualResetEvent shown = new ManualResetEvent(false);
             consoleForm.Load += delegate { shown.Set(); };
             Thread thread = new Thread(delegate() { Application.Run(consoleForm); });
             thread.IsBackground = true;
