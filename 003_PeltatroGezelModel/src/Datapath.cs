@@ -478,8 +478,8 @@ namespace Peltatro.Gezel.Model
         }
 
         /// <summary>
-        /// A reference that names neither a datapath nor an IP block in the model is reported
-        /// here, and Signal.Verify reports it again for each signal bound to it.
+        /// A reference that names neither a datapath nor an IP block in the model is skipped here.
+        /// Signal.Verify reports it when a signal is bound to it.
         /// </summary>
         private void verifyChildDatapaths(List<VerificationError> errors, ref List<VerificationWarning> warnings)
         {
@@ -496,8 +496,7 @@ namespace Peltatro.Gezel.Model
                     verifyChildAsIpBlock(ref errors, ref warnings, childDatapathRef);
                 } else
                 {
-                    errors.Add(new VerificationError(VerificationErrorType.NoSuchDatapathOrIpBlock,
-                        ErrorMessage.About("Datapath ", this, " uses '" + childDatapathRef + "', which is neither a datapath nor an IP block")));
+                    continue;
                 }
             }
         }

@@ -19,9 +19,7 @@ namespace Peltatro.Gezel.Simulator.Reference
 
         internal override Integer Evaluate(AbstractIpBlock ip, long targetGeneration)
         {
-            var range = value;
-            Integer.GetRange(ref range, left.Evaluate(ip, targetGeneration), from, to);
-            value.ValueCopy(range);
+            Integer.GetRange(ref value, left.Evaluate(ip, targetGeneration), from, to);
             return value;
         }
 

@@ -33,6 +33,11 @@ namespace Peltatro.Toad.Application
         /// </summary>
         public string ElfFileName { get; set; }
 
+        /// <summary>
+        /// Whether Run opens the disassembly window of the program it loads, chosen in Setup.
+        /// </summary>
+        public bool ShowDisassembly { get; set; }
+
         public bool IsRunning
         {
             get { return isRunning; }
@@ -62,6 +67,8 @@ namespace Peltatro.Toad.Application
                 simulator.Progress += delegate(object sender, ProgressEventArgs e) { output(e.Text + Environment.NewLine); };
                 simulator.OpbIpifOutputWriter = new OutputWriter(this);
                 simulator.LoadElf(ElfFileName);
+                if (ShowDisassembly)
+                    simulator.ShowDisassembly();
             }
             catch (Exception exception)
             {

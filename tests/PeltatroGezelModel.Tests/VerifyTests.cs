@@ -105,7 +105,7 @@ namespace Peltatro.Gezel.Model.Tests
             "dp c(out p : ns(1)) { sfg run { p = 1; } }\nhardwired hc(c) { run; }\ndp d { sig s : ns(1); use c(s); sfg run { s = 0; } }")]
         [InlineData(VerificationErrorType.IpBlockNoType, "IP block 'b' at t.fdl(3,1) has no iptype",
             "dp d(out o : ns(1)) { sfg run { o = 1; } }\nipblock b(in a : ns(1)) { ipparm \"x\"; }")]
-        [InlineData(VerificationErrorType.NoSuchDatapathOrIpBlock, "Datapath 'd' at t.fdl(2,1) uses 'nosuch'",
+        [InlineData(VerificationErrorType.NoSuchDatapathOrIpBlock, "Signal 'd.s' bound to non-existing datapath or IP-block 'nosuch' at t.fdl(2,",
             "dp d { sig s : ns(1); use nosuch(s); sfg run { s = 0; } }")]
         [InlineData(VerificationErrorType.CloneUnknownDatapath, "Datapath 'd' at t.fdl(2,1) is a copy of 'nosuch'",
             "dp d : nosuch")]

@@ -44,8 +44,8 @@ namespace Peltatro.Gezel.Simulator.Reference.Tests
         [Theory]
         [InlineData("counter.fdl", 3, 3, "cycle 0: c = 0/1 q = 0|cycle 1: c = 1/2 q = 1|cycle 2: c = 2/3 q = 2")]
         [InlineData("gcd.fdl", 100, 4, "gcd = 12|finish reached !")]
-        [InlineData("seq.fdl", 6, 6, "T[0/1] = 3 bits 001100|T[1/2] = 5 bits 010101|in seqdemo.b of seqdemo|"
-            + "T[3/0] = 11 bits 101111|T[0/1] = 3 bits 001100|in seqdemo.b of seqdemo")]
+        [InlineData("seq.fdl", 6, 6, "T[0/1] = 3 bits 001100|T[1/2] = 5 bits 010101|in b of seqdemo|"
+            + "T[3/0] = 11 bits 101111|T[0/1] = 3 bits 001100|in b of seqdemo")]
         public void ExampleModelsPrintTheirDisplays(string file, long cycles, long cyclesRun, string expected)
         {
             string[] output;

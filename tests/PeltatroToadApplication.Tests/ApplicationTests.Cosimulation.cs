@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Windows.Forms;
 using Peltatro.Microblaze.Simulator.Components.OpbUartLite;
+using Peltatro.Microblaze.Simulator.Engine;
 using Peltatro.Toad.Application.Actions;
 using Peltatro.Toad.Application.Items;
 using Xunit;
@@ -30,6 +31,7 @@ namespace Peltatro.Toad.Application.Tests
                 0 };
             MicroblazeCosimulation cosimulation = Application.Instance.MicroblazeCosimulation;
             cosimulation.ElfFileName = Write(code);
+            cosimulation.ShowDisassembly = true;
             GezelTextFile model = null;
             toad.Run(() =>
             {
@@ -51,6 +53,9 @@ namespace Peltatro.Toad.Application.Tests
                 TextBox uart = System.Windows.Forms.Application.OpenForms.OfType<Rs232ConsoleForm>().Last().ConsoleControl.Controls.OfType<TextBox>().Single();
                 Assert.Equal("*", uart.Text);
                 Assert.True(ActionBase.Actions[typeof(RunMicroblazeCosimulationAction)].Enabled);
+                Form disassembly = System.Windows.Forms.Application.OpenForms.OfType<DisassemblerViewForm>().Single();
+                Assert.Contains(disassembly.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>(), r => ((string)r.Cells[2].Value).StartsWith("swi r6, r5"));
+                disassembly.Close();
                 System.IO.File.Delete(cosimulation.ElfFileName);
                 model.Filename = System.IO.Path.Combine(toad.Folder, "slave.fdl");
                 execute<SaveSelectedItemAction>();

@@ -41,9 +41,28 @@ namespace Peltatro.Toad.Application.Tests
             shown.WaitOne();
         }
 
+        /// <summary>
+        /// A step that fails closes every open item unsaved, so no save prompt blocks the tests
+        /// that follow.
+        /// </summary>
         public void Run(Action step)
         {
-            MainForm.Invoke(step);
+            try
+            {
+                MainForm.Invoke(step);
+            }
+            catch
+            {
+                Run(() =>
+                {
+                    foreach (ItemBase item in Application.Instance.OpenItems.ToArray())
+                    {
+                        item.HasUnsavedChanges = false;
+                        item.Close();
+                    }
+                });
+                throw;
+            }
         }
 
         public T Run<T>(Func<T> step)

@@ -53,7 +53,7 @@ namespace Peltatro.Toad.Application.Tests
                 saveModel("plus.fdl",
                     "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
                     "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
-                    "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800000FF\";\n" +
+                    "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800003FF\";\n" +
                     "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
                     "dp plus_one(in Bus2IP_Data : ns(32); in Bus2IP_BE : ns(4); in Bus2IP_RdCE, Bus2IP_WrCE : ns(1);\n" +
                     "            out IP2Bus_Data : ns(32); out IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1)) {\n" +
@@ -75,7 +75,7 @@ namespace Peltatro.Toad.Application.Tests
                 string core = Path.Combine(toad.Folder, "plus_v1_00_a");
                 string mpd = File.ReadAllText(Path.Combine(core, "data", "plus_v2_1_0.mpd"));
                 Assert.Contains("PARAMETER C_BASEADDR = 0x80000000,", mpd);
-                Assert.Contains("PARAMETER C_HIGHADDR = 0x800000ff,", mpd);
+                Assert.Contains("PARAMETER C_HIGHADDR = 0x800003ff,", mpd);
                 string userLogic = File.ReadAllText(Path.Combine(core, "hdl", "vhdl", "user_logic.vhd"));
                 Assert.Contains("label_plus_one : plus_one port map (", userLogic);
                 Assert.True(File.Exists(Path.Combine(core, "hdl", "vhdl", "plus_one.vhd")));

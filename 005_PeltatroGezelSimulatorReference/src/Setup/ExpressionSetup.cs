@@ -199,10 +199,11 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 						else
 							if(argExpr.ExpressionType == ExpressionType.SfgDirective)
 							{
-								// The "self" argument prints the symbol name of the owning signal
-								// flow graph, so sfgid must be a known symbol here.
+								// The "self" argument prints the local name of the owning signal
+								// flow graph ($dp prints its datapath), so sfgid must be a known
+								// symbol here.
 								string name = sim.symbolNames[sfgid];
-								dir.AddString(name);
+								dir.AddString(name.Substring(name.LastIndexOf('.') + 1));
 							}
 							else
 								if(argExpr.ExpressionType == ExpressionType.DatapathDirective)

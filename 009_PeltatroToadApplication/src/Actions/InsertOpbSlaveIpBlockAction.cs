@@ -17,7 +17,7 @@ namespace Peltatro.Toad.Application.Actions
             "                  out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
             "  iptype \"opbipifslave\";\n" +
             "  ipparm \"low_address=80000000\";\n" +
-            "  ipparm \"high_address=800000FF\";\n" +
+            "  ipparm \"high_address=800003FF\";\n" +
             "  ipparm \"registers=1\";\n" +
             "  ipparm \"interrupts=1\";\n" +
             "}\n";

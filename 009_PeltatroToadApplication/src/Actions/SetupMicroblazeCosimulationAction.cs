@@ -14,9 +14,11 @@ namespace Peltatro.Toad.Application.Actions
             MicroblazeCosimulation cosimulation = Application.Instance.MicroblazeCosimulation;
             MicroblazeCosimulationSetupForm form = new MicroblazeCosimulationSetupForm();
             form.ElfFileName = cosimulation.ElfFileName;
+            form.ShowDisassembly = cosimulation.ShowDisassembly;
             if (form.ShowDialog() == DialogResult.OK)
             {
                 cosimulation.ElfFileName = form.ElfFileName;
+                cosimulation.ShowDisassembly = form.ShowDisassembly;
                 ((RunMicroblazeCosimulationAction)Actions[typeof(RunMicroblazeCosimulationAction)]).UpdateEnabled();
             }
         }

@@ -57,5 +57,19 @@ namespace Peltatro.Toad.Application.Forms
             ShowInTaskbar = false;
             StartPosition = FormStartPosition.CenterParent;
         }
+
+        /// <summary>
+        /// Puts a label and the control it names into the content panel.
+        /// </summary>
+        protected void AddField(string text, Point labelLocation, Control control, Point controlLocation)
+        {
+            Label label = new Label();
+            label.AutoSize = true;
+            label.Location = labelLocation;
+            label.Text = text;
+            control.Location = controlLocation;
+            contentPanel.Controls.Add(label);
+            contentPanel.Controls.Add(control);
+        }
     }
 }

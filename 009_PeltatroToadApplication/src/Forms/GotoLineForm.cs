@@ -12,15 +12,9 @@ namespace Peltatro.Toad.Application.Forms
 
         public GotoLineForm(int lineCount)
         {
-            Label label = new Label();
-            label.AutoSize = true;
-            label.Location = new Point(27, 20);
-            label.Text = string.Format("Line number (1 - {0}):", lineCount);
-            lineNumberUpDown.Location = new Point(30, 40);
+            AddField(string.Format("Line number (1 - {0}):", lineCount), new Point(27, 20), lineNumberUpDown, new Point(30, 40));
             lineNumberUpDown.Minimum = 1;
             lineNumberUpDown.Maximum = lineCount;
-            contentPanel.Controls.Add(label);
-            contentPanel.Controls.Add(lineNumberUpDown);
             dialogHeadingLabel.Text = "Goto Line";
             ClientSize = new Size(300, 220);
             Text = "Goto Line";

@@ -47,14 +47,8 @@ namespace Peltatro.Toad.Application.Forms
 
         private void addField(string text, Control control, int y)
         {
-            Label label = new Label();
-            label.AutoSize = true;
-            label.Location = new Point(27, y);
-            label.Text = text;
-            control.Location = new Point(30, y + 18);
             control.Width = 330;
-            contentPanel.Controls.Add(label);
-            contentPanel.Controls.Add(control);
+            AddField(text, new Point(27, y), control, new Point(30, y + 18));
         }
     }
 }

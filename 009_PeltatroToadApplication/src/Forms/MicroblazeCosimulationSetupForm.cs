@@ -5,29 +5,29 @@ using System.Windows.Forms;
 namespace Peltatro.Toad.Application.Forms
 {
     /// <summary>
-    /// Asks for the ELF file of the MicroBlaze program that the co-simulation runs.
+    /// Asks for the ELF file of the MicroBlaze program that the co-simulation runs, and whether its
+    /// disassembly is shown when it is loaded.
     /// </summary>
     public class MicroblazeCosimulationSetupForm : DialogBaseForm
     {
         private readonly TextBox elfFileTextBox = new TextBox();
+        private readonly CheckBox disassemblyCheckBox = new CheckBox();
 
         public MicroblazeCosimulationSetupForm()
         {
-            Label label = new Label();
-            label.AutoSize = true;
-            label.Location = new Point(27, 20);
-            label.Text = "MicroBlaze program (ELF file):";
-            elfFileTextBox.Location = new Point(30, 40);
+            AddField("MicroBlaze program (ELF file):", new Point(27, 20), elfFileTextBox, new Point(30, 40));
             elfFileTextBox.Width = 330;
             Button browseButton = new Button();
             browseButton.Location = new Point(370, 38);
             browseButton.Text = "Browse...";
             browseButton.Click += new EventHandler(browseButton_Click);
-            contentPanel.Controls.Add(label);
-            contentPanel.Controls.Add(elfFileTextBox);
+            disassemblyCheckBox.AutoSize = true;
+            disassemblyCheckBox.Location = new Point(30, 72);
+            disassemblyCheckBox.Text = "Show the disassembly of the program when it is loaded";
+            contentPanel.Controls.Add(disassemblyCheckBox);
             contentPanel.Controls.Add(browseButton);
             dialogHeadingLabel.Text = "Setup Co-simulation";
-            ClientSize = new Size(480, 220);
+            ClientSize = new Size(480, 250);
             Text = "Setup Co-simulation";
         }
 
@@ -35,6 +35,12 @@ namespace Peltatro.Toad.Application.Forms
         {
             get { return elfFileTextBox.Text; }
             set { elfFileTextBox.Text = value; }
+        }
+
+        public bool ShowDisassembly
+        {
+            get { return disassemblyCheckBox.Checked; }
+            set { disassemblyCheckBox.Checked = value; }
         }
 
         private void browseButton_Click(object sender, EventArgs e)

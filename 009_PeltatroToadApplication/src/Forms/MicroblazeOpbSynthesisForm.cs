@@ -100,13 +100,7 @@ namespace Peltatro.Toad.Application.Forms
 
         private void addRow(int row, string text, Control control)
         {
-            Label label = new Label();
-            label.AutoSize = true;
-            label.Location = new Point(27, 23 + row * 30);
-            label.Text = text;
-            control.Location = new Point(130, 20 + row * 30);
-            contentPanel.Controls.Add(label);
-            contentPanel.Controls.Add(control);
+            AddField(text, new Point(27, 23 + row * 30), control, new Point(130, 20 + row * 30));
         }
 
         private static void fill(ComboBox comboBox, List<string> names)
