@@ -30,29 +30,29 @@ namespace Peltatro.Toad.Application.Forms
             MenuStrip menuStrip = new MenuStrip();
             menuStrip.Items.Add(menu("&File",
                 menu("&New",
-                    item("&GEZEL Model", typeof(NewGezelModelAction), Keys.Control | Keys.N),
+                    item("&GEZEL Model", typeof(NewGezelModelAction)),
                     item("&Text File", typeof(NewTextFileAction)),
                     item("&VHDL File", typeof(NewVhdlFileAction)),
                     item("&Project...", typeof(NewProjectAction))),
                 menu("&Open",
-                    item("&File...", typeof(OpenFileAction), Keys.Control | Keys.O),
+                    item("&File...", typeof(OpenFileAction)),
                     item("&GEZEL Model...", typeof(OpenGezelModelAction)),
                     item("&Text File...", typeof(OpenTextFileAction)),
                     item("&VHDL File...", typeof(OpenVhdlFileAction)),
                     item("&Project...", typeof(OpenProjectAction))),
-                item("&Close", typeof(CloseFileAction), Keys.Control | Keys.F4),
+                item("&Close", typeof(CloseFileAction)),
                 item("Close Pro&ject", typeof(CloseProjectAction)),
                 new ToolStripSeparator(),
-                item("&Save", typeof(SaveSelectedItemAction), Keys.Control | Keys.S),
+                item("&Save", typeof(SaveSelectedItemAction)),
                 item("Save &As...", typeof(SaveSelectedItemAsAction)),
                 item("Save P&roject", typeof(SaveProjectAction)),
-                item("Save A&ll", typeof(SaveAllAction), Keys.Control | Keys.Shift | Keys.S),
+                item("Save A&ll", typeof(SaveAllAction)),
                 new ToolStripSeparator(),
                 item("Recent &Files", typeof(OpenRecentFileAction)),
                 new ToolStripSeparator(),
                 item("E&xit", typeof(ExitApplicationAction))));
             menuStrip.Items.Add(menu("&Edit",
-                item("&Goto Line...", typeof(GotoLineAction), Keys.Control | Keys.G),
+                item("&Goto Line...", typeof(GotoLineAction)),
                 menu("&Insert",
                     item("Datapath and &FSM", typeof(InsertDatapathFsmSkeletonAction)),
                     item("Datapath and &Hardwired Controller", typeof(InsertDatapathHardwiredSkeletonAction)),
@@ -62,10 +62,10 @@ namespace Peltatro.Toad.Application.Forms
             menuStrip.Items.Add(menu("&View",
                 item("&Output", typeof(ShowOutputAction)),
                 item("&Error List", typeof(ShowErrorListAction)),
-                item("&Next Open File", typeof(SelectNextOpenItemAction), Keys.Control | Keys.Tab)));
+                item("&Next Open File", typeof(SelectNextOpenItemAction))));
             menuStrip.Items.Add(menu("&Simulation",
-                item("&Parse and Verify", typeof(ParseAndVerifyGezelModelAction), Keys.F7),
-                item("&Simulate", typeof(SimulateGezelModelAction), Keys.F5),
+                item("&Parse and Verify", typeof(ParseAndVerifyGezelModelAction)),
+                item("&Simulate", typeof(SimulateGezelModelAction)),
                 item("&Restart", typeof(RestartSimulationAction)),
                 item("&End", typeof(EndSimulationAction))));
             menuStrip.Items.Add(menu("S&ynthesis",
@@ -158,10 +158,9 @@ namespace Peltatro.Toad.Application.Forms
             return menuItem;
         }
 
-        private ToolStripMenuItem item(string text, Type actionType, Keys shortcutKeys = Keys.None)
+        private ToolStripMenuItem item(string text, Type actionType)
         {
             ToolStripMenuItem menuItem = new ToolStripMenuItem(text);
-            menuItem.ShortcutKeys = shortcutKeys;
             bindings.Add(new KeyValuePair<ToolStripItem, Type>(menuItem, actionType));
             return menuItem;
         }
