@@ -29,11 +29,13 @@ namespace Peltatro.Toad.Application
 
         /// <summary>
         /// The files are written beside the selected model once it has been saved, else to the
-        /// options' OutputFolder. Any failure, a null model included, shows the exception.
+        /// options' OutputFolder, which is kept for the next conversion. Any failure, a null model
+        /// included, shows the exception.
         /// </summary>
         public void ConvertCurrentItem(Model model)
         {
             GezelTextFile file = Application.Instance.SelectedItem as GezelTextFile;
+            string optionsFolder = configuration.OutputFolder;
             if (file != null && file.Filename != null)
                 configuration.OutputFolder = Path.GetDirectoryName(Path.GetFullPath(file.Filename));
             try
@@ -44,6 +46,10 @@ namespace Peltatro.Toad.Application
             {
                 new VhdlConversionFailedForm { Exception = ex }.ShowDialog();
                 return;
+            }
+            finally
+            {
+                configuration.OutputFolder = optionsFolder;
             }
 
             foreach (string path in ConversionSetup.ConversionResult.FilesWritten)
