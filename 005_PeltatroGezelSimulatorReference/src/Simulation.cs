@@ -71,17 +71,24 @@ namespace Peltatro.Gezel.Simulator.Reference
         /// </summary>
         public void Setup(Peltatro.Gezel.Model.Model model)
         {
-            Close();
-            Reset();
-            SimulationSetup.SetupFromModel(this, model);
-            stimuli = signals.Values.OfType<FileSignal>().ToList();
-            Publish();
+            Publish(() =>
+            {
+                Close();
+                Reset();
+                SimulationSetup.SetupFromModel(this, model);
+                stimuli = signals.Values.OfType<FileSignal>().ToList();
+            });
         }
 
         /// <summary>
         /// Runs exactly one cycle of the model given to Setup.
         /// </summary>
         public void Step()
+        {
+            Publish(step);
+        }
+
+        private void step()
         {
             long g = Cycle + 1;
             foreach (var dp in datapaths.Values)
@@ -105,7 +112,6 @@ namespace Peltatro.Gezel.Simulator.Reference
             foreach (var dp in datapaths.Values)
                 dp.Tick();
             Cycle = g;
-            Publish();
         }
 
         public SimulationResult SetupAndRun(Peltatro.Gezel.Model.Model model, long cycles)
@@ -123,7 +129,7 @@ namespace Peltatro.Gezel.Simulator.Reference
             }
             catch (Exception ex)
             {
-                Publish();
+                Publish(() => { });
                 result = new SimulationResult(watch.Elapsed, Cycle, ex);
             }
             finally
@@ -151,15 +157,27 @@ namespace Peltatro.Gezel.Simulator.Reference
             endRequested = true;
         }
 
-        private void Publish()
+        /// <summary>
+        /// Does the work that writes into OutputBuffer and takes its new text while holding the
+        /// buffer's lock, so a reader that locks the buffer to copy it and subscribe gets each
+        /// text once; the text is handed on after the lock is released.
+        /// </summary>
+        private void Publish(Action work)
         {
-            if (OutputBuffer.Length == published)
+            string text;
+            EventHandler<SimulationOutputReadyEventArgs> outputReady;
+            lock (OutputBuffer)
+            {
+                work();
+                text = OutputBuffer.ToString(published, OutputBuffer.Length - published);
+                published = OutputBuffer.Length;
+                outputReady = SimulationOutputReady;
+            }
+            if (text.Length == 0)
                 return;
-            var text = OutputBuffer.ToString(published, OutputBuffer.Length - published);
-            published = OutputBuffer.Length;
             Console.Out.Write(text);
             Console.Out.Flush();
-            SimulationOutputReady?.Invoke(this, new SimulationOutputReadyEventArgs(text));
+            outputReady?.Invoke(this, new SimulationOutputReadyEventArgs(text));
         }
 
         private void Close()

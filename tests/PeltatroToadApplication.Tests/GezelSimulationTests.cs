@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Peltatro.Gezel.Model.Errors;
 using Peltatro.Toad.Application.Actions;
@@ -56,6 +57,14 @@ namespace Peltatro.Toad.Application.Tests
             }
         }
 
+        /// <summary>
+        /// A click of the user on the control.
+        /// </summary>
+        private static void raise(Control control, string method, EventArgs e)
+        {
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
         [Fact]
         public void ParseAndVerifyListsErrorsAndRaisesCompletedBeforeSucceeded()
         {
@@ -72,6 +81,9 @@ namespace Peltatro.Toad.Application.Tests
                 VerificationError error = analysis.VerificationErrors.Single();
                 Assert.Equal(2u, error.ErrorMessage.Position.LineNumber);
                 Assert.Equal("2", errorList.Items.Cast<ListViewItem>().Single().SubItems[3].Text);
+                errorList.Items[0].Selected = true;
+                raise(errorList, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Assert.Equal(1, model.TextEditor.TextAreaControl.Caret.Line);
                 Assert.Null(analysis.GezelModel);
                 Assert.Equal(new[] { "completed" }, events);
 
@@ -82,6 +94,8 @@ namespace Peltatro.Toad.Application.Tests
                 Assert.Equal(new[] { "completed", "completed", "succeeded" }, events);
                 TreeView explorer = descendants<TreeView>(toad.MainForm.LayoutControl).Single(t => t.Nodes.Count == 1 && t.Nodes[0].Text == "Gezel Model");
                 Assert.Equal(new[] { "euclid", "ctl", "S" }, explorer.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                raise(explorer, "OnNodeMouseDoubleClick", new TreeNodeMouseClickEventArgs(explorer.Nodes[0].Nodes[1], MouseButtons.Left, 2, 0, 0));
+                Assert.Equal(7, model.TextEditor.TextAreaControl.Caret.Line);
                 close(model);
             });
         }
@@ -106,6 +120,48 @@ namespace Peltatro.Toad.Application.Tests
                 Assert.True(ActionBase.Actions[typeof(SimulateGezelModelAction)].Enabled);
                 Assert.Equal(4, model.Simulation.Cycle);
                 close(model);
+            });
+        }
+
+        /// <summary>
+        /// Leaving the running file and coming back, twice within one step of the user interface
+        /// thread while the run waits to hand on its output, shows each line once; End follows the
+        /// selected file.
+        /// </summary>
+        [Fact]
+        public void SwitchingFilesDuringARunShowsEachLineOnceAndEndFollowsTheSelectedFile()
+        {
+            GezelTextFile counter = null, other = null;
+            ConsoleOutputTextBox output = null;
+            ActionBase end = ActionBase.Actions[typeof(EndSimulationAction)];
+            ActionBase next = ActionBase.Actions[typeof(SelectNextOpenItemAction)];
+            toad.Run(() =>
+            {
+                counter = newModel("dp counter(out q : ns(32)) {\n  reg c : ns(32);\n  sfg run { c = c + 1; q = c; $display(\"cycle \", $cycle); }\n}\nhardwired h(counter) { run; }\nsystem S { counter; }\n");
+                other = newModel(gcd);
+                next.Execute(null, EventArgs.Empty);
+                toad.MainForm.SimulationToolStrip.Items.OfType<ToolStripTextBox>().Single().Text = "100000000";
+                toad.MainForm.SimulationToolStrip.Items.OfType<ToolStripButton>().First().PerformClick();
+                output = descendants<ConsoleOutputTextBox>(toad.MainForm.LayoutControl.ContainerPanel).Single(c => c.Parent.Visible);
+            });
+            for (int i = 1; i <= 5; i++)
+            {
+                toad.WaitUntil(() => output.Lines.Length > 20 * i);
+                toad.Run(() =>
+                {
+                    next.Execute(null, EventArgs.Empty);
+                    Assert.False(end.Enabled);
+                    next.Execute(null, EventArgs.Empty);
+                    Assert.True(end.Enabled);
+                });
+            }
+            toad.Run(() => end.Execute(null, EventArgs.Empty));
+            toad.WaitUntil(() => !end.Enabled);
+            toad.Run(() =>
+            {
+                Assert.Equal(Enumerable.Range(0, (int)counter.Simulation.Cycle).Select(c => "cycle " + c), output.Lines.Where(line => line != ""));
+                close(counter);
+                close(other);
             });
         }
     }

@@ -36,21 +36,25 @@ namespace Peltatro.Toad.Application.Controls
         }
 
         /// <summary>
-        /// A simulation raises its events on its worker thread, which waits while they are handled
-        /// on the UI thread; one that gets there after its file was left is dropped.
+        /// Counts the selections.
         /// </summary>
-        private static bool isSelected(object simulation)
+        private int selection;
+
+        /// <summary>
+        /// A handler for the selected simulation, which raises its events on its worker thread and
+        /// waits while they are handled on the UI thread. An event that gets there after another
+        /// selection is dropped: the replay of that selection already holds its output.
+        /// </summary>
+        private EventHandler<T> forThisSelection<T>(EventHandler<T> handler) where T : EventArgs
         {
-            GezelTextFile gezel = Application.Instance.SelectedItem as GezelTextFile;
-            return gezel != null && gezel.Simulation == simulation;
+            int subscribed = selection;
+            return (sender, e) => Invoke(new MethodInvoker(() => { if (subscribed == selection) handler(sender, e); }));
         }
 
         private void handleOutputReadyEvent(object sender, SimulationOutputReadyEventArgs e)
         {
-            if (InvokeRequired)
-                Invoke(new MethodInvoker(() => { if (isSelected(sender)) handleOutputReadyEvent(sender, e); }));
             // Empty output chunks are skipped.
-            else if (e.Text != "")
+            if (e.Text != "")
                 consoleOutputTextBox1.AppendText(e.Text);
         }
 
@@ -61,28 +65,32 @@ namespace Peltatro.Toad.Application.Controls
         /// </summary>
         private void HandleSimulationStartedEvent(object sender, SimulationEventArgs args)
         {
-            if (InvokeRequired)
-                Invoke(new MethodInvoker(() => { if (isSelected(sender)) HandleSimulationStartedEvent(sender, args); }));
-            else
-                consoleOutputTextBox1.Clear();
+            consoleOutputTextBox1.Clear();
         }
 
         #endregion
 
         private void Instance_SelectedItemChanged(object sender, SelectedItemChangedEventArgs e)
         {
+            selection++;
             if (e.SelectedItem is GezelTextFile)
             {
                 GezelTextFile gezel = e.SelectedItem as GezelTextFile;
+                outputReadyEventHandler = forThisSelection<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
+                simulationStartedEventHandler = forThisSelection<SimulationEventArgs>(HandleSimulationStartedEvent);
 
                 consoleOutputTextBox1.Clear();
                 // Replays output the simulation produced before this file was selected, then
-                // subscribes to receive new output.
-                consoleOutputTextBox1.AppendText( gezel.Simulation.OutputBuffer.ToString() );
-
-                // A new delegate is used here, yet the removal in Instance_SelectedItemChanging
-                // still matches, because delegates compare equal by target and method.
-                gezel.Simulation.SimulationOutputReady += new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
+                // subscribes to receive new output. A running simulation writes the buffer on its
+                // worker thread under the buffer's lock; its new output reaches this thread after
+                // the replay.
+                string output;
+                lock (gezel.Simulation.OutputBuffer)
+                {
+                    output = gezel.Simulation.OutputBuffer.ToString();
+                    gezel.Simulation.SimulationOutputReady += outputReadyEventHandler;
+                }
+                consoleOutputTextBox1.AppendText(output);
                 gezel.Simulation.SimulationStarted += simulationStartedEventHandler;
 
                 Application.Instance.MicroblazeCosimulation.SimulationOutputReady += new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
@@ -106,7 +114,7 @@ namespace Peltatro.Toad.Application.Controls
             if (e.SelectedItem is GezelTextFile)
             {
                 GezelTextFile gezel = e.SelectedItem as GezelTextFile;
-                gezel.Simulation.SimulationOutputReady -= new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
+                gezel.Simulation.SimulationOutputReady -= outputReadyEventHandler;
                 gezel.Simulation.SimulationStarted -= simulationStartedEventHandler;
                 Application.Instance.MicroblazeCosimulation.SimulationOutputReady -= new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
                 Application.Instance.MicroblazeCosimulation.SimulationStarted -= simulationStartedEventHandler;

@@ -79,10 +79,10 @@ namespace Peltatro.Toad.Application.Controls
         }
 
         /// <summary>
-        /// Activating a message with a line (a double click) moves the caret of the analysed file
-        /// to that line, opening the file first if it was closed.
+        /// A click on a message with a line moves the caret of the analysed file to that line,
+        /// opening the file first if it was closed.
         /// </summary>
-        private void listView_ItemActivate(object sender, EventArgs e)
+        private void listView_MouseClick(object sender, EventArgs e)
         {
             GezelTextFile file = Application.Instance.GezelModelAnalysis.GezelTextFile;
             uint lineNumber;
@@ -159,7 +159,7 @@ namespace Peltatro.Toad.Application.Controls
             this.listView.SmallImageList = this.imageList;
             this.listView.TabIndex = 0;
             this.listView.View = System.Windows.Forms.View.Details;
-            this.listView.ItemActivate += new System.EventHandler(this.listView_ItemActivate);
+            this.listView.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listView_MouseClick);
             // 
             // iconColumnHeader
             // 

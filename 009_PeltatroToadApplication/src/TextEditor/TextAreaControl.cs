@@ -34,12 +34,14 @@ namespace Peltatro.Toad.TextEditor
         }
 
         /// <summary>
-        /// Puts the caret at the given line and column, each kept inside the text, and scrolls to it.
+        /// Puts the caret at the given line and column, each kept inside the text, scrolls to it and
+        /// gives the text area the keyboard, so the caret shows.
         /// </summary>
         public void JumpTo(int line, int column)
         {
             textArea.Select(textArea.OffsetOf(line, column), 0);
             textArea.ScrollToCaret();
+            textArea.Focus();
         }
     }
 }
