@@ -158,6 +158,14 @@ namespace Peltatro.Gezel.Simulator.Reference
         }
 
         /// <summary>
+        /// Adds text, such as the message of an aborted run, to the output.
+        /// </summary>
+        public void Write(string text)
+        {
+            Publish(() => OutputBuffer.Append(text));
+        }
+
+        /// <summary>
         /// Does the work that writes into OutputBuffer and takes its new text while holding the
         /// buffer's lock, so a reader that locks the buffer to copy it and subscribe gets each
         /// text once; the text is handed on after the lock is released.

@@ -123,6 +123,25 @@ namespace Peltatro.Toad.Application.Tests
             });
         }
 
+        [Fact]
+        public void SimulateShowsWhyARunAborted()
+        {
+            GezelTextFile model = null;
+            ConsoleOutputTextBox output = null;
+            toad.Run(() =>
+            {
+                model = newModel("dp loop(out o : ns(8)) {\n  sig a, b : ns(8);\n  sfg run { a = b + 1; b = a; o = a; }\n}\nhardwired h(loop) { run; }\nsystem S { loop; }\n");
+                toad.MainForm.SimulationToolStrip.Items.OfType<ToolStripButton>().First().PerformClick();
+                output = descendants<ConsoleOutputTextBox>(toad.MainForm.LayoutControl.ContainerPanel).Single(c => c.Parent.Visible);
+            });
+            toad.WaitUntil(() => output.Text.Contains("through 'loop.b'"));
+            toad.Run(() =>
+            {
+                Assert.StartsWith("Simulation aborted in cycle 0 with the following error:\n\nCombinatorial loop detected at signal 'loop.a'", output.Text);
+                close(model);
+            });
+        }
+
         /// <summary>
         /// Leaving the running file and coming back, twice within one step of the user interface
         /// thread while the run waits to hand on its output, shows each line once; End follows the

@@ -36,19 +36,27 @@ namespace Peltatro.Toad.Application.Controls
         }
 
         /// <summary>
+        /// The most output replayed on a selection, in characters: the text box takes a second or
+        /// so for this much, and longer than the square of the length for more. A run that printed
+        /// more while its file was not selected shows its last lines, those that follow a line end.
+        /// </summary>
+        private const int replayedLength = 65536;
+
+        /// <summary>
         /// Counts the selections.
         /// </summary>
         private int selection;
 
         /// <summary>
         /// A handler for the selected simulation, which raises its events on its worker thread and
-        /// waits while they are handled on the UI thread. An event that gets there after another
-        /// selection is dropped: the replay of that selection already holds its output.
+        /// waits while they are handled on the UI thread. They go through the main form, which has
+        /// a window handle even while this console was never shown. An event that gets there after
+        /// another selection is dropped: the replay of that selection already holds its output.
         /// </summary>
         private EventHandler<T> forThisSelection<T>(EventHandler<T> handler) where T : EventArgs
         {
             int subscribed = selection;
-            return (sender, e) => Invoke(new MethodInvoker(() => { if (subscribed == selection) handler(sender, e); }));
+            return (sender, e) => Application.Instance.MainForm.Invoke(new MethodInvoker(() => { if (subscribed == selection) handler(sender, e); }));
         }
 
         private void handleOutputReadyEvent(object sender, SimulationOutputReadyEventArgs e)
@@ -87,9 +95,12 @@ namespace Peltatro.Toad.Application.Controls
                 string output;
                 lock (gezel.Simulation.OutputBuffer)
                 {
-                    output = gezel.Simulation.OutputBuffer.ToString();
+                    int start = System.Math.Max(0, gezel.Simulation.OutputBuffer.Length - replayedLength);
+                    output = gezel.Simulation.OutputBuffer.ToString(start, gezel.Simulation.OutputBuffer.Length - start);
                     gezel.Simulation.SimulationOutputReady += outputReadyEventHandler;
                 }
+                if (output.Length == replayedLength)
+                    output = output.Substring(output.IndexOf('\n') + 1);
                 consoleOutputTextBox1.AppendText(output);
                 gezel.Simulation.SimulationStarted += simulationStartedEventHandler;
 

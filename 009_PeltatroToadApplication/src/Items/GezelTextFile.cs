@@ -59,7 +59,10 @@ namespace Peltatro.Toad.Application.Items
             {
                 if (previous != null)
                     previous.Join();
-                simulation.SetupAndRun(model, cycles);
+                SimulationResult result = simulation.SetupAndRun(model, cycles);
+                // An aborted run says why in its output, as refsim tells its user.
+                if (result.ResultType == SimulationResultType.Failure)
+                    simulation.Write(result.Message);
             });
             simulationThread.IsBackground = true;
             simulationThread.Start();
