@@ -93,13 +93,14 @@ namespace Peltatro.Toad.Application.Controls
                 // worker thread under the buffer's lock; its new output reaches this thread after
                 // the replay.
                 string output;
+                int start;
                 lock (gezel.Simulation.OutputBuffer)
                 {
-                    int start = System.Math.Max(0, gezel.Simulation.OutputBuffer.Length - replayedLength);
+                    start = System.Math.Max(0, gezel.Simulation.OutputBuffer.Length - replayedLength);
                     output = gezel.Simulation.OutputBuffer.ToString(start, gezel.Simulation.OutputBuffer.Length - start);
                     gezel.Simulation.SimulationOutputReady += outputReadyEventHandler;
                 }
-                if (output.Length == replayedLength)
+                if (start > 0)
                     output = output.Substring(output.IndexOf('\n') + 1);
                 consoleOutputTextBox1.AppendText(output);
                 gezel.Simulation.SimulationStarted += simulationStartedEventHandler;
