@@ -822,6 +822,8 @@ namespace Peltatro.Badger
                         // Expansion forces every value argument into a signal, and only signal
                         // references can be written out.
                         Expression newExpr = ConvertExpression(statements, displayExpr, true);
+                        // A signed argument under $dec is written signed.
+                        WriteProcedure.NumberFormat format = currentFormat == WriteProcedure.NumberFormat.Decimal && displayExpr.Signed ? WriteProcedure.NumberFormat.DecimalSigned : currentFormat;
                         if (newExpr is SignalReferenceExpression)
                         {
                             SignalReferenceExpression sigRef = (SignalReferenceExpression)newExpr;
@@ -830,13 +832,13 @@ namespace Peltatro.Badger
                             if (sigRef.Signal is RegisterReadSignal)
                             {
                                 RegisterSignal registerSignal = (RegisterSignal)sigRef.Signal;
-                                displayStatements.Add(new WriteProcedure("cur_line", registerSignal.Register.ReadSignal, currentFormat));
+                                displayStatements.Add(new WriteProcedure("cur_line", registerSignal.Register.ReadSignal, format));
                                 displayStatements.Add(new WriteProcedure("cur_line", WriteProcedure.InputFormat.String, "/"));
-                                displayStatements.Add(new WriteProcedure("cur_line", registerSignal.Register.WriteSignal, currentFormat));
+                                displayStatements.Add(new WriteProcedure("cur_line", registerSignal.Register.WriteSignal, format));
                             }
                             else
                             {
-                                displayStatements.Add(new WriteProcedure("cur_line", sigRef.Signal, currentFormat));
+                                displayStatements.Add(new WriteProcedure("cur_line", sigRef.Signal, format));
                             }
                         }
                         else

@@ -144,8 +144,9 @@ namespace Peltatro.Badger
                 // rather than positionally; an IP block has neither.
                 for (int i = 0; i < cdecl.Count - (isDatapath ? 2 : 0); i++)
                 {
-                    system.DatapathConnectionInfo connection = system.PortConnections[portConnectionNames[i]];
-                    portMap.Add(cdecl.PortNameAtPosition(i), connection.LocalName);
+                    // A port bound to nothing (past the end of the list, or null in it) is mapped to open.
+                    string binding = i < portConnectionNames.Length ? portConnectionNames[i] : null;
+                    portMap.Add(cdecl.PortNameAtPosition(i), binding == null ? "open" : system.PortConnections[binding].LocalName);
                 }
 
                 if (isDatapath)

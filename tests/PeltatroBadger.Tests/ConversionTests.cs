@@ -165,6 +165,29 @@ namespace Peltatro.Badger.Tests
         }
 
         [Fact]
+        public void CounterExampleMapsItsUnboundPortToOpen()
+        {
+            string top = convert(Counter + "hardwired h(counter) { run; }\nsystem S { counter; }\n", new Configuration())["S.vhd"];
+            Assert.Contains("label_counter : counter port map (\nout_q => open,\nclock => clock,", top);
+        }
+
+        [Fact]
+        public void BitwiseOrWithDecimalConstantConverts()
+        {
+            string t = convert("dp t(out r : ns(4)) { reg b : ns(4); sfg run { r = b | 1; } }\nhardwired h(t) { run; }\nsystem S { t(r); }\n", new Configuration())["t.vhd"];
+            Assert.Matches(@"\(b or conv_std_logic_vector\(const_\d+, 4\)\)", t);
+        }
+
+        [Fact]
+        public void SignedDecimalDisplayIsWrittenSigned()
+        {
+            Configuration configuration = new Configuration();
+            configuration.ConvertDisplayDirectives = true;
+            string t = convert("dp t(out r : tc(8)) { reg x : tc(8); sfg run { x = x - 7; r = x; $display($dec, x); } }\nhardwired h(t) { run; }\nsystem S { t(r); }\n", configuration)["t.vhd"];
+            Assert.Contains("write_dec_signed(cur_line,x);\nwrite(cur_line,string'(\"/\"));\nwrite_dec_signed(cur_line,x_wire);", t);
+        }
+
+        [Fact]
         public void TwoSystemsWithNoneChosenAreRefused()
         {
             string text = Counter + "hardwired h(counter) { run; }\nsystem S { counter(q); }\nsystem T { counter(q); }\n";

@@ -27,6 +27,7 @@ package body peltatro_text_io is
 		variable x : std_logic_vector(4 * n - 1 downto 0) := (others => '0');
 		variable d : integer;
 		variable known : boolean;
+		variable lead : boolean := true;
 	begin
 		x(v'length - 1 downto 0) := v;
 		for i in n - 1 downto 0 loop
@@ -39,9 +40,11 @@ package body peltatro_text_io is
 					when others => known := false;
 				end case;
 			end loop;
-			if known then
+			-- zero digits before the first other one are not written, the last digit always is
+			lead := lead and known and d = 0 and i > 0;
+			if known and not lead then
 				write(l, digits(d + 1));
-			else
+			elsif not known then
 				write(l, character'('X'));
 			end if;
 		end loop;

@@ -101,6 +101,8 @@ namespace Peltatro.Badger.Vhdl.Types
                     return null;
                 if (to.TypeId == Types.Character)
                     return null;
+                if (to.TypeId == Types.StdLogicVector)
+                    return null;
                 if (to.TypeId == Types.Unsigned)
                     return new Type[] { from, new StdLogicVector(((Unsigned)to).Width), to };
                 if (to.TypeId == Types.Signed)
