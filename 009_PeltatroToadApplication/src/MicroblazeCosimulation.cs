@@ -18,6 +18,7 @@ namespace Peltatro.Toad.Application
         private SynchronizationContext uiContext;
         private Microblaze.Simulator.Engine.Simulator simulator;
         private bool isRunning;
+        private readonly StringBuilder pendingOutput = new StringBuilder();
 
         public event EventHandler<SimulationEventArgs> SimulationStarted;
         public event EventHandler<SimulationEventArgs> SimulationDone;
@@ -93,10 +94,16 @@ namespace Peltatro.Toad.Application
 
         private void output(string text)
         {
+            // Under Mono the posted calls may run out of order: each hands on all the text that waits.
+            lock (pendingOutput) pendingOutput.Append(text);
             uiContext.Post(delegate
             {
-                if (SimulationOutputReady != null)
-                    SimulationOutputReady(this, new SimulationOutputReadyEventArgs(text));
+                lock (pendingOutput)
+                {
+                    if (SimulationOutputReady != null)
+                        SimulationOutputReady(this, new SimulationOutputReadyEventArgs(pendingOutput.ToString()));
+                    pendingOutput.Length = 0;
+                }
             }, null);
         }
 

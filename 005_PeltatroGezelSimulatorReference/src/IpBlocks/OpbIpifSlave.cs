@@ -16,6 +16,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         private const int PinIP2BusData = 0;
         private const int PinIP2BusAck = 1;
         private const int PinBus2IPData = 6;
+        private const int PinBus2IPBE = 7;
         private const int PinBus2IPRdCE = 8;
         private const int PinBus2IPWrCE = 9;
 
@@ -94,6 +95,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         public override void Run()
         {
             ioValues[PinBus2IPData].Assign(bus2IPData);
+            ioValues[PinBus2IPBE].Assign(15);   // every access is a word: all four byte enables
             ioValues[PinBus2IPRdCE].Assign(bus2IPRdCE);
             ioValues[PinBus2IPWrCE].Assign(bus2IPWrCE);
         }

@@ -18,9 +18,9 @@ namespace Peltatro.Microblaze.Simulator.Components.GezelOpbSlave
         {
             this.simulator = simulator;
             this.gezelIpBlock = gezelIpBlock;
-            // The address window is copied from the IP block, so both agree on the range.
+            // The IP block's high address is the last byte of the window, a segment's the first past it.
             LowAddress = gezelIpBlock.LowAddress;
-            HighAddress = gezelIpBlock.HighAddress;
+            HighAddress = gezelIpBlock.HighAddress + 1;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Text;
 using System.Windows.Forms;
 
 namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
@@ -12,6 +13,7 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
     {
         private TextBox textBox;
         private Queue<char> input = new Queue<char>();
+        private StringBuilder output = new StringBuilder();
 
         public Rs232ConsoleControl()
         {
@@ -35,9 +37,15 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
         public void Write(char c)
         {
             if (c == '\r' || !IsHandleCreated) return;
+            // Under Mono the posted calls may run out of order: each shows all the text written so far.
+            lock (output) output.Append(c == '\n' ? "\r\n" : c.ToString());
             BeginInvoke(new MethodInvoker(delegate
             {
-                textBox.AppendText(c == '\n' ? "\r\n" : c.ToString());
+                lock (output)
+                {
+                    textBox.AppendText(output.ToString());
+                    output.Length = 0;
+                }
             }));
         }
 
