@@ -68,17 +68,26 @@ namespace Peltatro.Microblaze.Simulator.Tests
             "hardwired h(my_dp) { run; }\n" +
             "system S { my_dp; }\n";
 
-        [Fact]
-        public void GezelSlaveAnswersAStoredWordPlusOne()
+        /// <summary>
+        /// The GEZEL simulation of a model that parses and verifies without errors.
+        /// </summary>
+        private static Simulation setup(string text)
         {
             List<ParseError> parseErrors = new List<ParseError>();
-            Gezel.Model.Model model = ParseModel.Parse(ref parseErrors, SlaveModel, "slave.fdl");
+            Gezel.Model.Model model = ParseModel.Parse(ref parseErrors, text, "slave.fdl");
             List<VerificationError> errors = null;
             List<VerificationWarning> warnings = null;
             model.Verify(ref errors, ref warnings);
             Assert.Empty(parseErrors.Concat<object>(errors));
             Simulation gezel = new Simulation();
             gezel.Setup(model);
+            return gezel;
+        }
+
+        [Fact]
+        public void GezelSlaveAnswersAStoredWordPlusOne()
+        {
+            Simulation gezel = setup(SlaveModel);
             uint[] code = {
                 B(0x2C, 0, 0, 0x8000), Addik(5, 0, 4),                  // 00 04  r5 = 0x80000004
                 Addik(6, 0, 41), B(0x3E, 6, 5, -4),                     // 08 0C  swi r6, r5, -4
@@ -116,13 +125,7 @@ namespace Peltatro.Microblaze.Simulator.Tests
         [Fact]
         public void GezelSlaveTakesWordsWithAllByteEnablesUpToTheLastByteOfItsWindow()
         {
-            List<ParseError> parseErrors = new List<ParseError>();
-            Gezel.Model.Model model = ParseModel.Parse(ref parseErrors, FourRegisterModel, "slave.fdl");
-            List<VerificationError> errors = null;
-            List<VerificationWarning> warnings = null;
-            model.Verify(ref errors, ref warnings);
-            Simulation gezel = new Simulation();
-            gezel.Setup(model);
+            Simulation gezel = setup(FourRegisterModel);
             uint[] code = {
                 B(0x2C, 0, 0, 0x8000), Addik(5, 0, 0),                  // 00 04  r5 = 0x80000000
                 Addik(6, 0, 41), B(0x3E, 6, 5, 0),                      // 08 0C  swi r6 to register 0
