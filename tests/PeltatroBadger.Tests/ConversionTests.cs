@@ -188,6 +188,13 @@ namespace Peltatro.Badger.Tests
         }
 
         [Fact]
+        public void MixedSignSubtractionKeepsTheTargetWidth()
+        {
+            string t = convert("dp t(out r : tc(12)) { reg y : tc(12); sig u : ns(12); sfg run { u = 5; y = y - u; r = y; } }\nhardwired h(t) { run; }\nsystem S { t(r); }\n", new Configuration())["t.vhd"];
+            Assert.Contains("<= conv_std_logic_vector(signed(y) - unsigned(u), 12);", t);
+        }
+
+        [Fact]
         public void TwoSystemsWithNoneChosenAreRefused()
         {
             string text = Counter + "hardwired h(counter) { run; }\nsystem S { counter(q); }\nsystem T { counter(q); }\n";

@@ -89,11 +89,16 @@ namespace Peltatro.Badger.Vhdl.Expressions
         }
 
         /// <summary>
-        /// Operators do not parenthesise, so the expression does: "(a + b)".
+        /// Operators do not parenthesise, so the expression does: "(a + b)". std_logic_arith's "+"
+        /// and "-" of a signed and an unsigned operand are one bit wider than both, so that sum is
+        /// cut back to the expression's width.
         /// </summary>
         public override string ToString()
         {
-            return "(" + @operator.ToString(left.ToString(), right.ToString(), Type.Width) + ")";
+            string text = @operator.ToString(left.ToString(), right.ToString(), Type.Width);
+            if ((@operator == BinaryOperators.Add || @operator == BinaryOperators.Sub) && left.Type.TypeId != right.Type.TypeId)
+                return string.Format("conv_std_logic_vector({0}, {1})", text, Type.Width);
+            return "(" + text + ")";
         }
     }
 }

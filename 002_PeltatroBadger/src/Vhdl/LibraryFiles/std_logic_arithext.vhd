@@ -1,7 +1,7 @@
 -- std_logic_arithext: support functions for VHDL written by Badger (Peltatro).
 -- Extends IEEE std_logic_arith with bit extension and with division and modulus
 -- of signed/unsigned operands. Division truncates toward zero; the modulus takes
--- the sign of the dividend. Results are as wide as the wider operand.
+-- the sign of the divisor. Results are as wide as the wider operand.
 
 library ieee;
 use ieee.std_logic_1164.all;
@@ -82,6 +82,10 @@ package body std_logic_arithext is
 		end if;
 		if negative then
 			result := -result;
+		end if;
+		-- a remainder of operands with different signs is moved by the divisor to take its sign
+		if remainder and result /= 0 and l(l'left) /= r(r'left) then
+			result := result + conv_signed(r, n);
 		end if;
 		return std_logic_vector(result);
 	end sdivide;
