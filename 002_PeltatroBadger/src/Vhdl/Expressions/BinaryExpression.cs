@@ -90,7 +90,7 @@ namespace Peltatro.Badger.Vhdl.Expressions
 
         /// <summary>
         /// Operators do not parenthesise, so the expression does: "(a + b)". std_logic_arith's "+"
-        /// and "-" of a signed and an unsigned operand are one bit wider than both, so that sum is
+        /// and "-" of a signed and an unsigned operand are one bit wider than both, so their result is
         /// cut back to the expression's width.
         /// </summary>
         public override string ToString()
