@@ -459,8 +459,8 @@ namespace Peltatro.Gezel.Parser
                         t.Errors.Add(new ParseError(ParseErrorType.EmptySfgList, errorMessage));
                         break;
                     }
-                    // A trace directive returns null and sets trace, so it adds no list entry. If
-                    // several items appear, the last one sets the flag.
+                    // A trace directive returns null and sets trace, so it adds no list entry; a
+                    // graph name leaves the flag as it is, wherever the directive stands.
                     string sfgIdString = ParseInstructionSfgId.Parse(follow.Union(localFollow), t, ref trace);
                     if (sfgIdString != null) list.Add(sfgIdString);
                     t.Check(follow.Union(localFollow));
@@ -484,7 +484,7 @@ namespace Peltatro.Gezel.Parser
 
         /// <summary>
         /// Returns the sfg name, or null for a trace directive or an error. isTrace is set only
-        /// when a valid token is found.
+        /// by a trace directive; a name or an error leaves it as it is.
         /// </summary>
         public static class ParseInstructionSfgId
         {
@@ -500,7 +500,6 @@ namespace Peltatro.Gezel.Parser
                 {
                     string sfgId = (t.CurrentToken == Token.Identifier) ? t.CurrentString : null;
                     t.Accept(Token.Identifier, follow);
-                    isTrace = false;
                     return sfgId;
                 }
                 else if (t.CurrentToken == Token.TraceDirective)

@@ -77,7 +77,7 @@ namespace Peltatro.Gezel.Parser.Tests
                 "  initial s0; state s1, s2;\n" +
                 "  @s0 (run, $trace) -> s1;\n" +
                 "  @s1 if (a == b) then (run) -> s0; else if (a < b) then stop -> s2; else run -> s1;\n" +
-                "  @s2 $trace -> s2;\n" +
+                "  @s2 ($trace, stop) -> s2;\n" +
                 "}\n" +
                 "hardwired h(d) { run; stop; }\n" +
                 "sequencer q(d) { run; (run, stop); stop }\n");
@@ -86,6 +86,7 @@ namespace Peltatro.Gezel.Parser.Tests
             Assert.Equal("s0", f.InitialState.LocalName);
             Assert.Equal(3, f.States.Count);
             Assert.True(f.Transitions["s0"].IsTrace);
+            Assert.True(f.Transitions["s2"].IsTrace);
             Assert.Equal(TransitionType.Nested, f.Transitions["s1"].TransitionType);
             Assert.Equal(new[] { "run", "stop" }, f.SignalFlowGraphRefs);
             Assert.Equal(Controller.ControllerType.Hardwired, model.Controllers["h"].Type);
@@ -98,7 +99,7 @@ namespace Peltatro.Gezel.Parser.Tests
             Model.Model model = ParseClean(
                 "constant K : ns(8) = 12;\n" +
                 "ipblock rom(in addr : ns(2); out data : ns(8)) { iptype \"rom\"; ipparm \"file=x.txt\"; }\n" +
-                "system S { top; alu(n1, n2); rom(n1, alu.q); alu.a = rom.addr; stimulus(n2, \"in.txt\"); }\n");
+                "system S { top; alu(n1, n2); rom(n1, alu.q); alu.a = rom.addr; top.x = n3; alu.b = n3; stimulus(n2, \"in.txt\"); }\n");
 
             Assert.Equal("12", model.Constants["K"].Value);
             IPBlock rom = model.IPBlocks["rom"];
@@ -108,6 +109,7 @@ namespace Peltatro.Gezel.Parser.Tests
             system s = model.Systems["S"];
             Assert.Equal(new[] { "top" }, s.UnconnectedDatapaths);
             Assert.Equal(new[] { "alu", "rom" }, s.PortConnections["n1"].Connectors.Select(c => c.BlockName));
+            Assert.Equal(new[] { "top", "alu" }, s.PortConnections["n3"].Connectors.Select(c => c.BlockName));
             Assert.Equal("n2", s.Stimuli.Values.Single().Identifier);
         }
 
