@@ -21,9 +21,9 @@ namespace Peltatro.Gezel.Parser
         {
             ParserDebug.WriteLine("Entering 'ParseDatapathElement'", ConsoleColor.Red);
 
-            // Check only looks at the element start tokens, so recovery here never skips to the
-            // caller's follow set.
-            t.Check(First);
+            // Check stops at an element start or at a token of the caller's follow set, such as the
+            // closing brace, so recovery here never swallows what follows the body.
+            t.Check(follow.Union(First));
 
             if (ParseSignalElement.First.Contains(t.CurrentToken))
             {
