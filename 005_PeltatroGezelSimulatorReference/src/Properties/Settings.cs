@@ -17,18 +17,16 @@ namespace Peltatro.Gezel.Simulator.Reference.Properties {
                 if (m_Value == null)
                 {
                     System.Threading.Monitor.Enter(m_SyncObject);
-                    if (m_Value == null)
+                    try
                     {
-                        try
+                        if (m_Value == null)
                         {
                             m_Value = new Settings();
                         }
-                        finally
-                        {
-                            // The lock is only released when the inner check passes; if it fails,
-                            // the monitor stays held.
-                            System.Threading.Monitor.Exit(m_SyncObject);
-                        }
+                    }
+                    finally
+                    {
+                        System.Threading.Monitor.Exit(m_SyncObject);
                     }
                 }
                 return m_Value;
