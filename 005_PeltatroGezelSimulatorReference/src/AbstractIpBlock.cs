@@ -92,7 +92,7 @@ namespace Peltatro.Gezel.Simulator.Reference
             {
                 foreach (InputSignal i in inputs)
                 {
-                    this.ioValues[(int)ioMap[i]] = i.Evaluate(null, g);
+                    this.ioValues[(int)ioMap[i]].ValueCopy(i.Evaluate(null, g));
                 }
                 this.Run();
                 this.generation = g;
