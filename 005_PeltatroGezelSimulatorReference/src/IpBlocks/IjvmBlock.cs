@@ -148,19 +148,21 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 }
             }
 
-            // The byte-fetch port uses bytes as the index into the same word-sized content list.
+            // The byte-fetch port reads the octet at byte address bytes. Words are big-endian, so
+            // byte 0 is the top octet of word 0.
             if (ioValues[PinFetch].ToInt() == 1)
             {
                 // fetch octet
 
-                if ((ulong)ioValues[PinBytes].ToUInt() >= (uint)content.Count)
+                if ((ulong)ioValues[PinBytes].ToUInt() / 4 >= (uint)content.Count)
                 {
                     string t_exception_text = string.Format("Error: Address value for ram ip block out-of-range 0x{0:X} ({1})", ioValues[PinBytes].ToInt(), ioValues[PinBytes].ToInt());
                     throw new Peltatro.Gezel.Simulator.Reference.IpBlockIndexOutOfRangeException(t_exception_text);
                 }
                 else
                 {
-                    ioValues[PinByteval].ValueCopy(content[ioValues[PinBytes].ToInt()]);
+                    int t_byte = ioValues[PinBytes].ToInt();
+                    ioValues[PinByteval].Assign((content[t_byte / 4].ToUInt() >> (8 * (3 - t_byte % 4))) & 0xff);
                 }
             }
         }
