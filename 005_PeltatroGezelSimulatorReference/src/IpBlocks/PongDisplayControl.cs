@@ -5,7 +5,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 {
     /// <summary>
     /// The pong field: a ball and two paddles on black. Update is called from the simulation
-    /// thread and redraws on the control's own thread.
+    /// thread and moves them and redraws on the control's own thread.
     /// </summary>
     public class PongDisplayControl : UserControl
     {
@@ -19,11 +19,14 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 
         public void Update(int ballX, int ballY, int ballSize, int leftPaddleY, int paddleHeight, int rightPaddleY)
         {
-            ball = new Rectangle(ballX, ballY, ballSize, ballSize);
-            leftPaddle = new Rectangle(0, leftPaddleY, ballSize, paddleHeight);
-            rightPaddle = new Rectangle(Width - ballSize, rightPaddleY, ballSize, paddleHeight);
             if (IsHandleCreated)
-                BeginInvoke((MethodInvoker)Invalidate);
+                BeginInvoke((MethodInvoker)delegate
+                {
+                    ball = new Rectangle(ballX, ballY, ballSize, ballSize);
+                    leftPaddle = new Rectangle(0, leftPaddleY, ballSize, paddleHeight);
+                    rightPaddle = new Rectangle(Width - ballSize, rightPaddleY, ballSize, paddleHeight);
+                    Invalidate();
+                });
         }
 
         protected override void OnPaint(PaintEventArgs e)
