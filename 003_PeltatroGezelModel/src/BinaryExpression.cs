@@ -92,7 +92,7 @@ namespace Peltatro.Gezel.Model
             RightChild = right;
         }
         public override Expression Clone() {
-            return new BinaryExpression(ExpressionType, LeftChild.Clone(), RightChild.Clone());
+            return new BinaryExpression(ExpressionType, LeftChild.Clone(), RightChild.Clone(), startPosition, endPosition);
         }
 
         public override void GetDependentLeafExpressions(ref List<LeafExpression> leafExpressions) {

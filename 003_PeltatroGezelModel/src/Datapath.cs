@@ -325,7 +325,7 @@ namespace Peltatro.Gezel.Model
         private void verifyChildAsDatapath(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, string childDatapathRef)
         {
             // Bind the child datapath
-            var childDp = children[childDatapathRef] = (parent as Model).Datapaths[childDatapathRef];
+            var childDp = children[childDatapathRef] = Model.Datapaths[childDatapathRef];
             // Lookup the instantiation statement of the model
             var allBindings = childDatapathRefs[childDatapathRef];
             for (var i = 0; i < allBindings.Length; i++)
@@ -403,7 +403,7 @@ namespace Peltatro.Gezel.Model
         private void verifyChildAsIpBlock(ref List<VerificationError> errors, ref List<VerificationWarning> warnings, string childIpBlockRef)
         {
             // Bind the child ip block
-            var childIpBlock = childIpBlocks[childIpBlockRef] = (parent as Model).IPBlocks[childIpBlockRef];
+            var childIpBlock = childIpBlocks[childIpBlockRef] = Model.IPBlocks[childIpBlockRef];
             // Lookup the instantiation statement of the model
             var allBindings = childDatapathRefs[childIpBlockRef];
             for (var i = 0; i < allBindings.Length; i++)
@@ -485,9 +485,7 @@ namespace Peltatro.Gezel.Model
         {
             foreach (var childDatapathRef in childDatapathRefs.Keys)
             {
-                // The parent is assumed to be the Model. For a nested datapath the cast yields
-                // null.
-                Model model = parent as Model;
+                Model model = Model;
                 if (model.Datapaths.ContainsKey(childDatapathRef))
                 {
                     verifyChildAsDatapath(ref errors, ref warnings, childDatapathRef);
@@ -545,16 +543,18 @@ namespace Peltatro.Gezel.Model
         }
 
         /// <summary>
-        /// For each child reference this registers a clone named "&lt;parent&gt;.&lt;child&gt;" in
-        /// the model; for example, parent "top" and child "alu" give "top.alu". Dictionary.Add
-        /// throws if that name already exists, so expanding the same datapath twice fails.
+        /// For each child datapath reference this registers a clone named
+        /// "&lt;parent&gt;.&lt;child&gt;" in the model; for example, parent "top" and child "alu" give
+        /// "top.alu". Dictionary.Add throws if that name already exists, so expanding the same
+        /// datapath twice fails.
         /// </summary>
         public void Expand()
         {
             foreach (string childDefinitionName in childDatapathRefs.Keys)
             {
-                // Only datapath children are looked up here. A reference to an IP block throws
-                // KeyNotFoundException.
+                // An IP block child is shared, not cloned.
+                if (Model.IPBlocks.ContainsKey(childDefinitionName))
+                    continue;
                 var childDefinition = Model.Datapaths[childDefinitionName];
                 string bindingName = Name + "." + childDefinitionName;
                 var childDefinitionClone = childDefinition.Clone(bindingName);

@@ -53,13 +53,12 @@ namespace Peltatro.Gezel.Model
         }
 
         public override Expression Clone() {
-            return new IndexExpression(Identifier.Clone(), IndexExpr.Clone());
+            return new IndexExpression(Identifier.Clone(), IndexExpr.Clone(), startPosition, endPosition);
         }
 
         public override void GetDependentLeafExpressions(ref List<LeafExpression> leafExpressions) {
-            // Only the identifier counts as a dependency; leaves inside the index expression are
-            // not collected.
             Identifier.GetDependentLeafExpressions(ref leafExpressions);
+            IndexExpr.GetDependentLeafExpressions(ref leafExpressions);
         }
 
         public override void RecursivilyInvokeDelegate(ExpressionDelegate expressionDelegate, Expression parent, object parameter)

@@ -131,6 +131,9 @@ namespace Peltatro.Gezel.Model.Tests
             "fsm f(d) { initial s0; @s0 $trace -> s0; }")]
         [InlineData(VerificationErrorType.FsmConditionReferencesSignal, "reads signal 's'",
             "fsm f(d) { initial s0; @s0 if (r == s) then (run) -> s0; else (run) -> s0; }")]
+        [InlineData(VerificationErrorType.FsmConditionReferencesSignal, "reads signal 'x'",
+            "hardwired h(d) { run; } dp e { lookup T : ns(1) = {0, 1}; reg r : ns(1); sig x : ns(1); sfg run { x = r; } }\n" +
+            "fsm f(e) { initial s0; @s0 if (T(x)) then (run) -> s0; else (run) -> s0; }")]
         [InlineData(VerificationErrorType.FsmConditionReferencesInPort, "reads in port 'i'",
             "fsm f(d) { initial s0; @s0 if (r) then (run) -> s0; else if (i) then (run) -> s0; else (run) -> s0; }")]
         [InlineData(VerificationErrorType.FsmConditionReferencesOutPort, "transition 'f.s0' at t.fdl(2,28) reads out port 'o'",

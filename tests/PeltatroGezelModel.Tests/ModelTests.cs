@@ -95,5 +95,41 @@ namespace Peltatro.Gezel.Model.Tests
             Assert.Equal(new[] { "p", "q", link.LocalName }, sys.GetPositionalBindingList("alu"));
             Assert.Equal(new[] { "alu", "top" }, sys.GetDatapathReferenceNamed());
         }
+
+        /// <summary>
+        /// A datapath held by another datapath binds its children through the model above both.
+        /// </summary>
+        [Fact]
+        public void NestedDatapathBindsItsChildDatapath()
+        {
+            Model model = VerifyTests.VerifyClean(
+                "dp alu(in a : ns(8); out q : ns(8)) { sfg run { q = a; } }\nhardwired h(alu) { run; }\n" +
+                "dp top(out o : ns(1)) { sfg run { o = 1; } }\nhardwired ht(top) { run; }\n");
+            var inner = new Datapath(model.Datapaths["top"], "inner");
+            inner.Signals.Add("x", new Signal(inner, "x", 8, false));
+            inner.Signals.Add("y", new Signal(inner, "y", 8, false));
+            inner.ChildDatapathRefs.Add("alu", new[] { "x", "y" });
+            List<Errors.VerificationError> errors = new List<Errors.VerificationError>();
+            List<Errors.VerificationWarning> warnings = new List<Errors.VerificationWarning>();
+
+            inner.Verify(ref errors, ref warnings);
+
+            Assert.Same(model.Datapaths["alu"].InPorts["a"], inner.Nets[0].InPort);
+            Assert.Same(inner.Signals["y"], inner.Nets[1].InPort);
+        }
+
+        [Fact]
+        public void ExpandClonesChildDatapathsAndSkipsIpBlocks()
+        {
+            Model model = VerifyTests.VerifyClean(
+                "ipblock rom(in addr : ns(2); out data : ns(8)) { iptype \"rom\"; }\n" +
+                "dp alu(in a : ns(8); out q : ns(8)) { sfg run { q = a; } }\n" +
+                "dp top { sig n : ns(2); sig d, z : ns(8); use rom(n, d); use alu(d, z); sfg run { n = 0; } }\n" +
+                "hardwired ha(alu) { run; }\nhardwired ht(top) { run; }\n");
+
+            model.Datapaths["top"].Expand();
+
+            Assert.Equal(new[] { "alu", "top", "top.alu" }, model.Datapaths.Keys);
+        }
     }
 }

@@ -130,6 +130,24 @@ namespace Peltatro.Gezel.Model.Tests
         }
 
         [Fact]
+        public void CopyOfADatapathReportsItsErrorsAtTheirPlace()
+        {
+            List<VerificationError> errors;
+            List<VerificationWarning> warnings;
+            Verify("constant K : ns(1) = 1;\ndp d { sfg run { K = 0; } }\ndp e : d\n" +
+                "hardwired hd(d) { run; }\nhardwired he(e) { run; }\n", out errors, out warnings);
+
+            Assert.Equal(new[] { "Cannot assign 'K' at t.fdl(2,20)", "Cannot assign 'K' at t.fdl(2,20)" },
+                errors.Select(e => e.ToString()));
+        }
+
+        [Fact]
+        public void UnspecifiedWarningPrintsText()
+        {
+            Assert.Equal("Unspecified warning", new VerificationWarning().ToString());
+        }
+
+        [Fact]
         public void ConcatenationAndDatapathDirectivePrintAsGezelText()
         {
             Model model = VerifyClean("dp d(out o : ns(4)) { reg i : ns(2); sfg run { o = o # i; $display(\"in \", $dp); i = 1; } }\n" +

@@ -25,7 +25,7 @@ namespace Peltatro.Gezel.Model.Errors
         /// Create an <c>unspecified</c> warning.
         /// </summary>
         public VerificationWarning(){
-            errorMessage = null;
+            errorMessage = new ErrorMessage("Unspecified warning");
         }
 
         /// <summary>
@@ -33,8 +33,6 @@ namespace Peltatro.Gezel.Model.Errors
         /// </summary>
         public override string ToString()
         {
-            // Throws NullReferenceException for a warning made with the parameterless constructor,
-            // since its message is null.
             return errorMessage.ToString();
         }
     }
