@@ -130,6 +130,17 @@ namespace Peltatro.Badger.Tests
         }
 
         [Fact]
+        public void VectorConversionsFollowTheSourceSign()
+        {
+            Assert.Equal(new Type[] { new StdLogicVector(8), new Signed(8), new Integer(8) },
+                TypeConverter.GetConversion(new StdLogicVector(8), new Integer(8), new GezelType(true, 8), null, false).Conversions);
+            // Without the source's sign no vector chain is chosen.
+            Assert.Null(TypeConverter.GetConversion(new StdLogicVector(8), new Signed(8), null, null, true));
+            Assert.Null(TypeConverter.GetConversion(new StdLogicVector(8), new Unsigned(8), null, null, true));
+            Assert.Null(TypeConverter.GetConversion(new TypeSet(new StdLogicVector(8)), new StdLogicVector(4)));
+        }
+
+        [Fact]
         public void LookupTableTakesEntriesOfItsElementType()
         {
             UserDefinedArrayType rom = new UserDefinedArrayType("rom_table_0", 2, new StdLogicVector(4));

@@ -20,10 +20,11 @@ namespace Peltatro.Badger.Vhdl.Types
                 return new Type[] { from };
             if (from.TypeId == Types.StdLogicVector)
             {
-                // A logic vector has no direct path to integer here, so it goes through unsigned
-                // of the same width; an 8-bit vector becomes vector, unsigned(8), integer.
+                // A logic vector has no direct path to integer here, so it goes through signed or
+                // unsigned of the same width by its sign; an 8-bit ns vector becomes vector,
+                // unsigned(8), integer.
                 if (to.TypeId == Types.Integer)
-                    return new Type[] { from, new Unsigned(from.Width), to };
+                    return new Type[] { from, fromGezelType != null && fromGezelType.Signed ? (Type)new Signed(from.Width) : new Unsigned(from.Width), to };
                 if (to.TypeId == Types.Boolean)
                     return null;
                 if (to.TypeId == Types.StdLogic)
@@ -36,7 +37,7 @@ namespace Peltatro.Badger.Vhdl.Types
                     // If casting to signed, the binary interpretation must be
                     // of the same data type as the StdLogicVector. If the StdLogicVector
                     // is not signed an illegal interpretation would be made.
-                    if (fromGezelType.Signed)
+                    if (fromGezelType != null && fromGezelType.Signed)
                     {
                         return new Type[] { from, to };
                     }
@@ -45,7 +46,7 @@ namespace Peltatro.Badger.Vhdl.Types
                 if (to.TypeId == Types.Unsigned)
                     // If casting to unsigned, the binary interpretation must be
                     // of the same data type as the StdLogicVector. 
-                        if (fromGezelType.Signed)
+                        if (fromGezelType == null || fromGezelType.Signed)
                         {
                             return null;
                         }
@@ -240,10 +241,11 @@ namespace Peltatro.Badger.Vhdl.Types
 
             if (from == Types.StdLogicVector)
             {
-                // fromGezelType is read without a null check in this branch, unlike the signed and
-                // unsigned targets below.
                 if (to == Types.StdLogicVector)
                 {
+                    if (fromGezelType == null)
+                        return null;
+
                     if (!fromGezelType.Signed)
                         return new Type[] { from, new Unsigned(fromWidth), new StdLogicVector(toWidth) };
                     else
