@@ -249,9 +249,8 @@ namespace Peltatro.Badger
             if (context.IsRegister(signal))
             {
                 // A register is never driven directly. Assignments go to its companion
-                // "<name>_wire" signal. If that lookup returns null, null is recorded as written
-                // and later dereferenced.
-                signal = context.FindSignal(lhsIdentifier + "_wire");
+                // "<name>_wire" signal.
+                signal = ((RegisterSignal)signal).Register.WriteSignal;
             }
 
             // Duplicates are avoided for named signals, which can be assigned many times.
@@ -581,9 +580,9 @@ namespace Peltatro.Badger
                 Peltatro.Gezel.Model.BinaryExpression binExpr = (Peltatro.Gezel.Model.BinaryExpression)expr;
                 if (binExpr.ExpressionType == ExpressionType.Assignment)
                 {
-                    // A nested assignment is appended to the converter's own statement list rather
-                    // than to the collection passed in, and it produces no value.
-                    ConvertAssignmentExpression(binExpr, expandExpression);
+                    // A nested assignment is appended to the collection passed in, and it produces
+                    // no value.
+                    ConvertAssignmentExpression(statements, binExpr, expandExpression);
                 }
                 else
                 {
