@@ -28,13 +28,13 @@ namespace Peltatro.Badger.Vhdl.Expressions
 		}
 
 		/// <summary>
-		/// This constructor leaves association at its default value, so ToString uses whichever
-		/// case that value maps to; to and from are used only by the Range case.
+		/// A range aggregate; to and from are used only by the Range case.
 		/// </summary>
 		public AggregateExpression (IComponent parentContainer, Signal signal, Expression to, Expression from)
 			:
 			base (parentContainer, signal.Type, signal.GezelType)
 		{
+			this.association = AggregateAssociations.Range;
 			this.signal = signal;
 			this.to = to;
 			this.from = from;

@@ -147,14 +147,14 @@ namespace Peltatro.Badger.Vhdl.Expressions
                 conv = TypeConverter.GetConversion(from.GetPossibleTypes(), tInteger);
                 from = ConversionBuilder.ApplyConversion(conv, ParentContainer, entity, process, from);
                 from.SetActualType(entity, process, statements, tInteger);
+                child.SetActualType(entity, process, statements, child.Type);
             }
             else
             {
                 conv = TypeConverter.GetConversion(position.GetPossibleTypes(), tInteger);
                 position = ConversionBuilder.ApplyConversion(conv, ParentContainer, entity, process, position);
                 position.SetActualType(entity, process, statements, tInteger);
-                // Only the single-element form resolves the child, keeping the child's own array
-                // type.
+                // Both forms resolve the child, keeping the child's own array type.
                 child.SetActualType(entity, process, statements, child.Type);
             }
         }

@@ -91,6 +91,9 @@ namespace Peltatro.Badger.Vhdl.Statements
             {
                 choice.Verify(ref messages);
             }
+
+            if (!DoNotIncludeOthersChoice)
+                OthersStatements.Verify(ref messages);
         }
     }
 }

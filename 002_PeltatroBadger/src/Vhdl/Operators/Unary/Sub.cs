@@ -11,8 +11,8 @@ namespace Peltatro.Badger.Vhdl.Operators.Unary
         }
 
         /// <summary>
-        /// Each entry maps a result type to the child type it accepts; negation always yields
-        /// signed, from a signed or std_logic_vector operand.
+        /// Each entry maps the child type it accepts to a result type: std_logic_arith negates a
+        /// signed operand only, into signed or std_logic_vector.
         /// </summary>
         private static UnaryTypeMap[] typeMaps = new UnaryTypeMap[] 
         {   new UnaryTypeMap(Types.Types.Signed, Types.Types.Signed), 
