@@ -165,9 +165,10 @@ namespace Peltatro.Math
 				case StringType.Decimal:
 					signed = trimmedValue[0] == '-';
 
-					// Four bits per decimal digit is always enough, because 10^n < 16^n. For
-					// example, "999" gets 12 bits before it is trimmed.
-					int estimatedWidth = signed ? (trimmedValue.Length - 1) * 4 : trimmedValue.Length * 4;
+					// Four bits per decimal digit is always enough, because 10^n < 16^n, and a
+					// negative value takes one more for its sign. For example, "999" gets 12 bits
+					// and "-9" gets 5 before they are trimmed.
+					int estimatedWidth = signed ? (trimmedValue.Length - 1) * 4 + 1 : trimmedValue.Length * 4;
 
 					width = estimatedWidth;
 
@@ -319,9 +320,9 @@ namespace Peltatro.Math
 		/// <param name="value"></param>
 		public void Assign(uint value)
 		{
-			// The cast keeps the bit pattern, so a value with bit 31 set becomes negative in a
-			// signed target of 32 bits or more.
-			Assign((int)value);
+			// A value with bit 31 set stays positive in a signed target wider than 32 bits, and
+			// wraps to a negative value in a signed target of 32 bits or fewer.
+			Assign((long)value);
 		}
 
 		/// <summary>

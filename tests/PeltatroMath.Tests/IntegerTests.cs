@@ -188,6 +188,8 @@ namespace Peltatro.Math.Tests
             Assert.Equal(new BigInteger(5), Words(y));
             Assert.Equal("-1", z.ToDecimalString());
             Assert.Equal("-128", N("tc8 -128").ToDecimalString());
+            Assert.Equal("-9", new Integer("-9").ToDecimalString());
+            Assert.Equal(new BigInteger(0x80000000u), Words(new Integer(64, 0x80000000u, true)));
         }
 
         [Fact]
