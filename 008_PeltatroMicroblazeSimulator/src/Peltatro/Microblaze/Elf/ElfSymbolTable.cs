@@ -42,8 +42,7 @@ namespace Peltatro.Microblaze.Elf {
         }
 
         public void DumpToConsole() {
-            // The printed value is the entry size, not the number of entries.
-            Console.WriteLine("Symbol table (entries: {0})", sectionHeader.Sh_entsize);
+            Console.WriteLine("Symbol table (entries: {0})", entries.Count);
             foreach (ElfSymbolTableEntry entry in Entries) {
                 Console.WriteLine("   " + entry.ToString());
             }
