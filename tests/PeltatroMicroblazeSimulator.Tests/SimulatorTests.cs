@@ -64,9 +64,9 @@ namespace Peltatro.Microblaze.Simulator.Tests
             uint[] code = {
                 Addik(3, 0, -16), B(0x19, 4, 3, 4), B(0x19, 5, 3, 0x204), B(0x19, 6, 3, 0x404),    // 00 bsrli bsrai bslli
                 Addik(7, 0, 8), A(0x11, 8, 7, 7, 0x400), A(0x11, 9, 3, 7), A(0x11, 10, 3, 7, 0x200), // 10 bsll bsrl bsra
-                B(0x24, 11, 3, 0x01), B(0x24, 12, 5, 0x41),                                         // 20 sra srl
-                Addik(20, 0, 3), Addik(21, 0, 5), A(0x01, 13, 20, 21), A(0x03, 14, 20, 21),         // 28 rsub rsubc
-                A(0x02, 16, 0, 0),                                                                  // 38 addc: r16 = carry
+                B(0x24, 12, 5, 0x41), Addik(20, 0, 3), Addik(21, 0, 5),                             // 20 srl
+                A(0x01, 13, 20, 21), A(0x03, 14, 20, 21), B(0x24, 11, 3, 0x01),                     // 2C rsub rsubc sra
+                A(0x02, 16, 0, 0),                                                                  // 38 addc: r16 = carry of sra
                 B(0x25, 0, 21, 0xC007), B(0x25, 17, 0, 0x8007),                                     // 3C mts rfsr; mfs rfsr
                 A(0x23, 18, 20, 21, 0x400), A(0x23, 19, 20, 20, 0x400),                             // 44 pcmpne
                 Addik(22, 0, 0x200), B(0x2C, 0, 0, 0x1234), Addik(23, 0, 0x5678), B(0x3E, 23, 22, 0), // 4C imm; swi
@@ -88,7 +88,7 @@ namespace Peltatro.Microblaze.Simulator.Tests
 
             Core core = simulator.Core;
             uint[] expected = { 0, 0x78, 0x100, 0xFFFFFFF0, 0x0FFFFFFF, 0xFFFFFFFF, 0xFFFFFF00, 8, 0x800, 0x00FFFFFF,
-                0xFFFFFFFF, 0xFFFFFFF8, 0x7FFFFFFF, 2, 2, 0xC0, 1, 5, 1, 0, 3, 5, 0x200, 0x12345678, 2, 0x34, 0x5678,
+                0xFFFFFFFF, 0xFFFFFFF8, 0x7FFFFFFF, 2, 2, 0xC0, 0, 5, 1, 0, 3, 5, 0x200, 0x12345678, 2, 0x34, 0x5678,
                 0xE0, 12, 0xFFFFFFFF, 0, 15 };
             Assert.Equal(expected, Enumerable.Range(0, 32).Select(r => core.ReadRegister((uint)r)).ToArray());
             Assert.Equal(0x12340034u, core.MemorySpace.ReadWord(0x200));
