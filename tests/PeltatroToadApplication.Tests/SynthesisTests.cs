@@ -45,24 +45,27 @@ namespace Peltatro.Toad.Application.Tests
             });
         }
 
+        // An OPB slave at 0x80000000-0x800003FF, whose register is read back plus one.
+        const string PlusOneModel =
+            "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
+            "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
+            "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800003FF\";\n" +
+            "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
+            "dp plus_one(in Bus2IP_Data : ns(32); in Bus2IP_BE : ns(4); in Bus2IP_RdCE, Bus2IP_WrCE : ns(1);\n" +
+            "            out IP2Bus_Data : ns(32); out IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1)) {\n" +
+            "  reg r : ns(32);\n" +
+            "  sfg run { r = Bus2IP_WrCE ? Bus2IP_Data : r; IP2Bus_Data = r + 1; IP2Bus_Ack = Bus2IP_RdCE | Bus2IP_WrCE;\n" +
+            "            IP2Bus_Retry = 0; IP2Bus_Error = 0; IP2Bus_ToutSup = 0; IP2Bus_IntrEvent = 0; } }\n" +
+            "hardwired h(plus_one) { run; }\n" +
+            "system S { slave(data, ack, retry, error, tout, intr, bdata, be, rd, wr);\n" +
+            "           plus_one(bdata, be, rd, wr, data, ack, retry, error, tout, intr); }\n";
+
         [Fact]
         public void SynthesizeAsOpbSlaveWritesTheCoreWithTheAddressesAndTheDatapath()
         {
             toad.Run(() =>
             {
-                saveModel("plus.fdl",
-                    "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
-                    "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
-                    "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800003FF\";\n" +
-                    "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
-                    "dp plus_one(in Bus2IP_Data : ns(32); in Bus2IP_BE : ns(4); in Bus2IP_RdCE, Bus2IP_WrCE : ns(1);\n" +
-                    "            out IP2Bus_Data : ns(32); out IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1)) {\n" +
-                    "  reg r : ns(32);\n" +
-                    "  sfg run { r = Bus2IP_WrCE ? Bus2IP_Data : r; IP2Bus_Data = r + 1; IP2Bus_Ack = Bus2IP_RdCE | Bus2IP_WrCE;\n" +
-                    "            IP2Bus_Retry = 0; IP2Bus_Error = 0; IP2Bus_ToutSup = 0; IP2Bus_IntrEvent = 0; } }\n" +
-                    "hardwired h(plus_one) { run; }\n" +
-                    "system S { slave(data, ack, retry, error, tout, intr, bdata, be, rd, wr);\n" +
-                    "           plus_one(bdata, be, rd, wr, data, ack, retry, error, tout, intr); }\n");
+                saveModel("plus.fdl", PlusOneModel);
                 Timer accept = new Timer { Interval = 100 };
                 accept.Tick += (sender, e) =>
                 {
@@ -79,6 +82,36 @@ namespace Peltatro.Toad.Application.Tests
                 string userLogic = File.ReadAllText(Path.Combine(core, "hdl", "vhdl", "user_logic.vhd"));
                 Assert.Contains("label_plus_one : plus_one port map (", userLogic);
                 Assert.True(File.Exists(Path.Combine(core, "hdl", "vhdl", "plus_one.vhd")));
+                closeAll();
+            });
+        }
+
+        [Fact]
+        public void SynthesizeAsOpbSlaveReportsAnIpParameterWithoutEquals()
+        {
+            toad.Run(() =>
+            {
+                saveModel("flag.fdl", PlusOneModel.Replace("ipparm \"registers=1\";", "ipparm \"registers\";"));
+                string shown = null;
+                using (Timer answer = new Timer { Interval = 100 })
+                {
+                    answer.Tick += (sender, e) =>
+                    {
+                        Form[] forms = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray();
+                        foreach (MicroblazeOpbSynthesisForm wizard in forms.OfType<MicroblazeOpbSynthesisForm>())
+                            wizard.AcceptButton.PerformClick();
+                        foreach (Form message in forms.Where(f => f.GetType().DeclaringType == typeof(MessageBox)))
+                        {
+                            shown = message.Text;
+                            message.Close();
+                        }
+                    };
+                    answer.Start();
+                    execute<SynthesizeAsOpbSlaveAction>();
+                }
+
+                Assert.Equal("Error", shown);
+                Assert.False(Directory.Exists(Path.Combine(toad.Folder, "flag_v1_00_a")));
                 closeAll();
             });
         }

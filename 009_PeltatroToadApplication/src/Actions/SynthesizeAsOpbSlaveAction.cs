@@ -154,9 +154,9 @@ namespace Peltatro.Toad.Application.Actions
 		}
 
 		/// <summary>
-		/// Parses "name=value" entries and returns null after showing a message if a value fails to
-		/// parse or one of the four required names is missing. Unknown names are ignored, and a
-		/// later duplicate overwrites an earlier one.
+		/// Parses "name=value" entries and returns null after showing a message if an entry or a
+		/// value fails to parse or one of the four required names is missing. Unknown names are
+		/// ignored, and a later duplicate overwrites an earlier one.
 		/// </summary>
 		private OpbIpBlockParameters checkAndProcessIpBlockParameters(List<string> parameters)
 		{
@@ -167,12 +167,12 @@ namespace Peltatro.Toad.Application.Actions
 			bool foundRegisters = false;
 			foreach (string s in parameters)
 			{
-				// An entry without '=' makes IndexOf return -1, and the resulting Substring
-				// exception is raised outside the try, so it is not caught here.
-				string name = s.Substring(0, s.IndexOf('='));
-				string value = s.Substring(s.IndexOf('=') + 1);
+				// An entry without '=' fails in Substring and is reported under its whole text.
+				string name = s;
 				try
 				{
+					name = s.Substring(0, s.IndexOf('='));
+					string value = s.Substring(s.IndexOf('=') + 1);
 					if (name == "interrupts")
 					{
 						ipBlockParameters.InterruptCount = UInt32.Parse(value);
