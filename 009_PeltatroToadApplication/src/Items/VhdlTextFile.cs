@@ -4,6 +4,7 @@ namespace Peltatro.Toad.Application.Items
     /// Text item that differs only in type name, extension and the default display name, so
     /// highlighting follows the ".vhd" name.
     /// </summary>
+    [System.Serializable]
     public class VhdlTextFile : TextFile
     {
         public VhdlTextFile()
