@@ -110,6 +110,29 @@ namespace Peltatro.Toad.Application.Tests
             ActionBase.Actions[typeof(T)].Execute(null, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Runs the step while a timer closes each message box that it shows, and returns the
+        /// caption of the last one (null if none was shown).
+        /// </summary>
+        private static string messageBoxCaption(Action step)
+        {
+            string caption = null;
+            using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form message in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToArray())
+                    {
+                        caption = message.Text;
+                        message.Close();
+                    }
+                };
+                answer.Start();
+                step();
+            }
+            return caption;
+        }
+
         private ToolStripMenuItem[] recentFiles()
         {
             ToolStripMenuItem file = (ToolStripMenuItem)toad.MainForm.MainMenuStrip.Items[0];
@@ -142,6 +165,23 @@ namespace Peltatro.Toad.Application.Tests
                 Assert.False(reopened.HasUnsavedChanges);
                 Assert.DoesNotContain(recentFiles(), i => i.Text == path);
                 execute<CloseFileAction>();
+            });
+        }
+
+        [Fact]
+        public void ARecentFileThatIsGoneIsReportedAndNotOpened()
+        {
+            toad.Run(() =>
+            {
+                string path = Path.Combine(toad.Folder, "gone.txt");
+                execute<NewTextFileAction>();
+                Application.Instance.SelectedItem.Filename = path;
+                execute<SaveSelectedItemAction>();
+                execute<CloseFileAction>();
+                File.Delete(path);
+
+                Assert.Equal("Error", messageBoxCaption(() => recentFiles().Last().PerformClick()));
+                Assert.Empty(Application.Instance.OpenItems);
             });
         }
 

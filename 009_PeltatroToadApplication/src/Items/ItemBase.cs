@@ -167,7 +167,8 @@ namespace Peltatro.Toad.Application.Items
 
         /// <summary>
         /// With no Filename yet the user chooses a file, and false means the dialog was cancelled;
-        /// an item that already has a Filename reopens it without prompting.
+        /// an item that already has a Filename reopens it without prompting, and false means the
+        /// file is gone.
         /// </summary>
         public bool Open()
         {
@@ -200,6 +201,12 @@ namespace Peltatro.Toad.Application.Items
             }
             else
             {
+                // A file named earlier, such as a recent file or a project's item, may be gone.
+                if (!File.Exists(Filename))
+                {
+                    MessageBox.Show(string.Format("Unable to find file {0}", Filename), "Error");
+                    return false;
+                }
                 OpenTabPage();
                 OpenInternal();
                 hasUnsavedChanges = false;
