@@ -21,6 +21,20 @@ namespace Peltatro.Toad.Application.Tests
             return model;
         }
 
+        /// <summary>
+        /// Clicks OK in the Synthesize as OPB Slave form once the next step shows it.
+        /// </summary>
+        private static void acceptTheSynthesisForm()
+        {
+            Timer accept = new Timer { Interval = 100 };
+            accept.Tick += (sender, e) =>
+            {
+                accept.Stop();
+                System.Windows.Forms.Application.OpenForms.OfType<MicroblazeOpbSynthesisForm>().Single().AcceptButton.PerformClick();
+            };
+            accept.Start();
+        }
+
         private void closeAll()
         {
             foreach (ItemBase item in Application.Instance.OpenItems)
@@ -66,13 +80,7 @@ namespace Peltatro.Toad.Application.Tests
             toad.Run(() =>
             {
                 saveModel("plus.fdl", PlusOneModel);
-                Timer accept = new Timer { Interval = 100 };
-                accept.Tick += (sender, e) =>
-                {
-                    accept.Stop();
-                    System.Windows.Forms.Application.OpenForms.OfType<MicroblazeOpbSynthesisForm>().Single().AcceptButton.PerformClick();
-                };
-                accept.Start();
+                acceptTheSynthesisForm();
                 execute<SynthesizeAsOpbSlaveAction>();
 
                 string core = Path.Combine(toad.Folder, "plus_v1_00_a");
@@ -92,25 +100,8 @@ namespace Peltatro.Toad.Application.Tests
             toad.Run(() =>
             {
                 saveModel("flag.fdl", PlusOneModel.Replace("ipparm \"registers=1\";", "ipparm \"registers\";"));
-                string shown = null;
-                using (Timer answer = new Timer { Interval = 100 })
-                {
-                    answer.Tick += (sender, e) =>
-                    {
-                        Form[] forms = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray();
-                        foreach (MicroblazeOpbSynthesisForm wizard in forms.OfType<MicroblazeOpbSynthesisForm>())
-                            wizard.AcceptButton.PerformClick();
-                        foreach (Form message in forms.Where(f => f.GetType().DeclaringType == typeof(MessageBox)))
-                        {
-                            shown = message.Text;
-                            message.Close();
-                        }
-                    };
-                    answer.Start();
-                    execute<SynthesizeAsOpbSlaveAction>();
-                }
-
-                Assert.Equal("Error", shown);
+                acceptTheSynthesisForm();
+                Assert.Equal("Error", messageBoxCaption(execute<SynthesizeAsOpbSlaveAction>));
                 Assert.False(Directory.Exists(Path.Combine(toad.Folder, "flag_v1_00_a")));
                 closeAll();
             });
