@@ -229,5 +229,18 @@ namespace Peltatro.Toad.Application.Tests
                 execute<CloseProjectAction>();
             });
         }
+
+        [Fact]
+        public void AFileThatIsNotAProjectIsReportedAndNotOpened()
+        {
+            toad.Run(() =>
+            {
+                string path = Path.Combine(toad.Folder, "notes.xprj");
+                File.WriteAllText(path, "some notes");
+
+                Assert.Equal("Error", messageBoxCaption(() => Project.OpenProject(path)));
+                Assert.Null(Application.Instance.Project);
+            });
+        }
     }
 }

@@ -171,9 +171,9 @@ namespace Peltatro.Toad.Application.Items {
         }
 
         /// <summary>
-        /// The current project is closed before the file is read, so a failed read leaves no
-        /// project open. ProjectOpened fires before the new project is installed as
-        /// Application.Instance.Project.
+        /// The current project is closed before the file is read, so a failed read, which is
+        /// reported, leaves no project open. ProjectOpened fires before the new project is
+        /// installed as Application.Instance.Project.
         /// </summary>
         public static bool OpenProject(string filename) {
             Project p = Application.Instance.Project;
@@ -185,7 +185,12 @@ namespace Peltatro.Toad.Application.Items {
             using (StreamReader sr = new StreamReader(filename)) {
                 // The serializer is built lazily once and reused by later loads and saves.
                 if (serializer == null) InitializeSerializer();
-                newProject = (Project)serializer.Deserialize(sr);
+                try {
+                    newProject = (Project)serializer.Deserialize(sr);
+                } catch (InvalidOperationException e) {
+                    MessageBox.Show(string.Format("Unable to read project {0}: {1}", filename, e.Message), "Error");
+                    return false;
+                }
                 if (projectOpened != null) {
                     projectOpened(newProject, EventArgs.Empty);
                 }
