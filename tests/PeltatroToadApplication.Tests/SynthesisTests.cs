@@ -21,6 +21,20 @@ namespace Peltatro.Toad.Application.Tests
             return model;
         }
 
+        /// <summary>
+        /// Clicks OK in the Synthesize as OPB Slave form once the next step shows it.
+        /// </summary>
+        private static void acceptTheSynthesisForm()
+        {
+            Timer accept = new Timer { Interval = 100 };
+            accept.Tick += (sender, e) =>
+            {
+                accept.Stop();
+                System.Windows.Forms.Application.OpenForms.OfType<MicroblazeOpbSynthesisForm>().Single().AcceptButton.PerformClick();
+            };
+            accept.Start();
+        }
+
         private void closeAll()
         {
             foreach (ItemBase item in Application.Instance.OpenItems)
@@ -45,31 +59,28 @@ namespace Peltatro.Toad.Application.Tests
             });
         }
 
+        // An OPB slave at 0x80000000-0x800003FF, whose register is read back plus one.
+        const string PlusOneModel =
+            "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
+            "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
+            "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800003FF\";\n" +
+            "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
+            "dp plus_one(in Bus2IP_Data : ns(32); in Bus2IP_BE : ns(4); in Bus2IP_RdCE, Bus2IP_WrCE : ns(1);\n" +
+            "            out IP2Bus_Data : ns(32); out IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1)) {\n" +
+            "  reg r : ns(32);\n" +
+            "  sfg run { r = Bus2IP_WrCE ? Bus2IP_Data : r; IP2Bus_Data = r + 1; IP2Bus_Ack = Bus2IP_RdCE | Bus2IP_WrCE;\n" +
+            "            IP2Bus_Retry = 0; IP2Bus_Error = 0; IP2Bus_ToutSup = 0; IP2Bus_IntrEvent = 0; } }\n" +
+            "hardwired h(plus_one) { run; }\n" +
+            "system S { slave(data, ack, retry, error, tout, intr, bdata, be, rd, wr);\n" +
+            "           plus_one(bdata, be, rd, wr, data, ack, retry, error, tout, intr); }\n";
+
         [Fact]
         public void SynthesizeAsOpbSlaveWritesTheCoreWithTheAddressesAndTheDatapath()
         {
             toad.Run(() =>
             {
-                saveModel("plus.fdl",
-                    "ipblock slave(in IP2Bus_Data : ns(32); in IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1);\n" +
-                    "              out Bus2IP_Data : ns(32); out Bus2IP_BE : ns(4); out Bus2IP_RdCE, Bus2IP_WrCE : ns(1)) {\n" +
-                    "  iptype \"opbipifslave\"; ipparm \"low_address=80000000\"; ipparm \"high_address=800003FF\";\n" +
-                    "  ipparm \"registers=1\"; ipparm \"interrupts=1\"; }\n" +
-                    "dp plus_one(in Bus2IP_Data : ns(32); in Bus2IP_BE : ns(4); in Bus2IP_RdCE, Bus2IP_WrCE : ns(1);\n" +
-                    "            out IP2Bus_Data : ns(32); out IP2Bus_Ack, IP2Bus_Retry, IP2Bus_Error, IP2Bus_ToutSup, IP2Bus_IntrEvent : ns(1)) {\n" +
-                    "  reg r : ns(32);\n" +
-                    "  sfg run { r = Bus2IP_WrCE ? Bus2IP_Data : r; IP2Bus_Data = r + 1; IP2Bus_Ack = Bus2IP_RdCE | Bus2IP_WrCE;\n" +
-                    "            IP2Bus_Retry = 0; IP2Bus_Error = 0; IP2Bus_ToutSup = 0; IP2Bus_IntrEvent = 0; } }\n" +
-                    "hardwired h(plus_one) { run; }\n" +
-                    "system S { slave(data, ack, retry, error, tout, intr, bdata, be, rd, wr);\n" +
-                    "           plus_one(bdata, be, rd, wr, data, ack, retry, error, tout, intr); }\n");
-                Timer accept = new Timer { Interval = 100 };
-                accept.Tick += (sender, e) =>
-                {
-                    accept.Stop();
-                    System.Windows.Forms.Application.OpenForms.OfType<MicroblazeOpbSynthesisForm>().Single().AcceptButton.PerformClick();
-                };
-                accept.Start();
+                saveModel("plus.fdl", PlusOneModel);
+                acceptTheSynthesisForm();
                 execute<SynthesizeAsOpbSlaveAction>();
 
                 string core = Path.Combine(toad.Folder, "plus_v1_00_a");
@@ -79,6 +90,19 @@ namespace Peltatro.Toad.Application.Tests
                 string userLogic = File.ReadAllText(Path.Combine(core, "hdl", "vhdl", "user_logic.vhd"));
                 Assert.Contains("label_plus_one : plus_one port map (", userLogic);
                 Assert.True(File.Exists(Path.Combine(core, "hdl", "vhdl", "plus_one.vhd")));
+                closeAll();
+            });
+        }
+
+        [Fact]
+        public void SynthesizeAsOpbSlaveReportsAnIpParameterWithoutEquals()
+        {
+            toad.Run(() =>
+            {
+                saveModel("flag.fdl", PlusOneModel.Replace("ipparm \"registers=1\";", "ipparm \"registers\";"));
+                acceptTheSynthesisForm();
+                Assert.Equal("Error", messageBoxCaption(execute<SynthesizeAsOpbSlaveAction>));
+                Assert.False(Directory.Exists(Path.Combine(toad.Folder, "flag_v1_00_a")));
                 closeAll();
             });
         }
