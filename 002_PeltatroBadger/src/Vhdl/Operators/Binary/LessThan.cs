@@ -37,20 +37,7 @@ namespace Peltatro.Badger.Vhdl.Operators.Binary
 		/// <summary>
 		/// The same pairs as typeMaps, as the other comparisons take.
 		/// </summary>
-		private static BinaryTypeMap[] signedTypeMaps = new BinaryTypeMap[]
-		{
-			new BinaryTypeMap(Types.Types.Boolean, Types.Types.Boolean, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Character, Types.Types.Character, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Unsigned, Types.Types.Unsigned, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Unsigned, Types.Types.Signed, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Signed, Types.Types.Signed, Types.Types.Boolean, true),
-			new BinaryTypeMap(Types.Types.Unsigned, Types.Types.Integer, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Integer, Types.Types.Unsigned, Types.Types.Boolean, true),
-			new BinaryTypeMap(Types.Types.Signed, Types.Types.Unsigned, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Signed, Types.Types.Integer, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.Integer, Types.Types.Signed, Types.Types.Boolean, true), 
-			new BinaryTypeMap(Types.Types.StdLogic, Types.Types.StdLogic, Types.Types.Boolean, true)
-		};
+		private static BinaryTypeMap[] signedTypeMaps = typeMaps;
 		public override BinaryTypeMap[] SignedTypeMaps
 		{
 			get
