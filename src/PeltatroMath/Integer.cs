@@ -575,13 +575,8 @@ namespace Peltatro.Math
 			if (IsZero(b.content))
 				throw new DivideByZeroException();
 
-			bool negative = a.signed || b.signed;
-
 			bool aNegative = a.IsNegative;
 			bool bNegative = b.IsNegative;
-
-			// The width of the result
-			int resultWidth = System.Math.Max(a.width, b.width);
 
 			// If a and b are both signed, convert negatives to their 2's complement representation
 			uint[] aTemp = null;
@@ -2022,8 +2017,6 @@ namespace Peltatro.Math
 				}
 				else
 				{
-					uint[] oldDividend = dividend;
-
 					Subtract(ref dividend, dividend, qhat_times_B);
 
 					quotient[j] = (uint)qhat;
