@@ -655,7 +655,7 @@ namespace Peltatro.Math
 
 			#region Build Numbers
 
-			bool negative = a.signed || b.signed;
+			bool resultSigned = a.signed || b.signed;
 
 			bool aNegative = a.IsNegative;
 			bool bNegative = b.IsNegative;
@@ -693,12 +693,12 @@ namespace Peltatro.Math
 			}
 			else
 			{
-				Integer x = new Integer();
-				x.signed = negative;
-				x.width = resultWidth;
+				Integer quotient = new Integer();
+				quotient.signed = resultSigned;
+				quotient.width = resultWidth;
 
 				// The quotient goes into a throwaway value.
-				Divide(ref x.content, ref remainder, aTemp, bTemp);
+				Divide(ref quotient.content, ref remainder, aTemp, bTemp);
 			}
 
 			// The remainder is copied into the result's own words only once a has been read
@@ -1807,18 +1807,18 @@ namespace Peltatro.Math
 			for (int i = 0; i < a.Length; i++)
 			{
 				// Each row's carry starts at 0 and ends in the word above the row
-				uint lower = 0;
+				uint carry = 0;
 
 				for (int j = 0; j < b.Length; j++)
 					if(j + i < result.Length)
 					{
-						ulong temp = ((ulong)a[i] * b[j] + result[i + j] + lower);
-						lower = (uint)(temp >> 32);
+						ulong temp = ((ulong)a[i] * b[j] + result[i + j] + carry);
+						carry = (uint)(temp >> 32);
 						result[i + j] = (uint)temp;
 					}
 
 				if (i + b.Length < result.Length)
-					result[i + b.Length] = lower;
+					result[i + b.Length] = carry;
 			}
 		}
 
@@ -2027,7 +2027,7 @@ namespace Peltatro.Math
 			}
 
 			// Note: we are unnormalizing back to the original dividend!!
-			uint z = 0;
+			uint normalizationRemainder = 0;
 
 			// Use the same amount of storage in remainder as our divisor
 			remainder = new uint[b.Length];
@@ -2037,7 +2037,7 @@ namespace Peltatro.Math
 
 			// Dividing by d undoes the normalization, so the remainder is back in the original
 			// scale.
-			Divide(ref remainder, ref z, rLower, d);
+			Divide(ref remainder, ref normalizationRemainder, rLower, d);
 
 			result = quotient;
 		}
@@ -2284,14 +2284,14 @@ namespace Peltatro.Math
 			a.signed = false;
 
 			// Shift elements down 'index1' places to the right so that bit index1 becomes bit 0
-			Integer b = (a >> index1);
+			Integer shifted = (a >> index1);
 
 			a.signed = aSigned;
 
 			// The range is cut to rangeWidth bits. For example, bits 4..11 give rangeWidth 8,
 			// which is masked with 0xFF. The result's own words then take it.
 			Integer range = new Integer(rangeWidth, false);
-			range.ValueCopy(b);
+			range.ValueCopy(shifted);
 			result.ValueCopy(range);
 		}
 
@@ -2426,11 +2426,11 @@ namespace Peltatro.Math
 					return;
 				}
 
-				// Number of guaranteed relevant elements of our destination array
-				uint numRelevant = value / BASE_TYPE_BITS;
+				// Number of whole elements the bits move up in our destination array
+				uint wordShift = value / BASE_TYPE_BITS;
 
 				// Amount of shift within a 32 bit element
-				uint weight = value % BASE_TYPE_BITS;
+				uint bitShift = value % BASE_TYPE_BITS;
 
 				uint carry = 0;
 
@@ -2442,23 +2442,23 @@ namespace Peltatro.Math
 				// are basically throwing away any bit that extend beyond the width of the destination array.
 				int i = 0;
 
-				for (; i < result.Length - numRelevant && i < a.content.Length; i++)
+				for (; i < result.Length - wordShift && i < a.content.Length; i++)
 				{
 					// Shifting in 64 bits keeps the bits that cross into the next word in the
 					// upper half.
-					ulong temp = (ulong)a.content[i] << (int)weight;
+					ulong temp = (ulong)a.content[i] << (int)bitShift;
 
 					// Lay down amount which is part of this element of "result"
-					result[numRelevant + i] = (uint)(temp) | carry;
+					result[wordShift + i] = (uint)(temp) | carry;
 
 					// Update "carry" variable to be the amount which will be a part of the next element in result
 					carry = (uint)(temp >> 32);
 				}
 
 				// If all of 'a' was laid down and there is still room in "result", place the remaining carry in it
-				if (i < result.Length - numRelevant && i == a.content.Length)
+				if (i < result.Length - wordShift && i == a.content.Length)
 				{
-					result[numRelevant + i] = carry;
+					result[wordShift + i] = carry;
 				}
 			}
 		}
@@ -2507,41 +2507,41 @@ namespace Peltatro.Math
 					// Fill the empty yet-to-be init ialized bits with 0's if a is unsigned, else with 1's
 
 					// Number of elements in shifted array which will not be a part of the resultant array due to a complete shift
-					int d = 0, c = 0;
+					int wordShift = 0, bitShift = 0;
 
-					// d is the number of whole words dropped and c is the number of bits shifted
-					// within a word. For example, 40 gives d = 1 and c = 8.
-					d = System.Math.DivRem(value, 32, out c);
+					// wordShift is the number of whole words dropped and bitShift the number of bits shifted
+					// within a word. For example, 40 gives wordShift = 1 and bitShift = 8.
+					wordShift = System.Math.DivRem(value, 32, out bitShift);
 
 					// Perform arithmetic shift: fill the vacated upper elements of our output array with 1's
 					// if a is negative, else with 0's
 					if (a.signed && a.IsNegative)
 					{
-						for (i = result.content.Length - 1; i >= a.content.Length - d; i--)
+						for (i = result.content.Length - 1; i >= a.content.Length - wordShift; i--)
 							result.content[i] = BASE_MAX_VALUE;
 					}
 					else
 					{
-						for (i = result.content.Length - 1; i >= a.content.Length - d; i--)
+						for (i = result.content.Length - 1; i >= a.content.Length - wordShift; i--)
 							result.content[i] = 0;
 					}
 
 					int relevantElements = System.Math.Min(result.content.Length, a.content.Length);
 
-					// Whole-word moves come first. The bit shift by c follows across all words.
-					for (i = relevantElements - 1 - d; i >= 0; i--)
-						result.content[i] = a.content[i + d];
+					// Whole-word moves come first. The bit shift by bitShift follows across all words.
+					for (i = relevantElements - 1 - wordShift; i >= 0; i--)
+						result.content[i] = a.content[i + wordShift];
 
 					// Use how many spaces have left over to shift bits between 32-bit values
 					ulong temp = 0;
-					// The top word takes c copies of the sign bit from above (the top words were filled already if c is 0)
-					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0) << (BASE_TYPE_BITS - c);
+					// The top word takes bitShift copies of the sign bit from above (the top words were filled already if bitShift is 0)
+					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0) << (BASE_TYPE_BITS - bitShift);
 
 					for (i = result.content.Length - 1; i >= 0; i--)
 					{
-						// Drop the least relevant c-amount of bits, simply applying shift to
+						// Drop the least relevant bitShift-amount of bits, simply applying shift to
 						// 32-bit values would not suffice as it would bring left-most bits with it
-						temp = ((ulong)result.content[i] << 32) >> c;
+						temp = ((ulong)result.content[i] << 32) >> bitShift;
 
 						// Attach carry to temp (drop the sign bits of the previous 32-bit value)
 						result.content[i] = (uint)(temp >> 32) | carry;
