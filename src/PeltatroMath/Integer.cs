@@ -1383,7 +1383,7 @@ namespace Peltatro.Math
 						{
 							// Adding 0xFFFFFFFF stands for a sign-extended word of the shorter,
 							// negative operand.
-							lb = (long)b[i] + 0x00000000FFFFFFFF + carry;
+							lb = (long)b[i] + BASE_MAX_VALUE + carry;
 							carry = (uint)(lb >> 32);
 							result[i] = (uint)lb;
 						}
@@ -1460,7 +1460,7 @@ namespace Peltatro.Math
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + 0x00000000FFFFFFFF + carry;
+							lb = (long)a[i] + BASE_MAX_VALUE + carry;
 							carry = (uint)(lb >> 32);
 							result[i] = (uint)lb;
 						}
@@ -1700,7 +1700,7 @@ namespace Peltatro.Math
 						{
 							// Subtracting 0xFFFFFFFF stands for a sign-extended word of a negative
 							// 'b'.
-							lb = (long)a[i] - 0x00000000FFFFFFFF + carry;
+							lb = (long)a[i] - BASE_MAX_VALUE + carry;
 							carry = (int)(lb >> 32);
 							result[i] = (uint)lb;
 						}
@@ -2420,7 +2420,7 @@ namespace Peltatro.Math
 			else
 			{
 				// A shift of more than the result's total bits leaves the cleared result.
-				if (value > result.Length * 32)
+				if (value > result.Length * BASE_TYPE_BITS)
 				{
 					// Shifting beyond the destination discards the content
 					return;
@@ -2511,7 +2511,7 @@ namespace Peltatro.Math
 
 					// wordShift is the number of whole words dropped and bitShift the number of bits shifted
 					// within a word. For example, 40 gives wordShift = 1 and bitShift = 8.
-					wordShift = System.Math.DivRem(value, 32, out bitShift);
+					wordShift = System.Math.DivRem(value, BASE_TYPE_BITS, out bitShift);
 
 					// Perform arithmetic shift: fill the vacated upper elements of our output array with 1's
 					// if a is negative, else with 0's
