@@ -16,7 +16,7 @@ namespace Peltatro.Math
         /// Holds the argument array passed to the routine in the order result, first operand,
         /// second operand. This matches the parameter order declared in Create.
         /// </summary>
-        private object[] o;
+        private object[] arguments;
 
         /// <summary>
         /// The result array must hold at least as many words as the width given to Create, or the
@@ -24,7 +24,7 @@ namespace Peltatro.Math
         /// </summary>
         public void init(uint[] r, uint[] a, uint[] b)
         {
-            o = new object[] { r, a, b };
+            arguments = new object[] { r, a, b };
         }
 
         public delegate uint[] AdditionInvoker(uint[] result, uint[] a, uint[] b);
@@ -32,7 +32,7 @@ namespace Peltatro.Math
         {
             // Invoke throws if Create has not run, because addMethod is still null. The returned
             // array is the same result array passed to init.
-            return (uint[])addMethod.Invoke(null, o);
+            return (uint[])addMethod.Invoke(null, arguments);
         }
         private DynamicMethod addMethod;
         public AdditionDelegate()
