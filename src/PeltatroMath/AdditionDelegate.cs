@@ -265,7 +265,7 @@ namespace Peltatro.Math
                     {
                         // The result ends inside the first operand, so the columns stop at
                         // resultWidth and the last carry is discarded.
-                        int position = 0;;
+                        int position = 0;
                         for (; position < parameterTwoWidth; position++)
                         {
                             EmitAddBothOperands(il, position);
