@@ -1295,12 +1295,12 @@ namespace Peltatro.Math
 				throw new NullReferenceException();
 
 			// Lower 32 bits of long operand result
-			ulong lb = (ulong)a[0] + (ulong)b;
+			ulong sum = (ulong)a[0] + (ulong)b;
 
 			// Upper 32 bits of result will generate carry bit (either 1 or 0)
-			uint carry = (uint)(lb >> 32);
+			uint carry = (uint)(sum >> 32);
 
-			r[0] = (uint)lb;
+			r[0] = (uint)sum;
 
 			// For all the remaining digits, we add the digit and the accumulated carry
 			// if our target has larger capacity than the 'a' operand
@@ -1308,9 +1308,9 @@ namespace Peltatro.Math
 			{
 				for (int i = 1; i < a.Length; i++)
 				{
-					lb = (ulong)a[i] + (ulong)carry;
-					carry = (uint)(lb >> 32);
-					r[i] = (uint)lb;
+					sum = (ulong)a[i] + (ulong)carry;
+					carry = (uint)(sum >> 32);
+					r[i] = (uint)sum;
 				}
 
 				for (int i = a.Length; i < r.Length; i++)
@@ -1323,9 +1323,9 @@ namespace Peltatro.Math
 			{
 				for (int i = 1; i < r.Length; i++)
 				{
-					lb = (ulong)a[i] + (ulong)carry;
-					carry = (uint)(lb >> 32);
-					r[i] = (uint)lb;
+					sum = (ulong)a[i] + (ulong)carry;
+					carry = (uint)(sum >> 32);
+					r[i] = (uint)sum;
 				}
 			}
 		}
@@ -1342,7 +1342,7 @@ namespace Peltatro.Math
 		{
 			int i = 0;
 			uint carry = 0;
-			long lb;
+			long sum;
 
 			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
 			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
@@ -1358,9 +1358,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1371,9 +1371,9 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					// if a is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1383,18 +1383,18 @@ namespace Peltatro.Math
 						{
 							// Adding 0xFFFFFFFF stands for a sign-extended word of the shorter,
 							// negative operand.
-							lb = (long)b[i] + BASE_MAX_VALUE + carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)b[i] + BASE_MAX_VALUE + carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 					else
 					{
 						for (; i < b.Length; i++)
 						{
-							lb = (long)carry + (long)b[i];
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)carry + (long)b[i];
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 
@@ -1402,9 +1402,9 @@ namespace Peltatro.Math
 					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
 					for (; i < result.Length; i++)
 					{
-						lb = aFill + bFill + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = aFill + bFill + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1415,16 +1415,16 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)carry + (long)b[i] + aFill;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)carry + (long)b[i] + aFill;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 			}
@@ -1437,9 +1437,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########]
@@ -1450,9 +1450,9 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					// if b is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1460,18 +1460,18 @@ namespace Peltatro.Math
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + BASE_MAX_VALUE + carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)a[i] + BASE_MAX_VALUE + carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 					else
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + (long)carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)a[i] + (long)carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 
@@ -1479,9 +1479,9 @@ namespace Peltatro.Math
 					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
 					for (; i < result.Length; i++)
 					{
-						lb = aFill + bFill + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = aFill + bFill + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1492,16 +1492,16 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + (long)carry + bFill;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + (long)carry + bFill;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 			}
@@ -1543,23 +1543,23 @@ namespace Peltatro.Math
 				result = new uint[a.Length];
 
 			int min = System.Math.Min(a.Length, result.Length);
-			ulong lb = 0;
+			ulong difference = 0;
 			int carry = 0;
 			int i = 1;
 
 			// Subtract each digit and keep track of the "carry", since arriving at the
 			// desired result often requires us to go too far below zero in one of its
 			// columns, so in such cases we borrow 1 from the next column
-			lb = (ulong)a[0] - (ulong)b + (ulong)carry;
-			carry = (int)(lb >> 32);
-			result[0] = (uint)lb;
+			difference = (ulong)a[0] - (ulong)b + (ulong)carry;
+			carry = (int)(difference >> 32);
+			result[0] = (uint)difference;
 			
 			for (; i < min; i++)
 			{
-				lb = a[i] + (ulong)carry;
-				carry = (int)(lb >> 32);
+				difference = a[i] + (ulong)carry;
+				carry = (int)(difference >> 32);
 
-				result[i] = (uint)lb;
+				result[i] = (uint)difference;
 			}
 
 			// Words beyond 'a' take the final borrow, so they become 0 or all ones.
@@ -1593,7 +1593,7 @@ namespace Peltatro.Math
 		{
 			int i = 0;
 			int carry = 0;
-			long lb;
+			long difference;
 
 			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
 			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
@@ -1609,12 +1609,12 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
+						difference = (long)a[i] - (long)b[i] + carry;
 						// In signed 64-bit arithmetic, the right shift turns a negative difference
 						// into a borrow of -1. For example, 0 - 1 gives the word 0xFFFFFFFF and a
 						// borrow of -1.
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1625,24 +1625,24 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < b.Length; i++)
 					{
 						// Past the end of 'a', its missing words are its sign fill.
-						lb = aFill - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1653,16 +1653,16 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 			}
@@ -1675,9 +1675,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########]
@@ -1688,9 +1688,9 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					// if b is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1700,26 +1700,26 @@ namespace Peltatro.Math
 						{
 							// Subtracting 0xFFFFFFFF stands for a sign-extended word of a negative
 							// 'b'.
-							lb = (long)a[i] - BASE_MAX_VALUE + carry;
-							carry = (int)(lb >> 32);
-							result[i] = (uint)lb;
+							difference = (long)a[i] - BASE_MAX_VALUE + carry;
+							carry = (int)(difference >> 32);
+							result[i] = (uint)difference;
 						}
 					}
 					else
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + carry;
-							carry = (int)(lb >> 32);
-							result[i] = (uint)lb;
+							difference = (long)a[i] + carry;
+							carry = (int)(difference >> 32);
+							result[i] = (uint)difference;
 						}
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1730,16 +1730,16 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 			}
