@@ -22,10 +22,10 @@ namespace Peltatro.Math.Tests
         }
 
         // "tc8 -4" is an 8-bit signed -4, "ns40 7" a 40-bit unsigned 7.
-        static Integer N(string text)
+        static Integer IntegerOf(string text)
         {
-            string[] p = text.Split(' ');
-            return new Integer(int.Parse(p[0].Substring(2)), p[1], p[0].StartsWith("tc"));
+            string[] parts = text.Split(' ');
+            return new Integer(int.Parse(parts[0].Substring(2)), parts[1], parts[0].StartsWith("tc"));
         }
 
         static bool IsSigned(string type) { return type.StartsWith("tc"); }
@@ -79,18 +79,18 @@ namespace Peltatro.Math.Tests
         {
             switch (op)
             {
-                case "+": Integer.Add(ref r, a, N(b)); break;
-                case "-": Integer.Subtract(ref r, a, N(b)); break;
-                case "*": Integer.Multiply(ref r, a, N(b)); break;
-                case "/": Integer.Divide(ref r, a, N(b)); break;
-                case "%": Integer.Mod(ref r, a, N(b)); break;
-                case "&": Integer.And(ref r, a, N(b)); break;
-                case "|": Integer.Or(ref r, a, N(b)); break;
-                case "^": Integer.Xor(ref r, a, N(b)); break;
+                case "+": Integer.Add(ref r, a, IntegerOf(b)); break;
+                case "-": Integer.Subtract(ref r, a, IntegerOf(b)); break;
+                case "*": Integer.Multiply(ref r, a, IntegerOf(b)); break;
+                case "/": Integer.Divide(ref r, a, IntegerOf(b)); break;
+                case "%": Integer.Mod(ref r, a, IntegerOf(b)); break;
+                case "&": Integer.And(ref r, a, IntegerOf(b)); break;
+                case "|": Integer.Or(ref r, a, IntegerOf(b)); break;
+                case "^": Integer.Xor(ref r, a, IntegerOf(b)); break;
                 case "~": Integer.Not(ref r, a); break;
                 case "<<": Integer.ShiftLeft(ref r, a, int.Parse(b)); break;
                 case ">>": Integer.ShiftRight(ref r, a, int.Parse(b)); break;
-                default: Integer.Concat(ref r, a, N(b)); break;
+                default: Integer.Concat(ref r, a, IntegerOf(b)); break;
             }
         }
 
@@ -130,9 +130,9 @@ namespace Peltatro.Math.Tests
         [InlineData("#", "ns16", "tc8 -1", "ns8 52")]
         public void StaticFormsIntoAUsedResultMatchBigInteger(string op, string result, string a, string b)
         {
-            Integer r = N(result + " -1");
+            Integer r = IntegerOf(result + " -1");
 
-            Apply(op, ref r, N(a), b);
+            Apply(op, ref r, IntegerOf(a), b);
 
             Assert.Equal(Wrap(Expected(op, a, b), result), Words(r));
         }
@@ -145,7 +145,7 @@ namespace Peltatro.Math.Tests
         [InlineData("&", "ns40 1099511627775", "ns8 15")]
         public void AResultSharingTheOperandMatchesBigInteger(string op, string a, string b)
         {
-            Integer x = N(a);
+            Integer x = IntegerOf(a);
 
             Apply(op, ref x, x, b);
 
@@ -160,7 +160,7 @@ namespace Peltatro.Math.Tests
         {
             BigInteger x = ValueOf(a), y = ValueOf(b);
 
-            Assert.Equal(new[] { x > y, x < y, x >= y, x <= y }, new[] { N(a) > N(b), N(a) < N(b), N(a) >= N(b), N(a) <= N(b) });
+            Assert.Equal(new[] { x > y, x < y, x >= y, x <= y }, new[] { IntegerOf(a) > IntegerOf(b), IntegerOf(a) < IntegerOf(b), IntegerOf(a) >= IntegerOf(b), IntegerOf(a) <= IntegerOf(b) });
         }
 
         [Fact]
@@ -168,8 +168,8 @@ namespace Peltatro.Math.Tests
         {
             Integer r = new Integer(8, false), s = new Integer(8, true);
 
-            Integer.GetRange(ref r, N("ns64 1311768467463790320"), 4, 11);
-            Integer.GetRange(ref s, N("tc16 -256"), 4, 11);
+            Integer.GetRange(ref r, IntegerOf("ns64 1311768467463790320"), 4, 11);
+            Integer.GetRange(ref s, IntegerOf("tc16 -256"), 4, 11);
 
             Assert.Equal(new BigInteger(0xEF), Words(r));
             Assert.Equal(new BigInteger(-16), Words(s));
@@ -178,16 +178,16 @@ namespace Peltatro.Math.Tests
         [Fact]
         public void SettersAndNegationLeaveNoStaleOrUnextendedWords()
         {
-            Integer x = N("ns96 -1"), y = N("ns96 -1"), z = new Integer(8, true);
+            Integer x = IntegerOf("ns96 -1"), y = IntegerOf("ns96 -1"), z = new Integer(8, true);
 
             x.Assign(5);
             y.Assign(5L);
-            Integer.Negate(ref z, N("tc8 1"));
+            Integer.Negate(ref z, IntegerOf("tc8 1"));
 
             Assert.Equal(new BigInteger(5), Words(x));
             Assert.Equal(new BigInteger(5), Words(y));
             Assert.Equal("-1", z.ToDecimalString());
-            Assert.Equal("-128", N("tc8 -128").ToDecimalString());
+            Assert.Equal("-128", IntegerOf("tc8 -128").ToDecimalString());
             Assert.Equal("-9", new Integer("-9").ToDecimalString());
             Assert.Equal(new BigInteger(0x80000000u), Words(new Integer(64, 0x80000000u, true)));
         }
@@ -195,8 +195,8 @@ namespace Peltatro.Math.Tests
         [Fact]
         public void OrAndXorOperatorsAreSignedWhenEitherOperandIs()
         {
-            Assert.Equal(new BigInteger(-1), Words(N("tc4 -1") | N("ns8 0")));
-            Assert.Equal(new BigInteger(-1), Words(N("tc4 -1") ^ N("ns8 0")));
+            Assert.Equal(new BigInteger(-1), Words(IntegerOf("tc4 -1") | IntegerOf("ns8 0")));
+            Assert.Equal(new BigInteger(-1), Words(IntegerOf("tc4 -1") ^ IntegerOf("ns8 0")));
         }
 
         [Fact]
