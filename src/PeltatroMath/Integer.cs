@@ -575,13 +575,8 @@ namespace Peltatro.Math
 			if (IsZero(b.content))
 				throw new DivideByZeroException();
 
-			bool negative = a.signed || b.signed;
-
 			bool aNegative = a.IsNegative;
 			bool bNegative = b.IsNegative;
-
-			// The width of the result
-			int resultWidth = System.Math.Max(a.width, b.width);
 
 			// If a and b are both signed, convert negatives to their 2's complement representation
 			uint[] aTemp = null;
@@ -660,7 +655,7 @@ namespace Peltatro.Math
 
 			#region Build Numbers
 
-			bool negative = a.signed || b.signed;
+			bool resultSigned = a.signed || b.signed;
 
 			bool aNegative = a.IsNegative;
 			bool bNegative = b.IsNegative;
@@ -698,12 +693,12 @@ namespace Peltatro.Math
 			}
 			else
 			{
-				Integer x = new Integer();
-				x.signed = negative;
-				x.width = resultWidth;
+				Integer quotient = new Integer();
+				quotient.signed = resultSigned;
+				quotient.width = resultWidth;
 
 				// The quotient goes into a throwaway value.
-				Divide(ref x.content, ref remainder, aTemp, bTemp);
+				Divide(ref quotient.content, ref remainder, aTemp, bTemp);
 			}
 
 			// The remainder is copied into the result's own words only once a has been read
@@ -1300,12 +1295,12 @@ namespace Peltatro.Math
 				throw new NullReferenceException();
 
 			// Lower 32 bits of long operand result
-			ulong lb = (ulong)a[0] + (ulong)b;
+			ulong sum = (ulong)a[0] + (ulong)b;
 
 			// Upper 32 bits of result will generate carry bit (either 1 or 0)
-			uint carry = (uint)(lb >> 32);
+			uint carry = (uint)(sum >> 32);
 
-			r[0] = (uint)lb;
+			r[0] = (uint)sum;
 
 			// For all the remaining digits, we add the digit and the accumulated carry
 			// if our target has larger capacity than the 'a' operand
@@ -1313,9 +1308,9 @@ namespace Peltatro.Math
 			{
 				for (int i = 1; i < a.Length; i++)
 				{
-					lb = (ulong)a[i] + (ulong)carry;
-					carry = (uint)(lb >> 32);
-					r[i] = (uint)lb;
+					sum = (ulong)a[i] + (ulong)carry;
+					carry = (uint)(sum >> 32);
+					r[i] = (uint)sum;
 				}
 
 				for (int i = a.Length; i < r.Length; i++)
@@ -1328,9 +1323,9 @@ namespace Peltatro.Math
 			{
 				for (int i = 1; i < r.Length; i++)
 				{
-					lb = (ulong)a[i] + (ulong)carry;
-					carry = (uint)(lb >> 32);
-					r[i] = (uint)lb;
+					sum = (ulong)a[i] + (ulong)carry;
+					carry = (uint)(sum >> 32);
+					r[i] = (uint)sum;
 				}
 			}
 		}
@@ -1347,7 +1342,7 @@ namespace Peltatro.Math
 		{
 			int i = 0;
 			uint carry = 0;
-			long lb;
+			long sum;
 
 			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
 			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
@@ -1363,9 +1358,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1376,9 +1371,9 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					// if a is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1388,18 +1383,18 @@ namespace Peltatro.Math
 						{
 							// Adding 0xFFFFFFFF stands for a sign-extended word of the shorter,
 							// negative operand.
-							lb = (long)b[i] + 0x00000000FFFFFFFF + carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)b[i] + BASE_MAX_VALUE + carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 					else
 					{
 						for (; i < b.Length; i++)
 						{
-							lb = (long)carry + (long)b[i];
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)carry + (long)b[i];
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 
@@ -1407,9 +1402,9 @@ namespace Peltatro.Math
 					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
 					for (; i < result.Length; i++)
 					{
-						lb = aFill + bFill + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = aFill + bFill + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1420,16 +1415,16 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)carry + (long)b[i] + aFill;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)carry + (long)b[i] + aFill;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 			}
@@ -1442,9 +1437,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########]
@@ -1455,9 +1450,9 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					// if b is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1465,18 +1460,18 @@ namespace Peltatro.Math
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + 0x00000000FFFFFFFF + carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)a[i] + BASE_MAX_VALUE + carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 					else
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + (long)carry;
-							carry = (uint)(lb >> 32);
-							result[i] = (uint)lb;
+							sum = (long)a[i] + (long)carry;
+							carry = (uint)(sum >> 32);
+							result[i] = (uint)sum;
 						}
 					}
 
@@ -1484,9 +1479,9 @@ namespace Peltatro.Math
 					// e.g. 0xFF + 0xFF = 0xFE with carry 1, so we need another byte; above that the sign fills add up
 					for (; i < result.Length; i++)
 					{
-						lb = aFill + bFill + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = aFill + bFill + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 				// [########][########][########]
@@ -1497,16 +1492,16 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] + b[i] + carry;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + b[i] + carry;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] + (long)carry + bFill;
-						carry = (uint)(lb >> 32);
-						result[i] = (uint)lb;
+						sum = (long)a[i] + (long)carry + bFill;
+						carry = (uint)(sum >> 32);
+						result[i] = (uint)sum;
 					}
 				}
 			}
@@ -1548,23 +1543,23 @@ namespace Peltatro.Math
 				result = new uint[a.Length];
 
 			int min = System.Math.Min(a.Length, result.Length);
-			ulong lb = 0;
+			ulong difference = 0;
 			int carry = 0;
 			int i = 1;
 
 			// Subtract each digit and keep track of the "carry", since arriving at the
 			// desired result often requires us to go too far below zero in one of its
 			// columns, so in such cases we borrow 1 from the next column
-			lb = (ulong)a[0] - (ulong)b + (ulong)carry;
-			carry = (int)(lb >> 32);
-			result[0] = (uint)lb;
+			difference = (ulong)a[0] - (ulong)b + (ulong)carry;
+			carry = (int)(difference >> 32);
+			result[0] = (uint)difference;
 			
 			for (; i < min; i++)
 			{
-				lb = a[i] + (ulong)carry;
-				carry = (int)(lb >> 32);
+				difference = a[i] + (ulong)carry;
+				carry = (int)(difference >> 32);
 
-				result[i] = (uint)lb;
+				result[i] = (uint)difference;
 			}
 
 			// Words beyond 'a' take the final borrow, so they become 0 or all ones.
@@ -1598,7 +1593,7 @@ namespace Peltatro.Math
 		{
 			int i = 0;
 			int carry = 0;
-			long lb;
+			long difference;
 
 			// Words above an operand's length are copies of its sign: all ones if it is signed and negative
 			long aFill = aIsSigned && (a[a.Length - 1] & 0x80000000) != 0 ? BASE_MAX_VALUE : 0;
@@ -1614,12 +1609,12 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
+						difference = (long)a[i] - (long)b[i] + carry;
 						// In signed 64-bit arithmetic, the right shift turns a negative difference
 						// into a borrow of -1. For example, 0 - 1 gives the word 0xFFFFFFFF and a
 						// borrow of -1.
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1630,24 +1625,24 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < b.Length; i++)
 					{
 						// Past the end of 'a', its missing words are its sign fill.
-						lb = aFill - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1658,16 +1653,16 @@ namespace Peltatro.Math
 
 					for (; i < a.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 			}
@@ -1680,9 +1675,9 @@ namespace Peltatro.Math
 				{
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########]
@@ -1693,9 +1688,9 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					// if b is negative, pad it with 1's else 0's, storing the carry as we go
@@ -1705,26 +1700,26 @@ namespace Peltatro.Math
 						{
 							// Subtracting 0xFFFFFFFF stands for a sign-extended word of a negative
 							// 'b'.
-							lb = (long)a[i] - 0x00000000FFFFFFFF + carry;
-							carry = (int)(lb >> 32);
-							result[i] = (uint)lb;
+							difference = (long)a[i] - BASE_MAX_VALUE + carry;
+							carry = (int)(difference >> 32);
+							result[i] = (uint)difference;
 						}
 					}
 					else
 					{
 						for (; i < a.Length; i++)
 						{
-							lb = (long)a[i] + carry;
-							carry = (int)(lb >> 32);
-							result[i] = (uint)lb;
+							difference = (long)a[i] + carry;
+							carry = (int)(difference >> 32);
+							result[i] = (uint)difference;
 						}
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = aFill - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = aFill - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 				// [########][########][########]
@@ -1735,16 +1730,16 @@ namespace Peltatro.Math
 
 					for (; i < b.Length; i++)
 					{
-						lb = (long)a[i] - (long)b[i] + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - (long)b[i] + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 
 					for (; i < result.Length; i++)
 					{
-						lb = (long)a[i] - bFill + carry;
-						carry = (int)(lb >> 32);
-						result[i] = (uint)lb;
+						difference = (long)a[i] - bFill + carry;
+						carry = (int)(difference >> 32);
+						result[i] = (uint)difference;
 					}
 				}
 			}
@@ -1812,18 +1807,18 @@ namespace Peltatro.Math
 			for (int i = 0; i < a.Length; i++)
 			{
 				// Each row's carry starts at 0 and ends in the word above the row
-				uint lower = 0;
+				uint carry = 0;
 
 				for (int j = 0; j < b.Length; j++)
 					if(j + i < result.Length)
 					{
-						ulong temp = ((ulong)a[i] * b[j] + result[i + j] + lower);
-						lower = (uint)(temp >> 32);
+						ulong temp = ((ulong)a[i] * b[j] + result[i + j] + carry);
+						carry = (uint)(temp >> 32);
 						result[i + j] = (uint)temp;
 					}
 
 				if (i + b.Length < result.Length)
-					result[i + b.Length] = lower;
+					result[i + b.Length] = carry;
 			}
 		}
 
@@ -2022,8 +2017,6 @@ namespace Peltatro.Math
 				}
 				else
 				{
-					uint[] oldDividend = dividend;
-
 					Subtract(ref dividend, dividend, qhat_times_B);
 
 					quotient[j] = (uint)qhat;
@@ -2034,7 +2027,7 @@ namespace Peltatro.Math
 			}
 
 			// Note: we are unnormalizing back to the original dividend!!
-			uint z = 0;
+			uint normalizationRemainder = 0;
 
 			// Use the same amount of storage in remainder as our divisor
 			remainder = new uint[b.Length];
@@ -2044,7 +2037,7 @@ namespace Peltatro.Math
 
 			// Dividing by d undoes the normalization, so the remainder is back in the original
 			// scale.
-			Divide(ref remainder, ref z, rLower, d);
+			Divide(ref remainder, ref normalizationRemainder, rLower, d);
 
 			result = quotient;
 		}
@@ -2291,14 +2284,14 @@ namespace Peltatro.Math
 			a.signed = false;
 
 			// Shift elements down 'index1' places to the right so that bit index1 becomes bit 0
-			Integer b = (a >> index1);
+			Integer shifted = (a >> index1);
 
 			a.signed = aSigned;
 
 			// The range is cut to rangeWidth bits. For example, bits 4..11 give rangeWidth 8,
 			// which is masked with 0xFF. The result's own words then take it.
 			Integer range = new Integer(rangeWidth, false);
-			range.ValueCopy(b);
+			range.ValueCopy(shifted);
 			result.ValueCopy(range);
 		}
 
@@ -2427,17 +2420,17 @@ namespace Peltatro.Math
 			else
 			{
 				// A shift of more than the result's total bits leaves the cleared result.
-				if (value > result.Length * 32)
+				if (value > result.Length * BASE_TYPE_BITS)
 				{
 					// Shifting beyond the destination discards the content
 					return;
 				}
 
-				// Number of guaranteed relevant elements of our destination array
-				uint numRelevant = value / BASE_TYPE_BITS;
+				// Number of whole elements the bits move up in our destination array
+				uint wordShift = value / BASE_TYPE_BITS;
 
 				// Amount of shift within a 32 bit element
-				uint weight = value % BASE_TYPE_BITS;
+				uint bitShift = value % BASE_TYPE_BITS;
 
 				uint carry = 0;
 
@@ -2449,23 +2442,23 @@ namespace Peltatro.Math
 				// are basically throwing away any bit that extend beyond the width of the destination array.
 				int i = 0;
 
-				for (; i < result.Length - numRelevant && i < a.content.Length; i++)
+				for (; i < result.Length - wordShift && i < a.content.Length; i++)
 				{
 					// Shifting in 64 bits keeps the bits that cross into the next word in the
 					// upper half.
-					ulong temp = (ulong)a.content[i] << (int)weight;
+					ulong temp = (ulong)a.content[i] << (int)bitShift;
 
 					// Lay down amount which is part of this element of "result"
-					result[numRelevant + i] = (uint)(temp) | carry;
+					result[wordShift + i] = (uint)(temp) | carry;
 
 					// Update "carry" variable to be the amount which will be a part of the next element in result
 					carry = (uint)(temp >> 32);
 				}
 
 				// If all of 'a' was laid down and there is still room in "result", place the remaining carry in it
-				if (i < result.Length - numRelevant && i == a.content.Length)
+				if (i < result.Length - wordShift && i == a.content.Length)
 				{
-					result[numRelevant + i] = carry;
+					result[wordShift + i] = carry;
 				}
 			}
 		}
@@ -2514,41 +2507,41 @@ namespace Peltatro.Math
 					// Fill the empty yet-to-be init ialized bits with 0's if a is unsigned, else with 1's
 
 					// Number of elements in shifted array which will not be a part of the resultant array due to a complete shift
-					int d = 0, c = 0;
+					int wordShift = 0, bitShift = 0;
 
-					// d is the number of whole words dropped and c is the number of bits shifted
-					// within a word. For example, 40 gives d = 1 and c = 8.
-					d = System.Math.DivRem(value, 32, out c);
+					// wordShift is the number of whole words dropped and bitShift the number of bits shifted
+					// within a word. For example, 40 gives wordShift = 1 and bitShift = 8.
+					wordShift = System.Math.DivRem(value, BASE_TYPE_BITS, out bitShift);
 
 					// Perform arithmetic shift: fill the vacated upper elements of our output array with 1's
 					// if a is negative, else with 0's
 					if (a.signed && a.IsNegative)
 					{
-						for (i = result.content.Length - 1; i >= a.content.Length - d; i--)
+						for (i = result.content.Length - 1; i >= a.content.Length - wordShift; i--)
 							result.content[i] = BASE_MAX_VALUE;
 					}
 					else
 					{
-						for (i = result.content.Length - 1; i >= a.content.Length - d; i--)
+						for (i = result.content.Length - 1; i >= a.content.Length - wordShift; i--)
 							result.content[i] = 0;
 					}
 
 					int relevantElements = System.Math.Min(result.content.Length, a.content.Length);
 
-					// Whole-word moves come first. The bit shift by c follows across all words.
-					for (i = relevantElements - 1 - d; i >= 0; i--)
-						result.content[i] = a.content[i + d];
+					// Whole-word moves come first. The bit shift by bitShift follows across all words.
+					for (i = relevantElements - 1 - wordShift; i >= 0; i--)
+						result.content[i] = a.content[i + wordShift];
 
 					// Use how many spaces have left over to shift bits between 32-bit values
 					ulong temp = 0;
-					// The top word takes c copies of the sign bit from above (the top words were filled already if c is 0)
-					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0) << (BASE_TYPE_BITS - c);
+					// The top word takes bitShift copies of the sign bit from above (the top words were filled already if bitShift is 0)
+					uint carry = (uint)((a.signed && a.IsNegative) ? -1 : 0) << (BASE_TYPE_BITS - bitShift);
 
 					for (i = result.content.Length - 1; i >= 0; i--)
 					{
-						// Drop the least relevant c-amount of bits, simply applying shift to
+						// Drop the least relevant bitShift-amount of bits, simply applying shift to
 						// 32-bit values would not suffice as it would bring left-most bits with it
-						temp = ((ulong)result.content[i] << 32) >> c;
+						temp = ((ulong)result.content[i] << 32) >> bitShift;
 
 						// Attach carry to temp (drop the sign bits of the previous 32-bit value)
 						result.content[i] = (uint)(temp >> 32) | carry;
