@@ -42,14 +42,14 @@ namespace Peltatro.Gezel.Model
                         if (bind == localName)
                         {
                             // Find the datapath
-                            Block chldEntity;
+                            Block childBlock;
                             if (Model.Datapaths.ContainsKey(childName))
                             {
-                                chldEntity = Model.Datapaths[childName];
+                                childBlock = Model.Datapaths[childName];
                             }
                             else if (Model.IPBlocks.ContainsKey(childName))
                             {
-                                chldEntity = Model.IPBlocks[childName];
+                                childBlock = Model.IPBlocks[childName];
                             }
                             else
                             {
@@ -61,13 +61,13 @@ namespace Peltatro.Gezel.Model
                             }
 
                             // Find the port
-                            Port chldPort = chldEntity.GetPortAtPosition(i);
-                            // Chld port exist?
-                            if (chldPort == null)
+                            Port childPort = childBlock.GetPortAtPosition(i);
+                            // Child port exist?
+                            if (childPort == null)
                             {
                                 var message = new ErrorMessage();
                                 message.AddString("Port bound to connection '" + bind + "' in use-statement of datapath '´");
-                                message.AddEntity(chldEntity);
+                                message.AddEntity(childBlock);
                                 message.AddString("' was not found at ");
                                 message.AddPosition(startPosition);
                                 var error = new VerificationError(VerificationErrorType.ChildDatapathPortListError, message);
@@ -78,26 +78,26 @@ namespace Peltatro.Gezel.Model
                             {
                                 // A child out port driving a signal that an expression already
                                 // defines gives the signal two drivers.
-                                if (definers.Count > 0 && chldPort is OutPort)
+                                if (definers.Count > 0 && childPort is OutPort)
                                 {
                                     errors.Add(buildMultipleDefinersError());
                                     return;
                                 }
-                                if (chldPort is InPort)
+                                if (childPort is InPort)
                                 {
                                 }
-                                else if (chldPort is OutPort)
+                                else if (childPort is OutPort)
                                 {
                                     // Returning here skips the no-definer check, because the child
                                     // out port counts as the driver.
-                                    outportDriver = chldPort as OutPort;
+                                    outportDriver = childPort as OutPort;
                                     return;
                                 }
                                 else
                                 {
                                     var message = new ErrorMessage();
                                     message.AddString("Expected out port at position " + i + " in port list of use datapath statement for '");
-                                    message.AddEntity(chldEntity);
+                                    message.AddEntity(childBlock);
                                     message.AddString("'");
                                     var error = new VerificationError(VerificationErrorType.ChildDatapathPortListError, message);
                                     errors.Add(error);
