@@ -181,13 +181,13 @@ namespace Peltatro.Gezel.Model
             // The parser stores the operands of a # b swapped, so b is the left child.
             Expression left = ExpressionType == ExpressionType.Concatenation ? RightChild : LeftChild;
             Expression right = ExpressionType == ExpressionType.Concatenation ? LeftChild : RightChild;
-            bool lc = ExpressionType != ExpressionType.Assignment && (left is BinaryExpression || left is TernaryExpression);
-            bool rc = ExpressionType != ExpressionType.Assignment && (right is BinaryExpression || right is TernaryExpression);
-            if (lc && rc)
+            bool parenthesizeLeft = ExpressionType != ExpressionType.Assignment && (left is BinaryExpression || left is TernaryExpression);
+            bool parenthesizeRight = ExpressionType != ExpressionType.Assignment && (right is BinaryExpression || right is TernaryExpression);
+            if (parenthesizeLeft && parenthesizeRight)
                 return String.Format("({0}) {1} ({2})", left.ToString(), operation, right.ToString());
-            else if (rc)
+            else if (parenthesizeRight)
                 return String.Format("{0} {1} ({2})", left.ToString(), operation, right.ToString());
-            else if (lc)
+            else if (parenthesizeLeft)
                 return String.Format("({0}) {1} {2}", left.ToString(), operation, right.ToString());
             else
                 return String.Format("{0} {1} {2}", left.ToString(), operation, right.ToString());
