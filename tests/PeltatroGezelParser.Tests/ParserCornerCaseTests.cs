@@ -7,7 +7,7 @@ using static Peltatro.Gezel.Parser.Tests.ParseModelTests;
 
 namespace Peltatro.Gezel.Parser.Tests
 {
-    public class ParserSlipTests
+    public class ParserCornerCaseTests
     {
         [Fact]
         public void MinusBeforeHexOrBinaryLiteralGivesTheNegatedValue()
