@@ -148,25 +148,25 @@ namespace Peltatro.Gezel.Parser
 				// connection under the connection's own LocalName.
 				if (firstNamePart != null && secondNamePart != null)
 				{
-					system.DatapathConnectionInfo createIpConnection = new system.DatapathConnectionInfo(sys);
+					system.DatapathConnectionInfo connection = new system.DatapathConnectionInfo(sys);
 
 					system.DatapathConnectorInfo info1 = new system.DatapathConnectorInfo(currentDp, orderingNumber++);
 					system.DatapathConnectorInfo info2 = new system.DatapathConnectorInfo(firstNamePart, secondNamePart);
-					createIpConnection.Connectors.Add(info1);
-					createIpConnection.Connectors.Add(info2);
+					connection.Connectors.Add(info1);
+					connection.Connectors.Add(info2);
 
-					sys.PortConnections.Add(createIpConnection.LocalName, createIpConnection);
+					sys.PortConnections.Add(connection.LocalName, connection);
 				}
 				else if (firstNamePart != null)
 				{
 					// A plain name is a shared net: every datapath that names it joins the same
 					// connection, which is keyed by that name.
-					system.DatapathConnectionInfo createIpConnection = sys.PortConnections.ContainsKey(firstNamePart) ? sys.PortConnections[firstNamePart] : new Model.system.DatapathConnectionInfo(sys, firstNamePart);
+					system.DatapathConnectionInfo connection = sys.PortConnections.ContainsKey(firstNamePart) ? sys.PortConnections[firstNamePart] : new Model.system.DatapathConnectionInfo(sys, firstNamePart);
 					system.DatapathConnectorInfo info = new system.DatapathConnectorInfo(currentDp, orderingNumber++);
-					createIpConnection.Connectors.Add(info);
+					connection.Connectors.Add(info);
 
 					if (!sys.PortConnections.ContainsKey(firstNamePart))
-						sys.PortConnections.Add(createIpConnection.LocalName, createIpConnection);
+						sys.PortConnections.Add(connection.LocalName, connection);
 				}
 			} while (!done);
 
@@ -217,12 +217,12 @@ namespace Peltatro.Gezel.Parser
 					{
 						// "a.b = c" joins port a.b to the named net c, reusing any connection
 						// already created for c by a binding list or an earlier link.
-						system.DatapathConnectionInfo createIpConnection = sys.PortConnections.ContainsKey(thirdPart) ? sys.PortConnections[thirdPart] : new Model.system.DatapathConnectionInfo(sys, thirdPart);
+						system.DatapathConnectionInfo connection = sys.PortConnections.ContainsKey(thirdPart) ? sys.PortConnections[thirdPart] : new Model.system.DatapathConnectionInfo(sys, thirdPart);
 						system.DatapathConnectorInfo info = new system.DatapathConnectorInfo(firstPart, secondPart);
-						createIpConnection.Connectors.Add(info);
+						connection.Connectors.Add(info);
 
 						if (!sys.PortConnections.ContainsKey(thirdPart))
-							sys.PortConnections.Add(createIpConnection.LocalName, createIpConnection);
+							sys.PortConnections.Add(connection.LocalName, connection);
 					}
 				}
 				else if (t.CurrentToken == Token.Dot)
@@ -237,14 +237,14 @@ namespace Peltatro.Gezel.Parser
 					{
 						// "a.b = c.d" joins two ports directly, so it always creates a new
 						// connection that holds both connectors.
-						system.DatapathConnectionInfo createIpConnection = new Model.system.DatapathConnectionInfo(sys);
+						system.DatapathConnectionInfo connection = new Model.system.DatapathConnectionInfo(sys);
 
 						system.DatapathConnectorInfo info1 = new system.DatapathConnectorInfo(firstPart, secondPart);
 						system.DatapathConnectorInfo info2 = new system.DatapathConnectorInfo(thirdPart, fourthPart);
-						createIpConnection.Connectors.Add(info1);
-						createIpConnection.Connectors.Add(info2);
+						connection.Connectors.Add(info1);
+						connection.Connectors.Add(info2);
 
-						sys.PortConnections.Add(createIpConnection.LocalName, createIpConnection);
+						sys.PortConnections.Add(connection.LocalName, connection);
 					}
 				}
 				else
