@@ -27,9 +27,9 @@ namespace Peltatro.Gezel.Parser
             // does not skip past the list or its closing ')'.
             t.Accept(Token.LeftParenthesis, follow.Union(local));
             // call function
-            List<CompoundPosition> fDummy = new List<CompoundPosition>();
+            List<CompoundPosition> positions = new List<CompoundPosition>();
             // Element positions are collected but never read here, so only the names are returned.
-            List<string> result = ParseList.Parse(follow.Union(local), t,ref fDummy);
+            List<string> result = ParseList.Parse(follow.Union(local), t,ref positions);
             // Only the caller's follow set is passed, because nothing of this element remains
             // after the ')'.
             t.Accept(Token.RightParenthesis, follow);

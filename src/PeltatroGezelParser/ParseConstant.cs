@@ -12,49 +12,49 @@ namespace Peltatro.Gezel.Parser
     {
         public static void Parse(Set<Token> follow, Tokenizer t, Model.Model model)
         {
-            Set<Token> follow2;
+            Set<Token> recovery;
             string constantName;
-            string constantRa;
+            string constantValue;
             Position start;
             Position end;
 
             // Recovery set for error recovery: every token that can still follow in this
             // declaration. Each item is removed once it has been consumed, so a later error does
             // not resynchronise on a part already passed.
-            follow2 = new Set<Token>(Token.Identifier, Token.Colon, Token.Assign, Token.Number, Token.Semicolon);
-            follow2 = follow2.Union(ParseSignalType.First);
+            recovery = new Set<Token>(Token.Identifier, Token.Colon, Token.Assign, Token.Number, Token.Semicolon);
+            recovery = recovery.Union(ParseSignalType.First);
             start = t.CurrentStartPosition;
 
-            t.Accept(Token.Constant, follow.Union(follow2));
+            t.Accept(Token.Constant, follow.Union(recovery));
 
             // The name is captured before Accept advances. It stays null if the identifier is
             // missing, and then nothing is recorded.
             constantName = (t.CurrentToken == Token.Identifier) ? t.CurrentString : null;
-            follow2.Remove(Token.Identifier);
-            t.Accept(Token.Identifier, follow.Union(follow2));
+            recovery.Remove(Token.Identifier);
+            t.Accept(Token.Identifier, follow.Union(recovery));
 
-            follow2.Remove(Token.Colon);
-            t.Accept(Token.Colon, follow.Union(follow2));
+            recovery.Remove(Token.Colon);
+            t.Accept(Token.Colon, follow.Union(recovery));
 
-            follow2.Remove(ParseSignalType.First);
-            SignalTypeInfo type = ParseSignalType.Parse(follow.Union(follow2), t);
+            recovery.Remove(ParseSignalType.First);
+            SignalTypeInfo type = ParseSignalType.Parse(follow.Union(recovery), t);
 
-            follow2.Remove(Token.Assign);
-            t.Accept(Token.Assign, follow.Union(follow2));
+            recovery.Remove(Token.Assign);
+            t.Accept(Token.Assign, follow.Union(recovery));
 
             // A missing number leaves the value null, so the declaration still gets parsed but is
             // not stored.
-            constantRa = (t.CurrentToken == Token.Number) ? t.CurrentString : null;
+            constantValue = (t.CurrentToken == Token.Number) ? t.CurrentString : null;
             t.Accept(Token.Number, follow.Union(Token.Semicolon));
             // The end position is taken before the semicolon is consumed, so the stored span ends
             // at the number.
             end = t.CurrentEndPosition;
             t.Accept(Token.Semicolon, follow);
 
-            if (constantName != null && constantRa != null)
+            if (constantName != null && constantValue != null)
             {
                 // The constant takes the declared width and sign, not those of its literal.
-                LeafExpression le = new LeafExpression(ExpressionType.Constant, constantRa, type.Width, type.Signed, start, end);
+                LeafExpression le = new LeafExpression(ExpressionType.Constant, constantValue, type.Width, type.Signed, start, end);
                 
                 // When a name repeats, the first definition is kept and only an error is reported.
                 // The message gives the positions of both definitions.

@@ -36,30 +36,30 @@ namespace Peltatro.Gezel.Parser
                     t);
 
                 int i = 0;
-                foreach (PortInfo inf_ in portList)
+                foreach (PortInfo portInfo in portList)
                 {
                     Port p;
-                    if (!inf_.InPort)
-                        p = new OutPort(dp, inf_.Name, inf_.Type.Width, inf_.Type.Signed, inf_.PortPosition, inf_.StartPosition, inf_.EndPosition);
+                    if (!portInfo.InPort)
+                        p = new OutPort(dp, portInfo.Name, portInfo.Type.Width, portInfo.Type.Signed, portInfo.PortPosition, portInfo.StartPosition, portInfo.EndPosition);
                     else
-                        p = new InPort(dp, inf_.Name, inf_.Type.Width, inf_.Type.Signed, inf_.PortPosition, inf_.StartPosition, inf_.EndPosition);
+                        p = new InPort(dp, portInfo.Name, portInfo.Type.Width, portInfo.Type.Signed, portInfo.PortPosition, portInfo.StartPosition, portInfo.EndPosition);
 
                     // A port name clashing with any existing port, signal or register is reported
                     // and the new port is dropped; the first definition wins.
-                    if (dp.OutPorts.ContainsKey(inf_.Name))
-                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.OutPorts[inf_.Name], dp));
-                    else if (dp.InPorts.ContainsKey(inf_.Name))
-                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.InPorts[inf_.Name], dp));
-                    else if (dp.Signals.ContainsKey(inf_.Name))
-                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Signals[inf_.Name], dp));
-                    else if (dp.Registers.ContainsKey(inf_.Name))
-                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Registers[inf_.Name], dp));
+                    if (dp.OutPorts.ContainsKey(portInfo.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.OutPorts[portInfo.Name], dp));
+                    else if (dp.InPorts.ContainsKey(portInfo.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.InPorts[portInfo.Name], dp));
+                    else if (dp.Signals.ContainsKey(portInfo.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Signals[portInfo.Name], dp));
+                    else if (dp.Registers.ContainsKey(portInfo.Name))
+                        t.Errors.Add(new DuplicateSymbolDefinitionParseError(p, dp.Registers[portInfo.Name], dp));
                     else
                     {
-                        if (inf_.InPort)
-                            dp.InPorts.Add(inf_.Name, (InPort)p);
+                        if (portInfo.InPort)
+                            dp.InPorts.Add(portInfo.Name, (InPort)p);
                         else
-                            dp.OutPorts.Add(inf_.Name, (OutPort)p);
+                            dp.OutPorts.Add(portInfo.Name, (OutPort)p);
 
                         // The counter only counts ports that were added and is not read
                         // afterwards.

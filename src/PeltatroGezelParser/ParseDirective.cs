@@ -54,7 +54,7 @@ namespace Peltatro.Gezel.Parser
             local = local.Union(ParseDisplayElementList.First);
             // Start position is taken before the display keyword is consumed, so the expression
             // span begins at the keyword.
-            Position p0 = t.CurrentStartPosition;
+            Position startPosition = t.CurrentStartPosition;
             t.Accept(Token.Display, follow.Union(local));
             local.Remove(Token.LeftParenthesis);
             t.Accept(Token.LeftParenthesis, follow.Union(local));
@@ -63,12 +63,12 @@ namespace Peltatro.Gezel.Parser
                 ParseDisplayElementList.Parse(follow.Union(local), t);
             // End position is read before the ')' is accepted, so the span ends at the closing
             // parenthesis.
-            Position p1 = t.CurrentEndPosition;
+            Position endPosition = t.CurrentEndPosition;
             t.Accept(Token.RightParenthesis, follow);
             return new DirectiveExpression(ExpressionType.DisplayDirective,
                                             expressions,
-                                            p0,
-                                            p1);
+                                            startPosition,
+                                            endPosition);
 		}
 
 		public static readonly  Set<Token> First = new Set<Token> (Token.Display);

@@ -31,13 +31,13 @@ namespace Peltatro.Gezel.Parser
             string name = t.CurrentToken == Token.Identifier ? t.CurrentString : null;
             // The controller is built before its body is parsed, because the definition parser
             // adds signal flow graph references to it.
-            Controller me = new Controller(parent, name, startPosition, null);
-            me.Type = Controller.ControllerType.Hardwired;
+            Controller controller = new Controller(parent, name, startPosition, null);
+            controller.Type = Controller.ControllerType.Hardwired;
             t.Accept(Token.Identifier, follow.Union(local));
             local.Remove(Token.LeftParenthesis);
             t.Accept(Token.LeftParenthesis, follow.Union(local));
             // remember this identifier as reference to datapath
-            me.DatapathRef = t.CurrentToken == Token.Identifier ? t.CurrentString : null;
+            controller.DatapathRef = t.CurrentToken == Token.Identifier ? t.CurrentString : null;
             local.Remove(Token.Identifier);
             t.Accept(Token.Identifier, follow.Union(local));
             local.Remove(Token.RightParenthesis);
@@ -45,22 +45,22 @@ namespace Peltatro.Gezel.Parser
             local.Remove(Token.LeftBrace);
             t.Accept(Token.LeftBrace, follow.Union(local));
             local.Remove(ParseHardwiredDefinition.First);
-            ParseHardwiredDefinition.Parse(follow.Union(local), t, me);
+            ParseHardwiredDefinition.Parse(follow.Union(local), t, controller);
             // End position is taken before the '}' is accepted.
-            me.EndPosition = t.CurrentEndPosition; 
+            controller.EndPosition = t.CurrentEndPosition; 
             local.Remove(Token.RightBrace);
             t.Accept(Token.RightBrace, follow.Union(local));
             // A controller missing its name or datapath is parsed but never registered; a
             // duplicate name records an error and keeps the first controller.
-            if (name != null && me.DatapathRef != null) { // make sure NAME and DPREF EXIST
+            if (name != null && controller.DatapathRef != null) { // make sure NAME and DPREF EXIST
                 if (parent.Controllers.ContainsKey(name)) { // check uniqiueness
                     t.Errors.Add(new
-                                 DuplicateControllerNameParseError(me,
+                                 DuplicateControllerNameParseError(controller,
                                                                    parent.Controllers
                                                                        [name]));
                 } else {
                     
-                    parent.Controllers.Add(name, me);
+                    parent.Controllers.Add(name, controller);
                 
                 }
             }

@@ -301,7 +301,7 @@ namespace Peltatro.Gezel.Parser {
             if ( ParseSignalType.First.Contains( t.CurrentToken ) )
             {
                casts.Remove ( ParseSignalType.First );
-               SignalTypeInfo sti = ParseSignalType.Parse(follow.Union(casts),t);
+               SignalTypeInfo type = ParseSignalType.Parse(follow.Union(casts),t);
                casts.Remove ( Token.RightParenthesis );
                t.Accept(Token.RightParenthesis, follow.Union(casts));
                casts.Remove ( First );
@@ -309,7 +309,7 @@ namespace Peltatro.Gezel.Parser {
                // (t1)(t2)x nest.
                Expression e = Parse( follow, t );
                ParserDebug.WriteLine("Leaving 'ParseCastExpression'", ConsoleColor.Yellow);
-               return new CastExpression(sti.Width,sti.Signed, e, pos,t.CurrentEndPosition);
+               return new CastExpression(type.Width,type.Signed, e, pos,t.CurrentEndPosition);
             }
             else
             {

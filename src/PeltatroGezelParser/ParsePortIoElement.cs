@@ -46,11 +46,11 @@ namespace Peltatro.Gezel.Parser
                                                     follow.Union(local)));
             }
             local.Remove(ParseList.First);
-            List<CompoundPosition> p = new List<CompoundPosition>();
-            List<string> names = ParseList.Parse(follow.Union(local), t,ref p);
+            List<CompoundPosition> positions = new List<CompoundPosition>();
+            List<string> names = ParseList.Parse(follow.Union(local), t,ref positions);
             // Each name must have a matching position, because the loop below indexes both lists
             // with the same i.
-            System.Diagnostics.Debug.Assert(names.Count == p.Count);
+            System.Diagnostics.Debug.Assert(names.Count == positions.Count);
             local.Remove(Token.Colon);
             t.Accept(Token.Colon, follow.Union(local));
             // Returns before the signal type, so on a direction error the type is left for the
@@ -67,8 +67,8 @@ namespace Peltatro.Gezel.Parser
                                         signalType, 
                                         isInput,
                                         portPosition++,
-                                        p[i].StartPosition,
-                                        p[i].EndPosition));
+                                        positions[i].StartPosition,
+                                        positions[i].EndPosition));
             return result;
         }
     }

@@ -72,7 +72,7 @@ namespace Peltatro.Gezel.Parser
                 // and ignores b. An empty list defines nothing.
                 if (idList.Count > 0)
                 {
-                    LookupTable lTable = new LookupTable(
+                    LookupTable lookupTable = new LookupTable(
                          dp,
                          idList[0],
                          integerTable,
@@ -88,9 +88,9 @@ namespace Peltatro.Gezel.Parser
                     {
                         ErrorMessage msg = new ErrorMessage();
                         msg.AddString("Duplicate definition of identifier '");
-                        msg.AddEntity(lTable);
+                        msg.AddEntity(lookupTable);
                         msg.AddString("' at ");
-                        msg.AddPosition(lTable.StartPosition);
+                        msg.AddPosition(lookupTable.StartPosition);
                         msg.AddString(". Previously defined at ");
                         msg.AddPosition(dp.GetIdentifier(idList[0]).StartPosition);
                         msg.AddString(".");
@@ -100,7 +100,7 @@ namespace Peltatro.Gezel.Parser
                     }
                     else if (!dp.LookupTables.ContainsKey(idList[0]))
                     {
-                        dp.LookupTables.Add(idList[0], lTable);
+                        dp.LookupTables.Add(idList[0], lookupTable);
                     }
                 }
             }
@@ -132,7 +132,7 @@ namespace Peltatro.Gezel.Parser
                 // idList[i] because ParseList adds them in pairs.
                 for (int i = 0; i < idList.Count; i++)
                 {
-                    Signal sign = new Signal(
+                    Signal signal = new Signal(
                         dp,
                         idList[i],
                         type.Width,
@@ -145,9 +145,9 @@ namespace Peltatro.Gezel.Parser
                     {
                         ErrorMessage msg = new ErrorMessage();
                         msg.AddString("Duplicate definition of identifier '");
-                        msg.AddEntity(sign);
+                        msg.AddEntity(signal);
                         msg.AddString("' at ");
-                        msg.AddPosition(sign.StartPosition);
+                        msg.AddPosition(signal.StartPosition);
                         msg.AddString(". Previously defined at ");
                         msg.AddPosition(dp.GetIdentifier(idList[i]).StartPosition);
                         msg.AddString(".");
@@ -155,7 +155,7 @@ namespace Peltatro.Gezel.Parser
                     }
                     else
                     {
-                        dp.Signals.Add(idList[i], sign);
+                        dp.Signals.Add(idList[i], signal);
                     }
                 }
             }
