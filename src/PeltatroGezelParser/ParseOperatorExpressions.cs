@@ -37,7 +37,7 @@ namespace Peltatro.Gezel.Parser {
          // resynchronise on the start of a following operand, not only on an operator.
          relationals = relationals.Union(ParseShiftExpression.First);
 
-         Expression s1 = ParseShiftExpression.Parse(follow.Union(relationals), t);
+         Expression left = ParseShiftExpression.Parse(follow.Union(relationals), t);
 
          Position pos =t.CurrentPosition;
 
@@ -54,37 +54,37 @@ namespace Peltatro.Gezel.Parser {
                // After the operator, recovery stops at the start of another operand or at a follow
                // token.
                t.Accept(Token.Eq,follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Eq, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Eq, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Neq)
             {
                t.Accept(Token.Neq, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Neq, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Neq, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Lt)
             {
                t.Accept(Token.Lt, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Lt, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Lt, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Gt)
             {
                t.Accept(Token.Gt, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Gt, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Gt, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Lte)
             {
                t.Accept(Token.Lte, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Lte, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Lte, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Gte)
             {
                t.Accept(Token.Gte, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Gte, s1, ParseShiftExpression.Parse(follow.Union(relationals),t),
+               left = new BinaryExpression(ExpressionType.Gte, left, ParseShiftExpression.Parse(follow.Union(relationals),t),
                   pos,t.CurrentEndPosition);
             }
             else
@@ -94,7 +94,7 @@ namespace Peltatro.Gezel.Parser {
 
          ParserDebug.WriteLine ("Leaving 'ParseEqualsExpression'",ConsoleColor.Yellow);
 
-         return s1;
+         return left;
       }
    }
    /// <summary>
@@ -116,7 +116,7 @@ namespace Peltatro.Gezel.Parser {
                                                          Token.Sla,
                                                          Token.Sra});
 
-         Expression s1 = ParseAddExpression.Parse(follow.Union(shifts), t);
+         Expression left = ParseAddExpression.Parse(follow.Union(shifts), t);
 
          Position pos = t.CurrentPosition;
          t.Check(follow.Union (shifts));
@@ -128,13 +128,13 @@ namespace Peltatro.Gezel.Parser {
                t.Accept(Token.Sla,follow.Union(First));
                // The end position is read after the right operand is parsed, so it covers the
                // whole right operand.
-               s1 = new BinaryExpression(ExpressionType.ShiftLeft, s1, ParseAddExpression.Parse(follow.Union(shifts),t),
+               left = new BinaryExpression(ExpressionType.ShiftLeft, left, ParseAddExpression.Parse(follow.Union(shifts),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Sra)
             {
                t.Accept(Token.Sra, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.ShiftRight, s1, ParseAddExpression.Parse(follow.Union(shifts),t),
+               left = new BinaryExpression(ExpressionType.ShiftRight, left, ParseAddExpression.Parse(follow.Union(shifts),t),
                   pos,t.CurrentEndPosition);
             }
             else
@@ -143,7 +143,7 @@ namespace Peltatro.Gezel.Parser {
          }
 
          ParserDebug.WriteLine("Leaving 'ParseShiftExpression'", ConsoleColor.Yellow);
-         return s1;
+         return left;
       }
    }
 
@@ -166,7 +166,7 @@ namespace Peltatro.Gezel.Parser {
                                                       Token.Sub,
                                                       Token.Concat});
 
-         Expression s1 = ParseMulExpression.Parse(follow.Union(adds),t);
+         Expression left = ParseMulExpression.Parse(follow.Union(adds),t);
 
          Position pos = t.CurrentPosition;
          t.Check(follow.Union(adds));
@@ -176,22 +176,22 @@ namespace Peltatro.Gezel.Parser {
             if (t.CurrentToken == Token.Add)
             {
                t.Accept(Token.Add, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Add, s1, ParseMulExpression.Parse(follow.Union(adds),t),
+               left = new BinaryExpression(ExpressionType.Add, left, ParseMulExpression.Parse(follow.Union(adds),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Sub)
             {
                t.Accept(Token.Sub, follow.Union(First));
-               s1 = new BinaryExpression(ExpressionType.Sub, s1, ParseMulExpression.Parse(follow.Union(adds),t),
+               left = new BinaryExpression(ExpressionType.Sub, left, ParseMulExpression.Parse(follow.Union(adds),t),
                                  pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Concat)
             {
                t.Accept(Token.Concat, follow.Union(First));
                // Concatenation is the one operator here whose operands go into the node in reverse
-               // order: the right operand is first and s1 is second.
-               s1 = new BinaryExpression(ExpressionType.Concatenation,
-                     ParseMulExpression.Parse(follow.Union(adds),t), s1,
+               // order: the right operand is first and the left one second.
+               left = new BinaryExpression(ExpressionType.Concatenation,
+                     ParseMulExpression.Parse(follow.Union(adds),t), left,
                      pos,t.CurrentEndPosition);
             }
             else
@@ -200,7 +200,7 @@ namespace Peltatro.Gezel.Parser {
          }
 
          ParserDebug.WriteLine("Leaving 'ParseAddExpression'", ConsoleColor.Yellow);
-         return s1;
+         return left;
       }
    }
 
@@ -226,7 +226,7 @@ namespace Peltatro.Gezel.Parser {
          // operand.
          muls = muls.Union(First);
 
-         Expression s1 = ParseCastExpression.Parse(follow.Union(muls),t);
+         Expression left = ParseCastExpression.Parse(follow.Union(muls),t);
 
          // Unlike the other levels, the span starts at CurrentStartPosition rather than
          // CurrentPosition.
@@ -239,19 +239,19 @@ namespace Peltatro.Gezel.Parser {
             if (t.CurrentToken == Token.Mul)
             {
                t.Accept(Token.Mul, follow.Union(muls));
-               s1 = new BinaryExpression(ExpressionType.Mul, s1, ParseCastExpression.Parse(follow.Union(muls),t),
+               left = new BinaryExpression(ExpressionType.Mul, left, ParseCastExpression.Parse(follow.Union(muls),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Div)
             {
                t.Accept(Token.Div, follow.Union(muls));
-               s1 = new BinaryExpression(ExpressionType.Div, s1, ParseCastExpression.Parse(follow.Union(muls),t),
+               left = new BinaryExpression(ExpressionType.Div, left, ParseCastExpression.Parse(follow.Union(muls),t),
                   pos,t.CurrentEndPosition);
             }
             else if (t.CurrentToken == Token.Mod)
             {
                t.Accept(Token.Mod, follow.Union(muls));
-               s1 = new BinaryExpression(ExpressionType.Mod, s1, ParseCastExpression.Parse(follow.Union(muls),t),
+               left = new BinaryExpression(ExpressionType.Mod, left, ParseCastExpression.Parse(follow.Union(muls),t),
                   pos,t.CurrentEndPosition);
             }
             else
@@ -260,7 +260,7 @@ namespace Peltatro.Gezel.Parser {
          }
 
          ParserDebug.WriteLine("Leaving 'ParseMulExpression'", ConsoleColor.Yellow);
-         return s1;
+         return left;
       }
    }
 
