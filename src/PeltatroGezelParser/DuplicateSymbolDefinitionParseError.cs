@@ -70,54 +70,54 @@ namespace Peltatro.Gezel.Parser
         /// assertion checks that the two entities really share a local name.
         /// </summary>
         public DuplicateSymbolDefinitionParseError(Signal s1, Signal s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Signal s1, Register s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Register s1, Signal s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Signal s1, Port s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Port s1, Signal s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Register s1, Port s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
         }
 
         public DuplicateSymbolDefinitionParseError(Port s1, Register s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Register s1, Register s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
 
         public DuplicateSymbolDefinitionParseError(Port s1, Port s2, Datapath dp)
-            : this(ParseErrorType.DuplicateSymbolDefintion, (CommonEntity)s1, (CommonEntity)s2, dp)
+            : this(ParseErrorType.DuplicateSymbolDefintion, s1, s2, dp)
         {
             System.Diagnostics.Debug.Assert(s1.LocalName == s2.LocalName);
         }
