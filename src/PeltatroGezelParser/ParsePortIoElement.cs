@@ -24,9 +24,7 @@ namespace Peltatro.Gezel.Parser
             local = local.Union(ParseSignalType.First);
             t.Check(follow.Union(local));
             // { {LIST, SIGNAL_TYPE }, FOLLOW }
-            Set<Token> local2 = local;
-            // local2 refers to the same set as local, so this also removes in and out from local.
-            local2.Remove(Token.In, Token.Out);
+            local.Remove(Token.In, Token.Out);
 
             bool isInput = false;
             bool error = false;

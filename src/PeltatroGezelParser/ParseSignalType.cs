@@ -24,10 +24,7 @@ namespace Peltatro.Gezel.Parser
             SignalTypeInfo result = new SignalTypeInfo();
             t.Check(follow.Union(local));
             // { '(', number, ')', FOLLOW }
-            Set<Token> local2 = local;
-            // local2 refers to the same set as local, so later Accept calls that pass local also
-            // no longer sync on ns or tc.
-            local2.Remove(Token.Ns, Token.Tc);
+            local.Remove(Token.Ns, Token.Tc);
             if (t.CurrentToken == Token.Ns) {
                 t.Accept(Token.Ns, follow.Union(local));
                 result.Signed = false;
@@ -35,17 +32,17 @@ namespace Peltatro.Gezel.Parser
                 t.Accept(Token.Tc, follow.Union(local));
                 result.Signed = true;
             }
-            local2.Remove(Token.LeftParenthesis);
-            t.Accept(Token.LeftParenthesis, follow.Union(local2));
-            local2.Remove(Token.Number);
+            local.Remove(Token.LeftParenthesis);
+            t.Accept(Token.LeftParenthesis, follow.Union(local));
+            local.Remove(Token.Number);
             // Width is set only when a number is actually present; otherwise Accept reports the
             // error and Width keeps its default.
             if (t.CurrentToken == Token.Number)
                 result.Width = t.CurrentInt;
 
-            t.Accept(Token.Number, follow.Union(local2));
-            local2.Remove(Token.RightParenthesis);
-            t.Accept(Token.RightParenthesis, follow.Union(local2));
+            t.Accept(Token.Number, follow.Union(local));
+            local.Remove(Token.RightParenthesis);
+            t.Accept(Token.RightParenthesis, follow.Union(local));
             ParserDebug.WriteLine("Leaving 'ParseSignalType'",
                                   System.ConsoleColor.Yellow);
             return result;
