@@ -130,7 +130,7 @@ namespace Peltatro.Gezel.Simulator.Reference
 
         public virtual bool CannotSleepTest() { return true; }
         public virtual bool NeedsWakeupTest() { return false; }
-        public abstract void SetParameter(string _name);
+        public abstract void SetParameter(string parameter);
         public virtual void Touch() { }
         public abstract bool CheckTerminal(int n, string tname, IoDirection dir);
     }

@@ -42,12 +42,12 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         
         public IjvmBlock(string name) : base(name) { }
 
-        public override void SetParameter(string _name)
+        public override void SetParameter(string parameter)
         {
             // Parameters have the form "name=value". Without '=', IndexOf returns -1 and Substring
             // throws.
-            string t_name = _name.Substring(0, _name.IndexOf('='));
-            string t_value_string = _name.Substring(_name.IndexOf('=') + 1);
+            string t_name = parameter.Substring(0, parameter.IndexOf('='));
+            string t_value_string = parameter.Substring(parameter.IndexOf('=') + 1);
             t_name = t_name.Trim();
             t_value_string = t_value_string.Trim();
 

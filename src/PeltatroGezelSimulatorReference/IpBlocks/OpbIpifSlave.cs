@@ -50,10 +50,10 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         /// </summary>
         public uint Interrupts { get; private set; }
 
-        public override void SetParameter(string _name)
+        public override void SetParameter(string parameter)
         {
-            string name = _name.Substring(0, _name.IndexOf('=')).Trim();
-            string value = _name.Substring(_name.IndexOf('=') + 1).Trim();
+            string name = parameter.Substring(0, parameter.IndexOf('=')).Trim();
+            string value = parameter.Substring(parameter.IndexOf('=') + 1).Trim();
             switch (name)
             {
                 case "interrupts": Interrupts = UInt32.Parse(value); break;

@@ -68,10 +68,10 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 		/// Takes "name=value" text; a string without '=' makes IndexOf return -1 and Substring
 		/// throw. Names other than width and height are ignored.
 		/// </summary>
-		public override void SetParameter(string _name)
+		public override void SetParameter(string parameter)
 		{
-			string attrName = _name.Substring(0, _name.IndexOf('=')).Trim();
-			string attrValue = _name.Substring(_name.IndexOf('=') + 1).Trim();
+			string attrName = parameter.Substring(0, parameter.IndexOf('=')).Trim();
+			string attrValue = parameter.Substring(parameter.IndexOf('=') + 1).Trim();
 
 			if(attrName == "width")
 				this.fieldWidth = Int32.Parse(attrValue);

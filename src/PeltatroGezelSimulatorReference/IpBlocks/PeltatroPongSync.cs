@@ -16,7 +16,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         private const int SyncDoWritePinNumber = 1;
         private const int SyncPinNumber = 2;
 
-        public override void SetParameter(string _name) { } // no parameters for weazelpongsync
+        public override void SetParameter(string parameter) { } // no parameters for weazelpongsync
 
         public override bool CheckTerminal(int n, string tname, IoDirection dir)
         {

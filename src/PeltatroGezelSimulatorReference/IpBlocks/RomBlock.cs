@@ -27,12 +27,12 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             return false;
         }
 
-        public override void SetParameter(string name)
+        public override void SetParameter(string parameter)
         {
             // Parameters arrive as "name=value"; a string without '=' makes IndexOf return -1 and
             // Substring throw.
-            var paramName = name.Substring(0, name.IndexOf('='));
-            var paramValue = name.Substring(name.IndexOf('=') + 1);
+            var paramName = parameter.Substring(0, parameter.IndexOf('='));
+            var paramValue = parameter.Substring(parameter.IndexOf('=') + 1);
             paramName = paramName.Trim();
             paramValue = paramValue.Trim();
             switch (paramName)
