@@ -51,7 +51,7 @@ namespace Peltatro.Gezel.Simulator.Reference
         /// Throws unless a subclass overrides it, so only signal kinds that accept definers may be
         /// given one.
         /// </summary>
-        internal virtual void newDefiner(Symid context, AbstractSignal sig)
+        internal virtual void newDefiner(Symid sfg, AbstractSignal definer)
         {
             throw new NotImplementedException();
         }
@@ -78,7 +78,7 @@ namespace Peltatro.Gezel.Simulator.Reference
         /// Net setup calls this on the input side of each net, so every signal type used as a net
         /// input must override it.
         /// </summary>
-        internal virtual void defineDriver(AbstractSignal artsignal)
+        internal virtual void defineDriver(AbstractSignal signal)
         {
             throw new NotImplementedException();
         }

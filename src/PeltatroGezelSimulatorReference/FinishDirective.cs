@@ -22,12 +22,12 @@ namespace Peltatro.Gezel.Simulator.Reference
             this.datapath = datapath;
         }
 
-        public void AddString(string var)
+        public void AddString(string str)
         {
             throw new NotSupportedException();
         }
 
-        public void AddVariable(AbstractSignal artsignal)
+        public void AddVariable(AbstractSignal signal)
         {
             throw new NotSupportedException();
         }

@@ -18,9 +18,9 @@ namespace Peltatro.Gezel.Simulator.Reference
             value = new Integer(width, sign == 1);
         }
 
-        internal override void defineDriver(AbstractSignal artsignal)
+        internal override void defineDriver(AbstractSignal signal)
         {
-            driver = artsignal;
+            driver = signal;
         }
 
         internal override Integer Evaluate(AbstractIpBlock ip, long g)

@@ -66,9 +66,9 @@ namespace Peltatro.Gezel.Simulator.Reference
             registerInput.newDefiner(sfg, definer);
         }
 
-        internal override void defineDriver(AbstractSignal artsignal)
+        internal override void defineDriver(AbstractSignal signal)
         {
-            registerInput.defineDriver(artsignal);
+            registerInput.defineDriver(signal);
         }
 
         public override bool IsGeneration(long g)

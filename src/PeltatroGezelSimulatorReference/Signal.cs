@@ -30,9 +30,9 @@ namespace Peltatro.Gezel.Simulator.Reference
             context.NewDefiner(sfg, definer);
         }
 
-        internal override void defineDriver(AbstractSignal artsignal)
+        internal override void defineDriver(AbstractSignal signal)
         {
-            driver = artsignal;
+            driver = signal;
         }
 
         public bool HasDefiner()
