@@ -1,9 +1,5 @@
 using System;
 using System.Text;
-using Symid_t = System.Int64;
-using Integer_t = System.Int32;
-using Signal_t = System.Int32;
-using Generation_t = System.Int64;
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Parser;
 using Peltatro.Math;

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using Symid_t = System.Int64;
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Parser;
 using Peltatro.Math;

@@ -1,7 +1,6 @@
 using System;
 using Peltatro.Gezel.Model;
 using Peltatro.Math;
-using Symid_t = System.Int64;
 
 using Peltatro.Gezel.Simulator.Reference.Setup;
 
@@ -44,7 +43,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 #region Create a new datapath and add it to the list of simulated datapaths
 
-            Symid_t dp_id = datapath.Id;
+            long dp_id = datapath.Id;
             Peltatro.Gezel.Simulator.Reference.Datapath datapath_ref = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
             datapath_ref.datapathContext.Simulation = sim;
             // Registered before ports and expressions so later steps can find the datapath by id.
@@ -56,7 +55,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.InPort port in ((Peltatro.Gezel.Model.Block)datapath).InPorts.Values)
             {
-                Symid_t sigid = port.Id;
+                long sigid = port.Id;
                 InputSignal sig = new InputSignal(sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
                 // Indexer assignment, so a later entry with the same id replaces an earlier one
                 // without throwing.
@@ -70,7 +69,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.OutPort port in ((Peltatro.Gezel.Model.Block)datapath).OutPorts.Values)
             {
-                Symid_t sigid = port.Id;
+                long sigid = port.Id;
                 OutputSignal sig = new OutputSignal(sim, datapath_ref.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
                 sim.signals[sigid] = sig;
                 datapath_ref.appendOutput(sig);
@@ -120,7 +119,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
                 // A plain signal reference traces the signal it names; any other expression traces
                 // the node built for the expression itself.
-                Symid_t refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.Identifier ?
+                long refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.Identifier ?
                     t_exp.Id : SimulationSetup.getRefId(datapath, t_exp as Peltatro.Gezel.Model.LeafExpression);
 
                 sim.tracers[tracer.Id] = new TracerBlock(tracer.Filename, sim.signals[refId]);
@@ -156,7 +155,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.SignalFlowGraph sfg in datapath.SignalFlowGraphs.Values)
             {
-                Symid_t toId = sfg.Id;
+                long toId = sfg.Id;
 
                 // The SFG's own signal is created before its expressions, which may write to it.
                 if (sfg.Signal != null)
@@ -184,12 +183,12 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
             {
                 if (model.Datapaths.ContainsKey(childRef))
                 {
-                    Symid_t s_id = model.Datapaths[childRef].Id;
+                    long s_id = model.Datapaths[childRef].Id;
                     datapath_ref.appendChildDatapath(sim.datapaths[s_id]);
                 }
                 else if (model.IPBlocks.ContainsKey(childRef))
                 {
-                    Symid_t s_id = model.IPBlocks[childRef].Id;
+                    long s_id = model.IPBlocks[childRef].Id;
                     datapath_ref.appendChildIpBlock(sim.IpBlocks[s_id]);
                 }
                 else
