@@ -99,7 +99,7 @@ namespace Peltatro.Gezel.Simulator.Reference
                 foreach (AbstractSignal o in outputs)
                 {
                     // Called for its side effect on the output signals; the result is not used.
-                    Integer t_return_value = o.Evaluate(null, g);
+                    o.Evaluate(null, g);
                 }
             }
         }
@@ -119,10 +119,7 @@ namespace Peltatro.Gezel.Simulator.Reference
                 throw new ApplicationException("cannot find ip output");
             }
 
-            int t_index = (int)ioMap[signal];
-            Integer t_value = ioValues[t_index];
-
-            return t_value;
+            return ioValues[(int)ioMap[signal]];
         }
 
 

@@ -115,8 +115,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 if (ioValues[PinAddress].ToUInt() == (uint)0xfffffffd)
                 {
                     OutputBuffer.Append("Asking for input of one character: ");
-                    int t_input = System.Console.Read();
-                    ioValues[PinOdata].Assign(t_input);
+                    ioValues[PinOdata].Assign(System.Console.Read());
                 }
                 else if ((ulong)ioValues[PinAddress].ToUInt() >= (uint)content.Count)
                 {
@@ -179,13 +178,11 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         /// </summary>
         private uint bufferToUint32(byte[] buffer, int startIndex)
         {
-            uint t_return_value = 
+            return
                 (((uint)buffer[startIndex + 0]) << 24) |
                 (((uint)buffer[startIndex + 1]) << 16) |
                 (((uint)buffer[startIndex + 2]) << 08) |
                 (((uint)buffer[startIndex + 3]) << 00);
-
-                return t_return_value;
         }
 
         /// <summary>
@@ -261,8 +258,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 
             for (int k = 0; k < block.Length / 4; k++)
             {
-                uint t_entry = bufferToUint32(block.Data, k * 4);
-                this.content.Add(new Integer(32, t_entry, false));
+                this.content.Add(new Integer(32, bufferToUint32(block.Data, k * 4), false));
                 i++;
             }
 

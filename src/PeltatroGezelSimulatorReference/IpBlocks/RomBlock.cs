@@ -69,7 +69,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 throw new IpBlockFileNotFoundException(ex, this);
             }
             content.Clear();
-            int numread = fsFileStream.Read(initcontent, 0, size);
+            fsFileStream.Read(initcontent, 0, size);
 
             // not closing the file stream breaks the simulator editor.
             fsFileStream.Close();

@@ -395,8 +395,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 																																{
 																																	// A branch builds an assignment tied to sfgid and is
 																																	// not stored in the signal table here.
-																																	AssignSignal aSignal =
-																																		new AssignSignal((Symid) bExpr.Id,
+																																	new AssignSignal((Symid) bExpr.Id,
 																																		sfgid, sim.signals[(Symid) lId],
 																																		sim.signals[(Symid) rId]);
 																																}
