@@ -112,7 +112,7 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
             {
                 // Reading this special address takes one character from the console instead of
                 // from memory. The value goes to odata.
-                if (ioValues[PinAddress].ToUInt() == (uint)0xfffffffd)
+                if (ioValues[PinAddress].ToUInt() == 0xfffffffd)
                 {
                     OutputBuffer.Append("Asking for input of one character: ");
                     ioValues[PinOdata].Assign(System.Console.Read());

@@ -53,7 +53,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 #region Instantiate the input ports
 
-            foreach (Peltatro.Gezel.Model.InPort port in ((Peltatro.Gezel.Model.Block)datapath).InPorts.Values)
+            foreach (Peltatro.Gezel.Model.InPort port in datapath.InPorts.Values)
             {
                 long sigid = port.Id;
                 InputSignal sig = new InputSignal(sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
@@ -67,7 +67,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 #region Instantiate the output ports
 
-            foreach (Peltatro.Gezel.Model.OutPort port in ((Peltatro.Gezel.Model.Block)datapath).OutPorts.Values)
+            foreach (Peltatro.Gezel.Model.OutPort port in datapath.OutPorts.Values)
             {
                 long sigid = port.Id;
                 OutputSignal sig = new OutputSignal(sim, datapath_ref.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);

@@ -68,9 +68,9 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 								int indexRefId = 
 									(lookupExpr.IndexExpr.ExpressionType == ExpressionType.Identifier) ?
 										SimulationSetup.getRefId(datapath, lookupExpr.IndexExpr as LeafExpression) : 
-										((Expression) lookupExpr.IndexExpr).Id;
+										lookupExpr.IndexExpr.Id;
 
-								int lookupTableId = (int) SimulationSetup.getRefId(datapath, lookupExpr.Identifier as LeafExpression);
+								int lookupTableId = SimulationSetup.getRefId(datapath, lookupExpr.Identifier as LeafExpression);
 
 								simulation.signals[(Symid) expression.Id] = new LookupSignal((Symid) expression.Id,
 									simulation.signals[(Symid) indexRefId], simulation.lookupTables[(Symid) lookupTableId]);
@@ -87,7 +87,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 										setupExpression(simulation, uExpr.Child, sfgid, rtdp, datapath);
 										int cId = (uExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 											SimulationSetup.getRefId(datapath, uExpr.Child as LeafExpression) : 
-											((Expression) uExpr.Child).Id;
+											uExpr.Child.Id;
 										simulation.signals[(Symid) expression.Id] = new NegSignal((Symid) expression.Id,
 											simulation.signals[(Symid) cId]);
 									}
@@ -98,7 +98,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 											setupExpression(simulation, uExpr.Child, sfgid, rtdp, datapath);
 											int cId = (uExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, uExpr.Child as LeafExpression) : 
-												((Expression) uExpr.Child).Id;
+												uExpr.Child.Id;
 											simulation.signals[(Symid) expression.Id] = new NotSignal((Symid) expression.Id,
 												simulation.signals[(Symid) cId]);
 										}
@@ -110,7 +110,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 											setupExpression(simulation, cExpr.Child, sfgid, rtdp, datapath);
 											int cId = (cExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, cExpr.Child as LeafExpression) : 
-												((Expression) cExpr.Child).Id;
+												cExpr.Child.Id;
 											simulation.signals[(Symid) expression.Id] = new CastSignal((Symid) expression.Id,
 												cExpr.Width, (cExpr.Signed) ? 1 : 0, simulation.signals[(Symid) cId]);
 										}
@@ -121,7 +121,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 											setupExpression(simulation, rExpr.Child, sfgid, rtdp, datapath);
 											int cId = (rExpr.Child.ExpressionType == ExpressionType.Identifier) ?
 												SimulationSetup.getRefId(datapath, rExpr.Child as LeafExpression) : 
-												((Expression) rExpr.Child).Id;
+												rExpr.Child.Id;
 											simulation.signals[(Symid) expression.Id] = new ProxySignal((Symid) expression.Id,
 												simulation.signals[(Symid) cId], (int) rExpr.From, (int) rExpr.To);
 										}
@@ -142,15 +142,15 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 			int conditionId = (tExpr.Condition.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.Condition as LeafExpression) : 
-				((Expression) tExpr.Condition).Id;
+				tExpr.Condition.Id;
 
 			int leftChildId = (tExpr.LeftChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.LeftChild as LeafExpression) : 
-				((Expression) tExpr.LeftChild).Id;
+				tExpr.LeftChild.Id;
 
 			int rightChildId = (tExpr.RightChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, tExpr.RightChild as LeafExpression) : 
-				((Expression) tExpr.RightChild).Id;
+				tExpr.RightChild.Id;
 
 			TernarySignal tSignal =
 				new TernarySignal((Symid) tExpr.Id,
@@ -246,11 +246,11 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 			int lId = (bExpr.LeftChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, bExpr.LeftChild as LeafExpression) : 
-				((Expression) bExpr.LeftChild).Id;
+				bExpr.LeftChild.Id;
 
 			int rId = (bExpr.RightChild.ExpressionType == ExpressionType.Identifier) ?
 				SimulationSetup.getRefId(datapath, bExpr.RightChild as LeafExpression) : 
-				((Expression) bExpr.RightChild).Id;
+				bExpr.RightChild.Id;
 
 			if(bExpr.ExpressionType == ExpressionType.Add)
 			{

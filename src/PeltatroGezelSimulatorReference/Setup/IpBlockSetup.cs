@@ -30,16 +30,16 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 		internal static void setupIpBlock(Simulation sim, IPBlock ipBlock, Model model)
 		{
 			// A block that is both in the system and a datapath's child is set up once.
-			if(sim.IpBlocks.ContainsKey((Symid) ipBlock.Id))
+			if(sim.IpBlocks.ContainsKey(ipBlock.Id))
 				return;
 
 			// create ip block
-			AbstractIpBlock ipBlockSim = sim.IpBlocks[(Symid) ipBlock.Id] = IpBlockFactory.Create(ipBlock, sim); 
+			AbstractIpBlock ipBlockSim = sim.IpBlocks[ipBlock.Id] = IpBlockFactory.Create(ipBlock, sim); 
 	
 			// create input signals
 			foreach(InPort p in ipBlock.InPorts.Values)
 			{
-				Symid nId = (Symid) p.Id;
+				Symid nId = p.Id;
 				InputSignal s = new InputSignal(nId, p.Width, (p.Signed ? 1 : 0), p.Name);
 				sim.signals[nId] = s;
 				// The block registers the port under its local name, which CheckTerminal-style
@@ -50,7 +50,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 			// create output signals
 			foreach(OutPort p in ipBlock.OutPorts.Values)
 			{
-				Symid nId = (Symid) p.Id;
+				Symid nId = p.Id;
 				IpOutputSignal s = new IpOutputSignal(nId, ipBlockSim);
 				sim.signals[nId] = s;
 				ipBlockSim.addOutput(s, p.LocalName, (uint) p.Width, (uint) (p.Signed ? 1 : 0));
@@ -64,7 +64,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 			}
 
 			// add it to the list
-			sim.IpBlocks[(Symid) ipBlock.Id] = ipBlockSim;
+			sim.IpBlocks[ipBlock.Id] = ipBlockSim;
 		}
 	}
 }
