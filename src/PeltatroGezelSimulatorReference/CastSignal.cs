@@ -14,7 +14,7 @@ namespace Peltatro.Gezel.Simulator.Reference
 		{ 
             // Replaces the operand-sized value made by the base constructor with one of the
             // requested width and sign.
-            this.value = new Integer(bitwidth, sign == 1 ? true : false);
+            this.value = new Integer(bitwidth, sign == 1);
         }
 		
         internal override Integer Evaluate(AbstractIpBlock ip, long targetGeneration)
