@@ -5,26 +5,26 @@ namespace Peltatro.Gezel.Simulator.Reference
     /// </summary>
     class Sleep
     {
-        private bool flag;
+        private bool cannotSleep;
 
         public Sleep()
         {
-            flag = true;
+            cannotSleep = true;
         }
 
         internal void reset()
         {
-            flag = false;
+            cannotSleep = false;
         }
 
         public void CannotSleep()
         {
-            flag = true;
+            cannotSleep = true;
         }
 
         public bool testCannotSleep()
         {
-            return flag;
+            return cannotSleep;
         }
     }
 }

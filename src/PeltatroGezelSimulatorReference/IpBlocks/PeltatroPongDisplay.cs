@@ -163,13 +163,13 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 
 				int bally = ioValues[BallYPinNumber].ToInt();
 
-				int fposition_left_paddle_y_can_read = ioValues[LeftPaddleYCanReadPinNumber].ToInt();
+				int position_left_paddle_y_can_read = ioValues[LeftPaddleYCanReadPinNumber].ToInt();
 
-				int fposition_left_paddle_y = ioValues[LeftPaddleYPinNumber].ToInt();
+				int position_left_paddle_y = ioValues[LeftPaddleYPinNumber].ToInt();
 
-				int fposition_right_paddle_y_can_read = ioValues[RightPaddleYCanReadPinNumber].ToInt();
+				int position_right_paddle_y_can_read = ioValues[RightPaddleYCanReadPinNumber].ToInt();
 
-				int fposition_right_paddle_y = ioValues[RightPaddleYPinNumber].ToInt();
+				int position_right_paddle_y = ioValues[RightPaddleYPinNumber].ToInt();
 
 				// Each do_read output is 1 only while its can_read input is exactly 1, so the
 				// other side sees every value acknowledged in the same cycle.
@@ -183,12 +183,12 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 				else
 					ioValues[BallYDoReadPinNumber].Assign(0);
 
-				if(fposition_left_paddle_y_can_read == 1)
+				if(position_left_paddle_y_can_read == 1)
 					ioValues[LeftPaddleYDoReadPinNumber].Assign(1);
 				else
 					ioValues[LeftPaddleYDoReadPinNumber].Assign(0);
 
-				if(fposition_right_paddle_y_can_read == 1)
+				if(position_right_paddle_y_can_read == 1)
 					ioValues[RightPaddleYDoReadPinNumber].Assign(1);
 				else
 					ioValues[RightPaddleYDoReadPinNumber].Assign(0);
@@ -196,11 +196,11 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
 				// The display is redrawn only when ball x and both paddles are readable; ball y's
 				// flag is not part of this check. The window thread creates the control, so the first
 				// cycles may run before it exists.
-				if(ballx_can_read == 1 && fposition_left_paddle_y_can_read == 1
-					&& fposition_right_paddle_y_can_read == 1)
+				if(ballx_can_read == 1 && position_left_paddle_y_can_read == 1
+					&& position_right_paddle_y_can_read == 1)
 				{
 					this.displayControl?.Update(ballx, bally, 10,
-									fposition_left_paddle_y, 70, fposition_right_paddle_y);
+									position_left_paddle_y, 70, position_right_paddle_y);
 				}
 
 				// Slows every simulation cycle by 20 ms so the moving ball can be followed on
