@@ -56,8 +56,8 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
         {
             // Bytes needed per word round up to whole bytes, plus the header skipped before the
             // data; e.g. wl=12, size=4, startbyte=4 gives 2*4+4 = 12 bytes.
-            var size = ((wordLength + 7) / 8) * this.size + startbyte ;
-            var initcontent = new byte[size];
+            var byteCount = ((wordLength + 7) / 8) * size + startbyte ;
+            var initcontent = new byte[byteCount];
 
             FileStream fsFileStream = null;
             try
@@ -69,18 +69,18 @@ namespace Peltatro.Gezel.Simulator.Reference.IpBlocks
                 throw new IpBlockFileNotFoundException(ex, this);
             }
             content.Clear();
-            fsFileStream.Read(initcontent, 0, size);
+            fsFileStream.Read(initcontent, 0, byteCount);
 
             // not closing the file stream breaks the simulator editor.
             fsFileStream.Close();
 
             int bytesPerWord = (wordLength + 7) / 8;
-            for (int i = startbyte; i < size; /* empty */)
+            for (int i = startbyte; i < byteCount; /* empty */)
             {
                 long aggregate = 0; // use a long as a maximum size aggregator, before packing it inside an Integer of 'wordLength' bits.
 
                 // fill in aggregate, starting at the most significant byte
-                for (int n = bytesPerWord, j = 7; n > 0 && i < size; n--, j--)
+                for (int n = bytesPerWord, j = 7; n > 0 && i < byteCount; n--, j--)
                 {
                     long part = ((long)initcontent[i++]) << (8 * j);
                     aggregate |= part;
