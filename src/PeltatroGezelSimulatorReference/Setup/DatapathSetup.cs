@@ -44,10 +44,10 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 #region Create a new datapath and add it to the list of simulated datapaths
 
             long dp_id = datapath.Id;
-            Peltatro.Gezel.Simulator.Reference.Datapath datapath_ref = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
-            datapath_ref.datapathContext.Simulation = sim;
+            Peltatro.Gezel.Simulator.Reference.Datapath runtimeDatapath = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
+            runtimeDatapath.datapathContext.Simulation = sim;
             // Registered before ports and expressions so later steps can find the datapath by id.
-            sim.datapaths.Add(dp_id, datapath_ref);
+            sim.datapaths.Add(dp_id, runtimeDatapath);
 
 #endregion
 
@@ -60,7 +60,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
                 // Indexer assignment, so a later entry with the same id replaces an earlier one
                 // without throwing.
                 sim.signals[sigid] = sig;
-                datapath_ref.appendInput(sig);
+                runtimeDatapath.appendInput(sig);
             }
 
 #endregion
@@ -70,9 +70,9 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
             foreach (Peltatro.Gezel.Model.OutPort port in datapath.OutPorts.Values)
             {
                 long sigid = port.Id;
-                OutputSignal sig = new OutputSignal(sim, datapath_ref.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
+                OutputSignal sig = new OutputSignal(sim, runtimeDatapath.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
                 sim.signals[sigid] = sig;
-                datapath_ref.appendOutput(sig);
+                runtimeDatapath.appendOutput(sig);
             }
 
 #endregion
@@ -81,7 +81,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.Signal signal in datapath.Signals.Values)
             {
-                Signal sig = new Signal(sim, datapath_ref.datapathContext, signal.Id, signal.Width, signal.Signed ? 1 : 0, signal.Name, true);
+                Signal sig = new Signal(sim, runtimeDatapath.datapathContext, signal.Id, signal.Width, signal.Signed ? 1 : 0, signal.Name, true);
                 sim.signals[signal.Id] = sig;
             }
 
@@ -91,10 +91,10 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.Register reg in datapath.Registers.Values)
             {
-                RegisterSignal sig = new RegisterSignal(sim, datapath_ref.datapathContext, reg.Id, reg.Width, reg.Signed ? 1 : 0, reg.Name);
+                RegisterSignal sig = new RegisterSignal(sim, runtimeDatapath.datapathContext, reg.Id, reg.Width, reg.Signed ? 1 : 0, reg.Name);
                 sim.signals[reg.Id] = sig;
                 sim.symbolNames[reg.Id] = reg.Name;
-                datapath_ref.appendRegister(sig);
+                runtimeDatapath.appendRegister(sig);
             }
 
 #endregion
@@ -115,7 +115,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
                 Peltatro.Gezel.Model.Expression t_exp = tracer.Expression;
                 // Tracer expressions are built with no target symbol, so they drive no signal.
                 ExpressionSetup.setupExpression(sim, t_exp,
-                    Symid.NOSYMBOL, datapath_ref, datapath);
+                    Symid.NOSYMBOL, runtimeDatapath, datapath);
 
                 // A plain signal reference traces the signal it names; any other expression traces
                 // the node built for the expression itself.
@@ -160,7 +160,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
                 // The SFG's own signal is created before its expressions, which may write to it.
                 if (sfg.Signal != null)
                 {
-                    Signal sig = new Signal(sim, datapath_ref.datapathContext, sfg.Signal.Id, sfg.Signal.Width,
+                    Signal sig = new Signal(sim, runtimeDatapath.datapathContext, sfg.Signal.Id, sfg.Signal.Width,
                         sfg.Signal.Signed ? 1 : 0, sfg.Signal.Name, true);
                     sim.signals[sfg.Signal.Id] = sig;
                 }
@@ -169,7 +169,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
                 foreach (Peltatro.Gezel.Model.Expression exp in sfg.Expressions)
                 {
-                    ExpressionSetup.setupExpression(sim, exp, toId, datapath_ref, datapath);
+                    ExpressionSetup.setupExpression(sim, exp, toId, runtimeDatapath, datapath);
                 }
             }
 
@@ -183,13 +183,13 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
             {
                 if (model.Datapaths.ContainsKey(childRef))
                 {
-                    long s_id = model.Datapaths[childRef].Id;
-                    datapath_ref.appendChildDatapath(sim.datapaths[s_id]);
+                    long childId = model.Datapaths[childRef].Id;
+                    runtimeDatapath.appendChildDatapath(sim.datapaths[childId]);
                 }
                 else if (model.IPBlocks.ContainsKey(childRef))
                 {
-                    long s_id = model.IPBlocks[childRef].Id;
-                    datapath_ref.appendChildIpBlock(sim.IpBlocks[s_id]);
+                    long childId = model.IPBlocks[childRef].Id;
+                    runtimeDatapath.appendChildIpBlock(sim.IpBlocks[childId]);
                 }
                 else
                 {
