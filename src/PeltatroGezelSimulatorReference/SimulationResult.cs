@@ -86,18 +86,15 @@ namespace Peltatro.Gezel.Simulator.Reference
             }
             else if (exception is ParseException)
             {
-                var pe = exception as ParseException;
-                return String.Format("Simulation aborted in cycle {0} with a parse error:\n\n{1}\n", cycle, pe.Message);
+                return String.Format("Simulation aborted in cycle {0} with a parse error:\n\n{1}\n", cycle, exception.Message);
             }
             else if (exception is IpBlockFileNotFoundException)
             {
-                var ibe = exception as IpBlockFileNotFoundException;
-                return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, ibe.Message);
+                return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, exception.Message);
             }
             else if (exception is IpBlockIndexOutOfRangeException)
             {
-                var ibe = exception as IpBlockIndexOutOfRangeException;
-                return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, ibe.Message);
+                return String.Format("Simulation aborted in cycle {0} with the following ipblock error:\n\n{1}\n", cycle, exception.Message);
             }
             else if (exception is UnknownIpBlockException)
             {
