@@ -55,13 +55,13 @@ namespace Peltatro.Gezel.Simulator.Reference
             this.ioValues = new List<Integer>();
         }
 
-        internal virtual void addInput(InputSignal i, string terminal, uint wlenreq, uint signreq)
+        internal virtual void addInput(InputSignal inputSignal, string terminal, uint wlenreq, uint signreq)
         {
-            inputs.Add(i);
+            inputs.Add(inputSignal);
             ioValues.Add(new Integer((int)wlenreq, signreq == 1));
             // The pin index is the order of addition, so terminal order in the model must match
             // the block's CheckTerminal numbering.
-            ioMap[i] = (uint)(ioValues.Count - 1);
+            ioMap[inputSignal] = (uint)(ioValues.Count - 1);
             if (!CheckTerminal(ioValues.Count - 1, terminal, IoDirection.Input))
             {
                 // A wrong terminal only gives a warning, so OutputBuffer must be set before
