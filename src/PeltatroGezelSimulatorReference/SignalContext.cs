@@ -46,18 +46,18 @@ namespace Peltatro.Gezel.Simulator.Reference
 
         public AbstractSignal ComputeCurrentDefiner()
 	    {
-            var i = datapathContext.CurrentControlStep;
+            var controlStep = datapathContext.CurrentControlStep;
             // A slot counts as a hit only when it stores exactly this control step, so a step that
             // maps to a reused slot forces a new lookup.
-            if (this.controlStepCache[i & cacheBitsMask] != i)
+            if (this.controlStepCache[controlStep & cacheBitsMask] != controlStep)
             {
                 Symid foundId;
                 var lookupResult = datapathContext.Lookup(definingSignalFlowGraphs, out foundId);
                 if (lookupResult == DatapathContext.LookupResult.Single)
                 {
                     var foundDefiner = definingSignals[foundId];
-                    definingSignalCache[i & cacheBitsMask] = foundDefiner;
-                    this.controlStepCache[i & cacheBitsMask] = datapathContext.CurrentControlStep;
+                    definingSignalCache[controlStep & cacheBitsMask] = foundDefiner;
+                    this.controlStepCache[controlStep & cacheBitsMask] = datapathContext.CurrentControlStep;
                     return foundDefiner;
                 }
                 else 
@@ -80,22 +80,22 @@ namespace Peltatro.Gezel.Simulator.Reference
             }
             else
             {
-                return this.definingSignalCache[i & cacheBitsMask];
+                return this.definingSignalCache[controlStep & cacheBitsMask];
             }
     	}
 
         public bool HasDefiner()
         {
-            var i = datapathContext.CurrentControlStep;
-            if (this.controlStepCache[i & cacheBitsMask] != i)
+            var controlStep = datapathContext.CurrentControlStep;
+            if (this.controlStepCache[controlStep & cacheBitsMask] != controlStep)
             {
                 Symid foundId;
                 var lookupResult = datapathContext.Lookup(definingSignalFlowGraphs, out foundId);
                 if (lookupResult == DatapathContext.LookupResult.Single)
                 {
                     var foundDefiner = definingSignals[foundId];
-                    definingSignalCache[i & cacheBitsMask] = foundDefiner;
-                    this.controlStepCache[i & cacheBitsMask] = datapathContext.CurrentControlStep;
+                    definingSignalCache[controlStep & cacheBitsMask] = foundDefiner;
+                    this.controlStepCache[controlStep & cacheBitsMask] = datapathContext.CurrentControlStep;
                     return true;
                 }
                 else 
