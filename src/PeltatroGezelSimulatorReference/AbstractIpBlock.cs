@@ -55,13 +55,13 @@ namespace Peltatro.Gezel.Simulator.Reference
             this.ioValues = new List<Integer>();
         }
 
-        internal virtual void addInput(InputSignal i, string terminal, uint wlenreq, uint signreq)
+        internal virtual void addInput(InputSignal inputSignal, string terminal, uint wlenreq, uint signreq)
         {
-            inputs.Add(i);
+            inputs.Add(inputSignal);
             ioValues.Add(new Integer((int)wlenreq, signreq == 1));
             // The pin index is the order of addition, so terminal order in the model must match
             // the block's CheckTerminal numbering.
-            ioMap[i] = (uint)(ioValues.Count - 1);
+            ioMap[inputSignal] = (uint)(ioValues.Count - 1);
             if (!CheckTerminal(ioValues.Count - 1, terminal, IoDirection.Input))
             {
                 // A wrong terminal only gives a warning, so OutputBuffer must be set before
@@ -99,7 +99,7 @@ namespace Peltatro.Gezel.Simulator.Reference
                 foreach (AbstractSignal o in outputs)
                 {
                     // Called for its side effect on the output signals; the result is not used.
-                    Integer t_return_value = o.Evaluate(null, g);
+                    o.Evaluate(null, g);
                 }
             }
         }
@@ -119,10 +119,7 @@ namespace Peltatro.Gezel.Simulator.Reference
                 throw new ApplicationException("cannot find ip output");
             }
 
-            int t_index = (int)ioMap[signal];
-            Integer t_value = ioValues[t_index];
-
-            return t_value;
+            return ioValues[(int)ioMap[signal]];
         }
 
 
@@ -130,7 +127,7 @@ namespace Peltatro.Gezel.Simulator.Reference
 
         public virtual bool CannotSleepTest() { return true; }
         public virtual bool NeedsWakeupTest() { return false; }
-        public abstract void SetParameter(string _name);
+        public abstract void SetParameter(string parameter);
         public virtual void Touch() { }
         public abstract bool CheckTerminal(int n, string tname, IoDirection dir);
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
-using Symid_t = System.Int64;
 using Peltatro.Gezel.Model;
 using Peltatro.Gezel.Parser;
 using Peltatro.Math;
@@ -51,7 +50,7 @@ namespace Peltatro.Gezel.Simulator.Reference
         /// Throws unless a subclass overrides it, so only signal kinds that accept definers may be
         /// given one.
         /// </summary>
-        internal virtual void newDefiner(Symid context, AbstractSignal sig)
+        internal virtual void newDefiner(Symid sfg, AbstractSignal definer)
         {
             throw new NotImplementedException();
         }
@@ -78,7 +77,7 @@ namespace Peltatro.Gezel.Simulator.Reference
         /// Net setup calls this on the input side of each net, so every signal type used as a net
         /// input must override it.
         /// </summary>
-        internal virtual void defineDriver(AbstractSignal artsignal)
+        internal virtual void defineDriver(AbstractSignal signal)
         {
             throw new NotImplementedException();
         }

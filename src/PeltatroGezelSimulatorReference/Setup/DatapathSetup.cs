@@ -1,7 +1,6 @@
 using System;
 using Peltatro.Gezel.Model;
 using Peltatro.Math;
-using Symid_t = System.Int64;
 
 using Peltatro.Gezel.Simulator.Reference.Setup;
 
@@ -44,36 +43,36 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
 #region Create a new datapath and add it to the list of simulated datapaths
 
-            Symid_t dp_id = datapath.Id;
-            Peltatro.Gezel.Simulator.Reference.Datapath datapath_ref = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
-            datapath_ref.datapathContext.Simulation = sim;
+            long dp_id = datapath.Id;
+            Peltatro.Gezel.Simulator.Reference.Datapath runtimeDatapath = new Peltatro.Gezel.Simulator.Reference.Datapath(dp_id, datapath.Name);
+            runtimeDatapath.datapathContext.Simulation = sim;
             // Registered before ports and expressions so later steps can find the datapath by id.
-            sim.datapaths.Add(dp_id, datapath_ref);
+            sim.datapaths.Add(dp_id, runtimeDatapath);
 
 #endregion
 
 #region Instantiate the input ports
 
-            foreach (Peltatro.Gezel.Model.InPort port in ((Peltatro.Gezel.Model.Block)datapath).InPorts.Values)
+            foreach (Peltatro.Gezel.Model.InPort port in datapath.InPorts.Values)
             {
-                Symid_t sigid = port.Id;
+                long sigid = port.Id;
                 InputSignal sig = new InputSignal(sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
                 // Indexer assignment, so a later entry with the same id replaces an earlier one
                 // without throwing.
                 sim.signals[sigid] = sig;
-                datapath_ref.appendInput(sig);
+                runtimeDatapath.appendInput(sig);
             }
 
 #endregion
 
 #region Instantiate the output ports
 
-            foreach (Peltatro.Gezel.Model.OutPort port in ((Peltatro.Gezel.Model.Block)datapath).OutPorts.Values)
+            foreach (Peltatro.Gezel.Model.OutPort port in datapath.OutPorts.Values)
             {
-                Symid_t sigid = port.Id;
-                OutputSignal sig = new OutputSignal(sim, datapath_ref.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
+                long sigid = port.Id;
+                OutputSignal sig = new OutputSignal(sim, runtimeDatapath.datapathContext, sigid, port.Width, (port.Signed) ? 1 : 0, port.Name);
                 sim.signals[sigid] = sig;
-                datapath_ref.appendOutput(sig);
+                runtimeDatapath.appendOutput(sig);
             }
 
 #endregion
@@ -82,7 +81,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.Signal signal in datapath.Signals.Values)
             {
-                Signal sig = new Signal(sim, datapath_ref.datapathContext, signal.Id, signal.Width, signal.Signed ? 1 : 0, signal.Name, true);
+                Signal sig = new Signal(sim, runtimeDatapath.datapathContext, signal.Id, signal.Width, signal.Signed ? 1 : 0, signal.Name, true);
                 sim.signals[signal.Id] = sig;
             }
 
@@ -92,10 +91,10 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.Register reg in datapath.Registers.Values)
             {
-                RegisterSignal sig = new RegisterSignal(sim, datapath_ref.datapathContext, reg.Id, reg.Width, reg.Signed ? 1 : 0, reg.Name);
+                RegisterSignal sig = new RegisterSignal(sim, runtimeDatapath.datapathContext, reg.Id, reg.Width, reg.Signed ? 1 : 0, reg.Name);
                 sim.signals[reg.Id] = sig;
                 sim.symbolNames[reg.Id] = reg.Name;
-                datapath_ref.appendRegister(sig);
+                runtimeDatapath.appendRegister(sig);
             }
 
 #endregion
@@ -116,11 +115,11 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
                 Peltatro.Gezel.Model.Expression t_exp = tracer.Expression;
                 // Tracer expressions are built with no target symbol, so they drive no signal.
                 ExpressionSetup.setupExpression(sim, t_exp,
-                    Symid.NOSYMBOL, datapath_ref, datapath);
+                    Symid.NOSYMBOL, runtimeDatapath, datapath);
 
                 // A plain signal reference traces the signal it names; any other expression traces
                 // the node built for the expression itself.
-                Symid_t refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.Identifier ?
+                long refId = t_exp.ExpressionType != Peltatro.Gezel.Model.ExpressionType.Identifier ?
                     t_exp.Id : SimulationSetup.getRefId(datapath, t_exp as Peltatro.Gezel.Model.LeafExpression);
 
                 sim.tracers[tracer.Id] = new TracerBlock(tracer.Filename, sim.signals[refId]);
@@ -156,12 +155,12 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
             foreach (Peltatro.Gezel.Model.SignalFlowGraph sfg in datapath.SignalFlowGraphs.Values)
             {
-                Symid_t toId = sfg.Id;
+                long toId = sfg.Id;
 
                 // The SFG's own signal is created before its expressions, which may write to it.
                 if (sfg.Signal != null)
                 {
-                    Signal sig = new Signal(sim, datapath_ref.datapathContext, sfg.Signal.Id, sfg.Signal.Width,
+                    Signal sig = new Signal(sim, runtimeDatapath.datapathContext, sfg.Signal.Id, sfg.Signal.Width,
                         sfg.Signal.Signed ? 1 : 0, sfg.Signal.Name, true);
                     sim.signals[sfg.Signal.Id] = sig;
                 }
@@ -170,7 +169,7 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
 
                 foreach (Peltatro.Gezel.Model.Expression exp in sfg.Expressions)
                 {
-                    ExpressionSetup.setupExpression(sim, exp, toId, datapath_ref, datapath);
+                    ExpressionSetup.setupExpression(sim, exp, toId, runtimeDatapath, datapath);
                 }
             }
 
@@ -184,13 +183,13 @@ namespace Peltatro.Gezel.Simulator.Reference.Setup
             {
                 if (model.Datapaths.ContainsKey(childRef))
                 {
-                    Symid_t s_id = model.Datapaths[childRef].Id;
-                    datapath_ref.appendChildDatapath(sim.datapaths[s_id]);
+                    long childId = model.Datapaths[childRef].Id;
+                    runtimeDatapath.appendChildDatapath(sim.datapaths[childId]);
                 }
                 else if (model.IPBlocks.ContainsKey(childRef))
                 {
-                    Symid_t s_id = model.IPBlocks[childRef].Id;
-                    datapath_ref.appendChildIpBlock(sim.IpBlocks[s_id]);
+                    long childId = model.IPBlocks[childRef].Id;
+                    runtimeDatapath.appendChildIpBlock(sim.IpBlocks[childId]);
                 }
                 else
                 {
