@@ -565,7 +565,7 @@ namespace Peltatro.Badger
             // Write all library declarations to disk
             foreach (Libraries library in libraries)
             {
-                LibraryFiles.OuputLibraryFile(library, outputDirectory);
+                LibraryFiles.OutputLibraryFile(library, outputDirectory);
                 fileWritten(outputDirectory, LibraryFiles.GetLibraryFileName(library));
             }
 

@@ -312,7 +312,7 @@ namespace Peltatro.Badger
 
             // The update process is sensitive to the internal signal, so the port follows every
             // change to it.
-            this.outPortUpdateProcess.AddSignalToSensivitityList(s);
+            this.outPortUpdateProcess.AddSignalToSensitivityList(s);
             SignalAssignmentStatement stmt = new SignalAssignmentStatement(p, new SignalReferenceExpression(this.outPortUpdateProcess.Statements, s));
 
 

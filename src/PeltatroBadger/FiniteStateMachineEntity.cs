@@ -177,8 +177,8 @@ namespace Peltatro.Badger
         /// </summary>
         void buildRegAndCmdProcesses()
         {
-            regProcess.AddSignalToSensivitityList(ClockPort);
-            regProcess.AddSignalToSensivitityList(ResetPort);
+            regProcess.AddSignalToSensitivityList(ClockPort);
+            regProcess.AddSignalToSensitivityList(ResetPort);
 
             StatementCollection regProcessResetStatements = new StatementCollection();
 
@@ -239,7 +239,7 @@ namespace Peltatro.Badger
                     throw new Exception();
                 }
 
-                cmbProcess.AddSignalToSensivitityList(s);
+                cmbProcess.AddSignalToSensitivityList(s);
             }
 
             foreach (ConstantDeclaration constant in cmbProcessesExprConverter.Constants)
@@ -247,8 +247,8 @@ namespace Peltatro.Badger
                 cmbProcess.AddDeclarativeItem(constant);
             }
 
-            cmbProcess.AddSignalToSensivitityList(stateSignal);
-            cmbProcess.AddSignalToSensivitityList(commandSignal);
+            cmbProcess.AddSignalToSensitivityList(stateSignal);
+            cmbProcess.AddSignalToSensitivityList(commandSignal);
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace Peltatro.Badger
 
                     foreach (ConstantDeclaration constant in sfgExpr.Constants)
                     {
-                        if(!combinatorialProcess.ConstainsConstant(constant))
+                        if(!combinatorialProcess.ContainsConstant(constant))
                             combinatorialProcess.AddDeclarativeItem(constant);
                     }
                 }
@@ -351,11 +351,11 @@ namespace Peltatro.Badger
                     System.Console.ResetColor();
                 }
                 else
-                    combinatorialProcess.AddSignalToSensivitityList(s);
+                    combinatorialProcess.AddSignalToSensitivityList(s);
             }
 
-            combinatorialProcess.AddSignalToSensivitityList(stateSignal);
-            combinatorialProcess.AddSignalToSensivitityList(commandSignal);
+            combinatorialProcess.AddSignalToSensitivityList(stateSignal);
+            combinatorialProcess.AddSignalToSensitivityList(commandSignal);
 
             // Inserted last, so these defaults that hold each register at its read value come
             // first in the process.

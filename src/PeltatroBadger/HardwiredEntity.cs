@@ -115,13 +115,13 @@ namespace Peltatro.Badger
             // process with an empty sensitivity list and no wait statement never suspends.
             if (signalsRead.Count == 0)
             {
-                combinatorialProcess.AddSignalToSensivitityList(this.ClockPort);
+                combinatorialProcess.AddSignalToSensitivityList(this.ClockPort);
             }
             else
             {
                 foreach (Peltatro.Badger.Vhdl.Signal s in signalsRead)
                 {
-                    combinatorialProcess.AddSignalToSensivitityList(s);
+                    combinatorialProcess.AddSignalToSensitivityList(s);
                 }
             }
 

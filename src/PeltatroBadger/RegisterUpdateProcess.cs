@@ -18,8 +18,8 @@ namespace Peltatro.Badger
 
             // The process is sensitive to both clock and reset, so reset takes effect without
             // waiting for a clock edge.
-            process.AddSignalToSensivitityList(context.ClockPort);
-            process.AddSignalToSensivitityList(context.ResetPort);
+            process.AddSignalToSensitivityList(context.ClockPort);
+            process.AddSignalToSensitivityList(context.ResetPort);
 
             StatementCollection clear = new StatementCollection();
             StatementCollection update = new StatementCollection();

@@ -197,7 +197,7 @@ namespace Peltatro.Badger
 
             //Create the clock generation process.
             Process clockGenerationProcess = new Process("clock_generation", this);
-            clockGenerationProcess.AddSignalToSensivitityList(clock);
+            clockGenerationProcess.AddSignalToSensitivityList(clock);
 
             IfStatement ifStatement = new IfStatement();
 

@@ -53,13 +53,13 @@ namespace Peltatro.Badger.Tests
             entity.AddPort(outQ);
 
             Process update = new Process("out_port_update", entity);
-            update.AddSignalToSensivitityList(q);
+            update.AddSignalToSensitivityList(q);
             update.Statements.Add(new SignalAssignmentStatement(outQ, new SignalReferenceExpression(update.Statements, q)));
             entity.AddProcess(update);
 
             Process combinatorial = new Process("dp_combinatorial", entity);
-            combinatorial.AddSignalToSensivitityList(a);
-            combinatorial.AddSignalToSensivitityList(b);
+            combinatorial.AddSignalToSensitivityList(a);
+            combinatorial.AddSignalToSensitivityList(b);
             StatementCollection statements = combinatorial.Statements;
             combinatorial.Statements.Add(new SignalAssignmentStatement(q, new BinaryExpression(statements, BinaryOperators.Add,
                 new SignalReferenceExpression(statements, a), new SignalReferenceExpression(statements, b), new Unsigned(8), ns8)));
@@ -191,8 +191,8 @@ namespace Peltatro.Badger.Tests
         {
             string directory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(directory);
-            LibraryFiles.OuputLibraryFile(Libraries.StdLogicArithExt, directory);
-            LibraryFiles.OuputLibraryFile(Libraries.PeltatroTextIo, directory);
+            LibraryFiles.OutputLibraryFile(Libraries.StdLogicArithExt, directory);
+            LibraryFiles.OutputLibraryFile(Libraries.PeltatroTextIo, directory);
 
             string arithext = File.ReadAllText(Path.Combine(directory, "std_logic_arithext.vhd"));
             Assert.Contains("package std_logic_arithext is", arithext);

@@ -20,7 +20,7 @@ namespace Peltatro.Badger.Predefined
 			Process process = new Process ("clock_division", context);
 			// Only the outer clock is in the sensitivity list; the inner clock changes only
 			// through this process.
-			process.AddSignalToSensivitityList (outerClockSignal);
+			process.AddSignalToSensitivityList (outerClockSignal);
 
 			IfStatement ifStatement = new IfStatement ();
 			// Reads the inner clock inside the same process, so each edge flips the value it held

@@ -33,12 +33,12 @@ namespace Peltatro.Badger.Vhdl
                 declarativeItems.Add(item);
         }
 
-        public bool ConstainsConstant(ConstantDeclaration constant)
+        public bool ContainsConstant(ConstantDeclaration constant)
         {
             return declarativeItems.Contains(constant);
         }
 
-        public void AddSignalToSensivitityList(Signal signal)
+        public void AddSignalToSensitivityList(Signal signal)
         {
             if (!sensitivityList.Contains(signal))
                 sensitivityList.Add(signal);

@@ -140,7 +140,7 @@ namespace Peltatro.Toad.Application.Actions
 						}
 						foreach (Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in ctxt.Libraries)
 						{
-							Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.OuputLibraryFile(lib, ipifCreatorData.VhdlDirectory);
+							Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.OutputLibraryFile(lib, ipifCreatorData.VhdlDirectory);
 						}
 
 					}

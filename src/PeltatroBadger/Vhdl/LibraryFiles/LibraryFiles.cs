@@ -30,7 +30,7 @@ namespace Peltatro.Badger.Vhdl.LibraryFiles
         /// <summary>
         /// Writes the package file into outputDirectory; null means the working directory.
         /// </summary>
-        public static void OuputLibraryFile(Libraries library, string outputDirectory)
+        public static void OutputLibraryFile(Libraries library, string outputDirectory)
         {
             string fileName = GetLibraryFileName(library);
             string path = (outputDirectory == null) ? fileName : outputDirectory + "//" + fileName;
