@@ -33,7 +33,7 @@ namespace Peltatro.Badger
         /// One command: a distinct set of signal-flow graphs activated together, named by joining
         /// their names with underscores, e.g. "a","b" gives "a_b".
         /// </summary>
-        class FsmState
+        class Command
         {
             public string Name;
             public List<string> ActiveSfgNames = new List<string>();
@@ -42,7 +42,7 @@ namespace Peltatro.Badger
             /// An empty array leaves the builder empty, so the Remove below throws
             /// ArgumentOutOfRangeException; callers must pass at least one name.
             /// </summary>
-            public FsmState(string[] activeSfgs)
+            public Command(string[] activeSfgs)
             {
                 var sb = new System.Text.StringBuilder();
 
@@ -64,7 +64,7 @@ namespace Peltatro.Badger
         /// Unique commands gathered from all transitions, compared by joined name; filled by
         /// createCommandType and read by the combinatorial and display processes.
         /// </summary>
-        List<FsmState> fsmStates = new List<FsmState>();
+        List<Command> commands = new List<Command>();
 
         Process combinatorialProcess = null;
         Process registerUpdateProcess = null;
@@ -115,7 +115,7 @@ namespace Peltatro.Badger
         }
 
         /// <summary>
-        /// Order matters: both enumeration types and fsmStates must exist before any process refers
+        /// Order matters: both enumeration types and commands must exist before any process refers
         /// to stateSignal, commandSignal or command names.
         /// </summary>
         public override void Convert()
@@ -136,7 +136,7 @@ namespace Peltatro.Badger
 
             // Runs after cmbProcess and regProcess exist, since the transition conditions are
             // converted into the cmb process statements.
-            buildRegAndCmdProcesses();
+            buildRegAndCmbProcesses();
 
             if (ConversionContext.Configuration.ConvertDisplayDirectives)
                 setupDisplayProcess();
@@ -147,10 +147,10 @@ namespace Peltatro.Badger
             CaseStatement sw = new CaseStatement();
             sw.Expression = new SignalReferenceExpression(DisplayProcess.Statements, commandSignal);
 
-            foreach (FsmState state in fsmStates)
+            foreach (Command command in commands)
             {
-                CaseStatementChoice sc = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, state.Name));
-                foreach (string sfgName in state.ActiveSfgNames)
+                CaseStatementChoice sc = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, command.Name));
+                foreach (string sfgName in command.ActiveSfgNames)
                 {
                     // Throws KeyNotFoundException if an active sfg was never converted.
                     StatementCollection displayStatements = ConvertedSignalFlowGraphExpressions[sfgName].DisplayStatements;
@@ -175,7 +175,7 @@ namespace Peltatro.Badger
         /// Builds the clocked reg process, which moves the state, and the cmb process, which picks
         /// the command from the current state and the transition conditions.
         /// </summary>
-        void buildRegAndCmdProcesses()
+        void buildRegAndCmbProcesses()
         {
             regProcess.AddSignalToSensitivityList(ClockPort);
             regProcess.AddSignalToSensitivityList(ResetPort);
@@ -260,18 +260,18 @@ namespace Peltatro.Badger
             combinatorialProcess = new Process("combinatorial", this);
             AddProcess(combinatorialProcess);
 
-            List<Signal> regSignals = new List<Signal>();
-            List<Signal> portSignals = new List<Signal>();
+            List<Signal> writtenSignals = new List<Signal>();
+            List<Signal> readSignals = new List<Signal>();
 
             CaseStatement caseStatement = new CaseStatement();
             caseStatement.Expression = new SignalReferenceExpression(combinatorialProcess.Statements, commandSignal);
 
-            foreach (FsmState controllerState in fsmStates)
+            foreach (Command command in commands)
             {
                 CaseStatementChoice caseStatementChoice = new CaseStatementChoice(
-                    new EnumerationMemberReferenceExpression(combinatorialProcess.Statements, commandType, controllerState.Name));
+                    new EnumerationMemberReferenceExpression(combinatorialProcess.Statements, commandType, command.Name));
 
-                foreach (string sfgName in controllerState.ActiveSfgNames)
+                foreach (string sfgName in command.ActiveSfgNames)
                 {
                     caseStatementChoice.Statements.Add(new Comment("-------------------------------------------"));
                     caseStatementChoice.Statements.Add(new Comment(string.Format(" from sfg: {0}", sfgName)));
@@ -291,14 +291,14 @@ namespace Peltatro.Badger
 
                     foreach (Signal s in sfgExpr.SignalsWritten)
                     {
-                        if (!regSignals.Contains(s))
-                            regSignals.Add(s);
+                        if (!writtenSignals.Contains(s))
+                            writtenSignals.Add(s);
                     }
 
                     foreach (Signal s in sfgExpr.SignalsRead)
                     {
-                        if (!portSignals.Contains(s))
-                            portSignals.Add(s);
+                        if (!readSignals.Contains(s))
+                            readSignals.Add(s);
                     }
 
                     foreach (ConstantDeclaration constant in sfgExpr.Constants)
@@ -315,7 +315,7 @@ namespace Peltatro.Badger
             // in reverse insertion order.
             combinatorialProcess.Statements.InsertFirst(new Comment("end of initialization"));
 
-            foreach (Signal s in regSignals)
+            foreach (Signal s in writtenSignals)
             {
                 // Register read signals are only read here, so they get no default.
                 if (s is RegisterReadSignal)
@@ -342,7 +342,7 @@ namespace Peltatro.Badger
 
             // Unlike the cmb process, an output port here is only reported on the console and
             // skipped.
-            foreach (Signal s in portSignals)
+            foreach (Signal s in readSignals)
             {
                 if (s is Port && ((Port)s).PortDirection == PortDirection.Out)
                 {
@@ -376,10 +376,10 @@ namespace Peltatro.Badger
             // becomes a command.
             foreach (var t in transitions.Values)
             {
-                getFiniteStateMachineStates(t);
+                collectCommands(t);
             }
 
-            foreach (var s in fsmStates)
+            foreach (var s in commands)
             {
                 if (!commandType.ContainsMember(s.Name))
                     commandType.AddTypeMember(s.Name);
@@ -414,48 +414,48 @@ namespace Peltatro.Badger
         /// Depth-first over a transition tree: nested transitions first, then each branch's target
         /// sfgs; empty or null target lists add nothing.
         /// </summary>
-        private void getFiniteStateMachineStates(Peltatro.Gezel.Model.Transition t)
+        private void collectCommands(Peltatro.Gezel.Model.Transition t)
         {
             if (t.FirstTransition != null)
             {
-                getFiniteStateMachineStates(t.FirstTransition);
+                collectCommands(t.FirstTransition);
             }
 
             if (t.FirstTargetSfgs != null && t.FirstTargetSfgs.Length > 0)
             {
-                var fsm = new FsmState(t.FirstTargetSfgs);
+                var command = new Command(t.FirstTargetSfgs);
 
                 bool found = false;
 
-                foreach(var s in fsmStates)
+                foreach(var s in commands)
                 {
-                    if(s.Name == fsm.Name)
+                    if(s.Name == command.Name)
                         found = true;
                 }
 
                 if(!found)
-                    fsmStates.Add(new FsmState(t.FirstTargetSfgs));
+                    commands.Add(new Command(t.FirstTargetSfgs));
             }
 
             if (t.SecondTransition != null)
             {
-                getFiniteStateMachineStates(t.SecondTransition);
+                collectCommands(t.SecondTransition);
             }
 
             if (t.SecondTargetSfgs != null && t.SecondTargetSfgs.Length > 0)
             {
-                var fsm = new FsmState(t.SecondTargetSfgs);
+                var command = new Command(t.SecondTargetSfgs);
 
                 bool found = false;
 
-                foreach (var s in fsmStates)
+                foreach (var s in commands)
                 {
-                    if (s.Name == fsm.Name)
+                    if (s.Name == command.Name)
                         found = true;
                 }
 
                 if (!found)
-                    fsmStates.Add(new FsmState(t.SecondTargetSfgs));
+                    commands.Add(new Command(t.SecondTargetSfgs));
             }
         }
 
@@ -529,15 +529,15 @@ namespace Peltatro.Badger
         }
 
         /// <summary>
-        /// Fails in FsmState for an empty sfg list, so every branch reaching here needs at least
+        /// Fails in Command for an empty sfg list, so every branch reaching here needs at least
         /// one target sfg.
         /// </summary>
         private void createAndAddCommandAssignment(StatementCollection statements, string[] activeSfgs)
         {
-            var fsm = new FsmState(activeSfgs);
+            var command = new Command(activeSfgs);
 
             Vhdl.Statements.SignalAssignmentStatement commandAssignment = new Vhdl.Statements.SignalAssignmentStatement(commandSignal,
-                new EnumerationMemberReferenceExpression(statements, commandType, fsm.Name));
+                new EnumerationMemberReferenceExpression(statements, commandType, command.Name));
             statements.Add(commandAssignment);
         }
     }
