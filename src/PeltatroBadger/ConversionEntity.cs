@@ -168,13 +168,13 @@ namespace Peltatro.Badger
 
                 // One component declaration is shared by several instances of the same child; it
                 // is declared only once, when no equal ComponentDeclaration is already present.
-                bool exclude = true;
-                foreach (IDeclarativeItem dItem in this.DeclarativeItems)//check is not declare twice
+                bool notDeclaredYet = true;
+                foreach (IDeclarativeItem item in this.DeclarativeItems)//check is not declare twice
                 {
-                    if ((dItem is ComponentDeclaration) && ((ComponentDeclaration)dItem).CompareTo(declaration))
-                        exclude = false;
+                    if ((item is ComponentDeclaration) && ((ComponentDeclaration)item).CompareTo(declaration))
+                        notDeclaredYet = false;
                 }
-                if (exclude)
+                if (notDeclaredYet)
                     this.AddDeclarativeItem(declaration);
 
                 // The instance label is derived from the reference name, so each child instance

@@ -79,9 +79,9 @@ namespace Peltatro.Badger
                         signalsRead.Add(s);
                 }
 
-                foreach (ConstantDeclaration stmt in converter.Constants)
+                foreach (ConstantDeclaration constant in converter.Constants)
                 {
-                    combinatorialProcess.AddDeclarativeItem(stmt);
+                    combinatorialProcess.AddDeclarativeItem(constant);
                 }
 
                 // Default assignments are inserted ahead of this comment later, by InsertFirst, so

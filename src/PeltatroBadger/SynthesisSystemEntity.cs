@@ -37,11 +37,11 @@ namespace Peltatro.Badger
                 clockPort = new Vhdl.Port(new StdLogic(), null, context.Configuration.TopLevelClockName, Vhdl.PortDirection.In, -1);
                 AddPort(clockPort);
 
-                Vhdl.Signal divideClock = new Vhdl.Signal(new StdLogic(), null, context.Configuration.ClockName);
-                AddSignal(divideClock);
-                AddDeclarativeItem(divideClock);
+                Vhdl.Signal dividedClock = new Vhdl.Signal(new StdLogic(), null, context.Configuration.ClockName);
+                AddSignal(dividedClock);
+                AddDeclarativeItem(dividedClock);
 
-                Vhdl.Process divisionProcess = Peltatro.Badger.Predefined.ClockDivisionProcess.Get(this, clockPort, divideClock);
+                Vhdl.Process divisionProcess = Peltatro.Badger.Predefined.ClockDivisionProcess.Get(this, clockPort, dividedClock);
                 AddProcess(divisionProcess);
             }
             else

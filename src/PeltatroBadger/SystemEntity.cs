@@ -116,14 +116,14 @@ namespace Peltatro.Badger
 
         protected void CreatePortMaps(Signal clock, Signal reset)
         {
-            List<system.Net> definers = new List<system.Net>();
-            List<system.Net> noDefiners = new List<system.Net>();
+            List<system.Net> unreadNets = new List<system.Net>();
+            List<system.Net> undrivenNets = new List<system.Net>();
             foreach (system.Net net in system.Nets.Values)
             {
                 if (net.InPorts.Count == 0)
-                    definers.Add(net);
+                    unreadNets.Add(net);
                 if (net.OutPort == null)
-                    noDefiners.Add(net);
+                    undrivenNets.Add(net);
             }
 
 
@@ -164,10 +164,10 @@ namespace Peltatro.Badger
 
 
             // Nets that drive no in port, with their source, then nets that nothing drives.
-            if (definers.Count > 0)
+            if (unreadNets.Count > 0)
             {
                 Console.WriteLine("No definers found for nets:");
-                foreach (system.Net net in definers)
+                foreach (system.Net net in unreadNets)
                 {
                     string text = String.Format("\t{0} source: {1}", net.LocalName, net.OutPort);
                     Console.WriteLine(text);
@@ -175,10 +175,10 @@ namespace Peltatro.Badger
             }
 
 
-            if (noDefiners.Count > 0)
+            if (undrivenNets.Count > 0)
             {
                 Console.WriteLine("No sources found for nets:");
-                foreach (system.Net net in noDefiners)
+                foreach (system.Net net in undrivenNets)
                     Console.WriteLine("\t" + net.LocalName);
             }
         }

@@ -100,14 +100,14 @@ namespace Peltatro.Badger.Vhdl.Types
                 {
                     // A map applies only when both operands can be converted to its operand types;
                     // a null conversion excludes the map.
-                    TypeConversionResult leftMap = TypeConverter.GetConversion(left.GetPossibleTypes(),
+                    TypeConversionResult leftConversion = TypeConverter.GetConversion(left.GetPossibleTypes(),
                         Types.CreateType(map.Left, parent.Type.Width, map.IgnoreWidthDifference), left.GezelType, parent.GezelType, map.IgnoreWidthDifference);
 
-                    TypeConversionResult rightMap = TypeConverter.GetConversion(right.GetPossibleTypes(),
+                    TypeConversionResult rightConversion = TypeConverter.GetConversion(right.GetPossibleTypes(),
                         Types.CreateType(map.Right, parent.Type.Width, map.IgnoreWidthDifference), right.GezelType, parent.GezelType, map.IgnoreWidthDifference);
 
                     // If both left and right are okay with value then
-                    if (leftMap != null && rightMap != null)
+                    if (leftConversion != null && rightConversion != null)
                     {
                         // See if we have a conversion set for the result already, if so, check to see how it was converted
                         // if the new conversion would have involved less work (closer to start, then overwite based
@@ -121,10 +121,10 @@ namespace Peltatro.Badger.Vhdl.Types
                             // with measure: total pass-thoughs to conver from.
 
                             if (result.LeftConversions.Depth + result.RightConversions.Depth >
-                                leftMap.Depth + rightMap.Depth)
+                                leftConversion.Depth + rightConversion.Depth)
                             {
-                                result.LeftConversions = leftMap;
-                                result.RightConversions = rightMap;
+                                result.LeftConversions = leftConversion;
+                                result.RightConversions = rightConversion;
                                 result.Map = map;
                             }
 
@@ -132,7 +132,7 @@ namespace Peltatro.Badger.Vhdl.Types
                         else
                         {
                             // add new possible result to the set
-                            results.Add(map.Result, new BinaryConversionResult(leftMap, rightMap, map));
+                            results.Add(map.Result, new BinaryConversionResult(leftConversion, rightConversion, map));
                         }
                     }
                 }

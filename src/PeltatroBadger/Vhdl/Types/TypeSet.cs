@@ -92,9 +92,9 @@ namespace Peltatro.Badger.Vhdl.Types
 			}
 		}
 
-		public void CopyTo(Type[] target, int len)
+		public void CopyTo(Type[] target, int arrayIndex)
 		{
-			this.content.CopyTo(target, len);
+			this.content.CopyTo(target, arrayIndex);
 		}
 
 		public bool Contains(Type type)
@@ -146,10 +146,10 @@ namespace Peltatro.Badger.Vhdl.Types
 		{
 			if (this.content.Count == 0)
 				return "empty";
-			string parse = "";
+			string text = "";
 			foreach (Type type in this.content)
-				parse += type + " ";
-			return parse;
+				text += type + " ";
+			return text;
 		}
 
 		/// <summary>
