@@ -144,12 +144,12 @@ namespace Peltatro.Badger
 
         void setupDisplayProcess()
         {
-            CaseStatement sw = new CaseStatement();
-            sw.Expression = new SignalReferenceExpression(DisplayProcess.Statements, commandSignal);
+            CaseStatement commandCase = new CaseStatement();
+            commandCase.Expression = new SignalReferenceExpression(DisplayProcess.Statements, commandSignal);
 
             foreach (Command command in commands)
             {
-                CaseStatementChoice sc = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, command.Name));
+                CaseStatementChoice choice = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, command.Name));
                 foreach (string sfgName in command.ActiveSfgNames)
                 {
                     // Throws KeyNotFoundException if an active sfg was never converted.
@@ -157,18 +157,18 @@ namespace Peltatro.Badger
 
                     if (displayStatements.Count > 0)
                     {
-                        sc.Statements.Add(new Comment("display directive from sfg: " + sfgName));
-                        sc.Statements.Add(displayStatements);
+                        choice.Statements.Add(new Comment("display directive from sfg: " + sfgName));
+                        choice.Statements.Add(displayStatements);
                     }
 
                     // One blank line per active sfg, even when it has no display statements.
-                    sc.Statements.Add(new EmptyLine());
+                    choice.Statements.Add(new EmptyLine());
                 }
 
-                sw.AddChoice(sc);
+                commandCase.AddChoice(choice);
             }
 
-            DisplayProcess.AddStatement(sw);
+            DisplayProcess.AddStatement(commandCase);
         }
 
         /// <summary>
@@ -478,12 +478,12 @@ namespace Peltatro.Badger
 
                 // The condition is converted once against the cmb process and the same expression
                 // is shared by both if statements.
-                Expression c = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
+                Expression condition = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
 
-                cmbCondStatement.Condition = c;
+                cmbCondStatement.Condition = condition;
                 cmbCondStatement.Resolve(this, cmbProcess, cmbStatements);
 
-                regCondStatement.Condition = c;
+                regCondStatement.Condition = condition;
                 regCondStatement.Resolve(this, regProcess, regStatements);
 
                 createAndAddStateAssignment(regCondStatement.TrueStatements, t.FirstTargetState);
@@ -500,12 +500,12 @@ namespace Peltatro.Badger
                 IfStatement regCondStatement = new IfStatement();
                 IfStatement cmbCondStatement = new IfStatement();
 
-                Expression c = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
+                Expression condition = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
 
-                regCondStatement.Condition = c;
+                regCondStatement.Condition = condition;
                 regCondStatement.Resolve(this, regProcess, regStatements);
 
-                cmbCondStatement.Condition = c;
+                cmbCondStatement.Condition = condition;
                 cmbCondStatement.Resolve(this, cmbProcess, cmbStatements);
 
                 regStatements.Add(regCondStatement);

@@ -16,7 +16,7 @@ namespace Peltatro.Badger
         public static IfStatement Get(RegisterEntity context, Process process, StatementCollection resetStatements,
                                       StatementCollection clockStatements)
         {
-            IfStatement l1 = new IfStatement();
+            IfStatement ifStatement = new IfStatement();
             SignalReferenceExpression resetCondition = new
                 SignalReferenceExpression(process.Statements, context.ResetPort);
             ConstantExpression resetHighConstant = new ConstantExpression(process.Statements, "'1'",
@@ -25,8 +25,8 @@ namespace Peltatro.Badger
             BinaryExpression resetLevelCondition = new BinaryExpression(process.Statements, BinaryOperators.Equals,
                                                                         resetCondition, resetHighConstant, new Boolean(), null);
 
-            l1.Condition = resetLevelCondition;
-            l1.ElsIfStatement = new IfStatement();
+            ifStatement.Condition = resetLevelCondition;
+            ifStatement.ElsIfStatement = new IfStatement();
 
             BinaryExpression clockCondition = new BinaryExpression(process.Statements, BinaryOperators.Equals,
                                                                    new SignalReferenceExpression(process.Statements, context.ClockPort),
@@ -41,11 +41,11 @@ namespace Peltatro.Badger
                 eventExpression,
                 clockCondition,
                 new Boolean(), null);
-            l1.ElsIfStatement.Condition = eventTransitionCondition;
+            ifStatement.ElsIfStatement.Condition = eventTransitionCondition;
             // The two statement collections are used directly as branch bodies, not copied.
-            l1.TrueStatements = resetStatements;
-            l1.ElsIfStatement.TrueStatements = clockStatements;
-            return l1;
+            ifStatement.TrueStatements = resetStatements;
+            ifStatement.ElsIfStatement.TrueStatements = clockStatements;
+            return ifStatement;
         }
 
 

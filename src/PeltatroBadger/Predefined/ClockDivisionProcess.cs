@@ -36,27 +36,27 @@ namespace Peltatro.Badger.Predefined
 				);
 			ifStatement.Condition = conditionExpression;
 
-			SignalAssignmentStatement assignInnerClockSignal1 = new SignalAssignmentStatement (
+			SignalAssignmentStatement assignInnerClockHigh = new SignalAssignmentStatement (
 				innerClockSignal,
 				new ConstantExpression (ifStatement.TrueStatements, "'1'", new StdLogic (), null)
 				);
 
-			ifStatement.TrueStatements.Add (assignInnerClockSignal1);
+			ifStatement.TrueStatements.Add (assignInnerClockHigh);
 
-			SignalAssignmentStatement assignInnerClockSignal2 = new SignalAssignmentStatement (
+			SignalAssignmentStatement assignInnerClockLow = new SignalAssignmentStatement (
 				innerClockSignal,
 				new ConstantExpression (ifStatement.FalseStatements, "'0'", new StdLogic (), null)
 				);
 
-			ifStatement.FalseStatements.Add (assignInnerClockSignal2);
+			ifStatement.FalseStatements.Add (assignInnerClockLow);
 
 			// Next if statement.
-			IfStatement ifStatement2 = new IfStatement ();
-			Expression conditionExpression2 = new AttributeExpression (
+			IfStatement edgeStatement = new IfStatement ();
+			Expression eventCondition = new AttributeExpression (
 				process,
 				outerClockSignal.EventAttribute
 				);
-			Expression conditionExpression3 = new BinaryExpression (
+			Expression highCondition = new BinaryExpression (
 				process.Statements, 
 				BinaryOperators.Equals,
 				new SignalReferenceExpression (process, outerClockSignal),
@@ -65,21 +65,21 @@ namespace Peltatro.Badger.Predefined
 				null
 				);
 			// Makes the condition "clk'event and clk = '1'", the usual VHDL rising-edge test.
-			Expression conditionExpressionFinal = new BinaryExpression (
+			Expression edgeCondition = new BinaryExpression (
 				process.Statements,
 				BinaryOperators.And,
-				conditionExpression2,
-				conditionExpression3,
+				eventCondition,
+				highCondition,
 				new StdLogic (),
 				null
 				);
 
-			ifStatement2.Condition = conditionExpressionFinal;
+			edgeStatement.Condition = edgeCondition;
 
 			// The toggle is nested inside the edge test, so it runs only on rising edges.
-			ifStatement2.TrueStatements.Add (ifStatement);
+			edgeStatement.TrueStatements.Add (ifStatement);
 
-			process.Statements.Add (ifStatement2);
+			process.Statements.Add (edgeStatement);
 			return process;
 		}
 	}

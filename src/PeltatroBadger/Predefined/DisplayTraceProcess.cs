@@ -43,24 +43,24 @@ namespace Peltatro.Badger.Predefined
 			FileDeclaration file = new FileDeclaration("display_file", FileDeclaration.FileType.Text, FileDeclaration.FileMode.Write, outfile);
 			this.AddDeclarativeItem(file);
 
-			IfStatement ifStatment = new IfStatement();
-			ifStatment.Condition = new BinaryExpression(Statements,
+			IfStatement ifStatement = new IfStatement();
+			ifStatement.Condition = new BinaryExpression(Statements,
 				BinaryOperators.Equals,
 				new SignalReferenceExpression(Statements, reset),
 				new ConstantExpression(Statements, "1", new StdLogic(), null),
 				new Boolean(), null);
 			// While reset is held the process waits for reset to go back to '0', so no trace
 			// output is written during reset.
-			ifStatment.TrueStatements.Add(new BlackBoxStatement("cycles := 0;"));
-			ifStatment.TrueStatements.Add(new WaitStatement(
-				new BinaryExpression(ifStatment.TrueStatements,
+			ifStatement.TrueStatements.Add(new BlackBoxStatement("cycles := 0;"));
+			ifStatement.TrueStatements.Add(new WaitStatement(
+				new BinaryExpression(ifStatement.TrueStatements,
 				BinaryOperators.Equals,
-				new SignalReferenceExpression(ifStatment.TrueStatements, reset),
-				new ConstantExpression(ifStatment.TrueStatements, "0", new StdLogic(), null),
+				new SignalReferenceExpression(ifStatement.TrueStatements, reset),
+				new ConstantExpression(ifStatement.TrueStatements, "0", new StdLogic(), null),
 				new Boolean(), null)));
 
-			ifStatment.ElsIfStatement = new IfStatement();
-			ifStatment.ElsIfStatement.Condition = new BinaryExpression(Statements,
+			ifStatement.ElsIfStatement = new IfStatement();
+			ifStatement.ElsIfStatement.Condition = new BinaryExpression(Statements,
 				BinaryOperators.And,
 				new AttributeExpression(Statements, clock.EventAttribute),
 				new BinaryExpression(Statements,
@@ -71,10 +71,10 @@ namespace Peltatro.Badger.Predefined
 				new Boolean(), null);
 			// The collection is added as one item, so statements added later through AddStatement
 			// still appear in this branch.
-			ifStatment.ElsIfStatement.TrueStatements.Add(statements);
-			ifStatment.ElsIfStatement.TrueStatements.Add(new BlackBoxStatement("cycles := cycles + 1;"));
+			ifStatement.ElsIfStatement.TrueStatements.Add(statements);
+			ifStatement.ElsIfStatement.TrueStatements.Add(new BlackBoxStatement("cycles := cycles + 1;"));
 
-			Statements.Add(ifStatment);
+			Statements.Add(ifStatement);
 			// The trailing wait makes the process resume on any clock event or on reset going to
 			// '1'; the rising-edge test above filters out falling edges.
 			Statements.Add(new WaitStatement(

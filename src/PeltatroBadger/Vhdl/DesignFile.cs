@@ -115,12 +115,12 @@ namespace Peltatro.Badger.Vhdl
 				writer = new StreamWriter(file);
 				indentWriter = new IndentedTextWriter(writer);
 
-				List<VerifyMessage> msg = new List<VerifyMessage>();
+				List<VerifyMessage> messages = new List<VerifyMessage>();
 				// Verify messages go to the console only; the file is written even when messages
 				// are reported.
-				this.Verify(ref msg);
-				foreach (VerifyMessage vm in msg)
-					Console.WriteLine(vm);
+				this.Verify(ref messages);
+				foreach (VerifyMessage message in messages)
+					Console.WriteLine(message);
 
 				this.Write(indentWriter);
 			}

@@ -12,10 +12,10 @@ namespace Peltatro.Badger.Vhdl.Expressions
     {
         private Signal signal;
 
-        public ClearSignalExpression(IComponent parentContainer, Signal s)
-            : base(parentContainer, s.Type, null)
+        public ClearSignalExpression(IComponent parentContainer, Signal signal)
+            : base(parentContainer, signal.Type, null)
         {
-            signal = s;
+            this.signal = signal;
         }
 
         public override TypeSet GetPossibleTypes()

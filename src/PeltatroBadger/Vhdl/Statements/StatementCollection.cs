@@ -36,12 +36,12 @@ namespace Peltatro.Badger.Vhdl.Statements
         /// Copies the statements of this collection into
         /// the supplied statement collection
         /// </summary>
-        /// <param name="s"></param>
-        public void CopyTo(StatementCollection s)
+        /// <param name="target"></param>
+        public void CopyTo(StatementCollection target)
         {
             // CopyTo adds the same statement objects, so both collections then share them.
             foreach (SequentialStatement stmt in statements)
-                s.Add(stmt);
+                target.Add(stmt);
         }
 
 

@@ -29,10 +29,10 @@ namespace Peltatro.Badger.Vhdl.Types
             set { map = value; }
         }
 
-        public BinaryConversionResult(TypeConversionResult l, TypeConversionResult r, BinaryTypeMap map)
+        public BinaryConversionResult(TypeConversionResult left, TypeConversionResult right, BinaryTypeMap map)
         {
-            leftConversions = l;
-            rightConversions = r;
+            leftConversions = left;
+            rightConversions = right;
             this.map = map;
         }
 
