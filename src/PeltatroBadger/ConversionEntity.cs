@@ -287,8 +287,7 @@ namespace Peltatro.Badger
 
             Peltatro.Badger.Vhdl.Types.Type type = GetVhdlType(register);
 
-            String vName = register.LocalName;
-            VhdlRegister reg = new VhdlRegister(this, type, new GezelType(register.Signed, register.Width), vName);
+            VhdlRegister reg = new VhdlRegister(this, type, new GezelType(register.Signed, register.Width), register.LocalName);
             this.Registers.Add(register.LocalName, reg);
 
         }

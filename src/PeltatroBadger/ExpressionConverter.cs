@@ -188,13 +188,11 @@ namespace Peltatro.Badger
             // The output signal is required, because both branches assign to it.
             if (signal == null) throw new NullReferenceException("convertTernaryExpression(): Signal cannot be null.");
 
-            TernaryExpression ter = ternaryExpr;
-
             IfStatement ifStat = new IfStatement();
 
             // Converted without a target width, so the condition keeps its own width before being
             // compared with '1'.
-            Expression conditionExpr = ConvertExpression(statements, ter.Condition, expandExpression);
+            Expression conditionExpr = ConvertExpression(statements, ternaryExpr.Condition, expandExpression);
             // The condition is tested against the std_logic literal '1', so it is expected to be a
             // single bit.
             BinaryExpression condExpr = new BinaryExpression(statements,
@@ -210,10 +208,10 @@ namespace Peltatro.Badger
             ifStat.Condition = condExpr;
             // Both branches are converted at the output signal's width. The ternary's sign is
             // passed on so that constants are declared to match.
-            Expression trueExpr = ConvertExpression(statements, ter.LeftChild, expandExpression, signal.Type.Width, ternaryExpr.Signed);
+            Expression trueExpr = ConvertExpression(statements, ternaryExpr.LeftChild, expandExpression, signal.Type.Width, ternaryExpr.Signed);
             ifStat.TrueStatements.Add(new SignalAssignmentStatement(signal, trueExpr));
 
-            Expression falseExpr = ConvertExpression(statements, ter.RightChild, expandExpression, signal.Type.Width, ternaryExpr.Signed);
+            Expression falseExpr = ConvertExpression(statements, ternaryExpr.RightChild, expandExpression, signal.Type.Width, ternaryExpr.Signed);
             ifStat.FalseStatements.Add(new SignalAssignmentStatement(signal, falseExpr));
 
             return ifStat;
@@ -525,8 +523,6 @@ namespace Peltatro.Badger
 
             TypeSet typeSet = null;
 
-            string decString = theInteger.ToDecimalString();
-            
             // Only an explicit target width of 1 gives a std_logic constant. A leaf width of 1
             // without a target still goes through the format branches.
             if (targetWidth == 1) 
@@ -560,9 +556,7 @@ namespace Peltatro.Badger
             // value.
             constants.Add(constantDecl);
 
-            ConstantReferenceExpression constExpr = new ConstantReferenceExpression(statements, constantDecl);
-
-            return constExpr;
+            return new ConstantReferenceExpression(statements, constantDecl);
         }
         
         public Expression ConvertExpression(StatementCollection statements, Peltatro.Gezel.Model.Expression expr, bool expandExpression) 
@@ -640,8 +634,7 @@ namespace Peltatro.Badger
 
                         if (context.ConvertedLookUpTables.ContainsKey(leaf.Value))
                         {
-                            ConstantReferenceExpression newConstRef = new ConstantReferenceExpression(statements, context.ConvertedLookUpTables[leaf.Value]);
-                            return newConstRef;
+                            return new ConstantReferenceExpression(statements, context.ConvertedLookUpTables[leaf.Value]);
                         }
                         
                         string errorMessage = string.Format("Failed to find target of identifier '{0}'", leaf.Value);
@@ -672,9 +665,7 @@ namespace Peltatro.Badger
 
                 // The helper signal takes the cast's width, so a narrower or wider target is
                 // resolved by the signal assignment rather than by the child expression.
-                SignalReferenceExpression sigRef = insertSignalAssignmentExpression(statements, newChild, new GezelType(castExpr.Signed, castExpr.Width));
-                 
-                newExpr = sigRef;
+                newExpr = insertSignalAssignmentExpression(statements, newChild, new GezelType(castExpr.Signed, castExpr.Width));
             }
             else if (expr is RangeExpression)
             {

@@ -332,8 +332,7 @@ namespace Peltatro.Badger
                 else
                 {
                     // Other written signals are cleared by default.
-                    SequentialStatement s2 = ClearSignalStatement.Get(s, combinatorialProcess.Statements);
-                    combinatorialProcess.Statements.InsertFirst(s2);
+                    combinatorialProcess.Statements.InsertFirst(ClearSignalStatement.Get(s, combinatorialProcess.Statements));
                 }
             }
 

@@ -106,8 +106,7 @@ namespace Peltatro.Badger
                 else
                 {
 
-                    SequentialStatement stmt = ClearSignalStatement.Get(s, combinatorialProcess.Statements);
-                    combinatorialProcess.Statements.InsertFirst(stmt);
+                    combinatorialProcess.Statements.InsertFirst(ClearSignalStatement.Get(s, combinatorialProcess.Statements));
                 }
             }
 

@@ -28,15 +28,12 @@ namespace Peltatro.Badger.Vhdl.Expressions
             return signal.ToString();
         }
 
-        private TypeSet s;
-
         /// <summary>
         /// Always asks the signal afresh, so the result reflects the signal's current candidates.
         /// </summary>
         public override TypeSet GetPossibleTypes()
         {
-            s = signal.GetPossibleTypes();
-            return s;
+            return signal.GetPossibleTypes();
         }
 
         /// <summary>

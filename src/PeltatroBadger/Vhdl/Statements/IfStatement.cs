@@ -98,7 +98,7 @@ namespace Peltatro.Badger.Vhdl.Statements
 			{
 				// A vector condition becomes "cond > 0". For example, a signal v becomes "v > 0",
 				// which is true when any bit is set, read as unsigned.
-				BinaryExpression realCondition = new BinaryExpression (
+				condition = new BinaryExpression (
 					condition.ParentContainer,
 					BinaryOperators.GreaterThan,
 					condition,
@@ -108,7 +108,6 @@ namespace Peltatro.Badger.Vhdl.Statements
 					);
 				// The wrapper replaces the stored condition, so later resolves and Write see the
 				// comparison, not the raw operand.
-				condition = realCondition;
 				Debug.Assert (condition.GetPossibleTypes ().Contains (Types.Types.Boolean));
 				// Resolve child nodes, this way we get input types resolved 
 				// before we resolve current type.
@@ -119,7 +118,7 @@ namespace Peltatro.Badger.Vhdl.Statements
 			else if (conditionChoices.Contains (Types.Types.StdLogic))
 			{
 				// A std_logic condition becomes "cond = '1'" so that VHDL receives a boolean.
-				BinaryExpression realCondition = new BinaryExpression (
+				condition = new BinaryExpression (
 					condition.ParentContainer,
 					BinaryOperators.Equals,
 					condition,
@@ -127,7 +126,6 @@ namespace Peltatro.Badger.Vhdl.Statements
 					new Types.Boolean (),
 					null
 					);
-				condition = realCondition;
 				Debug.Assert (condition.GetPossibleTypes ().Contains (Types.Types.Boolean));
 				// Resolve child nodes, this way we get input types resolved 
 				// before we resolve current type.
