@@ -54,7 +54,7 @@ namespace Peltatro.Badger
 		public bool IsRegister(Vhdl.Signal signal)
 		{
 			foreach (VhdlRegister reg in registers.Values)
-				if ((object)reg.ReadSignal == (object)signal)
+				if (reg.ReadSignal == signal)
 					return true;
 			return false;
 		}

@@ -82,7 +82,7 @@ namespace Peltatro.Badger
             foreach (InPort port in net.InPorts) if (port.Width > width) width = port.Width;
 
             Peltatro.Badger.Vhdl.Types.Type type = width != 1 ? (Peltatro.Badger.Vhdl.Types.Type)(new StdLogicVector(width)) : new StdLogic();
-            Vhdl.Port inPort = new Vhdl.Port(type, new Vhdl.GezelType(((InPort)net.InPorts[0]).Signed, width), net.LocalName, Vhdl.PortDirection.In, -1);
+            Vhdl.Port inPort = new Vhdl.Port(type, new Vhdl.GezelType(net.InPorts[0].Signed, width), net.LocalName, Vhdl.PortDirection.In, -1);
             AddPort(inPort);
         }
     }

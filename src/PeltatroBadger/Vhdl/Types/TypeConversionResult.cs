@@ -77,7 +77,7 @@ namespace Peltatro.Badger.Vhdl.Types
 			foreach (Type t in conversions)
 			{
 				if (t is ArrayType)
-					sb.Append(String.Format("{0}({1}) -> ", t.ToString(), ((ArrayType)t).Width));
+					sb.Append(String.Format("{0}({1}) -> ", t.ToString(), t.Width));
 				else
 					sb.Append(t.ToString() + " -> ");
 			}

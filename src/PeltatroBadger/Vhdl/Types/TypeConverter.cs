@@ -105,9 +105,9 @@ namespace Peltatro.Badger.Vhdl.Types
                 if (to.TypeId == Types.StdLogicVector)
                     return null;
                 if (to.TypeId == Types.Unsigned)
-                    return new Type[] { from, new StdLogicVector(((Unsigned)to).Width), to };
+                    return new Type[] { from, new StdLogicVector(to.Width), to };
                 if (to.TypeId == Types.Signed)
-                    return new Type[] { from, new StdLogicVector(((Signed)to).Width), to };
+                    return new Type[] { from, new StdLogicVector(to.Width), to };
             }
             if (from.TypeId == Types.Character)
             {
@@ -349,7 +349,7 @@ namespace Peltatro.Badger.Vhdl.Types
 
 
 
-                if (from is ArrayType && ((ArrayType)from).Width == ((ArrayType)to).Width)
+                if (from is ArrayType && from.Width == to.Width)
                 {
                     conversion = getArrayConversions(from, fromGezelType, (ArrayType)to);
 
@@ -358,7 +358,7 @@ namespace Peltatro.Badger.Vhdl.Types
                     else
                         return null;
                 }
-                else if (from is ArrayType && ((ArrayType)from).Width != ((ArrayType)to).Width)
+                else if (from is ArrayType && from.Width != to.Width)
                 {
                     conversion = getArrayConversionsWithWidthShift((ArrayType)from, fromGezelType, (ArrayType)to, toGezelType);
 
