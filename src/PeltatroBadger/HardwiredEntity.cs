@@ -7,8 +7,6 @@ using Peltatro.Badger.Predefined;
 using Peltatro.Badger.Vhdl.Types;
 using TypeConstants = Peltatro.Badger.Vhdl.Types.Types;
 using Peltatro.Badger.Vhdl.Statements;
-using BinaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Binary;
-using UnaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Unary;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
 

@@ -1,5 +1,4 @@
 using System;
-using CD = System.CodeDom;
 using Peltatro.Badger.Vhdl.Types;
 
 namespace Peltatro.Badger.Vhdl.Operators.Binary
