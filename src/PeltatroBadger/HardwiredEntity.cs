@@ -96,10 +96,10 @@ namespace Peltatro.Badger
                 if (s is RegisterSignal)
                 {
                     RegisterSignal rs = s as RegisterSignal;
-                    SignalAssignmentStatement assigmentStatement = new SignalAssignmentStatement(rs.Register.WriteSignal,
+                    SignalAssignmentStatement assignmentStatement = new SignalAssignmentStatement(rs.Register.WriteSignal,
                         new SignalReferenceExpression(combinatorialProcess.Statements, rs.Register.ReadSignal));
 
-                    combinatorialProcess.Statements.InsertFirst(assigmentStatement);
+                    combinatorialProcess.Statements.InsertFirst(assignmentStatement);
                 }
                 else
                 {
