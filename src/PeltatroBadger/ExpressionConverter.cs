@@ -398,8 +398,8 @@ namespace Peltatro.Badger
                         // when the caller gives none.
                         if (expr.RightChild.ExpressionType == ExpressionType.Constant)
                         {
-                            LeafExpression rc = expr.RightChild as LeafExpression;
-                            targetWidth = expr.LeftChild.Width + rc.IntegerValue.ToInt();
+                            LeafExpression shiftAmount = expr.RightChild as LeafExpression;
+                            targetWidth = expr.LeftChild.Width + shiftAmount.IntegerValue.ToInt();
                         }
                         else if (targetWidth == -1)
                         {
@@ -464,7 +464,7 @@ namespace Peltatro.Badger
                                                     new GezelType(expr.Signed, expr.Width), expr);
 
                         ifStat.Condition = bin;
-                        ConstantExpression tTrueExpr = new ConstantExpression(statements, "'1'", new StdLogic(), null);
+                        ConstantExpression trueExpr = new ConstantExpression(statements, "'1'", new StdLogic(), null);
                         // A comparison yields a one bit std_logic helper signal. An if statement
                         // sets it to '1' or '0', because the boolean result cannot be assigned to
                         // a logic signal directly.
@@ -472,7 +472,7 @@ namespace Peltatro.Badger
                         signalsCreated.Add(tempSignal);
                         signalsWritten.Add(tempSignal);
                         signalsRead.Add(tempSignal);
-                        ifStat.TrueStatements.Add(new SignalAssignmentStatement(tempSignal, tTrueExpr));
+                        ifStat.TrueStatements.Add(new SignalAssignmentStatement(tempSignal, trueExpr));
                         ifStat.FalseStatements.Add(new SignalAssignmentStatement(tempSignal, new ConstantExpression(ifStat.FalseStatements, "'0'", new StdLogic(), null)));
                         statements.Add(ifStat);
                         // Returns early, so a comparison is never wrapped in a second helper

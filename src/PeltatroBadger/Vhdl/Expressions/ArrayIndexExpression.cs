@@ -68,10 +68,10 @@ namespace Peltatro.Badger.Vhdl.Expressions
             bool ascending, GezelType elementGezelType, Gezel.Model.Expression expr) :
             base(parentContainer, (ArrayType) child.Type, elementGezelType, expr)
         {
-            int l = GetIndex(to);
-            int r = GetIndex(from);
-            int max = System.Math.Max(l, r);
-            int min = System.Math.Min(l, r);
+            int toIndex = GetIndex(to);
+            int fromIndex = GetIndex(from);
+            int max = System.Math.Max(toIndex, fromIndex);
+            int min = System.Math.Min(toIndex, fromIndex);
             Type = Types.Types.CreateType(child.Type.TypeId, max - min + 1);
 
             this.child = child;
