@@ -168,13 +168,13 @@ namespace Peltatro.Badger
 
                 // One component declaration is shared by several instances of the same child; it
                 // is declared only once, when no equal ComponentDeclaration is already present.
-                bool exclude = true;
-                foreach (IDeclarativeItem dItem in this.DeclarativeItems)//check is not declare twice
+                bool notDeclaredYet = true;
+                foreach (IDeclarativeItem item in this.DeclarativeItems)//check is not declare twice
                 {
-                    if ((dItem is ComponentDeclaration) && ((ComponentDeclaration)dItem).CompareTo(declaration))
-                        exclude = false;
+                    if ((item is ComponentDeclaration) && ((ComponentDeclaration)item).CompareTo(declaration))
+                        notDeclaredYet = false;
                 }
-                if (exclude)
+                if (notDeclaredYet)
                     this.AddDeclarativeItem(declaration);
 
                 // The instance label is derived from the reference name, so each child instance
@@ -287,8 +287,7 @@ namespace Peltatro.Badger
 
             Peltatro.Badger.Vhdl.Types.Type type = GetVhdlType(register);
 
-            String vName = register.LocalName;
-            VhdlRegister reg = new VhdlRegister(this, type, new GezelType(register.Signed, register.Width), vName);
+            VhdlRegister reg = new VhdlRegister(this, type, new GezelType(register.Signed, register.Width), register.LocalName);
             this.Registers.Add(register.LocalName, reg);
 
         }
@@ -312,7 +311,7 @@ namespace Peltatro.Badger
 
             // The update process is sensitive to the internal signal, so the port follows every
             // change to it.
-            this.outPortUpdateProcess.AddSignalToSensivitityList(s);
+            this.outPortUpdateProcess.AddSignalToSensitivityList(s);
             SignalAssignmentStatement stmt = new SignalAssignmentStatement(p, new SignalReferenceExpression(this.outPortUpdateProcess.Statements, s));
 
 

@@ -33,7 +33,7 @@ namespace Peltatro.Badger
         /// One command: a distinct set of signal-flow graphs activated together, named by joining
         /// their names with underscores, e.g. "a","b" gives "a_b".
         /// </summary>
-        class FsmState
+        class Command
         {
             public string Name;
             public List<string> ActiveSfgNames = new List<string>();
@@ -42,7 +42,7 @@ namespace Peltatro.Badger
             /// An empty array leaves the builder empty, so the Remove below throws
             /// ArgumentOutOfRangeException; callers must pass at least one name.
             /// </summary>
-            public FsmState(string[] activeSfgs)
+            public Command(string[] activeSfgs)
             {
                 var sb = new System.Text.StringBuilder();
 
@@ -64,7 +64,7 @@ namespace Peltatro.Badger
         /// Unique commands gathered from all transitions, compared by joined name; filled by
         /// createCommandType and read by the combinatorial and display processes.
         /// </summary>
-        List<FsmState> fsmStates = new List<FsmState>();
+        List<Command> commands = new List<Command>();
 
         Process combinatorialProcess = null;
         Process registerUpdateProcess = null;
@@ -115,7 +115,7 @@ namespace Peltatro.Badger
         }
 
         /// <summary>
-        /// Order matters: both enumeration types and fsmStates must exist before any process refers
+        /// Order matters: both enumeration types and commands must exist before any process refers
         /// to stateSignal, commandSignal or command names.
         /// </summary>
         public override void Convert()
@@ -136,7 +136,7 @@ namespace Peltatro.Badger
 
             // Runs after cmbProcess and regProcess exist, since the transition conditions are
             // converted into the cmb process statements.
-            buildRegAndCmdProcesses();
+            buildRegAndCmbProcesses();
 
             if (ConversionContext.Configuration.ConvertDisplayDirectives)
                 setupDisplayProcess();
@@ -144,41 +144,41 @@ namespace Peltatro.Badger
 
         void setupDisplayProcess()
         {
-            CaseStatement sw = new CaseStatement();
-            sw.Expression = new SignalReferenceExpression(DisplayProcess.Statements, commandSignal);
+            CaseStatement commandCase = new CaseStatement();
+            commandCase.Expression = new SignalReferenceExpression(DisplayProcess.Statements, commandSignal);
 
-            foreach (FsmState state in fsmStates)
+            foreach (Command command in commands)
             {
-                CaseStatementChoice sc = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, state.Name));
-                foreach (string sfgName in state.ActiveSfgNames)
+                CaseStatementChoice choice = new CaseStatementChoice(new EnumerationMemberReferenceExpression(DisplayProcess.Statements, commandType, command.Name));
+                foreach (string sfgName in command.ActiveSfgNames)
                 {
                     // Throws KeyNotFoundException if an active sfg was never converted.
                     StatementCollection displayStatements = ConvertedSignalFlowGraphExpressions[sfgName].DisplayStatements;
 
                     if (displayStatements.Count > 0)
                     {
-                        sc.Statements.Add(new Comment("display directive from sfg: " + sfgName));
-                        sc.Statements.Add(displayStatements);
+                        choice.Statements.Add(new Comment("display directive from sfg: " + sfgName));
+                        choice.Statements.Add(displayStatements);
                     }
 
                     // One blank line per active sfg, even when it has no display statements.
-                    sc.Statements.Add(new EmptyLine());
+                    choice.Statements.Add(new EmptyLine());
                 }
 
-                sw.AddChoice(sc);
+                commandCase.AddChoice(choice);
             }
 
-            DisplayProcess.AddStatement(sw);
+            DisplayProcess.AddStatement(commandCase);
         }
 
         /// <summary>
         /// Builds the clocked reg process, which moves the state, and the cmb process, which picks
         /// the command from the current state and the transition conditions.
         /// </summary>
-        void buildRegAndCmdProcesses()
+        void buildRegAndCmbProcesses()
         {
-            regProcess.AddSignalToSensivitityList(ClockPort);
-            regProcess.AddSignalToSensivitityList(ResetPort);
+            regProcess.AddSignalToSensitivityList(ClockPort);
+            regProcess.AddSignalToSensitivityList(ResetPort);
 
             StatementCollection regProcessResetStatements = new StatementCollection();
 
@@ -239,7 +239,7 @@ namespace Peltatro.Badger
                     throw new Exception();
                 }
 
-                cmbProcess.AddSignalToSensivitityList(s);
+                cmbProcess.AddSignalToSensitivityList(s);
             }
 
             foreach (ConstantDeclaration constant in cmbProcessesExprConverter.Constants)
@@ -247,8 +247,8 @@ namespace Peltatro.Badger
                 cmbProcess.AddDeclarativeItem(constant);
             }
 
-            cmbProcess.AddSignalToSensivitityList(stateSignal);
-            cmbProcess.AddSignalToSensivitityList(commandSignal);
+            cmbProcess.AddSignalToSensitivityList(stateSignal);
+            cmbProcess.AddSignalToSensitivityList(commandSignal);
         }
 
         /// <summary>
@@ -260,18 +260,18 @@ namespace Peltatro.Badger
             combinatorialProcess = new Process("combinatorial", this);
             AddProcess(combinatorialProcess);
 
-            List<Signal> regSignals = new List<Signal>();
-            List<Signal> portSignals = new List<Signal>();
+            List<Signal> writtenSignals = new List<Signal>();
+            List<Signal> readSignals = new List<Signal>();
 
             CaseStatement caseStatement = new CaseStatement();
             caseStatement.Expression = new SignalReferenceExpression(combinatorialProcess.Statements, commandSignal);
 
-            foreach (FsmState controllerState in fsmStates)
+            foreach (Command command in commands)
             {
                 CaseStatementChoice caseStatementChoice = new CaseStatementChoice(
-                    new EnumerationMemberReferenceExpression(combinatorialProcess.Statements, commandType, controllerState.Name));
+                    new EnumerationMemberReferenceExpression(combinatorialProcess.Statements, commandType, command.Name));
 
-                foreach (string sfgName in controllerState.ActiveSfgNames)
+                foreach (string sfgName in command.ActiveSfgNames)
                 {
                     caseStatementChoice.Statements.Add(new Comment("-------------------------------------------"));
                     caseStatementChoice.Statements.Add(new Comment(string.Format(" from sfg: {0}", sfgName)));
@@ -291,19 +291,19 @@ namespace Peltatro.Badger
 
                     foreach (Signal s in sfgExpr.SignalsWritten)
                     {
-                        if (!regSignals.Contains(s))
-                            regSignals.Add(s);
+                        if (!writtenSignals.Contains(s))
+                            writtenSignals.Add(s);
                     }
 
                     foreach (Signal s in sfgExpr.SignalsRead)
                     {
-                        if (!portSignals.Contains(s))
-                            portSignals.Add(s);
+                        if (!readSignals.Contains(s))
+                            readSignals.Add(s);
                     }
 
                     foreach (ConstantDeclaration constant in sfgExpr.Constants)
                     {
-                        if(!combinatorialProcess.ConstainsConstant(constant))
+                        if(!combinatorialProcess.ContainsConstant(constant))
                             combinatorialProcess.AddDeclarativeItem(constant);
                     }
                 }
@@ -315,7 +315,7 @@ namespace Peltatro.Badger
             // in reverse insertion order.
             combinatorialProcess.Statements.InsertFirst(new Comment("end of initialization"));
 
-            foreach (Signal s in regSignals)
+            foreach (Signal s in writtenSignals)
             {
                 // Register read signals are only read here, so they get no default.
                 if (s is RegisterReadSignal)
@@ -332,8 +332,7 @@ namespace Peltatro.Badger
                 else
                 {
                     // Other written signals are cleared by default.
-                    SequentialStatement s2 = ClearSignalStatement.Get(s, combinatorialProcess.Statements);
-                    combinatorialProcess.Statements.InsertFirst(s2);
+                    combinatorialProcess.Statements.InsertFirst(ClearSignalStatement.Get(s, combinatorialProcess.Statements));
                 }
             }
 
@@ -342,7 +341,7 @@ namespace Peltatro.Badger
 
             // Unlike the cmb process, an output port here is only reported on the console and
             // skipped.
-            foreach (Signal s in portSignals)
+            foreach (Signal s in readSignals)
             {
                 if (s is Port && ((Port)s).PortDirection == PortDirection.Out)
                 {
@@ -351,11 +350,11 @@ namespace Peltatro.Badger
                     System.Console.ResetColor();
                 }
                 else
-                    combinatorialProcess.AddSignalToSensivitityList(s);
+                    combinatorialProcess.AddSignalToSensitivityList(s);
             }
 
-            combinatorialProcess.AddSignalToSensivitityList(stateSignal);
-            combinatorialProcess.AddSignalToSensivitityList(commandSignal);
+            combinatorialProcess.AddSignalToSensitivityList(stateSignal);
+            combinatorialProcess.AddSignalToSensitivityList(commandSignal);
 
             // Inserted last, so these defaults that hold each register at its read value come
             // first in the process.
@@ -376,10 +375,10 @@ namespace Peltatro.Badger
             // becomes a command.
             foreach (var t in transitions.Values)
             {
-                getFiniteStateMachineStates(t);
+                collectCommands(t);
             }
 
-            foreach (var s in fsmStates)
+            foreach (var s in commands)
             {
                 if (!commandType.ContainsMember(s.Name))
                     commandType.AddTypeMember(s.Name);
@@ -414,48 +413,48 @@ namespace Peltatro.Badger
         /// Depth-first over a transition tree: nested transitions first, then each branch's target
         /// sfgs; empty or null target lists add nothing.
         /// </summary>
-        private void getFiniteStateMachineStates(Peltatro.Gezel.Model.Transition t)
+        private void collectCommands(Peltatro.Gezel.Model.Transition t)
         {
             if (t.FirstTransition != null)
             {
-                getFiniteStateMachineStates(t.FirstTransition);
+                collectCommands(t.FirstTransition);
             }
 
             if (t.FirstTargetSfgs != null && t.FirstTargetSfgs.Length > 0)
             {
-                var fsm = new FsmState(t.FirstTargetSfgs);
+                var command = new Command(t.FirstTargetSfgs);
 
                 bool found = false;
 
-                foreach(var s in fsmStates)
+                foreach(var s in commands)
                 {
-                    if(s.Name == fsm.Name)
+                    if(s.Name == command.Name)
                         found = true;
                 }
 
                 if(!found)
-                    fsmStates.Add(new FsmState(t.FirstTargetSfgs));
+                    commands.Add(new Command(t.FirstTargetSfgs));
             }
 
             if (t.SecondTransition != null)
             {
-                getFiniteStateMachineStates(t.SecondTransition);
+                collectCommands(t.SecondTransition);
             }
 
             if (t.SecondTargetSfgs != null && t.SecondTargetSfgs.Length > 0)
             {
-                var fsm = new FsmState(t.SecondTargetSfgs);
+                var command = new Command(t.SecondTargetSfgs);
 
                 bool found = false;
 
-                foreach (var s in fsmStates)
+                foreach (var s in commands)
                 {
-                    if (s.Name == fsm.Name)
+                    if (s.Name == command.Name)
                         found = true;
                 }
 
                 if (!found)
-                    fsmStates.Add(new FsmState(t.SecondTargetSfgs));
+                    commands.Add(new Command(t.SecondTargetSfgs));
             }
         }
 
@@ -478,12 +477,12 @@ namespace Peltatro.Badger
 
                 // The condition is converted once against the cmb process and the same expression
                 // is shared by both if statements.
-                Expression c = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
+                Expression condition = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
 
-                cmbCondStatement.Condition = c;
+                cmbCondStatement.Condition = condition;
                 cmbCondStatement.Resolve(this, cmbProcess, cmbStatements);
 
-                regCondStatement.Condition = c;
+                regCondStatement.Condition = condition;
                 regCondStatement.Resolve(this, regProcess, regStatements);
 
                 createAndAddStateAssignment(regCondStatement.TrueStatements, t.FirstTargetState);
@@ -500,12 +499,12 @@ namespace Peltatro.Badger
                 IfStatement regCondStatement = new IfStatement();
                 IfStatement cmbCondStatement = new IfStatement();
 
-                Expression c = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
+                Expression condition = cmbProcessesExprConverter.ConvertExpression(cmbProcess.Statements, t.Condition, true);
 
-                regCondStatement.Condition = c;
+                regCondStatement.Condition = condition;
                 regCondStatement.Resolve(this, regProcess, regStatements);
 
-                cmbCondStatement.Condition = c;
+                cmbCondStatement.Condition = condition;
                 cmbCondStatement.Resolve(this, cmbProcess, cmbStatements);
 
                 regStatements.Add(regCondStatement);
@@ -529,15 +528,15 @@ namespace Peltatro.Badger
         }
 
         /// <summary>
-        /// Fails in FsmState for an empty sfg list, so every branch reaching here needs at least
+        /// Fails in Command for an empty sfg list, so every branch reaching here needs at least
         /// one target sfg.
         /// </summary>
         private void createAndAddCommandAssignment(StatementCollection statements, string[] activeSfgs)
         {
-            var fsm = new FsmState(activeSfgs);
+            var command = new Command(activeSfgs);
 
             Vhdl.Statements.SignalAssignmentStatement commandAssignment = new Vhdl.Statements.SignalAssignmentStatement(commandSignal,
-                new EnumerationMemberReferenceExpression(statements, commandType, fsm.Name));
+                new EnumerationMemberReferenceExpression(statements, commandType, command.Name));
             statements.Add(commandAssignment);
         }
     }

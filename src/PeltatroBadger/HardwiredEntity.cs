@@ -7,8 +7,6 @@ using Peltatro.Badger.Predefined;
 using Peltatro.Badger.Vhdl.Types;
 using TypeConstants = Peltatro.Badger.Vhdl.Types.Types;
 using Peltatro.Badger.Vhdl.Statements;
-using BinaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Binary;
-using UnaryTypeConverters = Peltatro.Badger.Vhdl.Operators.Unary;
 using Peltatro.Badger.Vhdl.Expressions;
 using Peltatro.Badger.Vhdl.Operators;
 
@@ -79,9 +77,9 @@ namespace Peltatro.Badger
                         signalsRead.Add(s);
                 }
 
-                foreach (ConstantDeclaration stmt in converter.Constants)
+                foreach (ConstantDeclaration constant in converter.Constants)
                 {
-                    combinatorialProcess.AddDeclarativeItem(stmt);
+                    combinatorialProcess.AddDeclarativeItem(constant);
                 }
 
                 // Default assignments are inserted ahead of this comment later, by InsertFirst, so
@@ -98,16 +96,15 @@ namespace Peltatro.Badger
                 if (s is RegisterSignal)
                 {
                     RegisterSignal rs = s as RegisterSignal;
-                    SignalAssignmentStatement assigmentStatement = new SignalAssignmentStatement(rs.Register.WriteSignal,
+                    SignalAssignmentStatement assignmentStatement = new SignalAssignmentStatement(rs.Register.WriteSignal,
                         new SignalReferenceExpression(combinatorialProcess.Statements, rs.Register.ReadSignal));
 
-                    combinatorialProcess.Statements.InsertFirst(assigmentStatement);
+                    combinatorialProcess.Statements.InsertFirst(assignmentStatement);
                 }
                 else
                 {
 
-                    SequentialStatement stmt = ClearSignalStatement.Get(s, combinatorialProcess.Statements);
-                    combinatorialProcess.Statements.InsertFirst(stmt);
+                    combinatorialProcess.Statements.InsertFirst(ClearSignalStatement.Get(s, combinatorialProcess.Statements));
                 }
             }
 
@@ -115,13 +112,13 @@ namespace Peltatro.Badger
             // process with an empty sensitivity list and no wait statement never suspends.
             if (signalsRead.Count == 0)
             {
-                combinatorialProcess.AddSignalToSensivitityList(this.ClockPort);
+                combinatorialProcess.AddSignalToSensitivityList(this.ClockPort);
             }
             else
             {
                 foreach (Peltatro.Badger.Vhdl.Signal s in signalsRead)
                 {
-                    combinatorialProcess.AddSignalToSensivitityList(s);
+                    combinatorialProcess.AddSignalToSensitivityList(s);
                 }
             }
 

@@ -37,11 +37,11 @@ namespace Peltatro.Badger
                 clockPort = new Vhdl.Port(new StdLogic(), null, context.Configuration.TopLevelClockName, Vhdl.PortDirection.In, -1);
                 AddPort(clockPort);
 
-                Vhdl.Signal divideClock = new Vhdl.Signal(new StdLogic(), null, context.Configuration.ClockName);
-                AddSignal(divideClock);
-                AddDeclarativeItem(divideClock);
+                Vhdl.Signal dividedClock = new Vhdl.Signal(new StdLogic(), null, context.Configuration.ClockName);
+                AddSignal(dividedClock);
+                AddDeclarativeItem(dividedClock);
 
-                Vhdl.Process divisionProcess = Peltatro.Badger.Predefined.ClockDivisionProcess.Get(this, clockPort, divideClock);
+                Vhdl.Process divisionProcess = Peltatro.Badger.Predefined.ClockDivisionProcess.Get(this, clockPort, dividedClock);
                 AddProcess(divisionProcess);
             }
             else
@@ -82,7 +82,7 @@ namespace Peltatro.Badger
             foreach (InPort port in net.InPorts) if (port.Width > width) width = port.Width;
 
             Peltatro.Badger.Vhdl.Types.Type type = width != 1 ? (Peltatro.Badger.Vhdl.Types.Type)(new StdLogicVector(width)) : new StdLogic();
-            Vhdl.Port inPort = new Vhdl.Port(type, new Vhdl.GezelType(((InPort)net.InPorts[0]).Signed, width), net.LocalName, Vhdl.PortDirection.In, -1);
+            Vhdl.Port inPort = new Vhdl.Port(type, new Vhdl.GezelType(net.InPorts[0].Signed, width), net.LocalName, Vhdl.PortDirection.In, -1);
             AddPort(inPort);
         }
     }
