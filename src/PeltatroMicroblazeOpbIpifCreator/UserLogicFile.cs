@@ -62,8 +62,8 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             context.AppendLine("          Bus2IP_BE : in std_logic_vector(3 downto 0);");
             // A single register is declared as a scalar std_logic on the core, so the port map
             // below must take element (0) instead of the whole vector; both checks have to agree.
-            var b_IntrCount1 = data.RegisterCount == 1;
-            if (b_IntrCount1)
+            var isScalar = data.RegisterCount == 1;
+            if (isScalar)
             {
                 context.AppendLine("          Bus2IP_RdCE : in std_logic;");
                 context.AppendLine("          Bus2IP_WrCE : in std_logic;");
@@ -75,8 +75,8 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             }
             // The flag is reused for the interrupt check; the same scalar-versus-vector rule
             // applies, e.g. InterruptCount 3 gives a 2 downto 0 vector.
-            b_IntrCount1 = data.InterruptCount == 1;
-            if (b_IntrCount1)
+            isScalar = data.InterruptCount == 1;
+            if (isScalar)
                 context.AppendLine("          out_IP2Bus_IntrEvent : out std_logic;");
             else
                 context.AppendLine("          out_IP2Bus_IntrEvent : out std_logic_vector(" + (data.InterruptCount - 1) + " downto 0);");
@@ -98,8 +98,8 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             // This repeats the component test so that each port map entry matches the declared
             // port type; if only one of the two checks changed, the generated VHDL would not
             // compile.
-            b_IntrCount1 = data.RegisterCount == 1;
-            if (b_IntrCount1)
+            isScalar = data.RegisterCount == 1;
+            if (isScalar)
             {
                 context.AppendLine("      Bus2IP_RdCE => Bus2IP_RdCE(0),");
                 context.AppendLine("      Bus2IP_WrCE => Bus2IP_WrCE(0),");
@@ -109,8 +109,8 @@ namespace Peltatro.Microblaze.OpbIpifCreator
                 context.AppendLine("      Bus2IP_RdCE => Bus2IP_RdCE,");
                 context.AppendLine("      Bus2IP_WrCE => Bus2IP_WrCE,");
             }
-            b_IntrCount1 = data.InterruptCount == 1;
-            if (b_IntrCount1)
+            isScalar = data.InterruptCount == 1;
+            if (isScalar)
                 context.AppendLine("      out_IP2Bus_IntrEvent => IP2Bus_IntrEvent(0),");
             else
                 context.AppendLine("      out_IP2Bus_IntrEvent => IP2Bus_IntrEvent,");
