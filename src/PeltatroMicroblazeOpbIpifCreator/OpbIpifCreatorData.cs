@@ -131,10 +131,10 @@ namespace Peltatro.Microblaze.OpbIpifCreator
         /// </summary>
         public object Clone()
         {
-            List<string> files2 = new List<string>();
+            List<string> filesCopy = new List<string>();
             foreach (var file in files)
-                files2.Add(file);
-            return new OpbIpifCreatorData(this.name, this.majorVersion, this.minorVersion, this.revision, this.dataWidth, this.registerCount, this.interruptCount, files2, this.libraries, this.baseDirectory)
+                filesCopy.Add(file);
+            return new OpbIpifCreatorData(this.name, this.majorVersion, this.minorVersion, this.revision, this.dataWidth, this.registerCount, this.interruptCount, filesCopy, this.libraries, this.baseDirectory)
                 { BaseAddress = BaseAddress, HighAddress = HighAddress, DatapathName = DatapathName };
         }
 
