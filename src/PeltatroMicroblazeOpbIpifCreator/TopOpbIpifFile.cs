@@ -188,14 +188,12 @@ namespace Peltatro.Microblaze.OpbIpifCreator
             file.AppendLine("  constant IP_INTR_MODE_ARRAY             : INTEGER_ARRAY_TYPE   := ");
             file.AppendLine("   (");
 
-            for (int i = 0; i < data.InterruptCount; )
+            for (int i = 0; i < data.InterruptCount; i++)
             {
                 file.Append(string.Format("      {0}  => 1", i));
 
                 if (i != (data.InterruptCount - 1))
                     file.AppendLine(",");
-
-                i++;
             }
 
             file.AppendLine("    );");
