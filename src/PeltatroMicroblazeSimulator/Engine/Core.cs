@@ -44,7 +44,7 @@ namespace Peltatro.Microblaze.Simulator.Engine
 		private int immediateValue;
 
 		private bool delayedBranchActive;
-		private uint delauydBranchDestination;
+		private uint delayedBranchDestination;
 
 		public bool PcChanged
 		{
@@ -738,15 +738,15 @@ namespace Peltatro.Microblaze.Simulator.Engine
 			}
 		}
 
-		public uint DelauydBranchDestination
+		public uint DelayedBranchDestination
 		{
 			get
 			{
-				return delauydBranchDestination;
+				return delayedBranchDestination;
 			}
 			set
 			{
-				delauydBranchDestination = value;
+				delayedBranchDestination = value;
 			}
 		}
 

@@ -246,9 +246,9 @@ namespace Peltatro.Microblaze.Simulator.Engine
             if (core.DelayedBranchActive)
             {
                 core.DelayedBranchActive = false;
-                core.DelauydBranchDestination = core.Pc;
+                core.DelayedBranchDestination = core.Pc;
                 Execute(pc + 4);
-                core.Pc = core.DelauydBranchDestination;
+                core.Pc = core.DelayedBranchDestination;
             }
         }
 
