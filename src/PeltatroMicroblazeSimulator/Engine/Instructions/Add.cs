@@ -67,13 +67,12 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == AddInstructionKind.addc  ||
+			bool useCarryIn = kind == AddInstructionKind.addc  ||
 										 kind == AddInstructionKind.addkc;
 
 
-			// Despite the name, noRdSet marks addk and addkc, which leave the carry flag
-			// untouched.
-			bool noRdSet = kind == AddInstructionKind.addk ||
+			// addk and addkc leave the carry flag untouched.
+			bool keepCarry = kind == AddInstructionKind.addk ||
 										 kind == AddInstructionKind.addkc;
 
 			//read Ra
@@ -89,7 +88,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			uint carry;
 			
 			//add without incoming carry
-			if (!isRdSet)	
+			if (!useCarryIn)	
 			{
 				result = (ulong)ra + rb;
 			}
@@ -104,7 +103,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			core.WriteRegister(DestinationRegister,(uint)result,Address);
 			
 			//now set the carry out flag if enabled.
-			if (!noRdSet)
+			if (!keepCarry)
 			{				
 				//check the upper 32 bit for 	non null data.
 				if(result > uint.MaxValue)

@@ -68,11 +68,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == AddiInstructionKind.addic  ||
+			bool useCarryIn = kind == AddiInstructionKind.addic  ||
 										 kind == AddiInstructionKind.addikc;
 
 			//no carry out
-			bool noRdSet = kind == AddiInstructionKind.addik ||
+			bool keepCarry = kind == AddiInstructionKind.addik ||
 										 kind == AddiInstructionKind.addikc;
 
 
@@ -88,14 +88,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			ulong result =0 ;
 			
 			//add without incoming carry
-			if (!isRdSet)	result = (ulong)ra + GetImmediateValue(core);
+			if (!useCarryIn)	result = (ulong)ra + GetImmediateValue(core);
 			else 					result = (ulong)ra + GetImmediateValue(core) + carry;
 
 			//capture the lower result.
 			core.WriteRegister(DestinationRegister,(uint)result,Address);
 			
 			//now set the carry out flag if enabled.
-			if (!noRdSet)
+			if (!keepCarry)
 			{		
 				//check the upper 32 bit for 	non null data.
 				core.ArithmeticCarry = ((result >> 32) !=0)? true : false;

@@ -64,11 +64,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == RsubInstructionKind.rsubc  ||
+			bool useCarryIn = kind == RsubInstructionKind.rsubc  ||
 										 kind == RsubInstructionKind.rsubkc;
 
 			//no carry out
-			bool noRdSet = kind == RsubInstructionKind.rsubk ||
+			bool keepCarry = kind == RsubInstructionKind.rsubk ||
 										 kind == RsubInstructionKind.rsubkc;
 
 			//read Ra
@@ -85,14 +85,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//get the result into ulong so that the carry out can be detected.
 
 			//Add without carry in case
-			ulong result = (!isRdSet) ? (rb + (Na + 1)) : 
+			ulong result = (!useCarryIn) ? (rb + (Na + 1)) : 
 														 (rb + (Na + carry));
 
 			//calculate the carry out   (overflow occured)
 			core.WriteRegister(DestinationRegister,(uint)result, Address);
 
 			//set the carry flag
-			if (!noRdSet)
+			if (!keepCarry)
 			{		
 				// The unsigned sum passes uint.MaxValue exactly when there is a carry out.
 				core.ArithmeticCarry = (result > uint.MaxValue);

@@ -40,11 +40,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     public override void Execute(Core core)
     {
       //read carry apriori
-      bool isRdSet = kind == RsubiInstructionKind.rsubic  ||
+      bool useCarryIn = kind == RsubiInstructionKind.rsubic  ||
                    kind == RsubiInstructionKind.rsubikc;
 
       //no carry out
-      bool noRdSet = kind == RsubiInstructionKind.rsubik ||
+      bool keepCarry = kind == RsubiInstructionKind.rsubik ||
                    kind == RsubiInstructionKind.rsubikc;
 
       //get the carry if we are intereted in it.
@@ -56,14 +56,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
       //get the result into long so that overflow can be detected.
 
       //Add without carry in case
-      ulong result = (!isRdSet) ? ((ulong)GetImmediateValue(core) + (Na + 1)) :
+      ulong result = (!useCarryIn) ? ((ulong)GetImmediateValue(core) + (Na + 1)) :
                                        ((ulong)GetImmediateValue(core) + (Na + carry));
 
       //calculate the carry out   (overflow occured)
       core.WriteRegister(DestinationRegister, (uint)result, Address);
 
       //set the carry flag
-      if (!noRdSet)
+      if (!keepCarry)
         core.ArithmeticCarry = (result > uint.MaxValue);
     }
 
