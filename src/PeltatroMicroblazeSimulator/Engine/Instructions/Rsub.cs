@@ -80,13 +80,13 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			uint carry = (uint)(core.ArithmeticCarry ? 1: 0);
 
 			//get bit complement of RA
-			ulong Na    = (ulong)~ra;
+			ulong notRa    = (ulong)~ra;
 
 			//get the result into ulong so that the carry out can be detected.
 
 			//Add without carry in case
-			ulong result = (!useCarryIn) ? (rb + (Na + 1)) : 
-														 (rb + (Na + carry));
+			ulong result = (!useCarryIn) ? (rb + (notRa + 1)) : 
+														 (rb + (notRa + carry));
 
 			//calculate the carry out   (overflow occured)
 			core.WriteRegister(DestinationRegister,(uint)result, Address);

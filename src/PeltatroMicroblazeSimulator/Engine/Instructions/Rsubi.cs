@@ -51,13 +51,13 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 	  uint carry = (uint)(core.ArithmeticCarry ? 1 : 0);      
       
       //get bit complement of RA
-      ulong Na    = (ulong)~core.ReadRegister(SourceRegisterA);
+      ulong notRa    = (ulong)~core.ReadRegister(SourceRegisterA);
 
       //get the result into long so that overflow can be detected.
 
       //Add without carry in case
-      ulong result = (!useCarryIn) ? ((ulong)GetImmediateValue(core) + (Na + 1)) :
-                                       ((ulong)GetImmediateValue(core) + (Na + carry));
+      ulong result = (!useCarryIn) ? ((ulong)GetImmediateValue(core) + (notRa + 1)) :
+                                       ((ulong)GetImmediateValue(core) + (notRa + carry));
 
       //calculate the carry out   (overflow occured)
       core.WriteRegister(DestinationRegister, (uint)result, Address);
