@@ -111,10 +111,9 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 				//get RA
 				int RA = (int)core.ReadRegister(SourceRegisterA);
 
-				// Despite its name, isGE_0 holds "RA is negative", so the branch is taken when it
-				// is false, meaning RA is greater than or equal to 0.
-				bool isGE_0 = RA < 0;
-				if (!isGE_0)
+				// The branch is taken when isLT_0 is false, meaning RA is greater than or equal to 0.
+				bool isLT_0 = RA < 0;
+				if (!isLT_0)
 				{
 					//branch taken. so change the program counter
 					core.Pc +=rb;

@@ -37,10 +37,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
 			#region PublicMethods
         public override void Execute(Core core) {
             int valueA = (int) core.ReadRegister(SourceRegisterA);
-            // The branch is taken when the condition is false, which means rA <= 0 compared as a
+            // The branch is taken when isGT_0 is false, which means rA <= 0 compared as a
             // signed value.
-            bool condition = valueA > 0;
-            if (!condition) {
+            bool isGT_0 = valueA > 0;
+            if (!isGT_0) {
                 // The target is relative to the current Pc value. The immediate is added as uint,
                 // so a negative offset wraps correctly.
                 core.Pc = core.Pc + GetImmediateValue(core);

@@ -36,9 +36,9 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
         {
             // Bits 16-20 occupy the field otherwise used as source register A, here treated as a
             // sub-opcode.
-            uint majorOpcode = (value >> 16) & 0x1F;
+            uint subOpcode = (value >> 16) & 0x1F;
 
-            switch (majorOpcode)
+            switch (subOpcode)
             {
                 case 0: kind = BriInstructionKind.bri; break;
                 case 8: kind = BriInstructionKind.brai; break;
