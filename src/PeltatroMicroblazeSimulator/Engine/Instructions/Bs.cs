@@ -26,11 +26,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         /// </summary>
         public Bs(uint address, uint value)
             : base(address, value) {
-                uint prefix = (value >> 9) & 0x3;
+                uint shiftType = (value >> 9) & 0x3;
                 kind =
-                    prefix == 0 ? BsInstructionKind.bsrl :
-                    prefix == 1 ? BsInstructionKind.bsra :
-                    prefix == 2 ? BsInstructionKind.bsll :
+                    shiftType == 0 ? BsInstructionKind.bsrl :
+                    shiftType == 1 ? BsInstructionKind.bsra :
+                    shiftType == 2 ? BsInstructionKind.bsll :
                     BsInstructionKind.None;
                 if (kind == BsInstructionKind.None) throw new UnknownInstructionException(value);
         }

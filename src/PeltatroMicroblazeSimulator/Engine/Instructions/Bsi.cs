@@ -27,9 +27,9 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
             : base(address, value)
         {
             // Value 3 in this field is rejected as an unknown instruction.
-            uint s = (value >> 9) & 0x3;
+            uint shiftType = (value >> 9) & 0x3;
 
-            switch (s)
+            switch (shiftType)
             {
                 case 0: kind = BsiInstructionKind.bsirl; break;
                 case 1: kind = BsiInstructionKind.bsira; break;

@@ -22,10 +22,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
             : base(address, value) {
                 // The low two bits choose the compare: 1 gives cmp and 3 gives cmpu; anything else
                 // throws.
-                uint prefix = (value) & 0x3;
+                uint compareType = (value) & 0x3;
                 kind =
-                    prefix == 1 ? CmpInstructionKind.cmp :
-                    prefix == 3 ? CmpInstructionKind.cmpu :
+                    compareType == 1 ? CmpInstructionKind.cmp :
+                    compareType == 3 ? CmpInstructionKind.cmpu :
                     CmpInstructionKind.None;
                 if (kind == CmpInstructionKind.None) throw new UnknownInstructionException(value);
         }
