@@ -21,7 +21,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         /// <summary>
         /// The low 3 bits of the instruction word.
         /// </summary>
-        public uint Fls {
+        public uint FslChannel {
             get { return (Value & 0x7); }
         }
 			#endregion
@@ -49,7 +49,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         }
 
         public override string ToString() {
-            return String.Format("{0} r{1}, {2}", kind, DestinationRegister, Fls);
+            return String.Format("{0} r{1}, {2}", kind, DestinationRegister, FslChannel);
         } 
 			#endregion
 

@@ -63,12 +63,12 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		/// <summary>
 		/// The FSL channel number (lower 3 bits of the instruction).
 		/// </summary>
-		public uint Fls
+		public uint FslChannel
 		{
 			// Only the low 3 bits are used, so channels are 0 to 7.
 			get
 			{
-				//lower 3 bits are FLS
+				//lower 3 bits are the FSL channel
 				return this.Value & 0x07;
 			}
 		}
@@ -107,7 +107,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		public override string ToString()
 		{
 			// Prints the kind name, the source register and the channel number.
-			return string.Format("{0} r{1}, {2}",kind,SourceRegisterA,Fls);
+			return string.Format("{0} r{1}, {2}",kind,SourceRegisterA,FslChannel);
 		}
 	}
 }
