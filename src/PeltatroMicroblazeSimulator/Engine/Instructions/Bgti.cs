@@ -22,7 +22,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
         {
             // The kind comes from the destination-register field: 0x4 gives bgti and 0x14 (the
             // same low bits plus bit 4) gives bgtid; any other value is rejected.
-            kind = (BgtiInstructionKind)(DestinationRegister == 0x4 ? 1 : (DestinationRegister == 0x14 ? 2 : 0));
+            kind = DestinationRegister == 0x4 ? BgtiInstructionKind.bgti : (DestinationRegister == 0x14 ? BgtiInstructionKind.bgtid : BgtiInstructionKind.None);
 
             if (kind == BgtiInstructionKind.None)
                 throw new UnknownInstructionException(value);

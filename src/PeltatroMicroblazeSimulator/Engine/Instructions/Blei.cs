@@ -29,7 +29,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         public Blei(uint address, uint value) : base(address, value) {
             // The kind comes from the destination register field. Field 3 gives blei and field 19
             // gives bleid; anything else throws.
-            kind = (BleiInstructionKind) ((DestinationRegister == 3) ? 1 : (DestinationRegister == 19) ? 2:0);
+            kind = (DestinationRegister == 3) ? BleiInstructionKind.blei : (DestinationRegister == 19) ? BleiInstructionKind.bleid : BleiInstructionKind.None;
             if (kind == BleiInstructionKind.None) throw new UnknownInstructionException(value);
         }
 			#endregion
