@@ -46,10 +46,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 2 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0x6) == (uint)0x6) ? AddInstructionKind.addkc:
-									((Opcode & 0x6) == (uint)0x2) ? AddInstructionKind.addc:
-									((Opcode & 0x6) == (uint)0x4) ? AddInstructionKind.addk:
-									((Opcode & 0x6) == (uint)0x0) ? AddInstructionKind.add:
+			kind  = ((Opcode & 0x6) == 0x6) ? AddInstructionKind.addkc:
+									((Opcode & 0x6) == 0x2) ? AddInstructionKind.addc:
+									((Opcode & 0x6) == 0x4) ? AddInstructionKind.addk:
+									((Opcode & 0x6) == 0x0) ? AddInstructionKind.add:
 									AddInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == AddInstructionKind.None)

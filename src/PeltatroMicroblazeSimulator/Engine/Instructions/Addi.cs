@@ -47,10 +47,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 2 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0xE) == (uint)0xE) ? AddiInstructionKind.addikc:
-									((Opcode & 0xE) == (uint)0xA) ? AddiInstructionKind.addic:
-									((Opcode & 0xE) == (uint)0xC) ? AddiInstructionKind.addik:
-									((Opcode & 0xE) == (uint)0x8) ? AddiInstructionKind.addi:
+			kind  = ((Opcode & 0xE) == 0xE) ? AddiInstructionKind.addikc:
+									((Opcode & 0xE) == 0xA) ? AddiInstructionKind.addic:
+									((Opcode & 0xE) == 0xC) ? AddiInstructionKind.addik:
+									((Opcode & 0xE) == 0x8) ? AddiInstructionKind.addi:
 									AddiInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == AddiInstructionKind.None)

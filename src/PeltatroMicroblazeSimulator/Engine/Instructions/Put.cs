@@ -78,7 +78,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//get the type  first.
 			//17:16:15:14:
-			uint type = value & (uint)0xF000;
+			uint type = value & 0xF000;
 			
 			// Bit 15 (0x8000) is set in every put; it is what tells put from get.
 			kind = type == 0x8000 ?		PutInstructionKind.put:

@@ -43,10 +43,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 3 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0x7) == (uint)0x7) ? RsubInstructionKind.rsubkc:
-									((Opcode & 0x7) == (uint)0x3) ? RsubInstructionKind.rsubc:
-									((Opcode & 0x7) == (uint)0x5) ? RsubInstructionKind.rsubk:
-									((Opcode & 0x7) == (uint)0x1) ? RsubInstructionKind.rsub:
+			kind  = ((Opcode & 0x7) == 0x7) ? RsubInstructionKind.rsubkc:
+									((Opcode & 0x7) == 0x3) ? RsubInstructionKind.rsubc:
+									((Opcode & 0x7) == 0x5) ? RsubInstructionKind.rsubk:
+									((Opcode & 0x7) == 0x1) ? RsubInstructionKind.rsub:
 									RsubInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == RsubInstructionKind.None)

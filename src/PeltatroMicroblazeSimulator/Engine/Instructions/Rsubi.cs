@@ -27,10 +27,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     {
       // Opcode bits masked with 0x6 give 0x0 rsubi, 0x2 rsubic, 0x4 rsubik and 0x6 rsubikc. All
       // four cover every value.
-      kind = ((Opcode & 0x6 )== (uint)0x6)  ? RsubiInstructionKind.rsubikc:
-              ((Opcode & 0x6) == (uint)0x2) ? RsubiInstructionKind.rsubic:
-              ((Opcode & 0x6) == (uint)0x4) ? RsubiInstructionKind.rsubik:
-              ((Opcode & 0x6) == (uint)0x0) ? RsubiInstructionKind.rsubi:
+      kind = ((Opcode & 0x6 )== 0x6)  ? RsubiInstructionKind.rsubikc:
+              ((Opcode & 0x6) == 0x2) ? RsubiInstructionKind.rsubic:
+              ((Opcode & 0x6) == 0x4) ? RsubiInstructionKind.rsubik:
+              ((Opcode & 0x6) == 0x0) ? RsubiInstructionKind.rsubi:
               RsubiInstructionKind.None;
       
       if (kind == RsubiInstructionKind.None)

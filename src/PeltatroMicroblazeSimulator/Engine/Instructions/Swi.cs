@@ -20,7 +20,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
             uint effectiveAddress = srcA + imm;
             
             // Mod 4
-            uint effAddrMod4 = (uint) (effectiveAddress & 0xFFFFFFFC);
+            uint effAddrMod4 = effectiveAddress & 0xFFFFFFFC;
             // read value
             uint dest = core.ReadRegister(DestinationRegister);
 
