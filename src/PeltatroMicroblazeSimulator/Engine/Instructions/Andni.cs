@@ -21,8 +21,8 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         public override void Execute(Core core) {
             uint srcA = core.ReadRegister(SourceRegisterA);
             uint imm = GetImmediateValue(core);
-            uint NOTimm = ~imm;
-            uint result = srcA & NOTimm;
+            uint notImm = ~imm;
+            uint result = srcA & notImm;
             core.WriteRegister(DestinationRegister, result, Address);
 
         }

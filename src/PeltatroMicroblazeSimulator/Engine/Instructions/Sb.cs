@@ -19,11 +19,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
         public override void Execute(Core core) {
             uint srcA = core.ReadRegister(SourceRegisterA);
             uint srcB = core.ReadRegister(SourceRegisterB);
-            uint dest = core.ReadRegister(DestinationRegister);
+            uint registerD = core.ReadRegister(DestinationRegister);
 
             uint effectiveAddress = srcA + srcB;
             
-            core.MemorySpace.WriteByte(effectiveAddress, (byte) dest);
+            core.MemorySpace.WriteByte(effectiveAddress, (byte) registerD);
         }
 
         public override string ToString() {

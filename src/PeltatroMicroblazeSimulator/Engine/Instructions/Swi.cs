@@ -20,11 +20,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions {
             uint effectiveAddress = srcA + imm;
             
             // Mod 4
-            uint effAddrMod4 = effectiveAddress & 0xFFFFFFFC;
+            uint alignedAddress = effectiveAddress & 0xFFFFFFFC;
             // read value
-            uint dest = core.ReadRegister(DestinationRegister);
+            uint registerD = core.ReadRegister(DestinationRegister);
 
-            core.MemorySpace.WriteWord(effAddrMod4, dest);
+            core.MemorySpace.WriteWord(alignedAddress, registerD);
 
         }
 
