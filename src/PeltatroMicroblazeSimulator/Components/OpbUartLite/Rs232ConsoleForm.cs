@@ -9,7 +9,7 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
     public class Rs232ConsoleForm : System.Windows.Forms.Form
     {
         private System.ComponentModel.IContainer components = null;
-        private Rs232ConsoleControl rs232ConsoleControl1;
+        private Rs232ConsoleControl consoleControl;
 
         public Rs232ConsoleForm()
         {
@@ -40,23 +40,23 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
         /// </summary>
         private void InitializeComponent()
         {
-            this.rs232ConsoleControl1 = new Peltatro.Microblaze.Simulator.Components.OpbUartLite.Rs232ConsoleControl();
+            this.consoleControl = new Peltatro.Microblaze.Simulator.Components.OpbUartLite.Rs232ConsoleControl();
             this.SuspendLayout();
             // 
-            // rs232ConsoleControl1
+            // consoleControl
             // 
-            this.rs232ConsoleControl1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.rs232ConsoleControl1.Location = new System.Drawing.Point(0, 0);
-            this.rs232ConsoleControl1.Name = "rs232ConsoleControl1";
-            this.rs232ConsoleControl1.Size = new System.Drawing.Size(481, 257);
-            this.rs232ConsoleControl1.TabIndex = 0;
+            this.consoleControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.consoleControl.Location = new System.Drawing.Point(0, 0);
+            this.consoleControl.Name = "consoleControl";
+            this.consoleControl.Size = new System.Drawing.Size(481, 257);
+            this.consoleControl.TabIndex = 0;
             // 
             // Rs232ConsoleForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(481, 257);
-            this.Controls.Add(this.rs232ConsoleControl1);
+            this.Controls.Add(this.consoleControl);
             this.Name = "Rs232ConsoleForm";
             this.Text = "RS-232 Terminal";
             this.ResumeLayout(false);
@@ -69,7 +69,7 @@ namespace Peltatro.Microblaze.Simulator.Components.OpbUartLite
         /// </summary>
         public Rs232ConsoleControl ConsoleControl
         {
-            get { return rs232ConsoleControl1; }
+            get { return consoleControl; }
         }
     }
 }
