@@ -3,7 +3,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 	/*
 	Add add signed integer- Add signed integers
 	add two signed integers storing the result in the first.
-	Familiarity: Not Seen Before
 	 */
 	public class Add : Instruction
 	{

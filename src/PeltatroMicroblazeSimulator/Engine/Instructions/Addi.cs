@@ -3,9 +3,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 	/*
 	Addi add signed integer- add signed integers - immediates
 	add two signed integers storing the result in the first.
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
 	public class Addi : Instruction
 	{

@@ -39,10 +39,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
 		Notes:
 		 * Same as  ble except conditional predicate.
-		 
-		Familiarity: Not Seen Before
-
-		Grader's Comments: OK
 		 */
 
 		public class Bge : ConditionalBranchInstruction

@@ -20,10 +20,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
 		Notes:
 		 * Similar to  beqi.
-
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
 	public class Bgei : ConditionalBranchInstruction
   {

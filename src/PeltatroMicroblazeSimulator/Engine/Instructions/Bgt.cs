@@ -25,10 +25,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 
 	Notes:
 	 * Similar to 'blt' except the conditional predicate.
-
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
 	public class Bgt : ConditionalBranchInstruction
   {

@@ -32,8 +32,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		cput rA, FSLx
 		cput -  blocking put control to the LMB FIFO
 							- Sub-opcode: 000001
-
-	Familiarity: Not Seen Before
 	 */
 	public class Put : Instruction
 	{

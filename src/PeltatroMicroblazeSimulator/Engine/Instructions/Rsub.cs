@@ -5,10 +5,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		rsub- reverse subtract signed integers
 		subtract  the first register from the second
 		and store the result in third (usually the same as second)
-
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
   public class Rsub: Instruction
   {
