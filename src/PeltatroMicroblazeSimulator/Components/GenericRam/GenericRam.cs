@@ -37,44 +37,44 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
     public override void WriteWord(uint address, uint value)
     {   		
       //get the relative address with lower 16 bits.
-			uint intAddress = (address - LowAddress);
+			uint relativeAddress = (address - LowAddress);
 
 			//as the ram controller does not support the word addressing
 			//we need to partition it into four bytes and write consecutively
 			//MSB first DATA[31:24] for address x4
-			content[intAddress + 0]  = (byte)((value >> 24) & BYTE_MASK);
+			content[relativeAddress + 0]  = (byte)((value >> 24) & BYTE_MASK);
 
 			//DATA[23:16] For address x+1
-			content[intAddress + 1]  = (byte)((value >> 16) & BYTE_MASK);
+			content[relativeAddress + 1]  = (byte)((value >> 16) & BYTE_MASK);
 
 			//Data[15:8] For address[x+2]
-			content[intAddress + 2]  = (byte)((value >> 8) & BYTE_MASK);
+			content[relativeAddress + 2]  = (byte)((value >> 8) & BYTE_MASK);
 
 			//Data[7:0] for address[x+3] [lest significant byte written last]
-			content[intAddress + 3]  = (byte)((value >> 0) & BYTE_MASK);
+			content[relativeAddress + 3]  = (byte)((value >> 0) & BYTE_MASK);
     }
 
 		public override uint ReadWord(uint address)
 		{
       //get the relative address with lower 16 bits.
-			uint intAddress = (address - LowAddress);
+			uint relativeAddress = (address - LowAddress);
 						
 			//our content in this array is stored in increasing order of memory address
 			//need to piece them together one by one in big endian order
-			uint result = (uint)content[intAddress]	<<24 | 
-									(uint)content[intAddress+1]<<16 |
-									(uint)content[intAddress+2]<<8	|
-															content[intAddress+3];
+			uint result = (uint)content[relativeAddress]	<<24 | 
+									(uint)content[relativeAddress+1]<<16 |
+									(uint)content[relativeAddress+2]<<8	|
+															content[relativeAddress+3];
 			return result;
 		}
 
 		public override ushort ReadHalfWord(uint address)
 		{
       //get the relative address with lower 16 bits.
-      uint intAddress = (address - LowAddress);
+      uint relativeAddress = (address - LowAddress);
 			
 			// Big-endian, like WriteHalfWord: the high byte is at the lower address.
-			ushort result = (ushort) (content[intAddress] <<8 | content[intAddress+1]);
+			ushort result = (ushort) (content[relativeAddress] <<8 | content[relativeAddress+1]);
 
 			//downsize by 0xffff			
 			return result;
@@ -83,19 +83,19 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
 		public override void WriteHalfWord(uint address, ushort value)
 		{
       //get the relative address with lower 16 bits.
-      uint intAddress = (address - LowAddress);
+      uint relativeAddress = (address - LowAddress);
 
       //store the upper byte/HW
-			content[intAddress]	 = (byte)((value >> 8) & 0xFF);
+			content[relativeAddress]	 = (byte)((value >> 8) & 0xFF);
 			// The high byte goes at the lower address, which is big-endian.
-			content[intAddress+1]= (byte)( value       &0xFF);
+			content[relativeAddress+1]= (byte)( value       &0xFF);
 		}
 
 		public override byte ReadByte(uint address)
 		{
-      uint intAddress = (address - LowAddress);
+      uint relativeAddress = (address - LowAddress);
 
-			return content[intAddress];
+			return content[relativeAddress];
 		}
 
 		public override void WriteByte(uint address, byte value)
@@ -105,9 +105,9 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
         Console.WriteLine();
 
 			//get the relative address with lower 16 bits.
-			uint intAddress = (address - LowAddress);
+			uint relativeAddress = (address - LowAddress);
 
-			content[intAddress]  = value;
+			content[relativeAddress]  = value;
 		}
 	}
 }
