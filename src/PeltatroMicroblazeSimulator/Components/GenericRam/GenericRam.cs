@@ -86,9 +86,9 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
       uint relativeAddress = (address - LowAddress);
 
       //store the upper byte/HW
-			content[relativeAddress]	 = (byte)((value >> 8) & 0xFF);
+			content[relativeAddress]	 = (byte)((value >> 8) & BYTE_MASK);
 			// The high byte goes at the lower address, which is big-endian.
-			content[relativeAddress+1]= (byte)( value       &0xFF);
+			content[relativeAddress+1]= (byte)( value       &BYTE_MASK);
 		}
 
 		public override byte ReadByte(uint address)
