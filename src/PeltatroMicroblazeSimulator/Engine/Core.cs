@@ -762,8 +762,7 @@ namespace Peltatro.Microblaze.Simulator.Engine
 
 		public uint ReadRegister(uint register)
 		{
-			uint value = registers[register];
-			return value;
+			return registers[register];
 		}
 
 		/// <summary>

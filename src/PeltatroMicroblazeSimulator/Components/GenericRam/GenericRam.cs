@@ -61,11 +61,10 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
 						
 			//our content in this array is stored in increasing order of memory address
 			//need to piece them together one by one in big endian order
-			uint result = (uint)content[relativeAddress]	<<24 | 
+			return (uint)content[relativeAddress]	<<24 | 
 									(uint)content[relativeAddress+1]<<16 |
 									(uint)content[relativeAddress+2]<<8	|
 															content[relativeAddress+3];
-			return result;
 		}
 
 		public override ushort ReadHalfWord(uint address)
@@ -74,10 +73,7 @@ namespace Peltatro.Microblaze.Simulator.Components.GenericRam
       uint relativeAddress = (address - LowAddress);
 			
 			// Big-endian, like WriteHalfWord: the high byte is at the lower address.
-			ushort result = (ushort) (content[relativeAddress] <<8 | content[relativeAddress+1]);
-
-			//downsize by 0xffff			
-			return result;
+			return (ushort) (content[relativeAddress] <<8 | content[relativeAddress+1]);
 		}
 
 		public override void WriteHalfWord(uint address, ushort value)
