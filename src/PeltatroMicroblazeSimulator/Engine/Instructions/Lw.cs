@@ -41,7 +41,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			uint data = core.MemorySpace.ReadWord(address);
 
 			//write the result in RD
-			core.WriteRegister(DestinationRegister, data, Address); ;
+			core.WriteRegister(DestinationRegister, data, Address);
     }
 
     /// <summary>
