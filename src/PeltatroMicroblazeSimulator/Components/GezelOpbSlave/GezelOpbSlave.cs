@@ -30,8 +30,8 @@ namespace Peltatro.Microblaze.Simulator.Components.GezelOpbSlave
         uint addressToBitSelect(uint address)
         {
             uint localAddress = (address - LowAddress);
-            int c = (int)localAddress / 4;
-            return (uint)(0x1 << ((int)gezelIpBlock.Registers - 1)) >> c;
+            int registerIndex = (int)localAddress / 4;
+            return (uint)(0x1 << ((int)gezelIpBlock.Registers - 1)) >> registerIndex;
         }
 
         public override uint ReadWord(uint address)
