@@ -59,7 +59,7 @@ namespace Peltatro.Microblaze.Simulator.Tests
         }
 
         [Fact]
-        public void RunsTheMendedInstructionsAsMicroblazeDoes()
+        public void RunsShiftsSpecialRegistersLoadsStoresBranchesAndReturnsAsMicroblazeDoes()
         {
             uint[] code = {
                 Addik(3, 0, -16), B(0x19, 4, 3, 4), B(0x19, 5, 3, 0x204), B(0x19, 6, 3, 0x404),    // 00 bsrli bsrai bslli
