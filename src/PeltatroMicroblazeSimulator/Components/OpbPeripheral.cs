@@ -57,7 +57,7 @@ namespace Peltatro.Microblaze.Simulator.Components
         {
         }
 
-        public virtual void WriteHalfWord(uint address, ushort word)
+        public virtual void WriteHalfWord(uint address, ushort halfWord)
         {
         }
 

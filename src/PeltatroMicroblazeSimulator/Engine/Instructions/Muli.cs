@@ -14,11 +14,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
         public override void Execute(Core core)
         {
             uint registerA = core.ReadRegister(SourceRegisterA);
-            uint registerB = GetImmediateValue(core);
+            uint immediateValue = GetImmediateValue(core);
 
             // The multiply is done in 32-bit uint before widening, so overflow wraps first and the
             // upper half of result is always zero.
-            ulong result = registerA * registerB;
+            ulong result = registerA * immediateValue;
             // The immediate is the sign-extended value from GetImmediateValue, reinterpreted as
             // uint.
             core.WriteRegister(DestinationRegister, (uint)result, Address);
