@@ -3,7 +3,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 	/*
 	Add add signed integer- Add signed integers
 	add two signed integers storing the result in the first.
-	Familiarity: Not Seen Before
 	 */
 	public class Add : Instruction
 	{
@@ -46,10 +45,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 2 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0x6) == (uint)0x6) ? AddInstructionKind.addkc:
-									((Opcode & 0x6) == (uint)0x2) ? AddInstructionKind.addc:
-									((Opcode & 0x6) == (uint)0x4) ? AddInstructionKind.addk:
-									((Opcode & 0x6) == (uint)0x0) ? AddInstructionKind.add:
+			kind  = ((Opcode & 0x6) == 0x6) ? AddInstructionKind.addkc:
+									((Opcode & 0x6) == 0x2) ? AddInstructionKind.addc:
+									((Opcode & 0x6) == 0x4) ? AddInstructionKind.addk:
+									((Opcode & 0x6) == 0x0) ? AddInstructionKind.add:
 									AddInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == AddInstructionKind.None)
@@ -67,13 +66,12 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == AddInstructionKind.addc  ||
+			bool useCarryIn = kind == AddInstructionKind.addc  ||
 										 kind == AddInstructionKind.addkc;
 
 
-			// Despite the name, noRdSet marks addk and addkc, which leave the carry flag
-			// untouched.
-			bool noRdSet = kind == AddInstructionKind.addk ||
+			// addk and addkc leave the carry flag untouched.
+			bool keepCarry = kind == AddInstructionKind.addk ||
 										 kind == AddInstructionKind.addkc;
 
 			//read Ra
@@ -89,7 +87,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			uint carry;
 			
 			//add without incoming carry
-			if (!isRdSet)	
+			if (!useCarryIn)	
 			{
 				result = (ulong)ra + rb;
 			}
@@ -104,7 +102,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			core.WriteRegister(DestinationRegister,(uint)result,Address);
 			
 			//now set the carry out flag if enabled.
-			if (!noRdSet)
+			if (!keepCarry)
 			{				
 				//check the upper 32 bit for 	non null data.
 				if(result > uint.MaxValue)

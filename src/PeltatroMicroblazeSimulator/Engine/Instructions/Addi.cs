@@ -3,9 +3,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 	/*
 	Addi add signed integer- add signed integers - immediates
 	add two signed integers storing the result in the first.
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
 	public class Addi : Instruction
 	{
@@ -47,10 +44,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 2 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0xE) == (uint)0xE) ? AddiInstructionKind.addikc:
-									((Opcode & 0xE) == (uint)0xA) ? AddiInstructionKind.addic:
-									((Opcode & 0xE) == (uint)0xC) ? AddiInstructionKind.addik:
-									((Opcode & 0xE) == (uint)0x8) ? AddiInstructionKind.addi:
+			kind  = ((Opcode & 0xE) == 0xE) ? AddiInstructionKind.addikc:
+									((Opcode & 0xE) == 0xA) ? AddiInstructionKind.addic:
+									((Opcode & 0xE) == 0xC) ? AddiInstructionKind.addik:
+									((Opcode & 0xE) == 0x8) ? AddiInstructionKind.addi:
 									AddiInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == AddiInstructionKind.None)
@@ -68,11 +65,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == AddiInstructionKind.addic  ||
+			bool useCarryIn = kind == AddiInstructionKind.addic  ||
 										 kind == AddiInstructionKind.addikc;
 
 			//no carry out
-			bool noRdSet = kind == AddiInstructionKind.addik ||
+			bool keepCarry = kind == AddiInstructionKind.addik ||
 										 kind == AddiInstructionKind.addikc;
 
 
@@ -88,14 +85,14 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			ulong result =0 ;
 			
 			//add without incoming carry
-			if (!isRdSet)	result = (ulong)ra + GetImmediateValue(core);
+			if (!useCarryIn)	result = (ulong)ra + GetImmediateValue(core);
 			else 					result = (ulong)ra + GetImmediateValue(core) + carry;
 
 			//capture the lower result.
 			core.WriteRegister(DestinationRegister,(uint)result,Address);
 			
 			//now set the carry out flag if enabled.
-			if (!noRdSet)
+			if (!keepCarry)
 			{		
 				//check the upper 32 bit for 	non null data.
 				core.ArithmeticCarry = ((result >> 32) !=0)? true : false;

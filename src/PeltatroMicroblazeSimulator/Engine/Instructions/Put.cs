@@ -32,8 +32,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		cput rA, FSLx
 		cput -  blocking put control to the LMB FIFO
 							- Sub-opcode: 000001
-
-	Familiarity: Not Seen Before
 	 */
 	public class Put : Instruction
 	{
@@ -63,12 +61,12 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		/// <summary>
 		/// The FSL channel number (lower 3 bits of the instruction).
 		/// </summary>
-		public uint Fls
+		public uint FslChannel
 		{
 			// Only the low 3 bits are used, so channels are 0 to 7.
 			get
 			{
-				//lower 3 bits are FLS
+				//lower 3 bits are the FSL channel
 				return this.Value & 0x07;
 			}
 		}
@@ -78,7 +76,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//get the type  first.
 			//17:16:15:14:
-			uint type = value & (uint)0xF000;
+			uint type = value & 0xF000;
 			
 			// Bit 15 (0x8000) is set in every put; it is what tells put from get.
 			kind = type == 0x8000 ?		PutInstructionKind.put:
@@ -107,7 +105,7 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		public override string ToString()
 		{
 			// Prints the kind name, the source register and the channel number.
-			return string.Format("{0} r{1}, {2}",kind,SourceRegisterA,Fls);
+			return string.Format("{0} r{1}, {2}",kind,SourceRegisterA,FslChannel);
 		}
 	}
 }

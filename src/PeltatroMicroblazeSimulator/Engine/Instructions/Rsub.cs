@@ -5,10 +5,6 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		rsub- reverse subtract signed integers
 		subtract  the first register from the second
 		and store the result in third (usually the same as second)
-
-	Familiarity: Not Seen Before
-
-	Grader's Comments: OK
 	 */
   public class Rsub: Instruction
   {
@@ -43,10 +39,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 		{
 			//examine the bits that are last 3 bits of the opcode byte.
 			//and decode the instruction.
-			kind  = ((Opcode & 0x7) == (uint)0x7) ? RsubInstructionKind.rsubkc:
-									((Opcode & 0x7) == (uint)0x3) ? RsubInstructionKind.rsubc:
-									((Opcode & 0x7) == (uint)0x5) ? RsubInstructionKind.rsubk:
-									((Opcode & 0x7) == (uint)0x1) ? RsubInstructionKind.rsub:
+			kind  = ((Opcode & 0x7) == 0x7) ? RsubInstructionKind.rsubkc:
+									((Opcode & 0x7) == 0x3) ? RsubInstructionKind.rsubc:
+									((Opcode & 0x7) == 0x5) ? RsubInstructionKind.rsubk:
+									((Opcode & 0x7) == 0x1) ? RsubInstructionKind.rsub:
 									RsubInstructionKind.None;
 			//throw exception upon unknown or unsupported instruction.
 			if (kind == RsubInstructionKind.None)
@@ -64,11 +60,11 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			//field
 
 			//use carry in
-			bool isRdSet = kind == RsubInstructionKind.rsubc  ||
+			bool useCarryIn = kind == RsubInstructionKind.rsubc  ||
 										 kind == RsubInstructionKind.rsubkc;
 
 			//no carry out
-			bool noRdSet = kind == RsubInstructionKind.rsubk ||
+			bool keepCarry = kind == RsubInstructionKind.rsubk ||
 										 kind == RsubInstructionKind.rsubkc;
 
 			//read Ra
@@ -80,19 +76,19 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
 			uint carry = (uint)(core.ArithmeticCarry ? 1: 0);
 
 			//get bit complement of RA
-			ulong Na    = (ulong)~ra;
+			ulong notRa    = (ulong)~ra;
 
 			//get the result into ulong so that the carry out can be detected.
 
 			//Add without carry in case
-			ulong result = (!isRdSet) ? (rb + (Na + 1)) : 
-														 (rb + (Na + carry));
+			ulong result = (!useCarryIn) ? (rb + (notRa + 1)) : 
+														 (rb + (notRa + carry));
 
 			//calculate the carry out   (overflow occured)
 			core.WriteRegister(DestinationRegister,(uint)result, Address);
 
 			//set the carry flag
-			if (!noRdSet)
+			if (!keepCarry)
 			{		
 				// The unsigned sum passes uint.MaxValue exactly when there is a carry out.
 				core.ArithmeticCarry = (result > uint.MaxValue);

@@ -27,10 +27,10 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     {
       // Opcode bits masked with 0x6 give 0x0 rsubi, 0x2 rsubic, 0x4 rsubik and 0x6 rsubikc. All
       // four cover every value.
-      kind = ((Opcode & 0x6 )== (uint)0x6)  ? RsubiInstructionKind.rsubikc:
-              ((Opcode & 0x6) == (uint)0x2) ? RsubiInstructionKind.rsubic:
-              ((Opcode & 0x6) == (uint)0x4) ? RsubiInstructionKind.rsubik:
-              ((Opcode & 0x6) == (uint)0x0) ? RsubiInstructionKind.rsubi:
+      kind = ((Opcode & 0x6 )== 0x6)  ? RsubiInstructionKind.rsubikc:
+              ((Opcode & 0x6) == 0x2) ? RsubiInstructionKind.rsubic:
+              ((Opcode & 0x6) == 0x4) ? RsubiInstructionKind.rsubik:
+              ((Opcode & 0x6) == 0x0) ? RsubiInstructionKind.rsubi:
               RsubiInstructionKind.None;
       
       if (kind == RsubiInstructionKind.None)
@@ -40,30 +40,30 @@ namespace Peltatro.Microblaze.Simulator.Engine.Instructions
     public override void Execute(Core core)
     {
       //read carry apriori
-      bool isRdSet = kind == RsubiInstructionKind.rsubic  ||
+      bool useCarryIn = kind == RsubiInstructionKind.rsubic  ||
                    kind == RsubiInstructionKind.rsubikc;
 
       //no carry out
-      bool noRdSet = kind == RsubiInstructionKind.rsubik ||
+      bool keepCarry = kind == RsubiInstructionKind.rsubik ||
                    kind == RsubiInstructionKind.rsubikc;
 
       //get the carry if we are intereted in it.
 	  uint carry = (uint)(core.ArithmeticCarry ? 1 : 0);      
       
       //get bit complement of RA
-      ulong Na    = (ulong)~core.ReadRegister(SourceRegisterA);
+      ulong notRa    = (ulong)~core.ReadRegister(SourceRegisterA);
 
       //get the result into long so that overflow can be detected.
 
       //Add without carry in case
-      ulong result = (!isRdSet) ? ((ulong)GetImmediateValue(core) + (Na + 1)) :
-                                       ((ulong)GetImmediateValue(core) + (Na + carry));
+      ulong result = (!useCarryIn) ? ((ulong)GetImmediateValue(core) + (notRa + 1)) :
+                                       ((ulong)GetImmediateValue(core) + (notRa + carry));
 
       //calculate the carry out   (overflow occured)
       core.WriteRegister(DestinationRegister, (uint)result, Address);
 
       //set the carry flag
-      if (!noRdSet)
+      if (!keepCarry)
         core.ArithmeticCarry = (result > uint.MaxValue);
     }
 
