@@ -4,14 +4,14 @@ namespace Peltatro.Toad.Application.Controls
     /// Adds its own component container to ContainerPanel; it has its own InitializeComponent, and
     /// the base constructor still runs, so this too gets the default console page.
     /// </summary>
-    public class UserControl1 : ContainerPanel
+    public class InheritedContainerPanel : ContainerPanel
     {
         /// <summary> 
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        public UserControl1()
+        public InheritedContainerPanel()
         {
             InitializeComponent();
         }
