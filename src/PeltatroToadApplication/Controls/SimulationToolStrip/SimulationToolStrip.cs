@@ -33,16 +33,16 @@ namespace Peltatro.Toad.Application.Controls.SimulationToolStrip {
         public SimulationToolStrip()
             : base() {
 
-            Image emptyImage = GraphicsLoader.LoadImage(this.GetType(), "run.png");
-            Image singleImage = GraphicsLoader.LoadImage(this.GetType(), "stop.png");
+            Image runImage = GraphicsLoader.LoadImage(this.GetType(), "run.png");
+            Image stopImage = GraphicsLoader.LoadImage(this.GetType(), "stop.png");
             label = new ToolStripLabel("Simulation:");
             cyclesTextBox = new ToolStripTextBox();
             cyclesTextBox.ToolTipText = "Cycles to simulate";
             cyclesTextBox.Width = 100;
             cyclesTextBox.Text = "10";
-            runSimulationButton = new ToolStripButton(emptyImage);
+            runSimulationButton = new ToolStripButton(runImage);
             runSimulationButton.ToolTipText = "Simulate the current Gezel design";
-            stopSimulationButton = new ToolStripButton(singleImage);
+            stopSimulationButton = new ToolStripButton(stopImage);
             stopSimulationButton.ToolTipText = "Stop simulation";
             this.Items.AddRange(new ToolStripItem[] {
                 label, 
