@@ -20,8 +20,7 @@ namespace Peltatro.Toad.Application.Controls
                 type.FullName.Substring(0,i);
 
             Stream myStream = calling.GetManifestResourceStream(res+"."+name);
-            Image img = Image.FromStream(myStream);
-            return img;
+            return Image.FromStream(myStream);
         }
     }
 }

@@ -136,8 +136,7 @@ namespace Peltatro.Toad.Application.Items {
         public static bool CreateProject(string filename, string displayname) {
             Project p = Application.Instance.Project;
             if (p != null) {
-                bool b = CloseProject();
-                if (!b) return false;
+                if (!CloseProject()) return false;
             }
             p = new Project();
             p.Filename = filename;
@@ -178,8 +177,7 @@ namespace Peltatro.Toad.Application.Items {
         public static bool OpenProject(string filename) {
             Project p = Application.Instance.Project;
             if (p != null) {
-                bool b = CloseProject();
-                if (!b) return false;
+                if (!CloseProject()) return false;
             }
             Project newProject=null;
             using (StreamReader sr = new StreamReader(filename)) {

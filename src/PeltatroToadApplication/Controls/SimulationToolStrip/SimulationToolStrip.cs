@@ -63,7 +63,6 @@ namespace Peltatro.Toad.Application.Controls.SimulationToolStrip {
         private void validateCycleCount() {
 
             if (Application.Instance.SelectedItem is GezelTextFile) {
-                GezelTextFile gtf = Application.Instance.SelectedItem as GezelTextFile;
                 try {
                     int newCyclesToRun = int.Parse(cyclesTextBox.Text);
                     if (newCyclesToRun > 0)
