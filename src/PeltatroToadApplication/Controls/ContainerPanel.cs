@@ -41,14 +41,14 @@ namespace Peltatro.Toad.Application.Controls
                 Control.TabIndex = 1;
                 Control.Visible = false;
 
-                Assembly myAssembly = Assembly.GetExecutingAssembly();
+                Assembly assembly = Assembly.GetExecutingAssembly();
 
                 // The icon is loaded from an embedded resource; the stream is kept open because
                 // Image.FromStream needs it for as long as the image lives.
-                Stream myStream = myAssembly.GetManifestResourceStream("Peltatro.Toad.Application.Resources.output.png");
-                System.Drawing.Image img = System.Drawing.Image.FromStream(myStream);
+                Stream stream = assembly.GetManifestResourceStream("Peltatro.Toad.Application.Resources.output.png");
+                System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
 
-                Button = new ToolStripButton(name,img);
+                Button = new ToolStripButton(name,image);
             }
         }
 

@@ -15,12 +15,12 @@ namespace Peltatro.Toad.Application.Controls
         {
             Assembly calling = Assembly.GetCallingAssembly();
             // A type with no namespace gives -1 here and Substring throws.
-            int i=type.FullName.LastIndexOf('.');
-            string res=
-                type.FullName.Substring(0,i);
+            int lastDot=type.FullName.LastIndexOf('.');
+            string namespaceName=
+                type.FullName.Substring(0,lastDot);
 
-            Stream myStream = calling.GetManifestResourceStream(res+"."+name);
-            return Image.FromStream(myStream);
+            Stream stream = calling.GetManifestResourceStream(namespaceName+"."+name);
+            return Image.FromStream(stream);
         }
     }
 }
