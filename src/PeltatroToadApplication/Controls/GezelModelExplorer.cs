@@ -73,12 +73,12 @@ namespace Peltatro.Toad.Application.Controls
                     outportNode.Tag = outport;
                     datapathNode.Nodes.Add(outportNode);
                 }
-                foreach (InPort outport in datapath.InPorts.Values)
+                foreach (InPort inport in datapath.InPorts.Values)
                 {
-                    TreeNode outportNode = new TreeNode(outport.LocalName);
-                    outportNode.SelectedImageIndex = outportNode.ImageIndex = 3;
-                    outportNode.Tag = outport;
-                    datapathNode.Nodes.Add(outportNode);
+                    TreeNode inportNode = new TreeNode(inport.LocalName);
+                    inportNode.SelectedImageIndex = inportNode.ImageIndex = 3;
+                    inportNode.Tag = inport;
+                    datapathNode.Nodes.Add(inportNode);
                 }
                 foreach (Signal signal in datapath.Signals.Values)
                 {
@@ -94,11 +94,11 @@ namespace Peltatro.Toad.Application.Controls
                     registerNode.Tag = register;
                     datapathNode.Nodes.Add(registerNode);
                 }
-                foreach (SignalFlowGraph sig in datapath.SignalFlowGraphs.Values)
+                foreach (SignalFlowGraph sfg in datapath.SignalFlowGraphs.Values)
                 {
-                    TreeNode dpsfgNode = new TreeNode(sig.LocalName);
+                    TreeNode dpsfgNode = new TreeNode(sfg.LocalName);
                     dpsfgNode.SelectedImageIndex = dpsfgNode.ImageIndex = 4;
-                    dpsfgNode.Tag = sig;
+                    dpsfgNode.Tag = sfg;
                     datapathNode.Nodes.Add(dpsfgNode);
                 }
                 treeModelNodes.Nodes.Add(datapathNode);
@@ -132,11 +132,11 @@ namespace Peltatro.Toad.Application.Controls
                     dpciNode.SelectedImageIndex = dpciNode.ImageIndex = 3;
                     systemNode.Nodes.Add(dpciNode);
                 }
-                foreach (Stimulus sti in system.Stimuli.Values)
+                foreach (Stimulus stimulus in system.Stimuli.Values)
                 {
-                    TreeNode controllerNode = new TreeNode(sti.LocalName);
-                    controllerNode.SelectedImageIndex = controllerNode.ImageIndex = 4;
-                    systemNode.Nodes.Add(controllerNode);
+                    TreeNode stimulusNode = new TreeNode(stimulus.LocalName);
+                    stimulusNode.SelectedImageIndex = stimulusNode.ImageIndex = 4;
+                    systemNode.Nodes.Add(stimulusNode);
                 }
 
                 treeModelNodes.Nodes.Add(systemNode);
