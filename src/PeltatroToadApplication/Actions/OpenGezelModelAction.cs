@@ -14,10 +14,10 @@ namespace Peltatro.Toad.Application.Actions
 
         public override void Execute(object sender, EventArgs e)
 		{
-			GezelTextFile fi = new GezelTextFile();
-			if (fi.Open())
+			GezelTextFile gezelFile = new GezelTextFile();
+			if (gezelFile.Open())
 			{
-				Peltatro.Toad.Application.Application.Instance.AddOpenItem(fi);
+				Peltatro.Toad.Application.Application.Instance.AddOpenItem(gezelFile);
 			}
 		}
 	}

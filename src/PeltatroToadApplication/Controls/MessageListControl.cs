@@ -44,11 +44,11 @@ namespace Peltatro.Toad.Application.Controls
         /// </summary>
         private void addMessages()
         {
-            GezelModelAnalysis model = Application.Instance.GezelModelAnalysis;
+            GezelModelAnalysis analysis = Application.Instance.GezelModelAnalysis;
             
             listView.Items.Clear();
 
-            foreach (ParseError parseError in model.ParseErrors)
+            foreach (ParseError parseError in analysis.ParseErrors)
             {
                 ErrorMessage errorMessage = parseError.ErrorMessage;
                 // A message without a position gets empty File and Line cells.
@@ -58,7 +58,7 @@ namespace Peltatro.Toad.Application.Controls
                     addMessage(false, errorMessage.ToString());
             }
 
-            foreach (VerificationError verificationError in model.VerificationErrors)
+            foreach (VerificationError verificationError in analysis.VerificationErrors)
             {
                 ErrorMessage errorMessage = verificationError.ErrorMessage;
                 if (errorMessage.Position != null)
@@ -68,7 +68,7 @@ namespace Peltatro.Toad.Application.Controls
 
             }
 
-            foreach (VerificationWarning warning in model.Warnings)
+            foreach (VerificationWarning warning in analysis.Warnings)
             {
                 ErrorMessage errorMessage = warning.ErrorMessage;
                 if (errorMessage.Position != null)
