@@ -33,15 +33,15 @@ namespace Peltatro.Toad.Application {
 
         public object GetValue(string label) {
             RegistryKey key = getMajorKey();
-            object r = null;
+            object value = null;
             // A label with no stored value gives null.
             if (contains(key.GetValueNames(), label))
-                r = key.GetValue(label);
+                value = key.GetValue(label);
             else
-                r = null;
+                value = null;
 
             key.Close();
-            return r;
+            return value;
         }
 
         public void SetValue(string label, object value) {

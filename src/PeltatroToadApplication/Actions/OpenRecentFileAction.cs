@@ -145,11 +145,11 @@ namespace Peltatro.Toad.Application.Actions {
         /// </summary>
         private void updateItem( ToolStripItem item) {
             if (item is ToolStripMenuItem) {
-                ToolStripMenuItem tsmi = item as ToolStripMenuItem;
-                tsmi.DropDownItems.Clear();
+                ToolStripMenuItem menuItem = item as ToolStripMenuItem;
+                menuItem.DropDownItems.Clear();
                 foreach (RecentFile recentFile in recentFiles) {
-                    RecentFileToolStripMenuItem rftsmi = new RecentFileToolStripMenuItem(recentFile);
-                    tsmi.DropDownItems.Add(rftsmi);
+                    RecentFileToolStripMenuItem recentFileItem = new RecentFileToolStripMenuItem(recentFile);
+                    menuItem.DropDownItems.Add(recentFileItem);
                 }
             } else {
                 throw new NotSupportedException("Recent files action can only be bound to ToolStipMenuItems");

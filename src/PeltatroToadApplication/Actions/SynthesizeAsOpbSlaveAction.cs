@@ -113,13 +113,13 @@ namespace Peltatro.Toad.Application.Actions
 					List<Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library> libs = new List<OpbIpifCreatorData.Library>();
 					foreach(Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in ctxt.Libraries)
 					{
-						Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library l = new Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library();
-						l.LibraryFileName = Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.GetLibraryFileName(lib);
-						l.LibraryName = Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.GetLibraryName(lib);
+						Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library library = new Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library();
+						library.LibraryFileName = Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.GetLibraryFileName(lib);
+						library.LibraryName = Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.GetLibraryName(lib);
 						// Strips the four-character extension so the creator receives the bare
 						// library file name.
-						l.LibraryFileName = l.LibraryFileName.Substring(0, l.LibraryFileName.Length - 4);
-						libs.Add(l);
+						library.LibraryFileName = library.LibraryFileName.Substring(0, library.LibraryFileName.Length - 4);
+						libs.Add(library);
 					}
 					// The fixed 32 is passed alongside the register and interrupt counts; the uint
 					// counts are cast to int, so values above int.MaxValue turn negative.
@@ -131,12 +131,12 @@ namespace Peltatro.Toad.Application.Actions
 					ipifCreator.Create(ipifCreatorData);
 					try
 					{
-						foreach (Peltatro.Badger.Vhdl.DesignFile f in ctxt.SourceFiles)
+						foreach (Peltatro.Badger.Vhdl.DesignFile designFile in ctxt.SourceFiles)
 						{
                             // Writes only design files whose name without its four-character
                             // extension appears in the selected datapath's dependency list.
-                            if (dependencies.Contains(f.FileName.Substring(0, f.FileName.Length - 4)))
-							    f.Write(ipifCreatorData.VhdlDirectory);
+                            if (dependencies.Contains(designFile.FileName.Substring(0, designFile.FileName.Length - 4)))
+							    designFile.Write(ipifCreatorData.VhdlDirectory);
 						}
 						foreach (Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in ctxt.Libraries)
 						{

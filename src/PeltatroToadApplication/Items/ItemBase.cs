@@ -106,8 +106,8 @@ namespace Peltatro.Toad.Application.Items
         {
             if (hasUnsavedChanges)
             {
-                DialogResult r = MessageBox.Show(string.Format("Save changes to {0}?", displayName), "Save changes", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-                if (r == DialogResult.Yes)
+                DialogResult answer = MessageBox.Show(string.Format("Save changes to {0}?", displayName), "Save changes", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                if (answer == DialogResult.Yes)
                 {
                     // When the user cancels Save's dialog nothing is written and the item stays
                     // open.
@@ -122,7 +122,7 @@ namespace Peltatro.Toad.Application.Items
                     CloseTabPage();
                     return true;
                 }
-                else if (r == DialogResult.No)
+                else if (answer == DialogResult.No)
                 {
                     Application.Instance.RemoveOpenItem(this);
                     CloseInternal();
@@ -131,7 +131,7 @@ namespace Peltatro.Toad.Application.Items
                 }
                 else
                 {
-                    System.Diagnostics.Debug.Assert(DialogResult.Cancel == r);
+                    System.Diagnostics.Debug.Assert(DialogResult.Cancel == answer);
                     return false;
                 }
             }
