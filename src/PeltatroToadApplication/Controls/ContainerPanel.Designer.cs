@@ -29,8 +29,8 @@ namespace Peltatro.Toad.Application.Controls
         private void InitializeComponent()
         {
             this.toolStrip = new System.Windows.Forms.ToolStrip();
-            this.showoutputfromToolStripButton = new System.Windows.Forms.ToolStripLabel();
-            this.outputToolStripDropDownButton = new System.Windows.Forms.ToolStripComboBox();
+            this.showOutputFromLabel = new System.Windows.Forms.ToolStripLabel();
+            this.outputToolStripComboBox = new System.Windows.Forms.ToolStripComboBox();
             this.errorListButton = new System.Windows.Forms.ToolStripButton();
             this.contentsPanel = new System.Windows.Forms.Panel();
             this.consoleOutputControl = new Peltatro.Toad.Application.Controls.ConsoleOutputControl();
@@ -43,8 +43,8 @@ namespace Peltatro.Toad.Application.Controls
             // 
             this.toolStrip.CanOverflow = false;
             this.toolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.showoutputfromToolStripButton,
-            this.outputToolStripDropDownButton,
+            this.showOutputFromLabel,
+            this.outputToolStripComboBox,
             this.errorListButton});
             this.toolStrip.Location = new System.Drawing.Point(0, 0);
             this.toolStrip.Name = "toolStrip";
@@ -52,17 +52,17 @@ namespace Peltatro.Toad.Application.Controls
             this.toolStrip.TabIndex = 0;
             this.toolStrip.Text = "toolStrip1";
             // 
-            // showoutputfromToolStripButton
+            // showOutputFromLabel
             // 
-            this.showoutputfromToolStripButton.Name = "showoutputfromToolStripButton";
-            this.showoutputfromToolStripButton.Size = new System.Drawing.Size(97, 22);
-            this.showoutputfromToolStripButton.Text = "Show output from:";
+            this.showOutputFromLabel.Name = "showOutputFromLabel";
+            this.showOutputFromLabel.Size = new System.Drawing.Size(97, 22);
+            this.showOutputFromLabel.Text = "Show output from:";
             // 
-            // outputToolStripDropDownButton
+            // outputToolStripComboBox
             // 
-            this.outputToolStripDropDownButton.Name = "outputToolStripDropDownButton";
-            this.outputToolStripDropDownButton.Size = new System.Drawing.Size(100, 25);
-            this.outputToolStripDropDownButton.Text = "Output";
+            this.outputToolStripComboBox.Name = "outputToolStripComboBox";
+            this.outputToolStripComboBox.Size = new System.Drawing.Size(100, 25);
+            this.outputToolStripComboBox.Text = "Output";
             // 
             // errorListButton
             // 
@@ -116,8 +116,8 @@ namespace Peltatro.Toad.Application.Controls
         #endregion
 
         private System.Windows.Forms.ToolStrip toolStrip;
-        private System.Windows.Forms.ToolStripLabel showoutputfromToolStripButton;
-        private System.Windows.Forms.ToolStripComboBox outputToolStripDropDownButton;
+        private System.Windows.Forms.ToolStripLabel showOutputFromLabel;
+        private System.Windows.Forms.ToolStripComboBox outputToolStripComboBox;
         private System.Windows.Forms.Panel contentsPanel;
         private System.Windows.Forms.ToolStripButton errorListButton;
         private ConsoleOutputControl consoleOutputControl;
