@@ -48,7 +48,7 @@ namespace Peltatro.Toad.Application.Forms
 
         private void updateGui()
         {
-            richTextBox1.Text = formatText(currentException);
+            exceptionTextBox.Text = formatText(currentException);
 
             if (currentException.InnerException != null)
                 nextExceptionButton.Enabled = true;
@@ -90,9 +90,9 @@ namespace Peltatro.Toad.Application.Forms
         /// </summary>
         private Stack<Exception> previousExceptions = new Stack<Exception>();
         private System.Windows.Forms.Button previousExceptionButton;
-        private System.Windows.Forms.RichTextBox richTextBox1;
+        private System.Windows.Forms.RichTextBox exceptionTextBox;
         private System.Windows.Forms.Button nextExceptionButton;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label explanationLabel;
         private Exception exception;
 
         private void nextExceptionButton_Click(object sender, EventArgs e)
@@ -126,18 +126,18 @@ namespace Peltatro.Toad.Application.Forms
 
         private void InitializeComponent() {
             this.previousExceptionButton = new System.Windows.Forms.Button();
-            this.richTextBox1 = new System.Windows.Forms.RichTextBox();
+            this.exceptionTextBox = new System.Windows.Forms.RichTextBox();
             this.nextExceptionButton = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
+            this.explanationLabel = new System.Windows.Forms.Label();
             this.contentPanel.SuspendLayout();
             this.headerPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // contentPanel
             // 
-            this.contentPanel.Controls.Add(this.label1);
+            this.contentPanel.Controls.Add(this.explanationLabel);
             this.contentPanel.Controls.Add(this.nextExceptionButton);
-            this.contentPanel.Controls.Add(this.richTextBox1);
+            this.contentPanel.Controls.Add(this.exceptionTextBox);
             this.contentPanel.Controls.Add(this.previousExceptionButton);
             this.contentPanel.Size = new System.Drawing.Size(668, 324);
             // 
@@ -156,13 +156,13 @@ namespace Peltatro.Toad.Application.Forms
             this.previousExceptionButton.UseVisualStyleBackColor = true;
             this.previousExceptionButton.Click += new System.EventHandler(this.previousExceptionButton_Click);
             // 
-            // richTextBox1
+            // exceptionTextBox
             // 
-            this.richTextBox1.Location = new System.Drawing.Point(30, 36);
-            this.richTextBox1.Name = "richTextBox1";
-            this.richTextBox1.Size = new System.Drawing.Size(611, 241);
-            this.richTextBox1.TabIndex = 1;
-            this.richTextBox1.Text = "";
+            this.exceptionTextBox.Location = new System.Drawing.Point(30, 36);
+            this.exceptionTextBox.Name = "exceptionTextBox";
+            this.exceptionTextBox.Size = new System.Drawing.Size(611, 241);
+            this.exceptionTextBox.TabIndex = 1;
+            this.exceptionTextBox.Text = "";
             // 
             // nextExceptionButton
             // 
@@ -174,14 +174,14 @@ namespace Peltatro.Toad.Application.Forms
             this.nextExceptionButton.UseVisualStyleBackColor = true;
             this.nextExceptionButton.Click += new System.EventHandler(this.nextExceptionButton_Click);
             // 
-            // label1
+            // explanationLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(27, 20);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(579, 13);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "The conversion of the Gezel model into synthesizable VHDL failed.  Below is the e" +
+            this.explanationLabel.AutoSize = true;
+            this.explanationLabel.Location = new System.Drawing.Point(27, 20);
+            this.explanationLabel.Name = "explanationLabel";
+            this.explanationLabel.Size = new System.Drawing.Size(579, 13);
+            this.explanationLabel.TabIndex = 3;
+            this.explanationLabel.Text = "The conversion of the Gezel model into synthesizable VHDL failed.  Below is the e" +
                 "xception trace from the conversion tool.";
             // 
             // VhdlConversionFailedForm
