@@ -31,24 +31,24 @@ namespace Peltatro.Toad.Application.Forms
             this.components = new System.ComponentModel.Container();
             System.Windows.Forms.ListViewItem listViewItem1 = new System.Windows.Forms.ListViewItem("Default", 0);
             this.projectTemplateListView = new System.Windows.Forms.ListView();
-            this.imageList1 = new System.Windows.Forms.ImageList(this.components);
+            this.templateImageList = new System.Windows.Forms.ImageList(this.components);
             this.nameTextBox = new System.Windows.Forms.TextBox();
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.templateLabel = new System.Windows.Forms.Label();
+            this.locationLabel = new System.Windows.Forms.Label();
             this.browseButton = new System.Windows.Forms.Button();
             this.locationTextBox = new System.Windows.Forms.TextBox();
-            this.label3 = new System.Windows.Forms.Label();
+            this.nameLabel = new System.Windows.Forms.Label();
             this.contentPanel.SuspendLayout();
             this.headerPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // contentPanel
             // 
-            this.contentPanel.Controls.Add(this.label3);
+            this.contentPanel.Controls.Add(this.nameLabel);
             this.contentPanel.Controls.Add(this.locationTextBox);
             this.contentPanel.Controls.Add(this.browseButton);
-            this.contentPanel.Controls.Add(this.label2);
-            this.contentPanel.Controls.Add(this.label1);
+            this.contentPanel.Controls.Add(this.locationLabel);
+            this.contentPanel.Controls.Add(this.templateLabel);
             this.contentPanel.Controls.Add(this.nameTextBox);
             this.contentPanel.Controls.Add(this.projectTemplateListView);
             this.contentPanel.Size = new System.Drawing.Size(545, 272);
@@ -66,19 +66,19 @@ namespace Peltatro.Toad.Application.Forms
             // 
             this.projectTemplateListView.Items.AddRange(new System.Windows.Forms.ListViewItem[] {
             listViewItem1});
-            this.projectTemplateListView.LargeImageList = this.imageList1;
+            this.projectTemplateListView.LargeImageList = this.templateImageList;
             this.projectTemplateListView.Location = new System.Drawing.Point(29, 32);
             this.projectTemplateListView.Name = "projectTemplateListView";
             this.projectTemplateListView.Size = new System.Drawing.Size(485, 123);
-            this.projectTemplateListView.SmallImageList = this.imageList1;
+            this.projectTemplateListView.SmallImageList = this.templateImageList;
             this.projectTemplateListView.TabIndex = 0;
             this.projectTemplateListView.UseCompatibleStateImageBehavior = false;
             // 
-            // imageList1
+            // templateImageList
             // 
-            this.imageList1.Images.Add(Configuration.Resources.project);
-            this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageList1.Images.SetKeyName(0, "gezel_project.png");
+            this.templateImageList.Images.Add(Configuration.Resources.project);
+            this.templateImageList.TransparentColor = System.Drawing.Color.Transparent;
+            this.templateImageList.Images.SetKeyName(0, "gezel_project.png");
             // 
             // nameTextBox
             // 
@@ -87,23 +87,23 @@ namespace Peltatro.Toad.Application.Forms
             this.nameTextBox.Size = new System.Drawing.Size(485, 20);
             this.nameTextBox.TabIndex = 1;
             // 
-            // label1
+            // templateLabel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(27, 12);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(90, 13);
-            this.label1.TabIndex = 2;
-            this.label1.Text = "Project Template:";
+            this.templateLabel.AutoSize = true;
+            this.templateLabel.Location = new System.Drawing.Point(27, 12);
+            this.templateLabel.Name = "templateLabel";
+            this.templateLabel.Size = new System.Drawing.Size(90, 13);
+            this.templateLabel.TabIndex = 2;
+            this.templateLabel.Text = "Project Template:";
             // 
-            // label2
+            // locationLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(27, 210);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(51, 13);
-            this.label2.TabIndex = 3;
-            this.label2.Text = "Location:";
+            this.locationLabel.AutoSize = true;
+            this.locationLabel.Location = new System.Drawing.Point(27, 210);
+            this.locationLabel.Name = "locationLabel";
+            this.locationLabel.Size = new System.Drawing.Size(51, 13);
+            this.locationLabel.TabIndex = 3;
+            this.locationLabel.Text = "Location:";
             // 
             // browseButton
             // 
@@ -122,14 +122,14 @@ namespace Peltatro.Toad.Application.Forms
             this.locationTextBox.Size = new System.Drawing.Size(447, 20);
             this.locationTextBox.TabIndex = 5;
             // 
-            // label3
+            // nameLabel
             // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(27, 167);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(72, 13);
-            this.label3.TabIndex = 6;
-            this.label3.Text = "Project name:";
+            this.nameLabel.AutoSize = true;
+            this.nameLabel.Location = new System.Drawing.Point(27, 167);
+            this.nameLabel.Name = "nameLabel";
+            this.nameLabel.Size = new System.Drawing.Size(72, 13);
+            this.nameLabel.TabIndex = 6;
+            this.nameLabel.Text = "Project name:";
             // 
             // NewProjectForm
             // 
@@ -147,16 +147,16 @@ namespace Peltatro.Toad.Application.Forms
         #endregion
 
         private System.Windows.Forms.Button browseButton;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label locationLabel;
+        private System.Windows.Forms.Label templateLabel;
         private System.Windows.Forms.TextBox nameTextBox;
         /// <summary>
         /// Holds the single "Default" template item. The constructor selects index 0, so this list
         /// needs at least one item.
         /// </summary>
         private System.Windows.Forms.ListView projectTemplateListView;
-        private System.Windows.Forms.ImageList imageList1;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.ImageList templateImageList;
+        private System.Windows.Forms.Label nameLabel;
         /// <summary>
         /// OnClosing requires this folder to exist before creating the project folder inside it.
         /// </summary>
