@@ -27,12 +27,12 @@ namespace Peltatro.Toad.Application.Controls
             
         public void Clear()
         {
-            consoleOutputTextBox1.Clear();
+            consoleOutputTextBox.Clear();
         }
 
         public void Append(char c)
         {
-            consoleOutputTextBox1.Append(c);
+            consoleOutputTextBox.Append(c);
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Peltatro.Toad.Application.Controls
         {
             // Empty output chunks are skipped.
             if (e.Text != "")
-                consoleOutputTextBox1.AppendText(e.Text);
+                consoleOutputTextBox.AppendText(e.Text);
         }
 
         #region Event Handling
@@ -73,7 +73,7 @@ namespace Peltatro.Toad.Application.Controls
         /// </summary>
         private void HandleSimulationStartedEvent(object sender, SimulationEventArgs args)
         {
-            consoleOutputTextBox1.Clear();
+            consoleOutputTextBox.Clear();
         }
 
         #endregion
@@ -87,7 +87,7 @@ namespace Peltatro.Toad.Application.Controls
                 outputReadyEventHandler = forThisSelection<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
                 simulationStartedEventHandler = forThisSelection<SimulationEventArgs>(HandleSimulationStartedEvent);
 
-                consoleOutputTextBox1.Clear();
+                consoleOutputTextBox.Clear();
                 // Replays output the simulation produced before this file was selected, then
                 // subscribes to receive new output. A running simulation writes the buffer on its
                 // worker thread under the buffer's lock; its new output reaches this thread after
@@ -102,7 +102,7 @@ namespace Peltatro.Toad.Application.Controls
                 }
                 if (start > 0)
                     output = output.Substring(output.IndexOf('\n') + 1);
-                consoleOutputTextBox1.AppendText(output);
+                consoleOutputTextBox.AppendText(output);
                 gezel.Simulation.SimulationStarted += simulationStartedEventHandler;
 
                 Application.Instance.MicroblazeCosimulation.SimulationOutputReady += new EventHandler<SimulationOutputReadyEventArgs>(handleOutputReadyEvent);
@@ -146,25 +146,25 @@ namespace Peltatro.Toad.Application.Controls
 
         private void InitializeComponent()
         {
-            this.consoleOutputTextBox1 = new ConsoleOutputTextBox();
+            this.consoleOutputTextBox = new ConsoleOutputTextBox();
             this.SuspendLayout();
             // 
-            // consoleOutputTextBox1
+            // consoleOutputTextBox
             // 
-            this.consoleOutputTextBox1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.consoleOutputTextBox1.Location = new System.Drawing.Point(0, 0);
-            this.consoleOutputTextBox1.Name = "consoleOutputTextBox1";
-            this.consoleOutputTextBox1.TabIndex = 0;
+            this.consoleOutputTextBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.consoleOutputTextBox.Location = new System.Drawing.Point(0, 0);
+            this.consoleOutputTextBox.Name = "consoleOutputTextBox";
+            this.consoleOutputTextBox.TabIndex = 0;
             // 
             // ConsoleOutputControl
             // 
-            this.Controls.Add(this.consoleOutputTextBox1);
+            this.Controls.Add(this.consoleOutputTextBox);
             this.Name = "ConsoleOutputControl";
             this.ResumeLayout(false);
 
         }
 
-        private ConsoleOutputTextBox consoleOutputTextBox1;
+        private ConsoleOutputTextBox consoleOutputTextBox;
 
     }
 }
