@@ -27,20 +27,20 @@ namespace Peltatro.Toad.Application.Actions
             // enabled.
             if (Application.Instance.SelectedItem is GezelTextFile)
             {
-                GezelTextFile theFile = Application.Instance.SelectedItem as GezelTextFile;
+                GezelTextFile gezelFile = Application.Instance.SelectedItem as GezelTextFile;
 
                 List<ParseError> parseErrors = new List<ParseError>();
                 List<VerificationError> verificationErrors = new List<VerificationError>();
                 List<VerificationWarning> verificationWarnings = new List<VerificationWarning>();
 
-                Model model = theFile.ParseAndVerifyModel(ref parseErrors, ref verificationErrors, ref verificationWarnings);
+                Model model = gezelFile.ParseAndVerifyModel(ref parseErrors, ref verificationErrors, ref verificationWarnings);
                 // Warnings alone never prompt. Parse or verification errors ask for confirmation,
                 // and any answer but Yes stops the conversion.
                 if ((parseErrors.Count > 0) || (verificationErrors.Count > 0))
                 {
                     string text = "Model contains error(s). Continue?.";
-                    DialogResult res = MessageBox.Show(text, "Warning", MessageBoxButtons.YesNo);
-                    if (res != DialogResult.Yes)
+                    DialogResult answer = MessageBox.Show(text, "Warning", MessageBoxButtons.YesNo);
+                    if (answer != DialogResult.Yes)
                         return;
                 }
                 // Runs on the model even when it has errors, provided the user confirmed.

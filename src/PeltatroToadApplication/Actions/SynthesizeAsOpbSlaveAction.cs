@@ -60,8 +60,8 @@ namespace Peltatro.Toad.Application.Actions
 				// Warnings do not block generation, but anything other than Yes cancels it.
 				if(verificationWarnings.Count > 0)
 				{
-					DialogResult dr = MessageBox.Show("Model contains verification warnings - continue?", "Warning", MessageBoxButtons.YesNo);
-					if(dr != DialogResult.Yes)
+					DialogResult answer = MessageBox.Show("Model contains verification warnings - continue?", "Warning", MessageBoxButtons.YesNo);
+					if(answer != DialogResult.Yes)
 						return;
 				}
 				List<string> datapathNames = new List<string>();
@@ -99,11 +99,11 @@ namespace Peltatro.Toad.Application.Actions
 					OpbIpBlockParameters opbIpBlockParameters = checkAndProcessIpBlockParameters(selectedIpBlock.IpParameters);
 					if (opbIpBlockParameters == null)
 						return;
-					Peltatro.Badger.Configuration conf = new Peltatro.Badger.Configuration();
-					ConversionContext ctxt = new ConversionContext(model, conf);
+					Peltatro.Badger.Configuration configuration = new Peltatro.Badger.Configuration();
+					ConversionContext context = new ConversionContext(model, configuration);
 					// Conversion must run before the dependency list and libraries are read,
 					// because SourceFiles and Libraries are filled from this context.
-					ctxt.Convert(false);
+					context.Convert(false);
 					List<string> dependencies = model.GetDependencyList(wizard.SelectedDatapath);
 					List<string> hardwareFilenames = new List<string>();
 					foreach (string s in dependencies)
@@ -111,7 +111,7 @@ namespace Peltatro.Toad.Application.Actions
 						hardwareFilenames.Add(s);
 					}
 					List<Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library> libs = new List<OpbIpifCreatorData.Library>();
-					foreach(Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in ctxt.Libraries)
+					foreach(Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in context.Libraries)
 					{
 						Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library library = new Peltatro.Microblaze.OpbIpifCreator.OpbIpifCreatorData.Library();
 						library.LibraryFileName = Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.GetLibraryFileName(lib);
@@ -131,14 +131,14 @@ namespace Peltatro.Toad.Application.Actions
 					ipifCreator.Create(ipifCreatorData);
 					try
 					{
-						foreach (Peltatro.Badger.Vhdl.DesignFile designFile in ctxt.SourceFiles)
+						foreach (Peltatro.Badger.Vhdl.DesignFile designFile in context.SourceFiles)
 						{
                             // Writes only design files whose name without its four-character
                             // extension appears in the selected datapath's dependency list.
                             if (dependencies.Contains(designFile.FileName.Substring(0, designFile.FileName.Length - 4)))
 							    designFile.Write(ipifCreatorData.VhdlDirectory);
 						}
-						foreach (Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in ctxt.Libraries)
+						foreach (Peltatro.Badger.Vhdl.LibraryFiles.Libraries lib in context.Libraries)
 						{
 							Peltatro.Badger.Vhdl.LibraryFiles.LibraryFiles.OuputLibraryFile(lib, ipifCreatorData.VhdlDirectory);
 						}
